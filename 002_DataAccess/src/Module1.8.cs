@@ -1,0 +1,1078 @@
+internal partial class Module1
+{
+	internal unsafe static IOPCServer* AssignServer(ATL.tz* serverPtr, IOPCServer* lp)
+	{
+		IOPCServer* result;
+		// AtlComPtrAssign runs only when the pointer actually changes. Assigning the same
+		// interface again returns it unchanged and keeps the reference count as it is.
+		if (IsServerDifferent((ATL.uw*)serverPtr, lp))
+			result = (IOPCServer*)AtlComPtrAssign((IUnknown**)serverPtr, (IUnknown*)lp);
+		else
+			result = GetServer((ATL.uw*)serverPtr);
+		return result;
+	}
+
+	internal unsafe static IOPCServer* AssignServer(ATL.tz* serverPtr, ATL.tz* lp)
+	{
+		IOPCServer* result;
+		{
+			// Read the source holder's interface once, then apply the same rule as the overload
+			// that takes a raw pointer.
+			IOPCServer* source = GetServer((ATL.uw*)lp);
+			if (IsServerDifferent((ATL.uw*)serverPtr, source))
+				result = (IOPCServer*)AtlComPtrAssign((IUnknown**)serverPtr, (IUnknown*)source);
+			else
+				result = GetServer((ATL.uw*)serverPtr);
+		}
+		return result;
+	}
+
+	internal unsafe static IOPCServer* GetServer(ATL.uw* serverPtr)
+	{
+		IOPCServer* result = *(IOPCServer**)serverPtr;
+		return result;
+	}
+
+	internal unsafe static ATL.ux* GetServerAccess(ATL.uw* serverPtr)
+	{
+		ATL.ux* result = *(ATL.ux**)serverPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsServerDifferent(ATL.uw* serverPtr, IOPCServer* pT)
+	{
+		bool result = !IsServerEqual(serverPtr, pT);
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsServerEqual(ATL.uw* serverPtr, IOPCServer* pT)
+	{
+		// Identity is decided by comparing raw addresses, not by QueryInterface for IUnknown, so
+		// two different interface pointers to one object count as different.
+		bool result = (nint)(*(IOPCServer**)serverPtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static ATL.ua* InitCommonPtr(ATL.ua* commonPtr)
+	{
+		// Each Init method zeroes the holder, so it starts out holding no interface and a first
+		// Assign has nothing to release.
+		ClearCommonPtr((ATL.uy*)commonPtr);
+		return commonPtr;
+	}
+
+	internal unsafe static IOPCCommon* AssignCommon(ATL.ua* commonPtr, IOPCCommon* lp)
+	{
+		IOPCCommon* result;
+		if (IsCommonDifferent((ATL.uy*)commonPtr, lp))
+			result = (IOPCCommon*)AtlComPtrAssign((IUnknown**)commonPtr, (IUnknown*)lp);
+		else
+			result = GetCommon((ATL.uy*)commonPtr);
+		return result;
+	}
+
+	internal unsafe static ATL.uz* GetCommonAccess(ATL.uy* commonPtr)
+	{
+		ATL.uz* result = *(ATL.uz**)commonPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsCommonDifferent(ATL.uy* commonPtr, IOPCCommon* pT)
+	{
+		bool result = !IsCommonEqual(commonPtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.ub* InitContainerPtr(ATL.ub* containerPtr)
+	{
+		ClearContainerPtr((ATL.va*)containerPtr);
+		return containerPtr;
+	}
+
+	internal unsafe static IConnectionPointContainer* AssignContainer(ATL.ub* containerPtr, IConnectionPointContainer* lp)
+	{
+		IConnectionPointContainer* result;
+		if (IsContainerDifferent((ATL.va*)containerPtr, lp))
+			result = (IConnectionPointContainer*)AtlComPtrAssign((IUnknown**)containerPtr, (IUnknown*)lp);
+		else
+			result = GetContainer((ATL.va*)containerPtr);
+		return result;
+	}
+
+	internal unsafe static ATL.vc* GetContainerAccess(ATL.va* containerPtr)
+	{
+		ATL.vc* result = *(ATL.vc**)containerPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsContainerDifferent(ATL.va* containerPtr, IConnectionPointContainer* pT)
+	{
+		bool result = !IsContainerEqual(containerPtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.uc* InitPropertiesPtr(ATL.uc* propertiesPtr)
+	{
+		ClearPropertiesPtr((ATL.vd*)propertiesPtr);
+		return propertiesPtr;
+	}
+
+	internal unsafe static IOPCItemProperties* AssignProperties(ATL.uc* propertiesPtr, IOPCItemProperties* lp)
+	{
+		IOPCItemProperties* result;
+		if (IsPropertiesDifferent((ATL.vd*)propertiesPtr, lp))
+			result = (IOPCItemProperties*)AtlComPtrAssign((IUnknown**)propertiesPtr, (IUnknown*)lp);
+		else
+			result = GetProperties((ATL.vd*)propertiesPtr);
+		return result;
+	}
+
+	internal unsafe static IOPCItemProperties* GetProperties(ATL.vd* propertiesPtr)
+	{
+		IOPCItemProperties* result = *(IOPCItemProperties**)propertiesPtr;
+		return result;
+	}
+
+	internal unsafe static IOPCItemProperties** GetPropertiesAddress(ATL.vd* propertiesPtr)
+	{
+		IOPCItemProperties** result = (IOPCItemProperties**)(void*)propertiesPtr;
+		return result;
+	}
+
+	internal unsafe static ATL.ve* GetPropertiesAccess(ATL.vd* propertiesPtr)
+	{
+		ATL.ve* result = *(ATL.ve**)propertiesPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsPropertiesDifferent(ATL.vd* propertiesPtr, IOPCItemProperties* pT)
+	{
+		bool result = !IsPropertiesEqual(propertiesPtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.ud* InitBrowsePtr(ATL.ud* browsePtr)
+	{
+		ClearBrowsePtr((ATL.vf*)browsePtr);
+		return browsePtr;
+	}
+
+	internal unsafe static IOPCBrowse* AssignBrowse(ATL.ud* browsePtr, IOPCBrowse* lp)
+	{
+		IOPCBrowse* result;
+		if (IsBrowseDifferent((ATL.vf*)browsePtr, lp))
+			result = (IOPCBrowse*)AtlComPtrAssign((IUnknown**)browsePtr, (IUnknown*)lp);
+		else
+			result = GetBrowse((ATL.vf*)browsePtr);
+		return result;
+	}
+
+	internal unsafe static IOPCBrowse* GetBrowse(ATL.vf* browsePtr)
+	{
+		IOPCBrowse* result = *(IOPCBrowse**)browsePtr;
+		return result;
+	}
+
+	internal unsafe static IOPCBrowse** GetBrowseAddress(ATL.vf* browsePtr)
+	{
+		IOPCBrowse** result = (IOPCBrowse**)(void*)browsePtr;
+		return result;
+	}
+
+	internal unsafe static ATL.vg* GetBrowseAccess(ATL.vf* browsePtr)
+	{
+		ATL.vg* result = *(ATL.vg**)browsePtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsBrowseDifferent(ATL.vf* browsePtr, IOPCBrowse* pT)
+	{
+		bool result = !IsBrowseEqual(browsePtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.ue* InitPublicGroupsPtr(ATL.ue* publicGroupsPtr)
+	{
+		ClearPublicGroupsPtr((PublicGroupsRef*)publicGroupsPtr);
+		return publicGroupsPtr;
+	}
+
+	internal unsafe static IOPCServerPublicGroups* AssignPublicGroups(ATL.ue* publicGroupsPtr, IOPCServerPublicGroups* lp)
+	{
+		IOPCServerPublicGroups* result;
+		if (IsPublicGroupsDifferent((PublicGroupsRef*)publicGroupsPtr, lp))
+			result = (IOPCServerPublicGroups*)AtlComPtrAssign((IUnknown**)publicGroupsPtr, (IUnknown*)lp);
+		else
+			result = GetPublicGroups((PublicGroupsRef*)publicGroupsPtr);
+		return result;
+	}
+
+	internal unsafe static ATL.uf* InitAddressSpacePtr(ATL.uf* addressSpacePtr)
+	{
+		ClearAddressSpacePtr((ATL.vi*)addressSpacePtr);
+		return addressSpacePtr;
+	}
+
+	internal unsafe static IOPCBrowseServerAddressSpace* AssignAddressSpace(ATL.uf* addressSpacePtr, IOPCBrowseServerAddressSpace* lp)
+	{
+		IOPCBrowseServerAddressSpace* result;
+		if (IsAddressSpaceDifferent((ATL.vi*)addressSpacePtr, lp))
+			result = (IOPCBrowseServerAddressSpace*)AtlComPtrAssign((IUnknown**)addressSpacePtr, (IUnknown*)lp);
+		else
+			result = GetAddressSpace((ATL.vi*)addressSpacePtr);
+		return result;
+	}
+
+	internal unsafe static IOPCBrowseServerAddressSpace* GetAddressSpace(ATL.vi* addressSpacePtr)
+	{
+		IOPCBrowseServerAddressSpace* result = *(IOPCBrowseServerAddressSpace**)addressSpacePtr;
+		return result;
+	}
+
+	internal unsafe static IOPCBrowseServerAddressSpace** GetAddressSpaceAddress(ATL.vi* addressSpacePtr)
+	{
+		IOPCBrowseServerAddressSpace** result = (IOPCBrowseServerAddressSpace**)(void*)addressSpacePtr;
+		return result;
+	}
+
+	internal unsafe static ATL.vj* GetAddressSpaceAccess(ATL.vi* addressSpacePtr)
+	{
+		ATL.vj* result = *(ATL.vj**)addressSpacePtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsAddressSpaceDifferent(ATL.vi* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
+	{
+		bool result = !IsAddressSpaceEqual(addressSpacePtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.ug* InitItemIOPtr(ATL.ug* itemIOPtr)
+	{
+		ClearItemIOPtr((ATL.vk*)itemIOPtr);
+		return itemIOPtr;
+	}
+
+	internal unsafe static IOPCItemIO* AssignItemIO(ATL.ug* itemIOPtr, IOPCItemIO* lp)
+	{
+		IOPCItemIO* result;
+		if (IsItemIODifferent((ATL.vk*)itemIOPtr, lp))
+			result = (IOPCItemIO*)AtlComPtrAssign((IUnknown**)itemIOPtr, (IUnknown*)lp);
+		else
+			result = GetItemIO((ATL.vk*)itemIOPtr);
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsItemIODifferent(ATL.vk* itemIOPtr, IOPCItemIO* pT)
+	{
+		bool result = !IsItemIOEqual(itemIOPtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.uh* InitPersistFilePtr(ATL.uh* persistFilePtr)
+	{
+		ClearPersistFilePtr((PersistFileRef*)persistFilePtr);
+		return persistFilePtr;
+	}
+
+	internal unsafe static IPersistFile* AssignPersistFile(ATL.uh* persistFilePtr, IPersistFile* lp)
+	{
+		IPersistFile* result;
+		if (NotMatchesPersistFile((PersistFileRef*)persistFilePtr, lp))
+			result = (IPersistFile*)AtlComPtrAssign((IUnknown**)persistFilePtr, (IUnknown*)lp);
+		else
+			result = GetPersistFile((PersistFileRef*)persistFilePtr);
+		return result;
+	}
+
+	internal unsafe static ATL.ui* InitConnectionPointPtr(ATL.ui* connectionPointPtr)
+	{
+		ResetHandle((ConnectionPointRef*)connectionPointPtr);
+		return connectionPointPtr;
+	}
+
+	internal unsafe static IConnectionPoint* AssignConnectionPoint(ATL.ui* connectionPointPtr, IConnectionPoint* lp)
+	{
+		IConnectionPoint* result;
+		if (IsConnectionPointDifferent((ConnectionPointRef*)connectionPointPtr, lp))
+			result = (IConnectionPoint*)AtlComPtrAssign((IUnknown**)connectionPointPtr, (IUnknown*)lp);
+		else
+			result = GetHandle((ConnectionPointRef*)connectionPointPtr);
+		return result;
+	}
+
+	internal unsafe static IConnectionPoint* AssignConnectionPoint(ATL.ui* connectionPointPtr, ATL.ui* lp)
+	{
+		IConnectionPoint* result;
+		// The raw interface is read from lp and compared with the current one; the assignment runs
+		// only when they differ.
+		if (IsConnectionPointDifferent((ConnectionPointRef*)connectionPointPtr, GetHandle((ConnectionPointRef*)lp)))
+			result = (IConnectionPoint*)AtlComPtrAssign((IUnknown**)connectionPointPtr, (IUnknown*)GetHandle((ConnectionPointRef*)lp));
+		else
+			result = GetHandle((ConnectionPointRef*)connectionPointPtr);
+		return result;
+	}
+
+	internal unsafe static IConnectionPoint** GetConnectionPointAddress(ConnectionPointRef* connectionPointPtr)
+	{
+		IConnectionPoint** result = (IConnectionPoint**)(void*)connectionPointPtr;
+		return result;
+	}
+
+	internal unsafe static ATL.vn* GetConnectionPointAccess(ConnectionPointRef* connectionPointPtr)
+	{
+		ATL.vn* result = *(ATL.vn**)connectionPointPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsConnectionPointDifferent(ConnectionPointRef* connectionPointPtr, IConnectionPoint* pT)
+	{
+		bool result = !MatchesConnectionPoint(connectionPointPtr, pT);
+		return result;
+	}
+
+	internal unsafe static void SetIntValue(uj* map, uint* rValue)
+	{
+		if (map == null)
+			AfxThrowInvalidArgException();
+		// The value is stored under a key equal to itself, so the map serves as a set of values.
+		SetIntByKey((IntMap*)map, rValue, rValue);
+	}
+
+	internal unsafe static void SetLink(LinkHolder* links, COCKLink** rValue)
+	{
+		if (links == null)
+			AfxThrowInvalidArgException();
+		SetLinkValue(links, rValue);
+	}
+
+	internal unsafe static int IsLinkMapEmpty(LinkHolder* links)
+	{
+		if (links == null)
+			AfxThrowInvalidArgException();
+		// Returns 1 for empty and 0 otherwise, as an int rather than a bool.
+		bool flag = GetMapCount((LinkMap*)links) == 0;
+		return flag ? 1 : 0;
+	}
+
+	internal unsafe static void RemoveLink(LinkHolder* links, COCKLink** rValue)
+	{
+		if (links == null)
+			AfxThrowInvalidArgException();
+		// Removing a link that is not in the map counts as an invalid argument and throws instead
+		// of failing quietly.
+		if (TryRemoveLink(links, rValue) == 0)
+			AfxThrowInvalidArgException();
+	}
+
+	internal unsafe static void OnElementAdded(ul* queue, CallbackHolder* Element)
+	{
+		OnQueueElementAdded((ItemQueue*)queue, Element);
+		// Offset 128 holds an id that the queue counters report to; zero means no counter is
+		// attached, so the callbacks below only run the queue's own hook and report nothing.
+		if (*(int*)((byte*)queue + 128) != 0)
+			oye(*(int*)((byte*)queue + 128));
+	}
+
+	internal unsafe static void OnElementRemoved(ul* queue, CallbackHolder* Element)
+	{
+		OnQueueElementRemoved((ItemQueue*)queue, Element);
+		if (*(int*)((byte*)queue + 128) != 0)
+			oyd(*(int*)((byte*)queue + 128));
+	}
+
+	internal unsafe static void OnCountChanged(ul* queue, int OldValue)
+	{
+		OnQueueCountChanged((ItemQueue*)queue, OldValue);
+		if (*(int*)((byte*)queue + 128) != 0)
+			oyf(*(int*)((byte*)queue + 128), GetItemCount((ItemQueue*)queue) - OldValue);
+	}
+
+	internal unsafe static void OnStateChanged(ul* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
+	{
+		OnQueueStateChanged((ItemQueue*)queue, OldValue);
+	}
+
+	internal unsafe static void OnQueueStateChanged(ItemQueue* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+	}
+
+	internal unsafe static void SetMaxLength(ItemQueue* queue, int MaxLength)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+		// A maximum length below 1 is rejected before it is stored, so the stored limit is always
+		// at least 1.
+		bool isValid = MaxLength >= 1;
+		if (!isValid)
+			AfxThrowInvalidArgException();
+		*(int*)((byte*)queue + 116) = MaxLength;
+		// The half capacity is derived from the limit just stored at offset 116, so it must be
+		// recomputed after the write and not before.
+		SetHalfCapacity(queue);
+	}
+
+	internal unsafe static int TakeElement(ItemQueue* queue, uint Timeout, CallbackHolder* Element)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+		// The return value of the timed take is passed back unchanged, so callers can tell a
+		// timeout from a taken element.
+		int result = TryTakeTimed(queue, Timeout, Element);
+		return result;
+	}
+
+	internal unsafe static void SignalQueue(ItemQueue* queue)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+		nhk(queue);
+	}
+
+	internal unsafe static void OnQueueElementAdded(ItemQueue* queue, CallbackHolder* Element)
+	{
+	}
+
+	internal unsafe static void OnQueueElementRemoved(ItemQueue* queue, CallbackHolder* Element)
+	{
+	}
+
+	internal unsafe static void OnQueueCountChanged(ItemQueue* queue, int OldValue)
+	{
+		int count = GetItemCount(queue);
+		// Offset 124 is a high-water mark. It only ever rises, so it records the largest length
+		// the queue has reached since it was last reset elsewhere.
+		if (count > *(int*)((byte*)queue + 124))
+			*(int*)((byte*)queue + 124) = count;
+	}
+
+	internal unsafe static void OnElementAdded(um* queue, ObjectSlot* Element)
+	{
+		OnQueueElementAdded((ItemQueueAlt*)queue, Element);
+		if (*(int*)((byte*)queue + 128) != 0)
+			oye(*(int*)((byte*)queue + 128));
+	}
+
+	internal unsafe static void OnElementRemoved(um* queue, ObjectSlot* Element)
+	{
+		OnQueueElementRemoved((ItemQueueAlt*)queue, Element);
+		if (*(int*)((byte*)queue + 128) != 0)
+			oyd(*(int*)((byte*)queue + 128));
+	}
+
+	internal unsafe static void OnCountChanged(um* queue, int OldValue)
+	{
+		OnQueueCountChanged((ItemQueueAlt*)queue, OldValue);
+		if (*(int*)((byte*)queue + 128) != 0)
+			oyf(*(int*)((byte*)queue + 128), GetItemCountAlt((ItemQueueAlt*)queue) - OldValue);
+	}
+
+	internal unsafe static void OnStateChanged(um* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
+	{
+		OnQueueStateChanged((ItemQueueAlt*)queue, OldValue);
+	}
+
+	internal unsafe static void OnQueueStateChanged(ItemQueueAlt* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+	}
+
+	internal unsafe static void SetMaxLength(ItemQueueAlt* queue, int MaxLength)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+		bool isValid = MaxLength >= 1;
+		if (!isValid)
+			AfxThrowInvalidArgException();
+		*(int*)((byte*)queue + 116) = MaxLength;
+		SetHalfCapacityAlt(queue);
+	}
+
+	internal unsafe static int TakeElement(ItemQueueAlt* queue, uint Timeout, ObjectSlot* Element)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+		int result = TryTakeTimedAlt(queue, Timeout, Element);
+		return result;
+	}
+
+	internal unsafe static void SignalQueue(ItemQueueAlt* queue)
+	{
+		if (queue == null)
+			AfxThrowInvalidArgException();
+		nhs(queue);
+	}
+
+	internal unsafe static void OnQueueElementAdded(ItemQueueAlt* queue, ObjectSlot* Element)
+	{
+	}
+
+	internal unsafe static void OnQueueElementRemoved(ItemQueueAlt* queue, ObjectSlot* Element)
+	{
+	}
+
+	internal unsafe static void OnQueueCountChanged(ItemQueueAlt* queue, int OldValue)
+	{
+		int count = GetItemCountAlt(queue);
+		if (count > *(int*)((byte*)queue + 124))
+			*(int*)((byte*)queue + 124) = count;
+	}
+
+	internal unsafe static void StoreRequest(RequestHolder* requests, COCKTopicRequest* rValue)
+	{
+		if (requests == null)
+			AfxThrowInvalidArgException();
+		SetTopicRequest(requests, rValue);
+	}
+
+	internal unsafe static int IsRequestMapEmpty(RequestHolder* requests)
+	{
+		if (requests == null)
+			AfxThrowInvalidArgException();
+		bool flag = GetRequestCount((RequestMap*)requests) == 0;
+		return flag ? 1 : 0;
+	}
+
+	internal unsafe static RequestNode* InitRequest(RequestNode* node, COCKTopicRequest* p)
+	{
+		// The holder takes its own reference to p. A null p leaves the holder empty and takes no
+		// reference.
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)p;
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
+			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+		return (RequestNode*)(void*)node;
+	}
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	internal unsafe static RequestNode* InitRequest(RequestNode* node, RequestNode* p)
+	{
+		// Copy construction: both nodes refer to the same request afterwards, and each holds its
+		// own reference.
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)PeekRequest(p);
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
+			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+		return (RequestNode*)(void*)node;
+	}
+
+	internal unsafe static COCKTopicRequest* AssignRequest(RequestNode* node, RequestNode* p)
+	{
+		// The held reference is released before the new one is read and add-ref'd. After this the
+		// node owns exactly one reference, to whatever p holds, or none when p is empty.
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
+			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)PeekRequest(p);
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
+			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
+		return result;
+	}
+
+	internal unsafe static void ReleaseRequest(RequestNode* node)
+	{
+		// Release and zero only when something is held, so calling this twice, or on an empty
+		// holder, does nothing more.
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
+		{
+			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+			global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = 0;
+		}
+	}
+
+	internal unsafe static COCKTopicRequest* GetRequestChecked(RequestNode* node)
+	{
+		bool isSet = global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0;
+		COCKTopicRequest* result;
+		// Throws when the holder is empty instead of handing back a null request; GetRequest and
+		// PeekRequest return the raw value without this check.
+		if (!isSet)
+			AfxThrowInvalidArgException();
+		result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
+		return result;
+	}
+
+	internal unsafe static COCKTopicRequest* GetRequest(RequestNode* node)
+	{
+		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
+		return result;
+	}
+
+	internal unsafe static COCKTopicRequest* PeekRequest(RequestNode* node)
+	{
+		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
+		return result;
+	}
+
+	internal unsafe static ObjectSlot* AssignResponse(ObjectSlot* slot, COCKTopicResponse* p)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
+			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+		return (ObjectSlot*)(void*)slot;
+	}
+
+	internal unsafe static COCKTopicResponse* ReplaceTopicResponse(ObjectSlot* slot, COCKTopicResponse* p)
+	{
+		// Release the old response first and then add-ref the new one, so the slot never keeps an
+		// extra reference to its previous value.
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
+			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
+			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
+		return result;
+	}
+
+	internal unsafe static void ReleaseResponse(ObjectSlot* slot)
+	{
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
+		{
+			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+			global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = 0;
+		}
+	}
+
+	internal unsafe static COCKTopicResponse* GetResponseChecked(ObjectSlot* slot)
+	{
+		bool isSet = global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0;
+		COCKTopicResponse* result;
+		// Same rule as for requests: an empty slot throws here, while GetResponse and PeekResponse
+		// may return null.
+		if (!isSet)
+			AfxThrowInvalidArgException();
+		result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
+		return result;
+	}
+
+	internal unsafe static COCKTopicResponse* GetResponse(ObjectSlot* slot)
+	{
+		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
+		return result;
+	}
+
+	internal unsafe static COCKTopicResponse* PeekResponse(ObjectSlot* slot)
+	{
+		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
+		return result;
+	}
+
+	internal unsafe static uint AddRefLink(ATL.vu* link)
+	{
+		// The link's reference count lives at offset 12; the increment is interlocked, so
+		// concurrent add-refs are not lost.
+		uint result = IncrementRefCount((ATL.rk*)(void*)((byte*)link + 12));
+		return result;
+	}
+
+	internal unsafe static int QueryInterface(ATL.vu* link, _GUID* iid, void** ppvObject)
+	{
+		int result = QueryLinkInterface((COCKLink*)link, iid, ppvObject);
+		return result;
+	}
+
+	internal unsafe static ATL.up* InitEnumStringPtr(ATL.up* enumPtr)
+	{
+		ResetEnumHandle((EnumHandle*)enumPtr);
+		return enumPtr;
+	}
+
+	internal unsafe static IEnumString** GetEnumStringAddress(EnumHandle* enumPtr)
+	{
+		IEnumString** result = (IEnumString**)(void*)enumPtr;
+		return result;
+	}
+
+	internal unsafe static ATL.vw* GetEnumStringAccess(EnumHandle* enumPtr)
+	{
+		ATL.vw* result = *(ATL.vw**)enumPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsEnumStringDifferent(EnumHandle* enumPtr, IEnumString* pT)
+	{
+		bool result = !MatchesEnumString(enumPtr, pT);
+		return result;
+	}
+
+	internal unsafe static HandleHolder* InitHandle(HandleHolder* holder, char** p)
+	{
+		// Only the address is stored here and no reference is taken; FreeHandle is what releases
+		// it.
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) = (int)p;
+		return holder;
+	}
+
+	internal unsafe static void FreeHandle(HandleHolder* holder)
+	{
+		ReleaseHandle(holder);
+	}
+
+	internal unsafe static char** GetStringArray(HandleHolder* holder)
+	{
+		char** result = (char**)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder);
+		return result;
+	}
+
+	internal unsafe static CallbackHolder* AssignCallback(CallbackHolder* callback, COCKLinkCallback* p)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) = (int)p;
+		// The holder takes a reference to the callback, and ReleaseCallback gives it back.
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) != 0)
+			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
+		return (CallbackHolder*)(void*)callback;
+	}
+
+	internal unsafe static void ReleaseCallback(CallbackHolder* callback)
+	{
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) != 0)
+		{
+			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
+			global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) = 0;
+		}
+	}
+
+	internal unsafe static COCKLinkCallback* GetCallback(CallbackHolder* callback)
+	{
+		COCKLinkCallback* result = (COCKLinkCallback*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback);
+		return result;
+	}
+
+	internal unsafe static COCKLinkCallback* PeekCallback(CallbackHolder* callback)
+	{
+		COCKLinkCallback* result = (COCKLinkCallback*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback);
+		return result;
+	}
+
+	internal unsafe static ATL.vy* InitSectionGuard(ATL.vy* guard, ATL.rk* p)
+	{
+		if (p != null)
+			LeaveRkSection(p);
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard) = (int)p;
+		return guard;
+	}
+
+	internal unsafe static void ReleaseSectionGuard(ATL.vy* guard)
+	{
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard) != 0)
+			EnterRkCriticalSection((ATL.rk*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard));
+	}
+
+	internal unsafe static void SetArrayValue(ur* parameters, uint rValue)
+	{
+		if (parameters == null)
+			AfxThrowInvalidArgException();
+		// As with SetIntValue, the value is its own key.
+		SetArrayItem((ArrayMap*)parameters, rValue, rValue);
+	}
+
+	internal unsafe static void DestroyTopicWrapper(tw* wrapper)
+	{
+		// The embedded object starts at offset 8; its contents are released first and then the
+		// object base is torn down. Each destructor below follows that order: members first, base
+		// last.
+		ReleaseTopicWrapper((tw*)((byte*)wrapper + 8));
+		jpp((CObject*)((byte*)wrapper + 8));
+	}
+
+	internal unsafe static void DestroyElementList(ElementList* list)
+	{
+		mzf((ElementList*)((byte*)list + 128));
+		jpp((CObject*)((byte*)list + 128));
+	}
+
+	internal unsafe static void DestroyItemQueue(ItemQueue* queue)
+	{
+		ncm((ItemQueue*)((byte*)queue + 128));
+		jpp((CObject*)((byte*)queue + 128));
+	}
+
+	internal unsafe static void DestroyItemQueue(ItemQueueAlt* queue)
+	{
+		nda((ItemQueueAlt*)((byte*)queue + 128));
+		jpp((CObject*)((byte*)queue + 128));
+	}
+
+	internal unsafe static void DestroyLink(ATL.vu* link)
+	{
+		// Members are destroyed at their offsets within the link: 408, 460, 444, 424, and finally
+		// the base at 408.
+		ndz((ATL.vu*)((byte*)link + 408));
+		ClearOckLinkParameters((COCKLinkParameters*)((byte*)link + 460));
+		oxd((COPCGroupParameters*)((byte*)link + 444));
+		lpi((CResetable*)((byte*)link + 424));
+		jpp((CObject*)((byte*)link + 408));
+	}
+
+	internal unsafe static ATL.ht* ResetPointer(ATL.ht* pointer)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(pointer) = 0;
+		return pointer;
+	}
+
+	internal unsafe static uint IncrementRefCount(ATL.rk* counter)
+	{
+		// Returns the count after the increment.
+		uint result = InterlockedIncrementUint((int*)(void*)counter);
+		return result;
+	}
+
+	internal unsafe static uint DecrementRefCount(ATL.rk* counter)
+	{
+		uint result = jyv((int*)(void*)counter);
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool ContainsLink(ClientSink* sink, uint Handle)
+	{
+		if (sink == null)
+			AfxThrowInvalidArgException();
+		LockSink(sink);
+		// The handle lookup runs under the sink's critical section at offset 28, so a concurrent
+		// add or remove cannot change the table during the check.
+		bool flag = niz((LinkTable*)sink, Handle) != 0;
+		UnlockSink(sink);
+		return flag;
+	}
+
+	internal unsafe static void LockSink(ClientSink* sink)
+	{
+		pfs((CSynCriticalSection*)(void*)((byte*)sink + 28));
+	}
+
+	internal unsafe static void UnlockSink(ClientSink* sink)
+	{
+		pft((CSynCriticalSection*)(void*)((byte*)sink + 28));
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool ContainsTopic(ClientCallback* clientCallback, uint Handle)
+	{
+		if (clientCallback == null)
+			AfxThrowInvalidArgException();
+		LockCallback(clientCallback);
+		// Same locking pattern as ContainsLink, using the callback's critical section at offset
+		// 28.
+		bool flag = njc((TopicTable*)clientCallback, Handle) != 0;
+		UnlockCallback(clientCallback);
+		return flag;
+	}
+
+	internal unsafe static void LockCallback(ClientCallback* clientCallback)
+	{
+		pfs((CSynCriticalSection*)(void*)((byte*)clientCallback + 28));
+	}
+
+	internal unsafe static void UnlockCallback(ClientCallback* clientCallback)
+	{
+		pft((CSynCriticalSection*)(void*)((byte*)clientCallback + 28));
+	}
+
+	internal unsafe static void ReleaseKeyStore(CallbackKeyStore* store)
+	{
+		// The stored block is freed and the field zeroed, so a later release passes a zero value
+		// rather than the freed address.
+		qje((void*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(store));
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(store) = 0;
+	}
+
+	[global::System.Runtime.CompilerServices.SpecialName]
+	internal unsafe static TopicHolder* AssignTopicRef(TopicHolder* holder, TopicHolder* p)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) = (int)PeekTopicRef(p);
+		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) != 0)
+			nft(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) + 212);
+		return (TopicHolder*)(void*)holder;
+	}
+
+	internal unsafe static int GetTopic(tx* topics, COCKTopic* rValue)
+	{
+		if (topics == null)
+			AfxThrowInvalidArgException();
+		int result = njh((KeyedTable*)topics, rValue);
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsElementListEmpty(ElementList* list)
+	{
+		if (list == null)
+			AfxThrowInvalidArgException();
+		bool result = IsListEmpty((NodeList3*)((byte*)list + 12)) != 0;
+		return result;
+	}
+
+	internal unsafe static int GetElementCount(ElementList* list)
+	{
+		if (list == null)
+			AfxThrowInvalidArgException();
+		int result = GetListCount((NodeList3*)((byte*)list + 12));
+		return result;
+	}
+
+	internal unsafe static void LockElementList(ElementList* list)
+	{
+		pfs((CSynCriticalSection*)(void*)((byte*)list + 80));
+		if ((long)((byte*)list + 12) == 0)
+			AfxThrowInvalidArgException();
+	}
+
+	internal unsafe static void UnlockElementList(ElementList* list)
+	{
+		if ((long)((byte*)list + 12) == 0)
+			AfxThrowInvalidArgException();
+		pft((CSynCriticalSection*)(void*)((byte*)list + 80));
+	}
+
+	internal unsafe static void HalveNormalLength(ElementList* list)
+	{
+		// Integer division: a limit of 7 gives a normal length of 3, and a limit of 1 gives 0.
+		SetNormalLengthUv(list, *(int*)((byte*)list + 116) / 2);
+	}
+
+	internal unsafe static ATL.uw* ClearServerPtr(ATL.uw* serverPtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(serverPtr) = 0;
+		return serverPtr;
+	}
+
+	internal unsafe static ATL.uy* ClearCommonPtr(ATL.uy* commonPtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(commonPtr) = 0;
+		return commonPtr;
+	}
+
+	internal unsafe static IOPCCommon* GetCommon(ATL.uy* commonPtr)
+	{
+		IOPCCommon* result = *(IOPCCommon**)commonPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsCommonEqual(ATL.uy* commonPtr, IOPCCommon* pT)
+	{
+		bool result = (nint)(*(IOPCCommon**)commonPtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static ATL.va* ClearContainerPtr(ATL.va* containerPtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(containerPtr) = 0;
+		return containerPtr;
+	}
+
+	internal unsafe static IConnectionPointContainer* GetContainer(ATL.va* containerPtr)
+	{
+		IConnectionPointContainer* result = *(IConnectionPointContainer**)containerPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsContainerEqual(ATL.va* containerPtr, IConnectionPointContainer* pT)
+	{
+		bool result = (nint)(*(IConnectionPointContainer**)containerPtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static ATL.vd* ClearPropertiesPtr(ATL.vd* propertiesPtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(propertiesPtr) = 0;
+		return propertiesPtr;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsPropertiesEqual(ATL.vd* propertiesPtr, IOPCItemProperties* pT)
+	{
+		bool result = (nint)(*(IOPCItemProperties**)propertiesPtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static ATL.vf* ClearBrowsePtr(ATL.vf* browsePtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(browsePtr) = 0;
+		return browsePtr;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsBrowseEqual(ATL.vf* browsePtr, IOPCBrowse* pT)
+	{
+		bool result = (nint)(*(IOPCBrowse**)browsePtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static PublicGroupsRef* ClearPublicGroupsPtr(PublicGroupsRef* publicGroupsPtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(publicGroupsPtr) = 0;
+		return publicGroupsPtr;
+	}
+
+	internal unsafe static IOPCServerPublicGroups* GetPublicGroups(PublicGroupsRef* publicGroupsPtr)
+	{
+		IOPCServerPublicGroups* result = *(IOPCServerPublicGroups**)publicGroupsPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsPublicGroupsDifferent(PublicGroupsRef* publicGroupsPtr, IOPCServerPublicGroups* pT)
+	{
+		bool result = !MatchesPublicGroups(publicGroupsPtr, pT);
+		return result;
+	}
+
+	internal unsafe static ATL.vi* ClearAddressSpacePtr(ATL.vi* addressSpacePtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(addressSpacePtr) = 0;
+		return addressSpacePtr;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsAddressSpaceEqual(ATL.vi* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
+	{
+		bool result = (nint)(*(IOPCBrowseServerAddressSpace**)addressSpacePtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static ATL.vk* ClearItemIOPtr(ATL.vk* itemIOPtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(itemIOPtr) = 0;
+		return itemIOPtr;
+	}
+
+	internal unsafe static IOPCItemIO* GetItemIO(ATL.vk* itemIOPtr)
+	{
+		IOPCItemIO* result = *(IOPCItemIO**)itemIOPtr;
+		return result;
+	}
+
+	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool IsItemIOEqual(ATL.vk* itemIOPtr, IOPCItemIO* pT)
+	{
+		bool result = (nint)(*(IOPCItemIO**)itemIOPtr) == (nint)pT;
+		return result;
+	}
+
+	internal unsafe static PersistFileRef* ClearPersistFilePtr(PersistFileRef* persistFilePtr)
+	{
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(persistFilePtr) = 0;
+		return persistFilePtr;
+	}
+
+	internal unsafe static IPersistFile* GetPersistFile(PersistFileRef* persistFilePtr)
+	{
+		IPersistFile* result = *(IPersistFile**)persistFilePtr;
+		return result;
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Windows;
+using System.Windows.Forms;
+using Application = System.Windows.Application;
+using Messagebox = System.Windows.Forms.MessageBox;
+using Velnoza.Wpf.Localization;
+namespace MbusOpcServerInterface
+{
+    public static class ErrorHandling
+    {
+        /// <summary>
+        /// The exception is not shown or logged; the user only sees a generic localized error
+        /// message.
+        /// </summary>
+        public static void HandleException(Exception ex)
+        {
+            Dialogs.ShowError(ResourceLanguageHandler.getValue(ResourceConstants.ERRORINFO), ResourceLanguageHandler.getValue(ResourceConstants.ERRORTITLE));
+        }
+    }
+}
