@@ -8,7 +8,7 @@ namespace BriviNex.EasyOpc.DataAccess
         /// <summary>
         /// Uncertain
         /// </summary>
-        Uncertain = 0, 
+        Uncertain = 1, 
         /// <summary>
         /// Bad
         /// </summary>
