@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace MbusOpcServerInterface
+{
+    /// <summary>
+    /// The row container of MyListView.
+    /// </summary>
+    public class MyListViewItem : ListViewItem
+    {
+    }
+}
