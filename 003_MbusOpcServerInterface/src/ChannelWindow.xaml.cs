@@ -387,9 +387,9 @@ namespace MbusOpcServerInterface
             notifyObservers(ApplicationModel.Actions.CUT, selectedItems);
         }
 
-        public IList<Object> getSelectedChannels()
+        public List<Object> getSelectedChannels()
         {
-            return this.ChannelPropertiesList.SelectedItems as IList<Object>;
+            return this.ChannelPropertiesList.SelectedItems.Cast<Object>().ToList();
         }
 
         #endregion

@@ -443,10 +443,9 @@ namespace MbusOpcServerInterface
         }
         
         //Returns all the selected devices and groups.
-        public ICollection getSelectedDevicesAndGroups()
+        public List<object> getSelectedDevicesAndGroups()
         {
-            // Returns the live selection collection, which changes as the user selects.
-            return DevicePropertiesList.SelectedItems;
+            return DevicePropertiesList.SelectedItems.Cast<object>().ToList();
         }
 
         public List<DeviceModel> getSelectedDevices()

@@ -2197,7 +2197,7 @@ namespace MbusOpcServerInterface {
         }
 
         private void newChannel() {
-            if (ApplicationModel.CurrentProjectType == ProjectType.None) {
+            if (ApplicationModel.CurrentProjectType == ProjectType.Unspecified) {
                 Dialogs.ShowError(ResourceLanguageHandler.getValue(405));
                 return;
             }
