@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections.Generic;
-using Piigab.Wpf.Localization;
+using Velnoza.Wpf.Localization;
 using AvalonDock;
 
 namespace MbusOpcServerInterface

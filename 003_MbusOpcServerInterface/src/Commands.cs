@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using AvalonDock;
 using MbusOpcServerInterface;
-using OPCAEHelper;
 using System.ServiceProcess;
 using System.Diagnostics;
 using System.Linq;

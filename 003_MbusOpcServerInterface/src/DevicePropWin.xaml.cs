@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 
-using NPAPI;
 using AvalonDock;
 using System.Linq;
 using Velnoza.Wpf.Localization;

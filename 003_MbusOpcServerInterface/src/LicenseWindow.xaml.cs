@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Microsoft.Win32;
-using GarvoLio;
 using System.Threading;
 using System.Globalization;
 

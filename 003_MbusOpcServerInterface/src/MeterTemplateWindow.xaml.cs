@@ -79,7 +79,7 @@ namespace MbusOpcServerInterface
 
             _ViewModel.Import();
             notifyObservers(ApplicationModel.Actions.UPDATE_VIEW, null);
-            notifyObservers(ApplicationModel.Actions.DISPLAY_IN_STATUSBAR, Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(1527) + _ViewModel.SelectedTemplate);
+            notifyObservers(ApplicationModel.Actions.DISPLAY_IN_STATUSBAR, Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(1527) + _ViewModel.SelectedTemplate);
         }
         
         string helpid = "HM_UI_Menus_Template";
@@ -105,7 +105,7 @@ namespace MbusOpcServerInterface
             }
             catch
             {
-                Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(252));
+                Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(252));
             }
         }
 
@@ -157,7 +157,7 @@ namespace MbusOpcServerInterface
                 // after the dialog closes.
                 Directory.SetCurrentDirectory(_ViewModel.PathTemplates);
                 System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog();
-                folderDialog.Description = Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(1231);
+                folderDialog.Description = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(1231);
                 folderDialog.ShowNewFolderButton = false;
 
                 System.Windows.Forms.DialogResult resultDialog = folderDialog.ShowDialog();

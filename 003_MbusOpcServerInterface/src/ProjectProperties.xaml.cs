@@ -7,8 +7,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using AvalonDock;
-using GarvoLio;
-using GarvoLio.VM;
 
 namespace MbusOpcServerInterface
 {

@@ -10,14 +10,11 @@ namespace MbusOpcServerInterface
     using System.Windows.Documents;
     using System.Windows.Input;
 
-    using Piigab.Wpf.Localization;
+    using Velnoza.Wpf.Localization;
     using System.Windows.Controls.Primitives;
     using System.Threading;
     using AvalonDock;
     using MbusOpcServerInterface;
-    using MbusOpcServer.Utils;
-    using OPCAEHelper;
-    using MbusOpcServer.OpcInterface;
 
     /// <summary>
     /// Interaction logic for RootPropWin.xaml

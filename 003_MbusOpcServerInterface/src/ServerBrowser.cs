@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using AvalonDock;
-using Piigab.Wpf.Localization;
+using Velnoza.Wpf.Localization;
 using System.Windows.Input;
 using System.Collections.Generic;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Media.Imaging;
 using BriviNex.EasyOpc.DataAccess;
-using Piigab.Wpf.Localization;
+using Velnoza.Wpf.Localization;
 namespace MbusOpcServerInterface
 {
     /// <summary>

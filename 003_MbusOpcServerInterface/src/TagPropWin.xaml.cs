@@ -314,9 +314,9 @@ namespace MbusOpcServerInterface
             TextBoxChannelName.Text = channelName;
             TextBoxGroupName.Text = groupName;
             // The proposed name is derived from the localized default tag name.
-            TextBoxTagName.Text = tag.genNextNewNr(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(821));
-            Title = Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(821);
-            ApplyAddButton.Content = Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(500);
+            TextBoxTagName.Text = tag.genNextNewNr(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(821));
+            Title = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(821);
+            ApplyAddButton.Content = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(500);
 
             isNew = true;
             // OK stays hidden until the new tag has been added once by the first apply.
@@ -784,11 +784,11 @@ namespace MbusOpcServerInterface
                 {
                     if (duplicateName)
                     {
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(485) + " " + TextBoxGroupName.Text + " " + Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(481));
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(485) + " " + TextBoxGroupName.Text + " " + Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(481));
                     }
                     else
                     {
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(482));
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(482));
                     }
                     return;
                 }
@@ -925,10 +925,10 @@ namespace MbusOpcServerInterface
 
                 OkButton.Visibility = System.Windows.Visibility.Visible;
                 notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, this);
-                notifyObservers(ApplicationModel.Actions.DISPLAY_IN_STATUSBAR, Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(1528));
+                notifyObservers(ApplicationModel.Actions.DISPLAY_IN_STATUSBAR, Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(1528));
             }
             isNew = false;
-            ApplyAddButton.Content = Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(15);
+            ApplyAddButton.Content = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(15);
             notifyObservers(ApplicationModel.Actions.UPDATE_TAGLIST, null);            
 
             applySuceeded = true;

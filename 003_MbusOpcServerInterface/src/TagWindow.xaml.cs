@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using AvalonDock;
 using MbusOpcServerInterface.Properties;
-using Piigab.Wpf.Localization;
+using Velnoza.Wpf.Localization;
 using System.Windows.Controls;
 using System.Xml.Linq;
 

@@ -106,10 +106,10 @@ namespace MbusOpcServerInterface
             {
                 if(_ConflictFound)
                 {
-                    return Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2502);
+                    return Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2502);
                 }
 
-                return Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2501);
+                return Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2501);
             }
             set
             {

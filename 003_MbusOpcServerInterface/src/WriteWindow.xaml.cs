@@ -74,19 +74,19 @@ namespace MbusOpcServerInterface
                 {
 
                     case 15:
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2421) + "\n" + e.Message);
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2421) + "\n" + e.Message);
                         break;
                     case 24:
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2422) + "\n" + e.Message);
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2422) + "\n" + e.Message);
                         break;
                     case 32:
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2423) + "\n" + e.Message);
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2423) + "\n" + e.Message);
                         break;
                     case 39:
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2424) + "\n" + e.Message);
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2424) + "\n" + e.Message);
                         break;
                     default:
-                        Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2420) + "\n" + e.Message);
+                        Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2420) + "\n" + e.Message);
                         break;
                 }
 
@@ -95,7 +95,7 @@ namespace MbusOpcServerInterface
             {
                 // Any failure that is not an OpcException, such as a missing server descriptor, is
                 // reported with its base exception appended.
-                Dialogs.ShowError(Piigab.Wpf.Localization.ResourceLanguageHandler.getValue(2425) + "\n" + e.Message + " " + e.GetBaseException());
+                Dialogs.ShowError(Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(2425) + "\n" + e.Message + " " + e.GetBaseException());
             }
         }
     }
