@@ -466,9 +466,9 @@ namespace MbusOpcServerInterface
         public static void AddUndoObject(UndoObject uo)
         {
             obs.notifyObservers(ApplicationModel.Actions.UNDO_OBJECT_ADDED, null);
-            // Adding a new action tells observers to clear redo, but redoObjects itself is never
-            // cleared here.
+            // A new action ends the redo history.
             obs.notifyObservers(ApplicationModel.Actions.CLEAR_REDO, null);
+            redoObjects.Clear();
 
             if (undoObjects.Count > 10)
                 undoObjects.RemoveLast();
@@ -479,6 +479,7 @@ namespace MbusOpcServerInterface
         public static void ClearUndoObjects()
         {
             undoObjects.Clear();
+            redoObjects.Clear();
         }
 
         public static void Undo()

@@ -20,6 +20,7 @@ namespace MbusOpcServerInterface
         {
             // The text is stored exactly as typed, an empty string included.
             ApplicationModel.MainProject.Version = textBox1.Text;
+            ApplicationModel.IsModified = true;
             this.Close();
         }
 

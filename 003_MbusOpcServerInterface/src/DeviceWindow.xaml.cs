@@ -504,18 +504,18 @@ namespace MbusOpcServerInterface
         }
 
         /// <summary>
-        /// The selection is cast to DeviceModel, but this entry is offered only when a group is
-        /// selected, so it throws for groups.
+        /// This entry is offered only when a group is selected; it sends {channel, group}, as the
+        /// other panes do.
         /// </summary>
         private void ImportTplClick_Click(object sender, RoutedEventArgs e)
         {
             object[] parameters = new object[2];
-            parameters[0] = DevicePropertiesList.SelectedItem;
-            ChannelModel chnl = ApplicationModel.MainContainer.Root.GetChannel(((DeviceModel)DevicePropertiesList.SelectedItem).ChannelName);
-            // If the channel is not found, the second parameter stays null.
+            parameters[1] = DevicePropertiesList.SelectedItem;
+            ChannelModel chnl = ApplicationModel.MainContainer.Root.GetChannel(((GroupModel)DevicePropertiesList.SelectedItem).ChannelName);
+            // If the channel is not found, the first parameter stays null.
             if (chnl != null)
             {
-                parameters[1] = chnl;
+                parameters[0] = chnl;
             }
             notifyObservers(ApplicationModel.Actions.LOAD_TEMPLATE, parameters);
         }

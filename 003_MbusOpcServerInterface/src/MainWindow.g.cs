@@ -688,7 +688,6 @@ namespace MbusOpcServerInterface {
         }
 
         public void menu_file_exit_Click(object sender, RoutedEventArgs e) {
-            finalizeApplication();
             Close();
         }
 
@@ -785,7 +784,7 @@ namespace MbusOpcServerInterface {
                         string deviceName = ((DeviceModel)item).DeviceName;
                         string channelName = ((DeviceModel)item).ChannelName;
                         string groupName = ((DeviceModel)item).GroupName;
-                        if (groupName != "" || ApplicationModel.MainContainer.Root.GetChannel(channelName).ContainsGroup(groupName)) {
+                        if (groupName != "" && ApplicationModel.MainContainer.Root.GetChannel(channelName).ContainsGroup(groupName)) {
                             ApplicationModel.MainContainer.Root.GetChannel(channelName).GetGroup(groupName).RemoveDevice(deviceName);
                         } else {
                             ApplicationModel.MainContainer.Root.GetChannel(channelName).RemoveDevice(deviceName);
@@ -797,7 +796,7 @@ namespace MbusOpcServerInterface {
                         string tagChannelName = ((TagModel)item).ChannelName;
                         string tagGroupName = ((TagModel)item).GroupName;
                         string tagName = ((TagModel)item).TagName;
-                        if (tagGroupName != "" || ApplicationModel.MainContainer.Root.GetChannel(tagChannelName).ContainsGroup(tagGroupName)) {
+                        if (tagGroupName != "" && ApplicationModel.MainContainer.Root.GetChannel(tagChannelName).ContainsGroup(tagGroupName)) {
                             ApplicationModel.MainContainer.Root.GetChannel(tagChannelName).GetGroup(tagGroupName).GetDevice(tagDeviceName).RemoveTag(tagName);
                         } else {
                             ApplicationModel.MainContainer.Root.GetChannel(tagChannelName).GetDevice(tagDeviceName).RemoveTag(tagName);
@@ -1461,6 +1460,7 @@ namespace MbusOpcServerInterface {
         }
 
         private void ClearUndoAndRedo() {
+            ApplicationModel.ClearUndoObjects();
             nrUndos = 0;
             nrRedos = 0;
             UpdateRedo();
@@ -1781,8 +1781,8 @@ namespace MbusOpcServerInterface {
             ApplicationModel.ProjectExists = false;
             ProjectHandler project = new ProjectHandler();
             project.addObserver(this);
-            ApplicationModel.MainProjectName = ResourceLanguageHandler.getValue(301);
             ApplicationModel.MainProject = project;
+            ApplicationModel.MainProjectName = ResourceLanguageHandler.getValue(301);
             ProjectProperties projectProperties = new ProjectProperties();
             projectProperties.addObserver(this);
             propsWin = projectProperties;

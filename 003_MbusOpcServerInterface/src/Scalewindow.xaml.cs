@@ -80,6 +80,7 @@ namespace MbusOpcServerInterface
             _OriginalTag.RawZeroScale = RawTextBoxMin.Text;
             _OriginalTag.EngFullScale = TagTextBoxMax.Text;
             _OriginalTag.EngZeroScale = TagTextBoxMin.Text;
+            ApplicationModel.IsModified = true;
 
             applySuceeded = true;
         }

@@ -767,10 +767,9 @@ namespace MbusOpcServerInterface
             if (tag.TagName != TextBoxTagName.Text)
             {
                 bool duplicateName = false;
-                // A non-empty group name, or a group the channel already knows, means the device
-                // is looked up inside that group; otherwise it is looked up directly under the
-                // channel.
-                if (tag.GroupName != "" || ApplicationModel.MainContainer.Root.GetChannel(tag.ChannelName).ContainsGroup(tag.GroupName))
+                // A non-empty group name that the channel knows means the device is looked up
+                // inside that group; otherwise it is looked up directly under the channel.
+                if (tag.GroupName != "" && ApplicationModel.MainContainer.Root.GetChannel(tag.ChannelName).ContainsGroup(tag.GroupName))
                 {
                     duplicateName = ApplicationModel.MainContainer.Root.GetChannel(tag.ChannelName).GetGroup(tag.GroupName).GetDevice(tag.DeviceName).ContainsTag(TextBoxTagName.Text);
                 }
@@ -1011,7 +1010,7 @@ namespace MbusOpcServerInterface
                 {
                     ///string (ascii)
                     case 5:
-                        string tagType = TagTypeBox.SelectedValue.ToString().ToLower();
+                        string tagType = _SelectedTagType.Description.ToLower();
                         if (tagType == "manufacturer specific")
                         {
                             NrOfBytesTextBox.Text = tag.Option2;
@@ -1019,7 +1018,7 @@ namespace MbusOpcServerInterface
                         break;
                     ///bit array
                     case 6:
-                        if (TagTypeBox.SelectedValue.ToString().ToLower() == "manufacturer specific")
+                        if (_SelectedTagType.Description.ToLower() == "manufacturer specific")
                         {
                             
                             try

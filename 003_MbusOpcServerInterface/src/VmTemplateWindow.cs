@@ -617,7 +617,7 @@ namespace MbusOpcServerInterface
         {
             try
             {
-                _Device.TemplateDescription = TemplateDescription;
+                _Device.TemplateDescription = NewTemplateDesc;
                 if (dii != null)
                 {
                     string templateName = _PathTemplates + "\\" + dii.Name + "\\" + NewTemplateName + ".tpl";

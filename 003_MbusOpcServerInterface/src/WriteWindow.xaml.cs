@@ -66,9 +66,9 @@ namespace MbusOpcServerInterface
             }
             catch (BriviNex.EasyOpc.OpcException e)
             {
-                // Offsetting the error code maps the server's error range onto small case numbers;
-                // any code not listed falls to the generic message.
-                uint res = (uint)(e.ErrorCode + 0x3FFBF000);
+                // Subtracting the 0xC0040000 error base maps the server's error range onto small case
+                // numbers, as TagModel.Write does; any code not listed falls to the generic message.
+                uint res = (uint)(e.ErrorCode - unchecked((int)0xC0040000));
 
                 switch (res)
                 {

@@ -247,6 +247,7 @@ namespace MbusOpcServerInterface.CSVParser
                             cgrm.ObjectTag = row[0];
                             cgrm.ChannelName = row[1];
                             cgrm.GroupName = row[2];
+                            cgrm.Description = row[7];
                             cgrm.Retries = row[8];
                             cgrm.Timeout = row[9];
                             cgrm.RestartTime = row[10];
@@ -472,10 +473,10 @@ namespace MbusOpcServerInterface.CSVParser
                         tm.ExpectedDataType = row[36];
                         tm.CiDibVib = row[37];
                         if (ApplicationModel.IsModBus) {
-                            // Registers are read only when column 36 is non-empty. A row with
-                            // fewer than 40 cells or non-numeric values leaves the register unset
-                            // and is ignored silently.
-                            if (row[36] != "") {
+                            // Registers are read only when the register column 38 is non-empty.
+                            // A row with fewer than 40 cells or non-numeric values leaves the
+                            // register unset and is ignored silently.
+                            if (row[38] != "") {
                                 try {
                                     int rNr = Int32.Parse(row[38]) + modBusOffset;
                                     tm.ModBusRegister = rNr.ToString();
