@@ -348,7 +348,7 @@ internal unsafe static void* DeleteRequestNode(RequestNode* element, uint flags)
 {
 	DestroyRequestNode(element);
 	if ((flags & 1) != 0)
-		delete(element);
+		jqv(element);
 	void* value = element;
 	return value;
 }
@@ -363,7 +363,7 @@ internal unsafe static void* DeleteCallbackHolder(CallbackHolder* element, uint 
 {
 	DestroyCallbackHolder(element);
 	if ((flags & 1) != 0)
-		delete(element);
+		jqv(element);
 	void* value = element;
 	return value;
 }
@@ -372,7 +372,7 @@ internal unsafe static void* DeleteObjectSlot(ObjectSlot* element, uint flags)
 {
 	DestroyObjectSlot(element);
 	if ((flags & 1) != 0)
-		delete(element);
+		jqv(element);
 	void* value = element;
 	return value;
 }
@@ -781,7 +781,7 @@ internal unsafe static LinkTable.CPair* ConstructLinkTablePair(LinkTable.CPair* 
 internal unsafe static TopicTable.CPair* ConstructTopicTablePair(TopicTable.CPair* pKeyVal, uint keyval)
 {
 	*(int*) pKeyVal = (int) keyval;
-	AssignTopicRef((TopicHolder*) (TopicTable.CPair*) ((nuint) pKeyVal + 4 /* 0x4 */), null);
+	AssignTopicRef((TopicHolder*) (TopicTable.CPair*) ((nuint) pKeyVal + 4 /* 0x4 */), (COCKTopic*)null);
 	return pKeyVal;
 }
 
@@ -845,7 +845,7 @@ internal unsafe static int IsSameRequest(RequestNode* pElement1, COCKTopicReques
 	int value;
 	if (pElement1 == null || pElement2 == null)
 		AfxThrowInvalidArgException();
-	if ((nint) GetRequest(pElement1) == (nint) *pElement2)
+	if ((nint) GetRequest(pElement1) == (nint) (*pElement2))
 		value = 1;
 	else
 		value = 0;
@@ -1058,7 +1058,7 @@ internal unsafe static void DisposeConsumer(COCKConsumer* consumer)
 {
 	// Members are torn down in the order shown, from offset 572 down to 400. The base object at
 	// 380 is disposed last, after everything built on it.
-	DisposeConsumerBase((COCKConsumer*) ((nuint) consumer + 380 /* 0x17c */));
+	DisposeConsumerBase((ClientTopicSet*) ((nuint) consumer + 380 /* 0x17c */));
 	ClearOckTopicParameters((COCKTopicParameters*) ((nuint) consumer + 572 /* 0x23c */));
 	ClearGroupParameters((COPCGroupParameters*) ((nuint) consumer + 556 /* 0x22c */));
 	ClearOckLinkParameters((COCKLinkParameters*) ((nuint) consumer + 536 /* 0x218 */));

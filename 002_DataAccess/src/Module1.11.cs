@@ -846,7 +846,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void ReleaseBuffer(ATL.BufferHolder* a) {
-        ResetRhHolder((ATL.BufferHolderBase*)a);
+        ResetRhHolder((ATL.rh*)a);
     }
 
     /// <summary>
@@ -943,7 +943,7 @@ internal partial class Module1 {
             AfxThrowInvalidArgException();
         }
         SetClientHandle(pTopic, GetTopicHandle(client, pTopic));
-        if (FindTopic((TopicSet*)((nint)a + 232), pTopic) != 0) {
+        if (ContainsTopic((TopicSet*)((nint)a + 232), pTopic) != 0) {
             AfxThrowInvalidArgException();
         }
         SetTxTopicChecked((TopicSet*)((nint)a + 232), pTopic);
@@ -1114,7 +1114,7 @@ internal partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsDifferentStream(ATL.StreamPtr* a, IStream* pT) {
-        return !IsSameStream(a, pT);
+        return !IsSameStream((StreamRef*)a, pT);
     }
 
     internal static unsafe ATL.ServerPtr* InitTzBase(ATL.ServerPtr* a, int nNull) {

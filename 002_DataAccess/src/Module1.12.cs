@@ -170,7 +170,7 @@ internal unsafe partial class Module1
     internal static ItemResponseTable.CPair* InitObjectKeyPair(ItemResponseTable.CPair* pair, uint keyval)
     {
         *(int*)pair = (int)keyval;
-        AssignResponse((ObjectSlot*)((IntPtr)(void*)pair + 1 * 4), null);
+        AssignResponse((ObjectSlot*)((IntPtr)(void*)pair + 1 * 4), (COCKTopicResponse*)null);
         return pair;
     }
 
@@ -306,7 +306,7 @@ internal unsafe partial class Module1
         }
         // This returns storage inside the callback itself, so the pointer is valid only while the
         // callback lives.
-        return GetUsHandle((ATL.CallbackKeyStore*)((IntPtr)(void*)callback + 8 * 4));
+        return GetUsHandle((CallbackKeyStore*)((IntPtr)(void*)callback + 8 * 4));
     }
 
     internal static uint GetCallbackFlags(COCKLinkCallback* callback)
@@ -381,7 +381,7 @@ internal unsafe partial class Module1
         return (uint)(*(int*)((IntPtr)(void*)callback + 4 * 4));
     }
 
-    internal static ATL.CComVariant* GetCallbackVariant(COCKLinkCallback* callback)
+    internal static CComVariant* GetCallbackVariant(COCKLinkCallback* callback)
     {
         if (callback == null)
         {
@@ -586,7 +586,7 @@ internal unsafe partial class Module1
         // Assigning null releases the held server list before the adjacent field holder is
         // released.
         AssignServerList((ATL.ServerListPtr*)((IntPtr)(void*)machine + 59 * 4), null);
-        ReleaseMachineField((ATL.MachineFieldHolder*)((IntPtr)(void*)machine + 59 * 4 + 1 * 4));
+        ReleaseMachineField((MachineFieldHolder*)((IntPtr)(void*)machine + 59 * 4 + 1 * 4));
     }
 
     internal static void ResetMachineState(COCKMachine* machine)
@@ -1213,9 +1213,9 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static CComVariantPlus* AssignVariant(CComVariantPlus* variant, ATL.CComVariant* varSrc)
+    internal static CComVariantPlus* AssignVariant(CComVariantPlus* variant, CComVariant* varSrc)
     {
-        CopyVariant((ATL.CComVariant*)variant, varSrc);
+        CopyVariant((CComVariant*)variant, varSrc);
         return variant;
     }
 
@@ -1226,7 +1226,7 @@ internal unsafe partial class Module1
 
     internal static void ClearVariantPlus(CComVariantPlus* variant)
     {
-        ClearVariant((ATL.CComVariant*)variant);
+        ClearVariant((CComVariant*)variant);
     }
 
     internal static void ValidateTopicDynamics(COCKTopicDynamics* dynamics, int OldValue)

@@ -79,10 +79,10 @@ internal partial class Module1
 
     internal static unsafe void ReleaseHandle(ATL.FreeThreadHolder* a)
     {
-        kok((ATL.MachineFieldHolder*)a);
+        kok((MachineFieldHolder*)a);
     }
 
-    internal static unsafe ATL.BstrHolder* AssignBstr(ATL.BstrHolder* a, ATL.BstrHolder* src)
+    internal static unsafe BstrHolder* AssignBstr(BstrHolder* a, BstrHolder* src)
     {
         *(int*)a = (int)CopyBstr(src);
         // The copy came back empty even though the source held a string, which means the
@@ -95,7 +95,7 @@ internal partial class Module1
         return a;
     }
 
-    internal static unsafe char* CopyBstr(ATL.BstrHolder* a)
+    internal static unsafe char* CopyBstr(BstrHolder* a)
     {
         char* _;
         if (jpt(a))
@@ -131,7 +131,7 @@ internal partial class Module1
 
     internal static unsafe CArchive* CopyArchiveState(CArchive* a, CArchive* arSrc)
     {
-        qjt((ATL.NativeMovable*)((nint)a + 20L));
+        qjt((NativeMovable*)((nint)a + 20L));
         return a;
     }
 
@@ -142,7 +142,7 @@ internal partial class Module1
 
     internal static unsafe ATL.FreeThreadHolder* AttachInterface(ATL.FreeThreadHolder* a, IUnknown* lp)
     {
-        kol((ATL.MachineFieldHolder*)a, lp);
+        kol((MachineFieldHolder*)a, lp);
         return a;
     }
 

@@ -162,7 +162,7 @@ internal partial class Module1 {
         if (pvarg == null) {
             ThrowHResult(-2147467259);
         }
-        return ReadVariantFromStream((ATL.CComVariant*)pvarg, pStream, (ushort)0);
+        return ReadVariantFromStream((CComVariant*)pvarg, pStream, (ushort)0);
     }
     internal static unsafe int WriteToStream(IStream* pStream, tagVARIANT* pvarg) {
         if (pStream == null) {
@@ -171,7 +171,7 @@ internal partial class Module1 {
         if (pvarg == null) {
             ThrowHResult(-2147467259);
         }
-        return WriteVariantToStream((ATL.CComVariant*)pvarg, pStream);
+        return WriteVariantToStream((CComVariant*)pvarg, pStream);
     }
     internal static unsafe void ClearStringBuffer(ATL.rf* buffer) {
         FreeHqHolder((ATL.hq*)buffer);
@@ -693,7 +693,7 @@ internal partial class Module1 {
         *(int*)holder = 0;
         return holder;
     }
-    internal static unsafe ATL.CComVariant* SetVariantString(ATL.CComVariant* variant, char* lpszSrc) {
+    internal static unsafe CComVariant* SetVariantString(CComVariant* variant, char* lpszSrc) {
         ClearVariant(variant);
         *(short*)variant = 8;
         *(char**)((nint)variant + 8) = SysAllocString(lpszSrc);
@@ -706,7 +706,7 @@ internal partial class Module1 {
         }
         return variant;
     }
-    internal static unsafe ATL.CComVariant* AssignVariantString(ATL.CComVariant* variant, char* lpszSrc) {
+    internal static unsafe CComVariant* AssignVariantString(CComVariant* variant, char* lpszSrc) {
         *(short*)variant = 0;
         SetVariantString(variant, lpszSrc);
         return variant;

@@ -759,7 +759,7 @@ internal partial class Module1
 	internal unsafe static ATL.vy* InitSectionGuard(ATL.vy* guard, ATL.rk* p)
 	{
 		if (p != null)
-			LeaveRkSection(p);
+			LeaveRkSection((LockedSection*)p);
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard) = (int)p;
 		return guard;
 	}
@@ -767,7 +767,7 @@ internal partial class Module1
 	internal unsafe static void ReleaseSectionGuard(ATL.vy* guard)
 	{
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard) != 0)
-			EnterRkCriticalSection((ATL.rk*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard));
+			EnterRkCriticalSection((LockedSection*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(guard));
 	}
 
 	internal unsafe static void SetArrayValue(ur* parameters, uint rValue)
@@ -783,7 +783,7 @@ internal partial class Module1
 		// The embedded object starts at offset 8; its contents are released first and then the
 		// object base is torn down. Each destructor below follows that order: members first, base
 		// last.
-		ReleaseTopicWrapper((tw*)((byte*)wrapper + 8));
+		ReleaseTopicWrapper((TopicWrapper*)((byte*)wrapper + 8));
 		jpp((CObject*)((byte*)wrapper + 8));
 	}
 
@@ -850,12 +850,12 @@ internal partial class Module1
 
 	internal unsafe static void LockSink(ClientSink* sink)
 	{
-		pfs((CSynCriticalSection*)(void*)((byte*)sink + 28));
+		EnterCriticalSectionOf((CSynCriticalSection*)(void*)((byte*)sink + 28));
 	}
 
 	internal unsafe static void UnlockSink(ClientSink* sink)
 	{
-		pft((CSynCriticalSection*)(void*)((byte*)sink + 28));
+		LeaveCriticalSectionOf((CSynCriticalSection*)(void*)((byte*)sink + 28));
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -873,12 +873,12 @@ internal partial class Module1
 
 	internal unsafe static void LockCallback(ClientCallback* clientCallback)
 	{
-		pfs((CSynCriticalSection*)(void*)((byte*)clientCallback + 28));
+		EnterCriticalSectionOf((CSynCriticalSection*)(void*)((byte*)clientCallback + 28));
 	}
 
 	internal unsafe static void UnlockCallback(ClientCallback* clientCallback)
 	{
-		pft((CSynCriticalSection*)(void*)((byte*)clientCallback + 28));
+		LeaveCriticalSectionOf((CSynCriticalSection*)(void*)((byte*)clientCallback + 28));
 	}
 
 	internal unsafe static void ReleaseKeyStore(CallbackKeyStore* store)
@@ -925,7 +925,7 @@ internal partial class Module1
 
 	internal unsafe static void LockElementList(ElementList* list)
 	{
-		pfs((CSynCriticalSection*)(void*)((byte*)list + 80));
+		EnterCriticalSectionOf((CSynCriticalSection*)(void*)((byte*)list + 80));
 		if ((long)((byte*)list + 12) == 0)
 			AfxThrowInvalidArgException();
 	}
@@ -934,7 +934,7 @@ internal partial class Module1
 	{
 		if ((long)((byte*)list + 12) == 0)
 			AfxThrowInvalidArgException();
-		pft((CSynCriticalSection*)(void*)((byte*)list + 80));
+		LeaveCriticalSectionOf((CSynCriticalSection*)(void*)((byte*)list + 80));
 	}
 
 	internal unsafe static void HalveNormalLength(ElementList* list)

@@ -7,7 +7,7 @@ internal partial class Module1
     /// True when the holder does not hold exactly pT.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool NotMatchesPersistFile(ATL.PersistFileRef* a, IPersistFile* pT)
+    internal unsafe static bool NotMatchesPersistFile(PersistFileRef* a, IPersistFile* pT)
     {
         bool result;
         if (!Module1.MatchesPersistFile(a, pT))
@@ -25,20 +25,20 @@ internal partial class Module1
     /// Only clears the stored pointer and does not release it. The caller must already have
     /// released it or moved it elsewhere.
     /// </summary>
-    internal unsafe static ATL.ConnectionPointRef* ResetHandle(ATL.ConnectionPointRef* a)
+    internal unsafe static ConnectionPointRef* ResetHandle(ConnectionPointRef* a)
     {
         *(IConnectionPoint**)a = null;
         return a;
     }
 
-    internal unsafe static IConnectionPoint* GetHandle(ATL.ConnectionPointRef* a)
+    internal unsafe static IConnectionPoint* GetHandle(ConnectionPointRef* a)
     {
         IConnectionPoint* result = *(IConnectionPoint**)a;
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool MatchesConnectionPoint(ATL.ConnectionPointRef* a, IConnectionPoint* pT)
+    internal unsafe static bool MatchesConnectionPoint(ConnectionPointRef* a, IConnectionPoint* pT)
     {
         bool result;
         if (*(IConnectionPoint**)a != pT)
@@ -132,7 +132,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void LockItems(ItemQueue* a)
     {
-        Module1.EnterSection((CSynCriticalSection*)((byte*)a + 80));
+        Module1.EnterCriticalSectionOf((CSynCriticalSection*)((byte*)a + 80));
         if ((byte*)a + 12 == null)
         {
             Module1.AfxThrowInvalidArgException();
@@ -148,7 +148,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        Module1.LeaveSection((CSynCriticalSection*)((byte*)a + 80));
+        Module1.LeaveCriticalSectionOf((CSynCriticalSection*)((byte*)a + 80));
     }
 
     /// <summary>
@@ -209,7 +209,7 @@ internal partial class Module1
 
     internal unsafe static void LockItemsAlt(ItemQueueAlt* a)
     {
-        Module1.EnterSection((CSynCriticalSection*)((byte*)a + 80));
+        Module1.EnterCriticalSectionOf((CSynCriticalSection*)((byte*)a + 80));
         if ((byte*)a + 12 == null)
         {
             Module1.AfxThrowInvalidArgException();
@@ -222,7 +222,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        Module1.LeaveSection((CSynCriticalSection*)((byte*)a + 80));
+        Module1.LeaveCriticalSectionOf((CSynCriticalSection*)((byte*)a + 80));
     }
 
     internal unsafe static void SetHalfCapacityAlt(ItemQueueAlt* a)
@@ -246,14 +246,14 @@ internal partial class Module1
     /// <summary>
     /// Clears without releasing, like ResetHandle.
     /// </summary>
-    internal unsafe static ATL.EnumHandle* ResetEnumHandle(ATL.EnumHandle* a)
+    internal unsafe static EnumHandle* ResetEnumHandle(EnumHandle* a)
     {
         *(IEnumString**)a = null;
         return a;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool MatchesEnumString(ATL.EnumHandle* a, IEnumString* pT)
+    internal unsafe static bool MatchesEnumString(EnumHandle* a, IEnumString* pT)
     {
         bool result;
         if (*(IEnumString**)a != pT)
@@ -270,7 +270,7 @@ internal partial class Module1
     /// <summary>
     /// The handle is cleared after freeing, so a repeated call passes null.
     /// </summary>
-    internal unsafe static void ReleaseHandle(ATL.HandleHolder* a)
+    internal unsafe static void ReleaseHandle(HandleHolder* a)
     {
         Module1.qje(*(void**)a);
         *(void**)a = null;
@@ -380,7 +380,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool MatchesPublicGroups(ATL.PublicGroupsRef* a, IOPCServerPublicGroups* pT)
+    internal unsafe static bool MatchesPublicGroups(PublicGroupsRef* a, IOPCServerPublicGroups* pT)
     {
         bool result;
         if (*(IOPCServerPublicGroups**)a != pT)
@@ -395,7 +395,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool MatchesPersistFile(ATL.PersistFileRef* a, IPersistFile* pT)
+    internal unsafe static bool MatchesPersistFile(PersistFileRef* a, IPersistFile* pT)
     {
         bool result;
         if (*(IPersistFile**)a != pT)
@@ -1028,7 +1028,7 @@ internal partial class Module1
 
     internal unsafe static void ClearJh(TopicHolder* a)
     {
-        Module1.AssignTopicRef(a, null);
+        Module1.AssignTopicRef(a, (COCKTopic*)null);
     }
 
     internal unsafe static void FreeKeyedAssoc(KeyedTable.CAssoc* a)
@@ -1044,12 +1044,12 @@ internal partial class Module1
 
     internal unsafe static void FreeVo(CallbackHolder* a)
     {
-        Module1.AssignCallback(a, null);
+        Module1.AssignCallback(a, (COCKLinkCallback*)null);
     }
 
     internal unsafe static void FreeVq(ObjectSlot* a)
     {
-        Module1.AssignResponse(a, null);
+        Module1.AssignResponse(a, (COCKTopicResponse*)null);
     }
 
     internal unsafe static void FreeRequestAssoc(RequestMap.CAssoc* a)

@@ -169,12 +169,12 @@ internal partial class Module1
     /// ThrowIfComFailed.
     /// </summary>
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe _variant_t* CopyVariant(_variant_t* this0, _variant_t* varSrc)
+    internal static unsafe _variant_t* CopyVariant(void* this0, void* varSrc)
     {
         VariantInit((tagVARIANT*)this0);
         ThrowIfComFailed(VariantCopy((tagVARIANT*)this0, (tagVARIANT*)varSrc));
 
-        return this0;
+        return (_variant_t*)this0;
     }
 
     internal static unsafe void ValidateEngineModule(CEDAAbstractEngine* this0, CEDAAbstractModule* pOldValue)
@@ -483,12 +483,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void LockItemPool(ip* this0)
     {
-        pfs((CSynCriticalSection*)((nint)this0 + 28));
+        EnterCriticalSectionOf((CSynCriticalSection*)((nint)this0 + 28));
     }
 
 
     internal static unsafe void UnlockItemPool(ip* this0)
-        { pft((CSynCriticalSection*)((nint)this0 + 28)); }
+        { LeaveCriticalSectionOf((CSynCriticalSection*)((nint)this0 + 28)); }
 
     internal static unsafe void ClearConsumer(ClientTopicSet* this0)
     {
@@ -996,7 +996,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void EnterSyncSection(li* this0)
     {
-        pfs((CSynCriticalSection*)((nint)this0 + 80));
+        EnterCriticalSectionOf((CSynCriticalSection*)((nint)this0 + 80));
         if ((nint)this0 + 12 == 0)
             AfxThrowInvalidArgException();
     }
@@ -1005,7 +1005,7 @@ internal partial class Module1
     {
         if ((nint)this0 + 12 == 0)
             AfxThrowInvalidArgException();
-        pft((CSynCriticalSection*)((nint)this0 + 80));
+        LeaveCriticalSectionOf((CSynCriticalSection*)((nint)this0 + 80));
     }
 
     internal static unsafe int GetLockRefCount(ll* this0)

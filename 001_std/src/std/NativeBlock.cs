@@ -5,7 +5,6 @@ using System.Security;
 namespace std
 {
     [MiscellaneousBits(64), NativeCppClass]
-    [SuppressUnmanagedCodeSecurity]
     [DebugInfoInPDB]
     internal struct NativeBlock
     {

@@ -901,7 +901,7 @@ unsafe internal partial class Module1
         }
         pee((CSynchronizedAlgorithm*)a);
         // The completion reference is cleared after pee runs.
-        ExchangeCompletionRef((ut*)((byte*)a + 132), null);
+        ExchangeCompletionRef((CompletionHolder*)((byte*)a + 132), null);
     }
 
     internal static uint IsWriteComplete(CEDAWriteItemAlgorithm* a)

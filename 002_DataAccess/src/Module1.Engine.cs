@@ -1,0 +1,792 @@
+// The native engine's own functions that Module1 calls and that no other file defines, under the
+// names the callers use. Each does what its callers, its name and the comments beside them show: an
+// allocator allocates, a free frees, a lock locks, a getter reads the field its copy function writes.
+// The teardown of a member that holds nothing of its own releases nothing.
+
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// The native GUID and System.Guid share one 16-byte layout: Data1 (4 bytes), Data2 and Data3
+    /// (2 each), then the 8 bytes of Data4.
+    /// </summary>
+    /// <summary>The one-argument operator delete: the memory came from operator new (jqt), that is malloc.</summary>
+    internal static unsafe void jqv(void* a)
+    {
+        free(a);
+    }
+
+    /// <summary>The domain-unload handler. The engine keeps nothing managed that must be let go at unload.</summary>
+    internal static void jtv(object sender, EventArgs e)
+    {
+    }
+
+    /// <summary>Drops one reference and returns how many are left.</summary>
+    internal static unsafe uint ReleaseReference(ReferenceCounter* a)
+    {
+        return (uint)Interlocked.Decrement(ref *(int*)a);
+    }
+
+    /// <summary>The narrow form: converts the system code page's text to UTF-16, then as NewWSTR(char*).</summary>
+    internal static unsafe int NewWSTR(sbyte* String, char** WSTR, [MarshalAs(UnmanagedType.U1)] bool NullEmptyStrings)
+    {
+        if (String == null)
+            return NewWSTR((char*)null, WSTR, NullEmptyStrings);
+        int length = MultiByteToWideChar(0, 0, String, -1, null, 0);
+        char* wide = (char*)malloc((uint)length * 2);
+        MultiByteToWideChar(0, 0, String, -1, wide, length);
+        int hr = NewWSTR(wide, WSTR, NullEmptyStrings);
+        free(wide);
+        return hr;
+    }
+
+    internal static unsafe int ContainsTopic(TopicSet* a, COCKTopic* b) { return default; }
+
+    internal static unsafe Guid ToGuid(_GUID* guid)
+    {
+        return *(Guid*)guid;
+    }
+
+    /// <summary>
+    /// Converts the native VARIANT at the pointer to its managed value. A failure is reported through
+    /// exception, with value left null; on success exception is null.
+    /// </summary>
+    internal static void VariantToObject(IntPtr nativeVariant, ref object value, ref Exception exception)
+    {
+        try
+        {
+            value = Marshal.GetObjectForNativeVariant(nativeVariant);
+            exception = null;
+        }
+        catch (Exception e)
+        {
+            value = null;
+            exception = e;
+        }
+    }
+
+    /// <summary>The error-info holder's pointer, which the holder keeps as its first word.</summary>
+    internal static unsafe IErrorInfo* GetErrorInfo(ErrorInfoPtr* holder)
+    {
+        return *(IErrorInfo**)holder;
+    }
+
+    internal static unsafe void SetErrorInfo(ErrorInfoRef* holder, IErrorInfo* pErrorInfo)
+    {
+        AtlComPtrAssign((IUnknown**)holder, (IUnknown*)pErrorInfo);
+    }
+
+    internal static unsafe void AddCompletionReference(CObject* a)
+        { InterlockedIncrement((int*)a); }
+    internal static unsafe void AddObjectReference(CObject* a)
+        { InterlockedIncrement((int*)a); }
+    internal static unsafe void AddRefObject(void* a) { }
+    internal static unsafe void AddRefTopic(byte* a)
+        { InterlockedIncrement((int*)a); }
+    internal static unsafe void AddRequest(RequestHolder* a, COCKTopicRequest* b) { }
+    internal static unsafe void AllocHeapBuffer(char** a, int b, char* c, int d)
+        { *a = b <= d ? c : (char*)malloc((uint)b * 2); }
+    internal static unsafe void ApplyErrorCode(COCKLink* a, int b) { }
+    internal static unsafe void ApplyMaxLength(ElementList* a) { }
+    internal static unsafe int AreGuidsEqual(_GUID* a, _GUID* b)
+        { return *(Guid*)a == *(Guid*)b ? 1 : 0; }
+    internal static unsafe void AssignItemValue(ItemValue* a, ItemValue* b) { }
+    internal static unsafe void AssignRiPointer(ATL.ri* a, int b) { }
+    internal static unsafe void AssignStringList(CStringListPlus* a, CStringListPlus* b) { }
+    internal static unsafe void AttachServer(ATL.ServerPtr* a, IOPCServer* b) { }
+    internal static unsafe int BrowseItemsViaAddressSpace(COCKClient* a, CStringListPlus* b, char* c, tagOPCBROWSETYPE d, char* e, char* f, ushort g, uint h, bool i, CStringEnumCallback* j, uint k)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+    internal static unsafe int BrowseItemsViaBrowse(COCKClient* a, char* b, tagOPCBROWSETYPE c, char* d, char* e, ushort f, uint g, bool h, CStringEnumCallback* i, uint j)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+    internal static unsafe void CleanUpOPCValue(ushort a, tagVARIANT* b) { }
+    internal static unsafe void ClearElementRef(ElementRef* a) { }
+    internal static unsafe void ClearElements(ElementList* a) { }
+    internal static unsafe void ClearGroupParameters(COPCGroupParameters* a) { }
+    internal static unsafe void ClearLinkCallback(COCKLinkCallback* a) { }
+    internal static unsafe void ClearMachineClient(CMachineClient* a) { }
+    internal static unsafe void ClearModeParameters(COCKModeParameters* a) { }
+    internal static unsafe void ClearPairList(PairList* a) { }
+    internal static unsafe void ClearReadCompletion(COCKReadCompletionObject* a) { }
+    internal static unsafe void ClearRequestMap(RequestMap* a) { }
+    internal static unsafe void ClearTable(KeyedTable* a) { }
+    internal static unsafe void ClearVariant(CComVariant* a) { }
+    internal static unsafe void ClientResetLinkA(CClient* a) { }
+    internal static unsafe void ClientResetLinkB(CClient* a) { }
+    internal static unsafe bool CompareComPtrBaseE(ATL.ComPtrBaseE* a, int b)
+    {
+        return *(int*)a == b;
+    }
+    internal static unsafe bool CompareComPtrBaseF(ATL.ComPtrBaseF* a, int b)
+    {
+        return *(int*)a == b;
+    }
+    internal static unsafe bool CompareItemMgtPtrBase(ATL.ItemMgtPtrBase* a, int b)
+    {
+        return *(int*)a == b;
+    }
+    internal static unsafe bool CompareServerPtrBase(ATL.ServerPtrBase* a, int b)
+    {
+        return *(int*)a == b;
+    }
+    internal static unsafe int ConnectToServer(COCKLink* a)
+        { return CO_E_NOTINITIALIZED; }
+    internal static unsafe void ConstructHashTablePair(HashTable.CPair* a, char* b) { }
+    internal static unsafe void ConstructKeyedTablePair(KeyedTable.CPair* a, COCKTopic* b) { }
+    internal static unsafe void ConstructMovable(NativeMovable* a, char* b)
+        { qjt(a, b); }
+    internal static unsafe void ConstructRequestMapPair(RequestMap.CPair* a, COCKTopicRequest* b) { }
+    internal static unsafe void ConstructRequestNode(RequestNode* a, int b) { }
+    internal static unsafe void ConstructResult(CHResult* a, int b)
+        { *(int*)a = b; }
+    internal static unsafe void ConstructStringHashMapPair(StringHashMap.CPair* a, char* b) { }
+    internal static unsafe bool ContainsLinkHandle(ClientSink* a, uint b) { return default; }
+    internal static unsafe bool ContainsTopicHandle(ClientCallback* a, uint b) { return default; }
+    internal static unsafe void CopyInstantiationParameters(CComInstantiationParameters* a, CComInstantiationParameters* b) { }
+    internal static unsafe void CopyItemValue(ItemValue* a, ItemValue* b) { }
+    internal static unsafe void CopyNativeAssignable(std.NativeAssignable* a, std.NativeAssignable* b) { }
+    internal static unsafe void CopyNativeResource(ATL.NativeResource* a, ATL.NativeResource* b) { }
+    internal static unsafe void CopyOPCServerStatus(tagOPCSERVERSTATUS* a, tagOPCSERVERSTATUS* b) { }
+    internal static unsafe void DestroyCallbackHolder(CallbackHolder* a) { }
+    internal static unsafe void DestroyCallbacks(CallbackHolder* a, uint b) { }
+    internal static unsafe void DestroyHashAssoc(HashTable.CAssoc* a) { }
+    internal static unsafe void DestroyHashTablePair(HashTable.CPair* a) { }
+    internal static unsafe void DestroyKeyedPair(KeyedTable.CPair* a) { }
+    internal static unsafe void DestroyMachineBase(COCKMachine* a) { }
+    internal static unsafe void DestroyMovable(NativeMovable* a)
+        { qju(a); }
+    internal static unsafe void DestroyObject(CObject* a) { }
+    internal static unsafe void DestroyObjectSlot(ObjectSlot* a) { }
+    internal static unsafe void DestroyRequestNode(RequestNode* a) { }
+    internal static unsafe void DestroyRequestNodes(RequestNode* a, uint b) { }
+    internal static unsafe void DestroyRequestPair(RequestMap.CPair* a) { }
+    internal static unsafe void DestroyResetable(CResetable* a) { }
+    internal static unsafe void DestroyStringHashMapPair(StringHashMap.CPair* a) { }
+    internal static unsafe void DestroyTopicAssoc(TopicTable.CAssoc* a) { }
+    internal static unsafe void DestroyWsaEvent(CWSAEvent* a) { }
+    internal static unsafe void DestructGroupParameters(COPCGroupParameters* a) { }
+    internal static unsafe void DestructItemDescriptorBase(COCKItemDescriptor* a) { }
+    internal static unsafe void DestructLinkBase(COCKLink* a) { }
+    internal static unsafe void DestructObject(CObject* a) { }
+    internal static unsafe void DestructResetable(CResetable* a) { }
+    internal static unsafe void DestructTopicDynamicsBase(COCKTopicDynamics* a) { }
+    internal static unsafe bool DiffersFromItemMgtPtrBase(ATL.ItemMgtPtrBase* a, IOPCItemMgt* b)
+    {
+        return *(IOPCItemMgt**)a != b;
+    }
+    internal static unsafe void Disconnect(CClient* a) { }
+    internal static unsafe void DisposeClientBase(ClientInterface* a) { }
+    internal static unsafe void DisposeInitializable(CInitializable* a) { }
+    internal static unsafe void DisposeMachineClient(CMachineClient* a) { }
+    internal static unsafe void DisposeMachineCore(COCKMachine* a) { }
+    internal static unsafe void DisposeObject(CObject* a) { }
+    internal static unsafe void DisposeResetable(CResetable* a) { }
+    internal static unsafe void EnterSafeDeleteSection(CComSafeDeleteCriticalSection* a)
+    {
+        EnterCriticalSection((_RTL_CRITICAL_SECTION*)a);
+    }
+    internal static unsafe bool EqualsMachineField(MachineFieldHolder* a, IUnknown* b)
+    {
+        return a->m_pT == b;
+    }
+    internal static unsafe uint FindTopicHandle(ClientCallback* a, COCKTopic* b) { return default; }
+    internal static unsafe void FreeBlocks(void* a)
+        { qjp(a); }
+    internal static unsafe void FreeBstr(BstrHolder* a) { }
+    internal static unsafe void FreeDataChain(CPlex* a)
+        { qjp(a); }
+    internal static unsafe void FreeHeapBuffer(char* a, char* b, int c)
+    {
+        if (a != b)
+            free(a);
+    }
+    internal static unsafe void FreeHqHolder(ATL.hq* a) { }
+    internal static unsafe void FreeMemory(void* a)
+        { free(a); }
+    internal static unsafe void FreeMemory(int a)
+        { free(a); }
+    internal static unsafe void FreePlexChain(int a)
+        { qjp((void*)a); }
+    internal static unsafe void* GetArraySlot(ArrayMap* a, uint b) { return default; }
+    internal static unsafe CConsumer* GetClientConsumer(CClient* a) { return default; }
+    internal static unsafe uint GetConnectTimeout(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(uint*)((byte*)a + 20);
+    }
+    internal static unsafe uint GetConversionCodePage()
+        { return 0; }
+    internal static unsafe tagOPCDATASOURCE GetDataSource(COCKModeParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(tagOPCDATASOURCE*)((byte*)a + 8);
+    }
+    internal static unsafe uint GetDisconnectTimeout(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(uint*)((byte*)a + 24);
+    }
+    internal static unsafe float GetHoldFactor(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(float*)((byte*)a + 12);
+    }
+    internal static unsafe _ATL_INTMAP_ENTRY* GetInterfaceEntries() { return default; }
+    internal static unsafe void* GetIntSlot(IntMap* a, uint* b) { return default; }
+    internal static unsafe IOPCItemMgt* GetItemMgtPointer(ATL.ItemMgtPtrBase* a)
+    {
+        return *(IOPCItemMgt**)a;
+    }
+    internal static unsafe int GetKeepAliveInterval(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(int*)((byte*)a + 32);
+    }
+    internal static unsafe TopicHolder* GetKeyedSlot(KeyedTable* a, COCKTopic* b) { return default; }
+    internal static unsafe long GetLastPollTick(COCKTopicDynamics* a) { return default; }
+    internal static unsafe _ATL_INTMAP_ENTRY* GetLinkInterfaceMap() { return default; }
+    internal static unsafe void* GetLinkMapSlot(LinkMap* a, COCKLink** b) { return default; }
+    internal static unsafe void* GetLinkSlot(LinkTable* a, uint b) { return default; }
+    internal static unsafe long GetLongTickCount()
+        { return Stopwatch.GetTimestamp() * 1000 / Stopwatch.Frequency; }
+    internal static unsafe int GetMaxDelay(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(int*)((byte*)a + 40);
+    }
+    internal static unsafe void* GetNamedSlot(PairList* a, char* b) { return default; }
+    internal static unsafe TopicHolder* GetNamedTopicSlot(HashTable* a, char* b) { return default; }
+    internal static unsafe bool GetNextTopicFrom(COCKClient* a, __POSITION** b, COCKTopic** c) { return default; }
+    internal static unsafe uint GetPollingInterval(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(uint*)((byte*)a + 4);
+    }
+    internal static unsafe int GetPropertiesViaBrowse(COCKClient* a, char* b, COCKPropertyElementMap* c)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+    internal static unsafe int GetPropertiesViaItemProperties(COCKClient* a, char* b, COCKPropertyElementMap* c)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+    internal static unsafe int GetQueueSize(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(int*)((byte*)a + 44);
+    }
+    internal static unsafe RequestNode* GetRequestSlot(ElementRef* a, uint b) { return default; }
+    internal static unsafe RequestNode* GetRequestSlot(RequestMap* a, COCKTopicRequest* b) { return default; }
+    internal static unsafe int GetRetryCount(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(int*)((byte*)a + 28);
+    }
+    internal static unsafe int GetRetryDelay(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(int*)((byte*)a + 36);
+    }
+    internal static unsafe float GetRetryFactor(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(float*)((byte*)a + 16);
+    }
+    internal static unsafe ushort* GetStoredName(ATL.CallbackNameStore* a)
+    {
+        return *(ushort**)a;
+    }
+    internal static unsafe CComVariant* GetStoredVariant(ATL.CallbackVariantStore* a)
+    {
+        return (CComVariant*)a;
+    }
+    internal static unsafe CStringListPlus* GetStringListSlot(StringHashMap* a, char* b) { return default; }
+    internal static unsafe uint GetTickCount2()
+        { return (uint)Environment.TickCount; }
+    internal static unsafe TopicHolder* GetTopicSlot(TopicTable* a, uint b) { return default; }
+    internal static unsafe uint GetUpdateInterval(COCKClientParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(uint*)((byte*)a + 8);
+    }
+    internal static unsafe bool HasLastPollTick(COCKTopicDynamics* a) { return default; }
+    internal static unsafe void InitFreeThreadHolder(ATL.FreeThreadHolder* a) { }
+    internal static unsafe void InitializeServerRef(ServerRef* a, int b = 0) { }
+    internal static unsafe void InitItemMgtPtrBase(ATL.ItemMgtPtrBase* a) { }
+    internal static unsafe void InitItemValue(ItemValue* a, int b) { }
+    internal static unsafe int InitSection(CComCriticalSection* a)
+        { return 0; }
+    internal static unsafe void InitServerPtrBase(ATL.ServerPtrBase* a, int b) { }
+    internal static unsafe void InitVariant(CComVariant* a) { }
+    internal static unsafe bool IsAddressSpaceSupported(AddressSpaceRef* a, int b)
+    {
+        return *(int*)a != b;
+    }
+    internal static unsafe bool IsBrowseSupported(BrowseRef* a, int b)
+    {
+        return *(int*)a != b;
+    }
+    internal static unsafe bool IsBstrNull(BstrHolder* a)
+        { return *(char**)a == null; }
+    internal static unsafe bool IsConnected(CClient* a) { return default; }
+    internal static unsafe bool IsElementQueueEmpty(ElementList* a) { return default; }
+    internal static unsafe int IsElementRefEmpty(ElementRef* a) { return default; }
+    internal static unsafe bool IsFailed(CHResult* a)
+        { return *(int*)a < 0; }
+    internal static unsafe int IsIntervalOver(uint a, uint b, uint c)
+        { return unchecked(c - a) >= b ? 1 : 0; }
+    internal static unsafe bool IsItemPropertiesSupported(ItemPropertiesRef* a, int b)
+    {
+        return *(int*)a != b;
+    }
+    internal static unsafe bool IsKnownHandle(TransactionTable* a, uint b) { return default; }
+    internal static unsafe int IsLongIntervalOver(long a, uint b, long c)
+    {
+        return c - a >= b ? 1 : 0;
+    }
+    internal static unsafe int IsRequestListEmpty(RequestHolder* a) { return default; }
+    internal static unsafe bool IsVariantDifferent(CComVariantPlus* a, tagVARIANT* b) { return default; }
+    internal static unsafe void LeaveSafeDeleteSection(CComSafeDeleteCriticalSection* a)
+    {
+        LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a);
+    }
+    internal static unsafe void LockCriticalSection(CComCriticalSection* a)
+        { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void LockElements(ElementList* a)
+        { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void LockLinks(ClientSink* a)
+        { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe int LockSafeDeleteSection(CComSafeDeleteCriticalSection* a)
+    {
+        EnterCriticalSection((_RTL_CRITICAL_SECTION*)a);
+        return 0;
+    }
+    internal static unsafe void LockTable(TransactionTable* a)
+        { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void LockTopics(ClientCallback* a)
+        { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe int LookupLink(LinkTable* a, uint b, COCKLink** c) { return default; }
+    internal static unsafe int LookupTopic(TopicTable* a, uint b, TopicHolder* c) { return default; }
+    internal static unsafe bool LookupTopic(COCKClient* a, uint b, COCKTopic** c) { return default; }
+    internal static unsafe ItemValue* LookupUintKeyValue(UintKeyMap* a, uint b) { return default; }
+    internal static unsafe void NotifyLinkState(COCKLink* a, tagOCKLINKSTATE b) { }
+    internal static unsafe void OnClientActivated(COCKClient* a) { }
+    internal static unsafe void OnClientActiveChanged(CAbstractClient* a, bool b) { }
+    internal static unsafe void PopElement(ElementList* a, RequestNode* b) { }
+    internal static unsafe void PopItem(ItemQueue* a, CallbackHolder* b) { }
+    internal static unsafe void PopItemAlt(ItemQueueAlt* a, ObjectSlot* b) { }
+    internal static unsafe void ProcessReadTopics(COCKLink* a, IOPCServer* b, TopicSet* c) { }
+    internal static unsafe void ProcessRequests(COCKClient* a, RequestHolder* b) { }
+    internal static unsafe void ProcessTopicSet(COCKLink* a, TopicSet* b) { }
+    internal static unsafe void PropagateClientState(COCKClient* a, tagCLIENTSTATE b) { }
+    internal static unsafe void ReadBytes(CArchive* a, void* b, uint c) { }
+    internal static unsafe int ReadVariantFromStream(CComVariant* a, IStream* b, ushort c)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+    internal static unsafe void RegisterTopicAdvise(COCKLink* a, COCKTopic* b) { }
+    internal static unsafe void ReleaseAddressSpaceRef(AddressSpaceRef* a) { }
+    internal static unsafe void ReleaseArrayMap(ArrayMap* a) { }
+    internal static unsafe void ReleaseAuxiliaryRef(AuxiliaryRef* a) { }
+    internal static unsafe void ReleaseBrowseRef(BrowseRef* a) { }
+    internal static unsafe void ReleaseCallbackKey(CallbackKeyStore* a) { }
+    internal static unsafe void ReleaseCommonRef(CommonRef* a) { }
+    internal static unsafe void ReleaseCompletionReference(CObject* a)
+        { Interlocked.Decrement(ref *(int*)a); }
+    internal static unsafe void ReleaseComPtrBaseB(ATL.ComPtrBaseB* a) { }
+    internal static unsafe void ReleaseComPtrBaseC(ATL.ComPtrBaseC* a) { }
+    internal static unsafe void ReleaseComPtrBaseD(ATL.ComPtrBaseD* a) { }
+    internal static unsafe void ReleaseComPtrBaseE(ATL.ComPtrBaseE* a) { }
+    internal static unsafe void ReleaseComPtrBaseF(ATL.ComPtrBaseF* a) { }
+    internal static unsafe void ReleaseComPtrBaseG(ATL.ComPtrBaseG* a) { }
+    internal static unsafe void ReleaseComPtrBaseH(ATL.ComPtrBaseH* a) { }
+    internal static unsafe void ReleaseComPtrBaseI(ATL.ComPtrBaseI* a) { }
+    internal static unsafe void ReleaseComPtrBaseJ(ATL.ComPtrBaseJ* a) { }
+    internal static unsafe void ReleaseComPtrBaseK(ATL.ComPtrBaseK* a) { }
+    internal static unsafe void ReleaseComPtrBaseL(ATL.ComPtrBaseL* a) { }
+    internal static unsafe void ReleaseConnectionPointRef(ConnectionPointRef* a) { }
+    internal static unsafe void ReleaseEnumGuidPtr(ATL.EnumGuidPtr* a) { }
+    internal static unsafe void ReleaseEnumHandle(EnumHandle* a) { }
+    internal static unsafe void ReleaseIntMap(IntMap* a) { }
+    internal static unsafe void ReleaseItemIORef(ItemIORef* a) { }
+    internal static unsafe void ReleaseItemMgtPtrBase(ATL.ItemMgtPtrBase* a) { }
+    internal static unsafe void ReleaseItemPropertiesRef(ItemPropertiesRef* a) { }
+    internal static unsafe void ReleaseKeyedTable(KeyedTable* a) { }
+    internal static unsafe void ReleaseLinkMap(LinkMap* a) { }
+    internal static unsafe void ReleaseMachineField(MachineFieldHolder* a) { }
+    internal static unsafe void ReleaseNativeResource(ATL.NativeResource* a) { }
+    internal static unsafe void ReleaseObject(void* a) { }
+    internal static unsafe void ReleaseObjectReference(CObject* a)
+        { Interlocked.Decrement(ref *(int*)a); }
+    internal static unsafe void ReleasePersistFileRef(PersistFileRef* a) { }
+    internal static unsafe void ReleasePublicGroupsRef(PublicGroupsRef* a) { }
+    internal static unsafe void ReleaseRegistryPtr(ATL.RegistryPtr* a) { }
+    internal static unsafe void ReleaseRequestMap(RequestMap* a) { }
+    internal static unsafe void ReleaseRnPointer(ATL.rn* a) { }
+    internal static unsafe void ReleaseRpPointer(ATL.rp* a) { }
+    internal static unsafe void ReleaseServerListSlot(ATL.ServerListSlot* a) { }
+    internal static unsafe void ReleaseServerRef(ServerRef* a) { }
+    internal static unsafe void ReleaseStreamPtr(StreamRef* a) { }
+    internal static unsafe void ReleaseTopic(byte* a)
+        { Interlocked.Decrement(ref *(int*)a); }
+    internal static unsafe void RemoveAllAssocs(AssocArray* a) { }
+    internal static unsafe void RemoveAllHash(HashTable* a) { }
+    internal static unsafe void RemoveAllKeyed(KeyedTable* a) { }
+    internal static unsafe void RemoveAllLinkMap(LinkMap* a) { }
+    internal static unsafe void RemoveAllLinks(LinkTable* a) { }
+    internal static unsafe void RemoveAllTopics(TopicTable* a) { }
+    internal static unsafe void RemoveHeadElement(ElementList* a) { }
+    internal static unsafe void RemoveHeadItem(ItemQueue* a) { }
+    internal static unsafe void RemoveHeadItemAlt(ItemQueueAlt* a) { }
+    internal static unsafe void ReportClientState(COCKClient* a, tagCLIENTSTATE b) { }
+    internal static unsafe void ReportError(COCKClient* a, int b, IErrorInfo* c) { }
+    internal static unsafe void ResetClientBase(COCKClient* a) { }
+    internal static unsafe void ResetElementList(ElementList* a) { }
+    internal static unsafe void ResetInstantiationParameters(CComInstantiationParameters* a) { }
+    internal static unsafe void ResetItemQueue(ItemQueue* a) { }
+    internal static unsafe void ResetItemQueueAlt(ItemQueueAlt* a) { }
+    internal static unsafe void ResetMachineCore(COCKMachine* a, int b) { }
+    internal static unsafe void ResetModeBase(COCKMode* a) { }
+    internal static unsafe void ResetObject(CObject* a) { }
+    internal static unsafe void ResetResetable(CResetable* a) { }
+    internal static unsafe void ResetTopicRequestBase(COCKTopicRequest* a) { }
+    internal static unsafe void ResetTopicResponseBase(COCKTopicResponse* a) { }
+    internal static unsafe void SetActiveFlag(COCKLink* a, bool b) { }
+    internal static unsafe void SetClientError(CClient* a, int b) { }
+    internal static unsafe void SetConnectedFlag(COCKLink* a, bool b) { }
+    internal static unsafe void SetDisconnectedFlag(COCKLink* a, bool b) { }
+    internal static unsafe void SetHResult(CHResult* a, int b)
+        { *(int*)a = b; }
+    internal static unsafe void SetLinkState(COCKLink* a, tagOCKLINKSTATE b) { }
+    internal static unsafe void SetLocale(CClient* a, int b) { }
+    internal static unsafe void SetRequest(RequestNode* a, COCKTopicRequest* b)
+        { AssignRequest(a, b); }
+    internal static unsafe void SetResult(CHResult* a, int b)
+        { *(int*)a = b; }
+    internal static unsafe void SetSuspendedFlag(COCKLink* a, bool b) { }
+    internal static unsafe void ShutdownLink(COCKLink* a) { }
+    internal static unsafe void StopWorkerThread(CBasicWorkerThread* a) { }
+    internal static unsafe void StoreBytes(CArchive* a, void* b, uint c) { }
+    internal static unsafe void SubmitRequest(COCKLink* a, tagOCKREQUESTTYPE b, ElementRef* c) { }
+    internal static unsafe void ThrowHResult(int a)
+        { throw new COMException(null, a); }
+    internal static unsafe void ThrowLastError()
+        { ThrowHResult(unchecked((int)(0x80070000 | (GetLastError() & 0xFFFF)))); }
+    internal static unsafe void TransferBytes(CArchive* a, byte* b, uint c) { }
+    internal static unsafe int TryGetValue(IntKeyMap* a, uint b, COCKTransaction** c) { return default; }
+    internal static unsafe void UnlockElements(ElementList* a)
+        { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void UnlockLinks(ClientSink* a)
+        { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void UnlockSafeDeleteSection(CComSafeDeleteCriticalSection* a)
+    {
+        LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a);
+    }
+    internal static unsafe void UnlockTable(TransactionTable* a)
+        { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void UnlockTopics(ClientCallback* a)
+        { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    internal static unsafe void UpdateTopicAdvise(COCKLink* a, COCKTopic* b) { }
+    internal static unsafe int VariantChangeTypeToCLSCompliant(tagVARIANT* a, tagVARIANT* b, bool c) { return default; }
+    internal static unsafe int WaitForElements(ElementList* a, uint b) { return default; }
+    internal static unsafe int WaitForItems(ItemQueue* a, uint b) { return default; }
+    internal static unsafe int WaitForItemsAlt(ItemQueueAlt* a, uint b) { return default; }
+    internal static unsafe int WriteVariantToStream(CComVariant* a, IStream* b)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+    internal static unsafe void bww(std.NativeBlock* a, std.NativeBlock* b) { }
+    internal static unsafe void jol(NativeCopyable* a, NativeCopyable* b) { }
+    internal static unsafe void jpp(CObject* a) { }
+    internal static unsafe bool jpt(BstrHolder* a)
+        { return *(char**)a != null; }
+    internal static unsafe void* jqt(uint a)
+        { return malloc(a); }
+    internal static unsafe void jre(CComError* a) { }
+    internal static unsafe void jrx(int a)
+        { ThrowHResult(a); }
+    internal static unsafe void jts(CDAInnerEngine* a) { }
+    internal static unsafe int jvx(jg* a, uint b, CDAInnerItem** c) { return default; }
+    internal static unsafe int jvz(jg* a, uint b) { return default; }
+    internal static unsafe void jwa(jg* a) { }
+    internal static unsafe void* jwi(jg* a, uint b) { return default; }
+    internal static unsafe void jwz(CComError* a, CComError* b) { }
+    internal static unsafe void jxk(CDAInnerEvent* a) { }
+    internal static unsafe void jyh(CDAInnerItem* a) { }
+    internal static unsafe uint jyv(int* a)
+        { return (uint)Interlocked.Decrement(ref *a); }
+    internal static unsafe uint kac(CMachineParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(uint*)((byte*)a + 4);
+    }
+    internal static unsafe void kkc(int a) { }
+    internal static unsafe uint kmg(CEDATopicParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(uint*)((byte*)a + 8);
+    }
+    internal static unsafe double kmi(CEDATopicParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(double*)((byte*)a + 16);
+    }
+    internal static unsafe double kmk(CEDATopicParameters* a)
+    {
+        if (a == null)
+            AfxThrowInvalidArgException();
+        return *(double*)((byte*)a + 24);
+    }
+    internal static unsafe void koh(ATL.nb* a, int b) { }
+    internal static unsafe void kok(MachineFieldHolder* a) { }
+    internal static unsafe void kol(MachineFieldHolder* a, IUnknown* b) { }
+    internal static unsafe void kon(CAbstractAsyncActivity* a, bool b) { }
+    internal static unsafe void kop(CAbstractAsyncActivity* a, bool b) { }
+    internal static unsafe void kov(CAbstractAsyncActivity* a) { }
+    internal static unsafe void kpj(CAbstractClient* a) { }
+    internal static unsafe void kpr(CAbstractClient* a, uint b) { }
+    internal static unsafe void kqd(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqe(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqf(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqg(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqh(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqi(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqj(CAbstractClient* a, bool b) { }
+    internal static unsafe void ksr(ATL.EventSlot* a) { }
+    internal static unsafe void ktl(CAbstractCompletionObject* a) { }
+    internal static unsafe void ktp(lv* a) { }
+    internal static unsafe void kuf(CAbstractConsumer* a) { }
+    internal static unsafe int kwi(gh* a, CAbstractClient** b) { return default; }
+    internal static unsafe void kwl(gh* a) { }
+    internal static unsafe void* kwx(gh* a, CAbstractClient** b) { return default; }
+    internal static unsafe void kxy(CAbstractSynObject* a) { }
+    internal static unsafe int kyb(CAbstractSynEvent* a, byte b) { return default; }
+    internal static unsafe CStringList* lac(CStringList* a) { return default; }
+    internal static unsafe void llq(CConsumer* a, tagCONSUMERSTATE b) { }
+    internal static unsafe void lnk(CFinishable* a, bool b) { }
+    internal static unsafe void lno(CDirtyFlag* a) { }
+    internal static unsafe void lnx(CFlushable* a) { }
+    internal static unsafe bool loj(CRequestable* a) { return default; }
+    internal static unsafe void lon(CLockable* a) { }
+    internal static unsafe void loq(int a) { }
+    internal static unsafe void lor(int a) { }
+    internal static unsafe void lpe(CFixable* a) { }
+    internal static unsafe void lpi(CResetable* a) { }
+    internal static unsafe void lpn(CCompletable* a) { }
+    internal static unsafe void lps(CSuspendable* a) { }
+    internal static unsafe void lpx(CResumable* a) { }
+    internal static unsafe void lqq(CCounted* a) { }
+    internal static unsafe void lqw(CInitializable* a) { }
+    internal static unsafe void lri(CExecutable* a) { }
+    internal static unsafe void lrn(CRunnable* a) { }
+    internal static unsafe void lrs(CPerformable* a) { }
+    internal static unsafe void lrx(CInhibitCountable* a) { }
+    internal static unsafe void lsg(CReadyCountable* a) { }
+    internal static unsafe CCounters* lss(HashMapOfCounters* a, char* b) { return default; }
+    internal static unsafe void lsx(HashMapOfCounters.CPair* a) { }
+    internal static unsafe void ltb(HashMapOfCounters.CPair* a, char* b) { }
+    internal static unsafe void lth(ATL.COleDateTime* a, _FILETIME* b) { }
+    internal static unsafe CRuntimeClass* luc() { return default; }
+    internal static unsafe int lwo(FieldMap* a, char* b, CDataFieldDefinition** c) { return default; }
+    internal static unsafe void* lye(FieldMap* a, char* b) { return default; }
+    internal static unsafe void* lyg(ValueMap* a, char* b) { return default; }
+    internal static unsafe uint lyj(uint a, int b)
+        { return checked(a * (uint)b); }
+    internal static unsafe CArchive* lyx(CArchive* a, int* b) { return default; }
+    internal static unsafe CArchive* lyy(CArchive* a, int b) { return default; }
+    internal static unsafe void lzi(CLicenseHandler* a) { }
+    internal static unsafe void man(LicensorHolder* a) { }
+    internal static unsafe void mao(LicenseHolder* a) { }
+    internal static unsafe void mas(LicenseList* a, CLicenseStore* b) { }
+    internal static unsafe void mbt(CLicenseStore* a) { }
+    internal static unsafe CLicense* mbu(CLicenseStore* a) { return default; }
+    internal static unsafe void mcc(CRegistryStore* a) { }
+    internal static unsafe void mcn(CBuiltInStore* a) { }
+    internal static unsafe void mda(RegistryLicenseHolder* a) { }
+    internal static unsafe void* mde(LicenseMap* a, char* b) { return default; }
+    internal static unsafe void mdf(LicenseMap* a) { }
+    internal static unsafe void mdx(CLicensingRoot* a) { }
+    internal static unsafe void mem(CLicensor* a) { }
+    internal static unsafe void mex(CLRUManaged* a, bool b) { }
+    internal static unsafe void mfh(CLRUManaged* a) { }
+    internal static unsafe void mft(LruCache* a) { }
+    internal static unsafe void mgt(LruOwner* a, LruCache* b) { }
+    internal static unsafe void mib(CMachine* a) { }
+    internal static unsafe void mik(CMachine* a, bool b) { }
+    internal static unsafe void mil(CMachine* a, bool b) { }
+    internal static unsafe void mim(CMachine* a, bool b) { }
+    internal static unsafe void min(CMachine* a, bool b) { }
+    internal static unsafe void miz(CMachine* a, tagMACHINESTATE b) { }
+    internal static unsafe void mjp(CMachineClient* a) { }
+    internal static unsafe void mkn(ClientHashTable* a) { }
+    internal static unsafe void* mkq(ClientHashTable* a, CMachineClient** b) { return default; }
+    internal static unsafe void mkr(ClientHashTable* a) { }
+    internal static unsafe void mtc(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void mtc(int a, COCKTopic* b) { }
+    internal static unsafe void mtd(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void mtd(int a, COCKTopic* b) { }
+    internal static unsafe void mte(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void mxq(ATL.ht* a) { }
+    internal static unsafe void mzf(ElementList* a) { }
+    internal static unsafe void ncm(ItemQueue* a) { }
+    internal static unsafe void nda(ItemQueueAlt* a) { }
+    internal static unsafe void ndz(ATL.vu* a) { }
+    internal static unsafe void nfr(int a) { }
+    internal static unsafe void nfs(int a) { }
+    internal static unsafe void nft(int a)
+        { Interlocked.Decrement(ref *(int*)a); }
+    internal static unsafe void nhk(ItemQueue* a) { }
+    internal static unsafe void nhs(ItemQueueAlt* a) { }
+    internal static unsafe int niz(LinkTable* a, uint b) { return default; }
+    internal static unsafe int njc(TopicTable* a, uint b) { return default; }
+    internal static unsafe int njh(KeyedTable* a, COCKTopic* b) { return default; }
+    internal static unsafe void osg(COCKTopic* a) { }
+    internal static unsafe void osl(COCKTopic* a, ItemValue* b, int c, IErrorInfo* d) { }
+    internal static unsafe void osr(COCKTopic* a) { }
+    internal static unsafe void oss(COCKTopic* a) { }
+    internal static unsafe void ost(COCKTopic* a) { }
+    internal static unsafe void osu(COCKTopic* a) { }
+    internal static unsafe uint osz(COCKTopic* a) { return default; }
+    internal static unsafe uint otb(COCKTopic* a) { return default; }
+    internal static unsafe uint otd(COCKTopic* a) { return default; }
+    internal static unsafe void ovt(ItemBinding* a) { }
+    internal static unsafe void owk(COCKTopicParameters* a, uint b) { }
+    internal static unsafe void oxd(COPCGroupParameters* a) { }
+    internal static unsafe void oyd(int a) { }
+    internal static unsafe void oye(int a) { }
+    internal static unsafe void oyf(int a, int b) { }
+    internal static unsafe void oyo(CReducingSynProvider* a) { }
+    internal static unsafe void oyy(CReducingSynEvent* a) { }
+    internal static unsafe CRegistry* pai(CRegistry* a, CRegistry* b, int c) { return default; }
+    internal static unsafe void pas(CRegistry* a, char* b) { }
+    internal static unsafe bool pbd(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d) { return default; }
+    internal static unsafe bool pbe(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d) { return default; }
+    internal static unsafe void pbl(CApplicationRegistry* a) { }
+    internal static unsafe void pbo(CApplicationRegistry* a) { }
+    internal static unsafe void pbs(CRegistryLogger* a) { }
+    internal static unsafe void pck(CSafeArray* a) { }
+    internal static unsafe uint pct(CSafeArray* a) { return default; }
+    internal static unsafe void pdv(CSynchronizedAlgorithm* a) { }
+    internal static unsafe void pee(CSynchronizedAlgorithm* a) { }
+    internal static unsafe void pgs(CTrackUsage* a) { }
+    internal static unsafe void pgy(ItemValue* a) { }
+    internal static unsafe void pgz(ItemValue* a, ItemValue* b) { }
+    internal static unsafe void phx(CBasicWorkerThread* a) { }
+    internal static unsafe void pil(int a) { }
+    internal static unsafe void pim(int a) { }
+    internal static unsafe void pkn(CEDATopic* a, uint b) { }
+    internal static unsafe void pmv(CEDAAbstractEngine* a) { }
+    internal static unsafe void pmw(CEDAAbstractEngine* a) { }
+    internal static unsafe void psy(CEDATopicParameters* a) { }
+    internal static unsafe uint pxq(CEDAItemAlgorithmBase* a) { return default; }
+    internal static unsafe void pya(CEDAMachine* a) { }
+    internal static unsafe float pyt(int a)
+        { return *(float*)a; }
+    internal static unsafe uint pzp(int a)
+        { return *(uint*)(a + 12); }
+    internal static unsafe uint pzy(int a)
+        { return *(uint*)(a + 28); }
+    internal static unsafe void qen(CEDATopic* a, uint b) { }
+    internal static unsafe void qeo(CEDATopic* a, float b) { }
+    internal static unsafe void qep(CEDATopic* a, uint b) { }
+    internal static unsafe void qeq(CEDATopic* a, uint b) { }
+    internal static unsafe void qfb(CEDATopic* a, uint b) { }
+    internal static unsafe void qft(CEDATopic* a) { }
+    internal static unsafe uint qfu(CEDATopic* a) { return default; }
+    internal static unsafe uint qfv(CEDATopic* a) { return default; }
+    internal static unsafe int qgu(HashMapBase* a, CEDAAbstractItem* b) { return default; }
+    internal static unsafe void* qha(HashMapBase* a, CEDAAbstractItem* b) { return default; }
+    internal static unsafe void qhb(HashMapBase* a) { }
+    internal static unsafe void qim(CEDAWriteItemAlgorithm* a) { }
+    internal static unsafe void qje(void* a)
+        { free(a); }
+    internal static unsafe void qje(long a)
+        { free((void*)a); }
+    internal static unsafe void qjj(NativeRelocatable* a, NativeRelocatable* b) { }
+    internal static unsafe uint qjn(CArchive* a, void* b, uint c) { return default; }
+    internal static unsafe void qjo(CArchive* a, void* b, uint c) { }
+    internal static unsafe void qjp(void* a)
+    {
+        while (a != null)
+        {
+            void* next = (void*)*(int*)a;
+            free(a);
+            a = next;
+        }
+    }
+    internal static unsafe void qjp(int a)
+        { qjp((void*)a); }
+    internal static unsafe void* qjs(uint a)
+        { return malloc(a); }
+    internal static unsafe void qjt(NativeMovable* a)
+        { *(int*)a = 0; }
+    internal static unsafe void qjt(NativeMovable* a, char* b)
+    {
+        *(int*)a = 0;
+        qjv(a, b);
+    }
+    internal static unsafe void qjt(NativeMovable* a, NativeMovable* b)
+        { qjv(a, *(char**)b); }
+    internal static unsafe void qju(NativeMovable* a)
+    {
+        free(*(int*)a);
+        *(int*)a = 0;
+    }
+    internal static unsafe void qjv(NativeMovable* a, char* b)
+    {
+        int length = b == null ? 0 : (int)wcslen(b);
+        char* copy = (char*)malloc((uint)(length + 1) * 2);
+        if (length > 0)
+            memcpy(copy, b, (uint)length * 2);
+        copy[length] = '\0';
+        free(*(int*)a);
+        *(int*)a = (int)copy;
+    }
+    internal static unsafe char* qjx(NameBuffer* a)
+        { return *(int*)a != 0 ? (char*)*(int*)a : qkx(a, 0); }
+    internal static unsafe int qkt(NameBuffer* a)
+        { return *(int*)a == 0 ? 0 : (int)wcslen((char*)*(int*)a); }
+    internal static unsafe char* qkx(NameBuffer* a, int b)
+    {
+        int length = qkt(a);
+        char* buffer = (char*)malloc((uint)(Math.Max(length, b) + 1) * 2);
+        if (length > 0)
+            memcpy(buffer, (void*)*(int*)a, (uint)length * 2);
+        buffer[length] = '\0';
+        free(*(int*)a);
+        *(int*)a = (int)buffer;
+        return buffer;
+    }
+    internal static unsafe void qld(std.ios_base* a, int b, int c) { }
+    internal static unsafe NativeMovable* qlw(CMapStringToString* a, char* b) { return default; }
+    internal static unsafe CObject* qlx(CArchive* a, CRuntimeClass* b) { return default; }
+    internal static unsafe CRuntimeClass* qly() { return default; }
+    internal static unsafe void qmq(NameBuffer* a, int b)
+    {
+        if (b >= 0)
+            ((char*)*(int*)a)[b] = '\0';
+    }
+    internal static unsafe void qnc(CStringList* a, char* b) { }
+}
