@@ -166,7 +166,7 @@ namespace BriviNex.EasyOpc.DataAccess
         /// <summary>
         /// This is sealed, so derived classes change disposal only by overriding Dispose(bool).
         /// </summary>
-        public sealed override void Dispose()
+        public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);

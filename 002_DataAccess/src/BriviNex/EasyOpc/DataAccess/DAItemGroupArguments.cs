@@ -208,7 +208,7 @@ namespace BriviNex.EasyOpc.DataAccess
 		/// <summary>
 		/// For details, see the Microsoft .NET Framework documentation.
 		/// </summary>
-		public sealed override void Dispose()
+		public void Dispose()
 		{
 			// Call debuggable overridable Dispose(bool) method.
 			Dispose(true);
