@@ -14,6 +14,178 @@ internal partial class Module1
     /// The native GUID and System.Guid share one 16-byte layout: Data1 (4 bytes), Data2 and Data3
     /// (2 each), then the 8 bytes of Data4.
     /// </summary>
+    // ---- The engine's hash maps ----------------------------------------------------------------
+    // They keep MFC's layout, with pointers in 4-byte words as everywhere in the engine: the bucket
+    // array at +4, its size at +8, the count at +12, the free list at +16 and the block chain at +20.
+    // An association is the key, the 4-byte value, the next association (+8, where the engine's own
+    // recycle functions link it) and the key's hash. A key is a number, a pointer, or a string, which
+    // the association holds as a NativeMovable.
+
+    private static unsafe uint HashKey(uint key, bool text)
+    {
+        if (!text)
+            return key >> 4;
+        uint hash = 0;
+        for (char* p = (char*)key; *p != '\0'; p++)
+            hash = (hash << 5) + hash + *p;
+        return hash;
+    }
+
+    private static unsafe bool KeyEquals(int* assoc, uint key, bool text)
+    {
+        if (!text)
+            return (uint)assoc[0] == key;
+        char* held = qjx((NameBuffer*)assoc);
+        char* wanted = (char*)key;
+        while (*held != '\0' && *held == *wanted)
+        {
+            held++;
+            wanted++;
+        }
+        return *held == *wanted;
+    }
+
+    private static unsafe int* FindAssoc(void* map, uint key, bool text)
+    {
+        int* m = (int*)map;
+        if (m[1] == 0 || m[2] == 0)
+            return null;
+        int* assoc = (int*)((int*)m[1])[HashKey(key, text) % (uint)m[2]];
+        while (assoc != null && !KeyEquals(assoc, key, text))
+            assoc = (int*)assoc[2];
+        return assoc;
+    }
+
+    /// <summary>The value slot for the key, or null when the key is absent.</summary>
+    private static unsafe int* MapValue(void* map, uint key, bool text)
+    {
+        int* assoc = FindAssoc(map, key, text);
+        return assoc == null ? null : assoc + 1;
+    }
+
+    /// <summary>The value slot for the key; an absent key is added first, with a zero value.</summary>
+    private static unsafe int* MapSlot(void* map, uint key, bool text)
+    {
+        int* m = (int*)map;
+        int* assoc = FindAssoc(map, key, text);
+        if (assoc != null)
+            return assoc + 1;
+        if (m[1] == 0)
+        {
+            if (m[2] == 0)
+                m[2] = 17;
+            m[1] = (int)malloc((uint)m[2] * 4);
+            memset(m[1], 0, (uint)m[2] * 4);
+        }
+        if (m[4] != 0)
+        {
+            assoc = (int*)m[4];
+            m[4] = assoc[2];
+        }
+        else
+        {
+            // Each association is a block of its own on the chain, so freeing the chain frees it.
+            int* block = (int*)malloc(20);
+            block[0] = m[5];
+            m[5] = (int)block;
+            assoc = block + 1;
+        }
+        uint hash = HashKey(key, text);
+        if (text)
+            qjt((NativeMovable*)assoc, (char*)key);
+        else
+            assoc[0] = (int)key;
+        assoc[1] = 0;
+        assoc[3] = (int)hash;
+        int* bucket = (int*)m[1] + hash % (uint)m[2];
+        assoc[2] = *bucket;
+        *bucket = (int)assoc;
+        m[3]++;
+        return assoc + 1;
+    }
+
+    /// <summary>
+    /// Steps a position through the map as MFC's GetNextAssoc does: -1 stands before the first
+    /// association, null after the last. Returns the value slot at the old position.
+    /// </summary>
+    private static unsafe int* MapNext(void* map, int** position)
+    {
+        int* m = (int*)map;
+        int* assoc = *position;
+        uint bucket = 0;
+        if (assoc == (int*)-1)
+        {
+            assoc = null;
+            for (; assoc == null && m[1] != 0 && bucket < (uint)m[2]; bucket++)
+                assoc = (int*)((int*)m[1])[bucket];
+        }
+        if (assoc == null)
+        {
+            *position = null;
+            return null;
+        }
+        int* next = (int*)assoc[2];
+        for (bucket = (uint)assoc[3] % (uint)m[2] + 1; next == null && bucket < (uint)m[2]; bucket++)
+            next = (int*)((int*)m[1])[bucket];
+        *position = next;
+        return assoc + 1;
+    }
+
+    /// <summary>The key whose value is the given one, or 0.</summary>
+    private static unsafe uint MapKeyOf(void* map, int value)
+    {
+        int* position = (int*)-1;
+        int* slot;
+        while ((slot = MapNext(map, &position)) != null)
+        {
+            if (*slot == value)
+                return (uint)slot[-1];
+        }
+        return 0;
+    }
+
+    /// <summary>Drops every association: the string keys, the buckets and the block chain.</summary>
+    private static unsafe void MapRemoveAll(void* map, bool text)
+    {
+        int* m = (int*)map;
+        if (m[1] != 0)
+        {
+            for (uint i = 0; text && i < (uint)m[2]; i++)
+            {
+                for (int* assoc = (int*)((int*)m[1])[i]; assoc != null; assoc = (int*)assoc[2])
+                    qju((NativeMovable*)assoc);
+            }
+            free(m[1]);
+            m[1] = 0;
+        }
+        m[3] = 0;
+        m[4] = 0;
+        qjp(m[5]);
+        m[5] = 0;
+    }
+
+    /// <summary>
+    /// Waits until the count is above zero: 0 (WAIT_OBJECT_0) then, or 258 (WAIT_TIMEOUT) once the
+    /// timeout has passed; 0xFFFFFFFF waits without end.
+    /// </summary>
+    private static int WaitForCount(Func<int> count, uint timeout)
+    {
+        var watch = Stopwatch.StartNew();
+        while (count() <= 0)
+        {
+            if (timeout != uint.MaxValue && watch.ElapsedMilliseconds >= timeout)
+                return 258;
+            Thread.Sleep(1);
+        }
+        return 0;
+    }
+
+    // The run-time class record of the licence object, which the archive code asks for by two names.
+    private static unsafe readonly void* LicenseRuntimeClass = memset((void*)Marshal.AllocHGlobal(8 * IntPtr.Size), 0, (nuint)(8 * IntPtr.Size));
+
+    // An ATL interface map with no entries: its terminating entry only.
+    private static unsafe readonly void* EmptyInterfaceMap = memset((void*)Marshal.AllocHGlobal(3 * IntPtr.Size), 0, (nuint)(3 * IntPtr.Size));
+
     /// <summary>The one-argument operator delete: the memory came from operator new (jqt), that is malloc.</summary>
     internal static unsafe void jqv(void* a)
     {
@@ -44,7 +216,8 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe int ContainsTopic(TopicSet* a, COCKTopic* b) { return default; }
+    internal static unsafe int ContainsTopic(TopicSet* a, COCKTopic* b)
+        { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
 
     internal static unsafe Guid ToGuid(_GUID* guid)
     {
@@ -90,7 +263,8 @@ internal partial class Module1
     internal static unsafe void AddRequest(RequestHolder* a, COCKTopicRequest* b) { }
     internal static unsafe void AllocHeapBuffer(char** a, int b, char* c, int d)
         { *a = b <= d ? c : (char*)malloc((uint)b * 2); }
-    internal static unsafe void ApplyErrorCode(COCKLink* a, int b) { }
+    internal static unsafe void ApplyErrorCode(COCKLink* a, int b)
+        { SetHResult((CHResult*)((byte*)a + 320), b); }
     internal static unsafe void ApplyMaxLength(ElementList* a) { }
     internal static unsafe int AreGuidsEqual(_GUID* a, _GUID* b)
         { return *(Guid*)a == *(Guid*)b ? 1 : 0; }
@@ -106,18 +280,24 @@ internal partial class Module1
     {
         return CO_E_NOTINITIALIZED;
     }
-    internal static unsafe void CleanUpOPCValue(ushort a, tagVARIANT* b) { }
-    internal static unsafe void ClearElementRef(ElementRef* a) { }
+    internal static unsafe void CleanUpOPCValue(ushort a, tagVARIANT* b)
+        { VariantClear(b); }
+    internal static unsafe void ClearElementRef(ElementRef* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void ClearElements(ElementList* a) { }
     internal static unsafe void ClearGroupParameters(COPCGroupParameters* a) { }
     internal static unsafe void ClearLinkCallback(COCKLinkCallback* a) { }
     internal static unsafe void ClearMachineClient(CMachineClient* a) { }
     internal static unsafe void ClearModeParameters(COCKModeParameters* a) { }
-    internal static unsafe void ClearPairList(PairList* a) { }
+    internal static unsafe void ClearPairList(PairList* a)
+        { MapRemoveAll(a, true); }
     internal static unsafe void ClearReadCompletion(COCKReadCompletionObject* a) { }
-    internal static unsafe void ClearRequestMap(RequestMap* a) { }
-    internal static unsafe void ClearTable(KeyedTable* a) { }
-    internal static unsafe void ClearVariant(CComVariant* a) { }
+    internal static unsafe void ClearRequestMap(RequestMap* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void ClearTable(KeyedTable* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void ClearVariant(CComVariant* a)
+        { VariantClear((tagVARIANT*)a); }
     internal static unsafe void ClientResetLinkA(CClient* a) { }
     internal static unsafe void ClientResetLinkB(CClient* a) { }
     internal static unsafe bool CompareComPtrBaseE(ATL.ComPtrBaseE* a, int b)
@@ -147,8 +327,10 @@ internal partial class Module1
     internal static unsafe void ConstructResult(CHResult* a, int b)
         { *(int*)a = b; }
     internal static unsafe void ConstructStringHashMapPair(StringHashMap.CPair* a, char* b) { }
-    internal static unsafe bool ContainsLinkHandle(ClientSink* a, uint b) { return default; }
-    internal static unsafe bool ContainsTopicHandle(ClientCallback* a, uint b) { return default; }
+    internal static unsafe bool ContainsLinkHandle(ClientSink* a, uint b)
+        { return MapValue(a, b, false) != null; }
+    internal static unsafe bool ContainsTopicHandle(ClientCallback* a, uint b)
+        { return MapValue(a, b, false) != null; }
     internal static unsafe void CopyInstantiationParameters(CComInstantiationParameters* a, CComInstantiationParameters* b) { }
     internal static unsafe void CopyItemValue(ItemValue* a, ItemValue* b) { }
     internal static unsafe void CopyNativeAssignable(std.NativeAssignable* a, std.NativeAssignable* b) { }
@@ -196,10 +378,15 @@ internal partial class Module1
     {
         return a->m_pT == b;
     }
-    internal static unsafe uint FindTopicHandle(ClientCallback* a, COCKTopic* b) { return default; }
+    internal static unsafe uint FindTopicHandle(ClientCallback* a, COCKTopic* b)
+        { return MapKeyOf(a, (int)b); }
     internal static unsafe void FreeBlocks(void* a)
         { qjp(a); }
-    internal static unsafe void FreeBstr(BstrHolder* a) { }
+    internal static unsafe void FreeBstr(BstrHolder* a)
+    {
+        SysFreeString(*(char**)a);
+        *(char**)a = null;
+    }
     internal static unsafe void FreeDataChain(CPlex* a)
         { qjp(a); }
     internal static unsafe void FreeHeapBuffer(char* a, char* b, int c)
@@ -214,7 +401,8 @@ internal partial class Module1
         { free(a); }
     internal static unsafe void FreePlexChain(int a)
         { qjp((void*)a); }
-    internal static unsafe void* GetArraySlot(ArrayMap* a, uint b) { return default; }
+    internal static unsafe void* GetArraySlot(ArrayMap* a, uint b)
+        { return MapSlot(a, b, false); }
     internal static unsafe CConsumer* GetClientConsumer(CClient* a) { return default; }
     internal static unsafe uint GetConnectTimeout(COCKClientParameters* a)
     {
@@ -242,8 +430,10 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(float*)((byte*)a + 12);
     }
-    internal static unsafe _ATL_INTMAP_ENTRY* GetInterfaceEntries() { return default; }
-    internal static unsafe void* GetIntSlot(IntMap* a, uint* b) { return default; }
+    internal static unsafe _ATL_INTMAP_ENTRY* GetInterfaceEntries()
+        { return (_ATL_INTMAP_ENTRY*)EmptyInterfaceMap; }
+    internal static unsafe void* GetIntSlot(IntMap* a, uint* b)
+        { return MapSlot(a, *b, false); }
     internal static unsafe IOPCItemMgt* GetItemMgtPointer(ATL.ItemMgtPtrBase* a)
     {
         return *(IOPCItemMgt**)a;
@@ -254,11 +444,15 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(int*)((byte*)a + 32);
     }
-    internal static unsafe TopicHolder* GetKeyedSlot(KeyedTable* a, COCKTopic* b) { return default; }
+    internal static unsafe TopicHolder* GetKeyedSlot(KeyedTable* a, COCKTopic* b)
+        { return (TopicHolder*)MapSlot(a, (uint)b, false); }
     internal static unsafe long GetLastPollTick(COCKTopicDynamics* a) { return default; }
-    internal static unsafe _ATL_INTMAP_ENTRY* GetLinkInterfaceMap() { return default; }
-    internal static unsafe void* GetLinkMapSlot(LinkMap* a, COCKLink** b) { return default; }
-    internal static unsafe void* GetLinkSlot(LinkTable* a, uint b) { return default; }
+    internal static unsafe _ATL_INTMAP_ENTRY* GetLinkInterfaceMap()
+        { return (_ATL_INTMAP_ENTRY*)EmptyInterfaceMap; }
+    internal static unsafe void* GetLinkMapSlot(LinkMap* a, COCKLink** b)
+        { return MapSlot(a, (uint)*b, false); }
+    internal static unsafe void* GetLinkSlot(LinkTable* a, uint b)
+        { return MapSlot(a, b, false); }
     internal static unsafe long GetLongTickCount()
         { return Stopwatch.GetTimestamp() * 1000 / Stopwatch.Frequency; }
     internal static unsafe int GetMaxDelay(COCKClientParameters* a)
@@ -267,9 +461,18 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(int*)((byte*)a + 40);
     }
-    internal static unsafe void* GetNamedSlot(PairList* a, char* b) { return default; }
-    internal static unsafe TopicHolder* GetNamedTopicSlot(HashTable* a, char* b) { return default; }
-    internal static unsafe bool GetNextTopicFrom(COCKClient* a, __POSITION** b, COCKTopic** c) { return default; }
+    internal static unsafe void* GetNamedSlot(PairList* a, char* b)
+        { return MapSlot(a, (uint)b, true); }
+    internal static unsafe TopicHolder* GetNamedTopicSlot(HashTable* a, char* b)
+        { return (TopicHolder*)MapSlot(a, (uint)b, true); }
+    internal static unsafe bool GetNextTopicFrom(COCKClient* a, __POSITION** b, COCKTopic** c)
+    {
+        int* value = MapNext(*(ClientCallback**)((byte*)a + 228), (int**)b);
+        if (value == null)
+            return false;
+        *(int*)c = *value;
+        return true;
+    }
     internal static unsafe uint GetPollingInterval(COCKClientParameters* a)
     {
         if (a == null)
@@ -290,8 +493,10 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(int*)((byte*)a + 44);
     }
-    internal static unsafe RequestNode* GetRequestSlot(ElementRef* a, uint b) { return default; }
-    internal static unsafe RequestNode* GetRequestSlot(RequestMap* a, COCKTopicRequest* b) { return default; }
+    internal static unsafe RequestNode* GetRequestSlot(ElementRef* a, uint b)
+        { return (RequestNode*)MapSlot(a, b, false); }
+    internal static unsafe RequestNode* GetRequestSlot(RequestMap* a, COCKTopicRequest* b)
+        { return (RequestNode*)MapSlot(a, (uint)b, false); }
     internal static unsafe int GetRetryCount(COCKClientParameters* a)
     {
         if (a == null)
@@ -321,7 +526,8 @@ internal partial class Module1
     internal static unsafe CStringListPlus* GetStringListSlot(StringHashMap* a, char* b) { return default; }
     internal static unsafe uint GetTickCount2()
         { return (uint)Environment.TickCount; }
-    internal static unsafe TopicHolder* GetTopicSlot(TopicTable* a, uint b) { return default; }
+    internal static unsafe TopicHolder* GetTopicSlot(TopicTable* a, uint b)
+        { return (TopicHolder*)MapSlot(a, b, false); }
     internal static unsafe uint GetUpdateInterval(COCKClientParameters* a)
     {
         if (a == null)
@@ -336,7 +542,8 @@ internal partial class Module1
     internal static unsafe int InitSection(CComCriticalSection* a)
         { return 0; }
     internal static unsafe void InitServerPtrBase(ATL.ServerPtrBase* a, int b) { }
-    internal static unsafe void InitVariant(CComVariant* a) { }
+    internal static unsafe void InitVariant(CComVariant* a)
+        { VariantInit((tagVARIANT*)a); }
     internal static unsafe bool IsAddressSpaceSupported(AddressSpaceRef* a, int b)
     {
         return *(int*)a != b;
@@ -348,8 +555,10 @@ internal partial class Module1
     internal static unsafe bool IsBstrNull(BstrHolder* a)
         { return *(char**)a == null; }
     internal static unsafe bool IsConnected(CClient* a) { return default; }
-    internal static unsafe bool IsElementQueueEmpty(ElementList* a) { return default; }
-    internal static unsafe int IsElementRefEmpty(ElementRef* a) { return default; }
+    internal static unsafe bool IsElementQueueEmpty(ElementList* a)
+        { return GetElementCount(a) == 0; }
+    internal static unsafe int IsElementRefEmpty(ElementRef* a)
+        { return *(int*)((byte*)a + 12) == 0 ? 1 : 0; }
     internal static unsafe bool IsFailed(CHResult* a)
         { return *(int*)a < 0; }
     internal static unsafe int IsIntervalOver(uint a, uint b, uint c)
@@ -358,13 +567,16 @@ internal partial class Module1
     {
         return *(int*)a != b;
     }
-    internal static unsafe bool IsKnownHandle(TransactionTable* a, uint b) { return default; }
+    internal static unsafe bool IsKnownHandle(TransactionTable* a, uint b)
+        { return MapValue(a, b, false) != null; }
     internal static unsafe int IsLongIntervalOver(long a, uint b, long c)
     {
         return c - a >= b ? 1 : 0;
     }
-    internal static unsafe int IsRequestListEmpty(RequestHolder* a) { return default; }
-    internal static unsafe bool IsVariantDifferent(CComVariantPlus* a, tagVARIANT* b) { return default; }
+    internal static unsafe int IsRequestListEmpty(RequestHolder* a)
+        { return *(int*)((byte*)a + 12) == 0 ? 1 : 0; }
+    internal static unsafe bool IsVariantDifferent(CComVariantPlus* a, tagVARIANT* b)
+        { return *(ushort*)a != *(ushort*)b || VarCmp((tagVARIANT*)a, b, 0, 0) != 1; }
     internal static unsafe void LeaveSafeDeleteSection(CComSafeDeleteCriticalSection* a)
     {
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a);
@@ -384,9 +596,24 @@ internal partial class Module1
         { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
     internal static unsafe void LockTopics(ClientCallback* a)
         { EnterCriticalSection((_RTL_CRITICAL_SECTION*)a); }
-    internal static unsafe int LookupLink(LinkTable* a, uint b, COCKLink** c) { return default; }
-    internal static unsafe int LookupTopic(TopicTable* a, uint b, TopicHolder* c) { return default; }
-    internal static unsafe bool LookupTopic(COCKClient* a, uint b, COCKTopic** c) { return default; }
+    internal static unsafe int LookupLink(LinkTable* a, uint b, COCKLink** c)
+    {
+        int* value = MapValue(a, b, false);
+        if (value == null)
+            return 0;
+        *(int*)c = *value;
+        return 1;
+    }
+    internal static unsafe int LookupTopic(TopicTable* a, uint b, TopicHolder* c)
+    {
+        int* value = MapValue(a, b, false);
+        if (value == null)
+            return 0;
+        *(int*)c = *value;
+        return 1;
+    }
+    internal static unsafe bool LookupTopic(COCKClient* a, uint b, COCKTopic** c)
+        { return LookupTopic((TopicTable*)*(ClientCallback**)((byte*)a + 228), b, (TopicHolder*)c) != 0; }
     internal static unsafe ItemValue* LookupUintKeyValue(UintKeyMap* a, uint b) { return default; }
     internal static unsafe void NotifyLinkState(COCKLink* a, tagOCKLINKSTATE b) { }
     internal static unsafe void OnClientActivated(COCKClient* a) { }
@@ -398,14 +625,19 @@ internal partial class Module1
     internal static unsafe void ProcessRequests(COCKClient* a, RequestHolder* b) { }
     internal static unsafe void ProcessTopicSet(COCKLink* a, TopicSet* b) { }
     internal static unsafe void PropagateClientState(COCKClient* a, tagCLIENTSTATE b) { }
-    internal static unsafe void ReadBytes(CArchive* a, void* b, uint c) { }
+    internal static unsafe void ReadBytes(CArchive* a, void* b, uint c)
+    {
+        if (qjn(a, b, c) != c)
+            AfxThrowArchiveException(3, 0);
+    }
     internal static unsafe int ReadVariantFromStream(CComVariant* a, IStream* b, ushort c)
     {
         return CO_E_NOTINITIALIZED;
     }
     internal static unsafe void RegisterTopicAdvise(COCKLink* a, COCKTopic* b) { }
     internal static unsafe void ReleaseAddressSpaceRef(AddressSpaceRef* a) { }
-    internal static unsafe void ReleaseArrayMap(ArrayMap* a) { }
+    internal static unsafe void ReleaseArrayMap(ArrayMap* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void ReleaseAuxiliaryRef(AuxiliaryRef* a) { }
     internal static unsafe void ReleaseBrowseRef(BrowseRef* a) { }
     internal static unsafe void ReleaseCallbackKey(CallbackKeyStore* a) { }
@@ -426,12 +658,15 @@ internal partial class Module1
     internal static unsafe void ReleaseConnectionPointRef(ConnectionPointRef* a) { }
     internal static unsafe void ReleaseEnumGuidPtr(ATL.EnumGuidPtr* a) { }
     internal static unsafe void ReleaseEnumHandle(EnumHandle* a) { }
-    internal static unsafe void ReleaseIntMap(IntMap* a) { }
+    internal static unsafe void ReleaseIntMap(IntMap* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void ReleaseItemIORef(ItemIORef* a) { }
     internal static unsafe void ReleaseItemMgtPtrBase(ATL.ItemMgtPtrBase* a) { }
     internal static unsafe void ReleaseItemPropertiesRef(ItemPropertiesRef* a) { }
-    internal static unsafe void ReleaseKeyedTable(KeyedTable* a) { }
-    internal static unsafe void ReleaseLinkMap(LinkMap* a) { }
+    internal static unsafe void ReleaseKeyedTable(KeyedTable* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void ReleaseLinkMap(LinkMap* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void ReleaseMachineField(MachineFieldHolder* a) { }
     internal static unsafe void ReleaseNativeResource(ATL.NativeResource* a) { }
     internal static unsafe void ReleaseObject(void* a) { }
@@ -440,7 +675,8 @@ internal partial class Module1
     internal static unsafe void ReleasePersistFileRef(PersistFileRef* a) { }
     internal static unsafe void ReleasePublicGroupsRef(PublicGroupsRef* a) { }
     internal static unsafe void ReleaseRegistryPtr(ATL.RegistryPtr* a) { }
-    internal static unsafe void ReleaseRequestMap(RequestMap* a) { }
+    internal static unsafe void ReleaseRequestMap(RequestMap* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void ReleaseRnPointer(ATL.rn* a) { }
     internal static unsafe void ReleaseRpPointer(ATL.rp* a) { }
     internal static unsafe void ReleaseServerListSlot(ATL.ServerListSlot* a) { }
@@ -448,12 +684,18 @@ internal partial class Module1
     internal static unsafe void ReleaseStreamPtr(StreamRef* a) { }
     internal static unsafe void ReleaseTopic(byte* a)
         { Interlocked.Decrement(ref *(int*)a); }
-    internal static unsafe void RemoveAllAssocs(AssocArray* a) { }
-    internal static unsafe void RemoveAllHash(HashTable* a) { }
-    internal static unsafe void RemoveAllKeyed(KeyedTable* a) { }
-    internal static unsafe void RemoveAllLinkMap(LinkMap* a) { }
-    internal static unsafe void RemoveAllLinks(LinkTable* a) { }
-    internal static unsafe void RemoveAllTopics(TopicTable* a) { }
+    internal static unsafe void RemoveAllAssocs(AssocArray* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void RemoveAllHash(HashTable* a)
+        { MapRemoveAll(a, true); }
+    internal static unsafe void RemoveAllKeyed(KeyedTable* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void RemoveAllLinkMap(LinkMap* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void RemoveAllLinks(LinkTable* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void RemoveAllTopics(TopicTable* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void RemoveHeadElement(ElementList* a) { }
     internal static unsafe void RemoveHeadItem(ItemQueue* a) { }
     internal static unsafe void RemoveHeadItemAlt(ItemQueueAlt* a) { }
@@ -476,7 +718,13 @@ internal partial class Module1
     internal static unsafe void SetDisconnectedFlag(COCKLink* a, bool b) { }
     internal static unsafe void SetHResult(CHResult* a, int b)
         { *(int*)a = b; }
-    internal static unsafe void SetLinkState(COCKLink* a, tagOCKLINKSTATE b) { }
+    internal static unsafe void SetLinkState(COCKLink* a, tagOCKLINKSTATE b)
+    {
+        tagOCKLINKSTATE old = *(tagOCKLINKSTATE*)((byte*)a + 68);
+        *(tagOCKLINKSTATE*)((byte*)a + 68) = b;
+        if (old != b)
+            OnLinkStateChanged(a, old);
+    }
     internal static unsafe void SetLocale(CClient* a, int b) { }
     internal static unsafe void SetRequest(RequestNode* a, COCKTopicRequest* b)
         { AssignRequest(a, b); }
@@ -492,7 +740,14 @@ internal partial class Module1
     internal static unsafe void ThrowLastError()
         { ThrowHResult(unchecked((int)(0x80070000 | (GetLastError() & 0xFFFF)))); }
     internal static unsafe void TransferBytes(CArchive* a, byte* b, uint c) { }
-    internal static unsafe int TryGetValue(IntKeyMap* a, uint b, COCKTransaction** c) { return default; }
+    internal static unsafe int TryGetValue(IntKeyMap* a, uint b, COCKTransaction** c)
+    {
+        int* value = MapValue(a, b, false);
+        if (value == null)
+            return 0;
+        *(int*)c = *value;
+        return 1;
+    }
     internal static unsafe void UnlockElements(ElementList* a)
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
     internal static unsafe void UnlockLinks(ClientSink* a)
@@ -506,10 +761,42 @@ internal partial class Module1
     internal static unsafe void UnlockTopics(ClientCallback* a)
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
     internal static unsafe void UpdateTopicAdvise(COCKLink* a, COCKTopic* b) { }
-    internal static unsafe int VariantChangeTypeToCLSCompliant(tagVARIANT* a, tagVARIANT* b, bool c) { return default; }
-    internal static unsafe int WaitForElements(ElementList* a, uint b) { return default; }
-    internal static unsafe int WaitForItems(ItemQueue* a, uint b) { return default; }
-    internal static unsafe int WaitForItemsAlt(ItemQueueAlt* a, uint b) { return default; }
+    internal static unsafe int VariantChangeTypeToCLSCompliant(tagVARIANT* a, tagVARIANT* b, bool c)
+    {
+        int hr = VariantCopy(a, b);
+        if (hr != 0)
+            return hr;
+        byte* value = (byte*)a + 8;
+        switch (*(ushort*)a)
+        {
+            case 16:
+                *(short*)value = *(sbyte*)value;
+                *(ushort*)a = 2;
+                break;
+            case 18:
+                *(int*)value = *(ushort*)value;
+                *(ushort*)a = 3;
+                break;
+            case 19:
+            case 23:
+                *(long*)value = *(uint*)value;
+                *(ushort*)a = 20;
+                break;
+            case 21:
+                // A DECIMAL fills the whole variant: the type word, scale, sign, high 32 bits, low 64.
+                ulong low = *(ulong*)value;
+                *(ulong*)a = 14;
+                *(ulong*)value = low;
+                break;
+        }
+        return 0;
+    }
+    internal static unsafe int WaitForElements(ElementList* a, uint b)
+        { return WaitForCount(() => GetElementCount(a), b); }
+    internal static unsafe int WaitForItems(ItemQueue* a, uint b)
+        { return WaitForCount(() => GetItemCount(a), b); }
+    internal static unsafe int WaitForItemsAlt(ItemQueueAlt* a, uint b)
+        { return WaitForCount(() => GetItemCountAlt(a), b); }
     internal static unsafe int WriteVariantToStream(CComVariant* a, IStream* b)
     {
         return CO_E_NOTINITIALIZED;
@@ -525,10 +812,20 @@ internal partial class Module1
     internal static unsafe void jrx(int a)
         { ThrowHResult(a); }
     internal static unsafe void jts(CDAInnerEngine* a) { }
-    internal static unsafe int jvx(jg* a, uint b, CDAInnerItem** c) { return default; }
-    internal static unsafe int jvz(jg* a, uint b) { return default; }
-    internal static unsafe void jwa(jg* a) { }
-    internal static unsafe void* jwi(jg* a, uint b) { return default; }
+    internal static unsafe int jvx(jg* a, uint b, CDAInnerItem** c)
+    {
+        int* value = MapValue(a, b, false);
+        if (value == null)
+            return 0;
+        *(int*)c = *value;
+        return 1;
+    }
+    internal static unsafe int jvz(jg* a, uint b)
+        { return MapValue(a, b, false) != null ? 1 : 0; }
+    internal static unsafe void jwa(jg* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void* jwi(jg* a, uint b)
+        { return MapSlot(a, b, false); }
     internal static unsafe void jwz(CComError* a, CComError* b) { }
     internal static unsafe void jxk(CDAInnerEvent* a) { }
     internal static unsafe void jyh(CDAInnerItem* a) { }
@@ -578,12 +875,16 @@ internal partial class Module1
     internal static unsafe void ktl(CAbstractCompletionObject* a) { }
     internal static unsafe void ktp(lv* a) { }
     internal static unsafe void kuf(CAbstractConsumer* a) { }
-    internal static unsafe int kwi(gh* a, CAbstractClient** b) { return default; }
-    internal static unsafe void kwl(gh* a) { }
-    internal static unsafe void* kwx(gh* a, CAbstractClient** b) { return default; }
+    internal static unsafe int kwi(gh* a, CAbstractClient** b)
+        { return MapValue(a, (uint)*b, false) != null ? 1 : 0; }
+    internal static unsafe void kwl(gh* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void* kwx(gh* a, CAbstractClient** b)
+        { return MapSlot(a, (uint)*b, false); }
     internal static unsafe void kxy(CAbstractSynObject* a) { }
     internal static unsafe int kyb(CAbstractSynEvent* a, byte b) { return default; }
-    internal static unsafe CStringList* lac(CStringList* a) { return default; }
+    internal static unsafe CStringList* lac(CStringList* a)
+        { return a; }
     internal static unsafe void llq(CConsumer* a, tagCONSUMERSTATE b) { }
     internal static unsafe void lnk(CFinishable* a, bool b) { }
     internal static unsafe void lno(CDirtyFlag* a) { }
@@ -608,25 +909,47 @@ internal partial class Module1
     internal static unsafe void lsx(HashMapOfCounters.CPair* a) { }
     internal static unsafe void ltb(HashMapOfCounters.CPair* a, char* b) { }
     internal static unsafe void lth(ATL.COleDateTime* a, _FILETIME* b) { }
-    internal static unsafe CRuntimeClass* luc() { return default; }
-    internal static unsafe int lwo(FieldMap* a, char* b, CDataFieldDefinition** c) { return default; }
-    internal static unsafe void* lye(FieldMap* a, char* b) { return default; }
-    internal static unsafe void* lyg(ValueMap* a, char* b) { return default; }
+    internal static unsafe CRuntimeClass* luc()
+        { return (CRuntimeClass*)LicenseRuntimeClass; }
+    internal static unsafe int lwo(FieldMap* a, char* b, CDataFieldDefinition** c)
+    {
+        int* value = MapValue(a, (uint)b, true);
+        if (value == null)
+            return 0;
+        *(int*)c = *value;
+        return 1;
+    }
+    internal static unsafe void* lye(FieldMap* a, char* b)
+        { return MapSlot(a, (uint)b, true); }
+    internal static unsafe void* lyg(ValueMap* a, char* b)
+        { return MapSlot(a, (uint)b, true); }
     internal static unsafe uint lyj(uint a, int b)
         { return checked(a * (uint)b); }
-    internal static unsafe CArchive* lyx(CArchive* a, int* b) { return default; }
-    internal static unsafe CArchive* lyy(CArchive* a, int b) { return default; }
+    internal static unsafe CArchive* lyx(CArchive* a, int* b)
+    {
+        if (qjn(a, b, 4) != 4)
+            AfxThrowArchiveException(3, 0);
+        return a;
+    }
+    internal static unsafe CArchive* lyy(CArchive* a, int b)
+    {
+        qjo(a, &b, 4);
+        return a;
+    }
     internal static unsafe void lzi(CLicenseHandler* a) { }
     internal static unsafe void man(LicensorHolder* a) { }
     internal static unsafe void mao(LicenseHolder* a) { }
     internal static unsafe void mas(LicenseList* a, CLicenseStore* b) { }
     internal static unsafe void mbt(CLicenseStore* a) { }
-    internal static unsafe CLicense* mbu(CLicenseStore* a) { return default; }
+    internal static unsafe CLicense* mbu(CLicenseStore* a)
+        { return null; }
     internal static unsafe void mcc(CRegistryStore* a) { }
     internal static unsafe void mcn(CBuiltInStore* a) { }
     internal static unsafe void mda(RegistryLicenseHolder* a) { }
-    internal static unsafe void* mde(LicenseMap* a, char* b) { return default; }
-    internal static unsafe void mdf(LicenseMap* a) { }
+    internal static unsafe void* mde(LicenseMap* a, char* b)
+        { return MapSlot(a, (uint)b, true); }
+    internal static unsafe void mdf(LicenseMap* a)
+        { MapRemoveAll(a, true); }
     internal static unsafe void mdx(CLicensingRoot* a) { }
     internal static unsafe void mem(CLicensor* a) { }
     internal static unsafe void mex(CLRUManaged* a, bool b) { }
@@ -640,9 +963,12 @@ internal partial class Module1
     internal static unsafe void min(CMachine* a, bool b) { }
     internal static unsafe void miz(CMachine* a, tagMACHINESTATE b) { }
     internal static unsafe void mjp(CMachineClient* a) { }
-    internal static unsafe void mkn(ClientHashTable* a) { }
-    internal static unsafe void* mkq(ClientHashTable* a, CMachineClient** b) { return default; }
-    internal static unsafe void mkr(ClientHashTable* a) { }
+    internal static unsafe void mkn(ClientHashTable* a)
+        { MapRemoveAll(a, false); }
+    internal static unsafe void* mkq(ClientHashTable* a, CMachineClient** b)
+        { return MapSlot(a, (uint)*b, false); }
+    internal static unsafe void mkr(ClientHashTable* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void mtc(COCKClient* a, COCKTopic* b) { }
     internal static unsafe void mtc(int a, COCKTopic* b) { }
     internal static unsafe void mtd(COCKClient* a, COCKTopic* b) { }
@@ -659,9 +985,12 @@ internal partial class Module1
         { Interlocked.Decrement(ref *(int*)a); }
     internal static unsafe void nhk(ItemQueue* a) { }
     internal static unsafe void nhs(ItemQueueAlt* a) { }
-    internal static unsafe int niz(LinkTable* a, uint b) { return default; }
-    internal static unsafe int njc(TopicTable* a, uint b) { return default; }
-    internal static unsafe int njh(KeyedTable* a, COCKTopic* b) { return default; }
+    internal static unsafe int niz(LinkTable* a, uint b)
+        { return MapValue(a, b, false) != null ? 1 : 0; }
+    internal static unsafe int njc(TopicTable* a, uint b)
+        { return MapValue(a, b, false) != null ? 1 : 0; }
+    internal static unsafe int njh(KeyedTable* a, COCKTopic* b)
+        { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
     internal static unsafe void osg(COCKTopic* a) { }
     internal static unsafe void osl(COCKTopic* a, ItemValue* b, int c, IErrorInfo* d) { }
     internal static unsafe void osr(COCKTopic* a) { }
@@ -679,15 +1008,19 @@ internal partial class Module1
     internal static unsafe void oyf(int a, int b) { }
     internal static unsafe void oyo(CReducingSynProvider* a) { }
     internal static unsafe void oyy(CReducingSynEvent* a) { }
-    internal static unsafe CRegistry* pai(CRegistry* a, CRegistry* b, int c) { return default; }
+    internal static unsafe CRegistry* pai(CRegistry* a, CRegistry* b, int c)
+        { return a; }
     internal static unsafe void pas(CRegistry* a, char* b) { }
-    internal static unsafe bool pbd(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d) { return default; }
-    internal static unsafe bool pbe(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d) { return default; }
+    internal static unsafe bool pbd(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d)
+        { return false; }
+    internal static unsafe bool pbe(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d)
+        { return false; }
     internal static unsafe void pbl(CApplicationRegistry* a) { }
     internal static unsafe void pbo(CApplicationRegistry* a) { }
     internal static unsafe void pbs(CRegistryLogger* a) { }
     internal static unsafe void pck(CSafeArray* a) { }
-    internal static unsafe uint pct(CSafeArray* a) { return default; }
+    internal static unsafe uint pct(CSafeArray* a)
+        { return *(int*)a == 0 ? 0u : SafeArrayCount((tagSAFEARRAY*)*(int*)a); }
     internal static unsafe void pdv(CSynchronizedAlgorithm* a) { }
     internal static unsafe void pee(CSynchronizedAlgorithm* a) { }
     internal static unsafe void pgs(CTrackUsage* a) { }
@@ -714,18 +1047,24 @@ internal partial class Module1
     internal static unsafe void qeq(CEDATopic* a, uint b) { }
     internal static unsafe void qfb(CEDATopic* a, uint b) { }
     internal static unsafe void qft(CEDATopic* a) { }
-    internal static unsafe uint qfu(CEDATopic* a) { return default; }
-    internal static unsafe uint qfv(CEDATopic* a) { return default; }
-    internal static unsafe int qgu(HashMapBase* a, CEDAAbstractItem* b) { return default; }
-    internal static unsafe void* qha(HashMapBase* a, CEDAAbstractItem* b) { return default; }
-    internal static unsafe void qhb(HashMapBase* a) { }
+    internal static unsafe uint qfu(CEDATopic* a)
+        { return *(uint*)((byte*)a + 556); }
+    internal static unsafe uint qfv(CEDATopic* a)
+        { return *(uint*)((byte*)a + 560); }
+    internal static unsafe int qgu(HashMapBase* a, CEDAAbstractItem* b)
+        { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
+    internal static unsafe void* qha(HashMapBase* a, CEDAAbstractItem* b)
+        { return MapSlot(a, (uint)b, false); }
+    internal static unsafe void qhb(HashMapBase* a)
+        { MapRemoveAll(a, false); }
     internal static unsafe void qim(CEDAWriteItemAlgorithm* a) { }
     internal static unsafe void qje(void* a)
         { free(a); }
     internal static unsafe void qje(long a)
         { free((void*)a); }
     internal static unsafe void qjj(NativeRelocatable* a, NativeRelocatable* b) { }
-    internal static unsafe uint qjn(CArchive* a, void* b, uint c) { return default; }
+    internal static unsafe uint qjn(CArchive* a, void* b, uint c)
+        { return 0; }
     internal static unsafe void qjo(CArchive* a, void* b, uint c) { }
     internal static unsafe void qjp(void* a)
     {
@@ -780,9 +1119,17 @@ internal partial class Module1
         return buffer;
     }
     internal static unsafe void qld(std.ios_base* a, int b, int c) { }
-    internal static unsafe NativeMovable* qlw(CMapStringToString* a, char* b) { return default; }
-    internal static unsafe CObject* qlx(CArchive* a, CRuntimeClass* b) { return default; }
-    internal static unsafe CRuntimeClass* qly() { return default; }
+    internal static unsafe NativeMovable* qlw(CMapStringToString* a, char* b)
+        { return (NativeMovable*)MapSlot(a, (uint)b, true); }
+    internal static unsafe CObject* qlx(CArchive* a, CRuntimeClass* b)
+    {
+        ushort tag;
+        if (qjn(a, &tag, 2) != 2)
+            AfxThrowArchiveException(3, 0);
+        return null;
+    }
+    internal static unsafe CRuntimeClass* qly()
+        { return (CRuntimeClass*)LicenseRuntimeClass; }
     internal static unsafe void qmq(NameBuffer* a, int b)
     {
         if (b >= 0)
