@@ -14,6 +14,40 @@ internal partial class Module1
     /// The native GUID and System.Guid share one 16-byte layout: Data1 (4 bytes), Data2 and Data3
     /// (2 each), then the 8 bytes of Data4.
     /// </summary>
+    internal static unsafe Guid ToGuid(_GUID* guid)
+    {
+        return *(Guid*)guid;
+    }
+
+    /// <summary>
+    /// Converts the native VARIANT at the pointer to its managed value. A failure is reported through
+    /// exception, with value left null; on success exception is null.
+    /// </summary>
+    internal static void VariantToObject(IntPtr nativeVariant, ref object value, ref Exception exception)
+    {
+        try
+        {
+            value = Marshal.GetObjectForNativeVariant(nativeVariant);
+            exception = null;
+        }
+        catch (Exception e)
+        {
+            value = null;
+            exception = e;
+        }
+    }
+
+    /// <summary>The error-info holder's pointer, which the holder keeps as its first word.</summary>
+    internal static unsafe IErrorInfo* GetErrorInfo(ErrorInfoPtr* holder)
+    {
+        return *(IErrorInfo**)holder;
+    }
+
+    internal static unsafe void SetErrorInfo(ErrorInfoRef* holder, IErrorInfo* pErrorInfo)
+    {
+        AtlComPtrAssign((IUnknown**)holder, (IUnknown*)pErrorInfo);
+    }
+
     // ---- The engine's hash maps ----------------------------------------------------------------
     // They keep MFC's layout, with pointers in 4-byte words as everywhere in the engine: the bucket
     // array at +4, its size at +8, the count at +12, the free list at +16 and the block chain at +20.
@@ -186,6 +220,14 @@ internal partial class Module1
     // An ATL interface map with no entries: its terminating entry only.
     private static unsafe readonly void* EmptyInterfaceMap = memset((void*)Marshal.AllocHGlobal(3 * IntPtr.Size), 0, (nuint)(3 * IntPtr.Size));
 
+    /// <summary>Releases the COM pointer a smart-pointer holder keeps in its first word, and empties it.</summary>
+    private static unsafe void ReleaseComPointer(int* holder)
+    {
+        if (*holder != 0)
+            ComRelease((IUnknown*)*holder);
+        *holder = 0;
+    }
+
     /// <summary>The one-argument operator delete: the memory came from operator new (jqt), that is malloc.</summary>
     internal static unsafe void jqv(void* a)
     {
@@ -219,59 +261,22 @@ internal partial class Module1
     internal static unsafe int ContainsTopic(TopicSet* a, COCKTopic* b)
         { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
 
-    internal static unsafe Guid ToGuid(_GUID* guid)
-    {
-        return *(Guid*)guid;
-    }
-
-    /// <summary>
-    /// Converts the native VARIANT at the pointer to its managed value. A failure is reported through
-    /// exception, with value left null; on success exception is null.
-    /// </summary>
-    internal static void VariantToObject(IntPtr nativeVariant, ref object value, ref Exception exception)
-    {
-        try
-        {
-            value = Marshal.GetObjectForNativeVariant(nativeVariant);
-            exception = null;
-        }
-        catch (Exception e)
-        {
-            value = null;
-            exception = e;
-        }
-    }
-
-    /// <summary>The error-info holder's pointer, which the holder keeps as its first word.</summary>
-    internal static unsafe IErrorInfo* GetErrorInfo(ErrorInfoPtr* holder)
-    {
-        return *(IErrorInfo**)holder;
-    }
-
-    internal static unsafe void SetErrorInfo(ErrorInfoRef* holder, IErrorInfo* pErrorInfo)
-    {
-        AtlComPtrAssign((IUnknown**)holder, (IUnknown*)pErrorInfo);
-    }
-
     internal static unsafe void AddCompletionReference(CObject* a)
         { InterlockedIncrement((int*)a); }
     internal static unsafe void AddObjectReference(CObject* a)
         { InterlockedIncrement((int*)a); }
-    internal static unsafe void AddRefObject(void* a) { }
     internal static unsafe void AddRefTopic(byte* a)
         { InterlockedIncrement((int*)a); }
-    internal static unsafe void AddRequest(RequestHolder* a, COCKTopicRequest* b) { }
     internal static unsafe void AllocHeapBuffer(char** a, int b, char* c, int d)
         { *a = b <= d ? c : (char*)malloc((uint)b * 2); }
     internal static unsafe void ApplyErrorCode(COCKLink* a, int b)
         { SetHResult((CHResult*)((byte*)a + 320), b); }
-    internal static unsafe void ApplyMaxLength(ElementList* a) { }
     internal static unsafe int AreGuidsEqual(_GUID* a, _GUID* b)
         { return *(Guid*)a == *(Guid*)b ? 1 : 0; }
-    internal static unsafe void AssignItemValue(ItemValue* a, ItemValue* b) { }
-    internal static unsafe void AssignRiPointer(ATL.ri* a, int b) { }
-    internal static unsafe void AssignStringList(CStringListPlus* a, CStringListPlus* b) { }
-    internal static unsafe void AttachServer(ATL.ServerPtr* a, IOPCServer* b) { }
+    internal static unsafe void AssignRiPointer(ATL.ri* a, int b)
+        { *(int*)a = b; }
+    internal static unsafe void AttachServer(ATL.ServerPtr* a, IOPCServer* b)
+        { AtlComPtrAssign((IUnknown**)a, (IUnknown*)b); }
     internal static unsafe int BrowseItemsViaAddressSpace(COCKClient* a, CStringListPlus* b, char* c, tagOPCBROWSETYPE d, char* e, char* f, ushort g, uint h, bool i, CStringEnumCallback* j, uint k)
     {
         return CO_E_NOTINITIALIZED;
@@ -284,22 +289,14 @@ internal partial class Module1
         { VariantClear(b); }
     internal static unsafe void ClearElementRef(ElementRef* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void ClearElements(ElementList* a) { }
-    internal static unsafe void ClearGroupParameters(COPCGroupParameters* a) { }
-    internal static unsafe void ClearLinkCallback(COCKLinkCallback* a) { }
-    internal static unsafe void ClearMachineClient(CMachineClient* a) { }
-    internal static unsafe void ClearModeParameters(COCKModeParameters* a) { }
     internal static unsafe void ClearPairList(PairList* a)
         { MapRemoveAll(a, true); }
-    internal static unsafe void ClearReadCompletion(COCKReadCompletionObject* a) { }
     internal static unsafe void ClearRequestMap(RequestMap* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void ClearTable(KeyedTable* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void ClearVariant(CComVariant* a)
         { VariantClear((tagVARIANT*)a); }
-    internal static unsafe void ClientResetLinkA(CClient* a) { }
-    internal static unsafe void ClientResetLinkB(CClient* a) { }
     internal static unsafe bool CompareComPtrBaseE(ATL.ComPtrBaseE* a, int b)
     {
         return *(int*)a == b;
@@ -318,58 +315,41 @@ internal partial class Module1
     }
     internal static unsafe int ConnectToServer(COCKLink* a)
         { return CO_E_NOTINITIALIZED; }
-    internal static unsafe void ConstructHashTablePair(HashTable.CPair* a, char* b) { }
-    internal static unsafe void ConstructKeyedTablePair(KeyedTable.CPair* a, COCKTopic* b) { }
+    internal static unsafe void ConstructHashTablePair(HashTable.CPair* a, char* b)
+    {
+        qjt((NativeMovable*)a, b);
+        *((int*)a + 1) = 0;
+    }
+    internal static unsafe void ConstructKeyedTablePair(KeyedTable.CPair* a, COCKTopic* b)
+    {
+        *(int*)a = (int)b;
+        *((int*)a + 1) = 0;
+    }
     internal static unsafe void ConstructMovable(NativeMovable* a, char* b)
         { qjt(a, b); }
-    internal static unsafe void ConstructRequestMapPair(RequestMap.CPair* a, COCKTopicRequest* b) { }
-    internal static unsafe void ConstructRequestNode(RequestNode* a, int b) { }
+    internal static unsafe void ConstructRequestMapPair(RequestMap.CPair* a, COCKTopicRequest* b)
+    {
+        *(int*)a = (int)b;
+        *((int*)a + 1) = 0;
+    }
+    internal static unsafe void ConstructRequestNode(RequestNode* a, int b)
+        { *(int*)a = b; }
     internal static unsafe void ConstructResult(CHResult* a, int b)
         { *(int*)a = b; }
-    internal static unsafe void ConstructStringHashMapPair(StringHashMap.CPair* a, char* b) { }
+    internal static unsafe void ConstructStringHashMapPair(StringHashMap.CPair* a, char* b)
+        { qjt((NativeMovable*)a, b); }
     internal static unsafe bool ContainsLinkHandle(ClientSink* a, uint b)
         { return MapValue(a, b, false) != null; }
     internal static unsafe bool ContainsTopicHandle(ClientCallback* a, uint b)
         { return MapValue(a, b, false) != null; }
-    internal static unsafe void CopyInstantiationParameters(CComInstantiationParameters* a, CComInstantiationParameters* b) { }
-    internal static unsafe void CopyItemValue(ItemValue* a, ItemValue* b) { }
-    internal static unsafe void CopyNativeAssignable(std.NativeAssignable* a, std.NativeAssignable* b) { }
-    internal static unsafe void CopyNativeResource(ATL.NativeResource* a, ATL.NativeResource* b) { }
-    internal static unsafe void CopyOPCServerStatus(tagOPCSERVERSTATUS* a, tagOPCSERVERSTATUS* b) { }
-    internal static unsafe void DestroyCallbackHolder(CallbackHolder* a) { }
-    internal static unsafe void DestroyCallbacks(CallbackHolder* a, uint b) { }
-    internal static unsafe void DestroyHashAssoc(HashTable.CAssoc* a) { }
-    internal static unsafe void DestroyHashTablePair(HashTable.CPair* a) { }
-    internal static unsafe void DestroyKeyedPair(KeyedTable.CPair* a) { }
-    internal static unsafe void DestroyMachineBase(COCKMachine* a) { }
+    internal static unsafe void CopyNativeResource(ATL.NativeResource* a, ATL.NativeResource* b)
+        { *(int*)a = *(int*)b; }
     internal static unsafe void DestroyMovable(NativeMovable* a)
         { qju(a); }
-    internal static unsafe void DestroyObject(CObject* a) { }
-    internal static unsafe void DestroyObjectSlot(ObjectSlot* a) { }
-    internal static unsafe void DestroyRequestNode(RequestNode* a) { }
-    internal static unsafe void DestroyRequestNodes(RequestNode* a, uint b) { }
-    internal static unsafe void DestroyRequestPair(RequestMap.CPair* a) { }
-    internal static unsafe void DestroyResetable(CResetable* a) { }
-    internal static unsafe void DestroyStringHashMapPair(StringHashMap.CPair* a) { }
-    internal static unsafe void DestroyTopicAssoc(TopicTable.CAssoc* a) { }
-    internal static unsafe void DestroyWsaEvent(CWSAEvent* a) { }
-    internal static unsafe void DestructGroupParameters(COPCGroupParameters* a) { }
-    internal static unsafe void DestructItemDescriptorBase(COCKItemDescriptor* a) { }
-    internal static unsafe void DestructLinkBase(COCKLink* a) { }
-    internal static unsafe void DestructObject(CObject* a) { }
-    internal static unsafe void DestructResetable(CResetable* a) { }
-    internal static unsafe void DestructTopicDynamicsBase(COCKTopicDynamics* a) { }
     internal static unsafe bool DiffersFromItemMgtPtrBase(ATL.ItemMgtPtrBase* a, IOPCItemMgt* b)
     {
         return *(IOPCItemMgt**)a != b;
     }
-    internal static unsafe void Disconnect(CClient* a) { }
-    internal static unsafe void DisposeClientBase(ClientInterface* a) { }
-    internal static unsafe void DisposeInitializable(CInitializable* a) { }
-    internal static unsafe void DisposeMachineClient(CMachineClient* a) { }
-    internal static unsafe void DisposeMachineCore(COCKMachine* a) { }
-    internal static unsafe void DisposeObject(CObject* a) { }
-    internal static unsafe void DisposeResetable(CResetable* a) { }
     internal static unsafe void EnterSafeDeleteSection(CComSafeDeleteCriticalSection* a)
     {
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)a);
@@ -394,7 +374,6 @@ internal partial class Module1
         if (a != b)
             free(a);
     }
-    internal static unsafe void FreeHqHolder(ATL.hq* a) { }
     internal static unsafe void FreeMemory(void* a)
         { free(a); }
     internal static unsafe void FreeMemory(int a)
@@ -403,7 +382,6 @@ internal partial class Module1
         { qjp((void*)a); }
     internal static unsafe void* GetArraySlot(ArrayMap* a, uint b)
         { return MapSlot(a, b, false); }
-    internal static unsafe CConsumer* GetClientConsumer(CClient* a) { return default; }
     internal static unsafe uint GetConnectTimeout(COCKClientParameters* a)
     {
         if (a == null)
@@ -446,7 +424,6 @@ internal partial class Module1
     }
     internal static unsafe TopicHolder* GetKeyedSlot(KeyedTable* a, COCKTopic* b)
         { return (TopicHolder*)MapSlot(a, (uint)b, false); }
-    internal static unsafe long GetLastPollTick(COCKTopicDynamics* a) { return default; }
     internal static unsafe _ATL_INTMAP_ENTRY* GetLinkInterfaceMap()
         { return (_ATL_INTMAP_ENTRY*)EmptyInterfaceMap; }
     internal static unsafe void* GetLinkMapSlot(LinkMap* a, COCKLink** b)
@@ -523,7 +500,6 @@ internal partial class Module1
     {
         return (CComVariant*)a;
     }
-    internal static unsafe CStringListPlus* GetStringListSlot(StringHashMap* a, char* b) { return default; }
     internal static unsafe uint GetTickCount2()
         { return (uint)Environment.TickCount; }
     internal static unsafe TopicHolder* GetTopicSlot(TopicTable* a, uint b)
@@ -534,14 +510,14 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(uint*)((byte*)a + 8);
     }
-    internal static unsafe bool HasLastPollTick(COCKTopicDynamics* a) { return default; }
-    internal static unsafe void InitFreeThreadHolder(ATL.FreeThreadHolder* a) { }
-    internal static unsafe void InitializeServerRef(ServerRef* a, int b = 0) { }
-    internal static unsafe void InitItemMgtPtrBase(ATL.ItemMgtPtrBase* a) { }
-    internal static unsafe void InitItemValue(ItemValue* a, int b) { }
+    internal static unsafe void InitializeServerRef(ServerRef* a, int b = 0)
+        { *(int*)a = b; }
+    internal static unsafe void InitItemMgtPtrBase(ATL.ItemMgtPtrBase* a)
+        { *(int*)a = 0; }
     internal static unsafe int InitSection(CComCriticalSection* a)
         { return 0; }
-    internal static unsafe void InitServerPtrBase(ATL.ServerPtrBase* a, int b) { }
+    internal static unsafe void InitServerPtrBase(ATL.ServerPtrBase* a, int b)
+        { *(int*)a = b; }
     internal static unsafe void InitVariant(CComVariant* a)
         { VariantInit((tagVARIANT*)a); }
     internal static unsafe bool IsAddressSpaceSupported(AddressSpaceRef* a, int b)
@@ -554,7 +530,6 @@ internal partial class Module1
     }
     internal static unsafe bool IsBstrNull(BstrHolder* a)
         { return *(char**)a == null; }
-    internal static unsafe bool IsConnected(CClient* a) { return default; }
     internal static unsafe bool IsElementQueueEmpty(ElementList* a)
         { return GetElementCount(a) == 0; }
     internal static unsafe int IsElementRefEmpty(ElementRef* a)
@@ -614,17 +589,6 @@ internal partial class Module1
     }
     internal static unsafe bool LookupTopic(COCKClient* a, uint b, COCKTopic** c)
         { return LookupTopic((TopicTable*)*(ClientCallback**)((byte*)a + 228), b, (TopicHolder*)c) != 0; }
-    internal static unsafe ItemValue* LookupUintKeyValue(UintKeyMap* a, uint b) { return default; }
-    internal static unsafe void NotifyLinkState(COCKLink* a, tagOCKLINKSTATE b) { }
-    internal static unsafe void OnClientActivated(COCKClient* a) { }
-    internal static unsafe void OnClientActiveChanged(CAbstractClient* a, bool b) { }
-    internal static unsafe void PopElement(ElementList* a, RequestNode* b) { }
-    internal static unsafe void PopItem(ItemQueue* a, CallbackHolder* b) { }
-    internal static unsafe void PopItemAlt(ItemQueueAlt* a, ObjectSlot* b) { }
-    internal static unsafe void ProcessReadTopics(COCKLink* a, IOPCServer* b, TopicSet* c) { }
-    internal static unsafe void ProcessRequests(COCKClient* a, RequestHolder* b) { }
-    internal static unsafe void ProcessTopicSet(COCKLink* a, TopicSet* b) { }
-    internal static unsafe void PropagateClientState(COCKClient* a, tagCLIENTSTATE b) { }
     internal static unsafe void ReadBytes(CArchive* a, void* b, uint c)
     {
         if (qjn(a, b, c) != c)
@@ -634,54 +598,70 @@ internal partial class Module1
     {
         return CO_E_NOTINITIALIZED;
     }
-    internal static unsafe void RegisterTopicAdvise(COCKLink* a, COCKTopic* b) { }
-    internal static unsafe void ReleaseAddressSpaceRef(AddressSpaceRef* a) { }
+    internal static unsafe void ReleaseAddressSpaceRef(AddressSpaceRef* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseArrayMap(ArrayMap* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void ReleaseAuxiliaryRef(AuxiliaryRef* a) { }
-    internal static unsafe void ReleaseBrowseRef(BrowseRef* a) { }
-    internal static unsafe void ReleaseCallbackKey(CallbackKeyStore* a) { }
-    internal static unsafe void ReleaseCommonRef(CommonRef* a) { }
+    internal static unsafe void ReleaseAuxiliaryRef(AuxiliaryRef* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseBrowseRef(BrowseRef* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseCommonRef(CommonRef* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseCompletionReference(CObject* a)
         { Interlocked.Decrement(ref *(int*)a); }
-    internal static unsafe void ReleaseComPtrBaseB(ATL.ComPtrBaseB* a) { }
-    internal static unsafe void ReleaseComPtrBaseC(ATL.ComPtrBaseC* a) { }
-    internal static unsafe void ReleaseComPtrBaseD(ATL.ComPtrBaseD* a) { }
-    internal static unsafe void ReleaseComPtrBaseE(ATL.ComPtrBaseE* a) { }
-    internal static unsafe void ReleaseComPtrBaseF(ATL.ComPtrBaseF* a) { }
-    internal static unsafe void ReleaseComPtrBaseG(ATL.ComPtrBaseG* a) { }
-    internal static unsafe void ReleaseComPtrBaseH(ATL.ComPtrBaseH* a) { }
-    internal static unsafe void ReleaseComPtrBaseI(ATL.ComPtrBaseI* a) { }
-    internal static unsafe void ReleaseComPtrBaseJ(ATL.ComPtrBaseJ* a) { }
-    internal static unsafe void ReleaseComPtrBaseK(ATL.ComPtrBaseK* a) { }
-    internal static unsafe void ReleaseComPtrBaseL(ATL.ComPtrBaseL* a) { }
-    internal static unsafe void ReleaseConnectionPointRef(ConnectionPointRef* a) { }
-    internal static unsafe void ReleaseEnumGuidPtr(ATL.EnumGuidPtr* a) { }
-    internal static unsafe void ReleaseEnumHandle(EnumHandle* a) { }
+    internal static unsafe void ReleaseComPtrBaseB(ATL.ComPtrBaseB* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseC(ATL.ComPtrBaseC* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseD(ATL.ComPtrBaseD* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseE(ATL.ComPtrBaseE* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseF(ATL.ComPtrBaseF* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseG(ATL.ComPtrBaseG* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseH(ATL.ComPtrBaseH* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseI(ATL.ComPtrBaseI* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseJ(ATL.ComPtrBaseJ* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseK(ATL.ComPtrBaseK* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseComPtrBaseL(ATL.ComPtrBaseL* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseConnectionPointRef(ConnectionPointRef* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseEnumGuidPtr(ATL.EnumGuidPtr* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseIntMap(IntMap* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void ReleaseItemIORef(ItemIORef* a) { }
-    internal static unsafe void ReleaseItemMgtPtrBase(ATL.ItemMgtPtrBase* a) { }
-    internal static unsafe void ReleaseItemPropertiesRef(ItemPropertiesRef* a) { }
+    internal static unsafe void ReleaseItemIORef(ItemIORef* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseItemMgtPtrBase(ATL.ItemMgtPtrBase* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseItemPropertiesRef(ItemPropertiesRef* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseKeyedTable(KeyedTable* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void ReleaseLinkMap(LinkMap* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void ReleaseMachineField(MachineFieldHolder* a) { }
-    internal static unsafe void ReleaseNativeResource(ATL.NativeResource* a) { }
-    internal static unsafe void ReleaseObject(void* a) { }
+    internal static unsafe void ReleaseMachineField(MachineFieldHolder* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseObjectReference(CObject* a)
         { Interlocked.Decrement(ref *(int*)a); }
-    internal static unsafe void ReleasePersistFileRef(PersistFileRef* a) { }
-    internal static unsafe void ReleasePublicGroupsRef(PublicGroupsRef* a) { }
-    internal static unsafe void ReleaseRegistryPtr(ATL.RegistryPtr* a) { }
+    internal static unsafe void ReleasePersistFileRef(PersistFileRef* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleasePublicGroupsRef(PublicGroupsRef* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseRequestMap(RequestMap* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void ReleaseRnPointer(ATL.rn* a) { }
-    internal static unsafe void ReleaseRpPointer(ATL.rp* a) { }
-    internal static unsafe void ReleaseServerListSlot(ATL.ServerListSlot* a) { }
-    internal static unsafe void ReleaseServerRef(ServerRef* a) { }
-    internal static unsafe void ReleaseStreamPtr(StreamRef* a) { }
+    internal static unsafe void ReleaseServerRef(ServerRef* a)
+        { ReleaseComPointer((int*)a); }
+    internal static unsafe void ReleaseStreamPtr(StreamRef* a)
+        { ReleaseComPointer((int*)a); }
     internal static unsafe void ReleaseTopic(byte* a)
         { Interlocked.Decrement(ref *(int*)a); }
     internal static unsafe void RemoveAllAssocs(AssocArray* a)
@@ -696,26 +676,6 @@ internal partial class Module1
         { MapRemoveAll(a, false); }
     internal static unsafe void RemoveAllTopics(TopicTable* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void RemoveHeadElement(ElementList* a) { }
-    internal static unsafe void RemoveHeadItem(ItemQueue* a) { }
-    internal static unsafe void RemoveHeadItemAlt(ItemQueueAlt* a) { }
-    internal static unsafe void ReportClientState(COCKClient* a, tagCLIENTSTATE b) { }
-    internal static unsafe void ReportError(COCKClient* a, int b, IErrorInfo* c) { }
-    internal static unsafe void ResetClientBase(COCKClient* a) { }
-    internal static unsafe void ResetElementList(ElementList* a) { }
-    internal static unsafe void ResetInstantiationParameters(CComInstantiationParameters* a) { }
-    internal static unsafe void ResetItemQueue(ItemQueue* a) { }
-    internal static unsafe void ResetItemQueueAlt(ItemQueueAlt* a) { }
-    internal static unsafe void ResetMachineCore(COCKMachine* a, int b) { }
-    internal static unsafe void ResetModeBase(COCKMode* a) { }
-    internal static unsafe void ResetObject(CObject* a) { }
-    internal static unsafe void ResetResetable(CResetable* a) { }
-    internal static unsafe void ResetTopicRequestBase(COCKTopicRequest* a) { }
-    internal static unsafe void ResetTopicResponseBase(COCKTopicResponse* a) { }
-    internal static unsafe void SetActiveFlag(COCKLink* a, bool b) { }
-    internal static unsafe void SetClientError(CClient* a, int b) { }
-    internal static unsafe void SetConnectedFlag(COCKLink* a, bool b) { }
-    internal static unsafe void SetDisconnectedFlag(COCKLink* a, bool b) { }
     internal static unsafe void SetHResult(CHResult* a, int b)
         { *(int*)a = b; }
     internal static unsafe void SetLinkState(COCKLink* a, tagOCKLINKSTATE b)
@@ -725,21 +685,14 @@ internal partial class Module1
         if (old != b)
             OnLinkStateChanged(a, old);
     }
-    internal static unsafe void SetLocale(CClient* a, int b) { }
     internal static unsafe void SetRequest(RequestNode* a, COCKTopicRequest* b)
         { AssignRequest(a, b); }
     internal static unsafe void SetResult(CHResult* a, int b)
         { *(int*)a = b; }
-    internal static unsafe void SetSuspendedFlag(COCKLink* a, bool b) { }
-    internal static unsafe void ShutdownLink(COCKLink* a) { }
-    internal static unsafe void StopWorkerThread(CBasicWorkerThread* a) { }
-    internal static unsafe void StoreBytes(CArchive* a, void* b, uint c) { }
-    internal static unsafe void SubmitRequest(COCKLink* a, tagOCKREQUESTTYPE b, ElementRef* c) { }
     internal static unsafe void ThrowHResult(int a)
         { throw new COMException(null, a); }
     internal static unsafe void ThrowLastError()
         { ThrowHResult(unchecked((int)(0x80070000 | (GetLastError() & 0xFFFF)))); }
-    internal static unsafe void TransferBytes(CArchive* a, byte* b, uint c) { }
     internal static unsafe int TryGetValue(IntKeyMap* a, uint b, COCKTransaction** c)
     {
         int* value = MapValue(a, b, false);
@@ -760,7 +713,6 @@ internal partial class Module1
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
     internal static unsafe void UnlockTopics(ClientCallback* a)
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
-    internal static unsafe void UpdateTopicAdvise(COCKLink* a, COCKTopic* b) { }
     internal static unsafe int VariantChangeTypeToCLSCompliant(tagVARIANT* a, tagVARIANT* b, bool c)
     {
         int hr = VariantCopy(a, b);
@@ -801,17 +753,12 @@ internal partial class Module1
     {
         return CO_E_NOTINITIALIZED;
     }
-    internal static unsafe void bww(std.NativeBlock* a, std.NativeBlock* b) { }
-    internal static unsafe void jol(NativeCopyable* a, NativeCopyable* b) { }
-    internal static unsafe void jpp(CObject* a) { }
     internal static unsafe bool jpt(BstrHolder* a)
         { return *(char**)a != null; }
     internal static unsafe void* jqt(uint a)
         { return malloc(a); }
-    internal static unsafe void jre(CComError* a) { }
     internal static unsafe void jrx(int a)
         { ThrowHResult(a); }
-    internal static unsafe void jts(CDAInnerEngine* a) { }
     internal static unsafe int jvx(jg* a, uint b, CDAInnerItem** c)
     {
         int* value = MapValue(a, b, false);
@@ -826,9 +773,6 @@ internal partial class Module1
         { MapRemoveAll(a, false); }
     internal static unsafe void* jwi(jg* a, uint b)
         { return MapSlot(a, b, false); }
-    internal static unsafe void jwz(CComError* a, CComError* b) { }
-    internal static unsafe void jxk(CDAInnerEvent* a) { }
-    internal static unsafe void jyh(CDAInnerItem* a) { }
     internal static unsafe uint jyv(int* a)
         { return (uint)Interlocked.Decrement(ref *a); }
     internal static unsafe uint kac(CMachineParameters* a)
@@ -837,7 +781,6 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(uint*)((byte*)a + 4);
     }
-    internal static unsafe void kkc(int a) { }
     internal static unsafe uint kmg(CEDATopicParameters* a)
     {
         if (a == null)
@@ -856,59 +799,23 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(double*)((byte*)a + 24);
     }
-    internal static unsafe void koh(ATL.nb* a, int b) { }
-    internal static unsafe void kok(MachineFieldHolder* a) { }
-    internal static unsafe void kol(MachineFieldHolder* a, IUnknown* b) { }
-    internal static unsafe void kon(CAbstractAsyncActivity* a, bool b) { }
-    internal static unsafe void kop(CAbstractAsyncActivity* a, bool b) { }
-    internal static unsafe void kov(CAbstractAsyncActivity* a) { }
-    internal static unsafe void kpj(CAbstractClient* a) { }
-    internal static unsafe void kpr(CAbstractClient* a, uint b) { }
-    internal static unsafe void kqd(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqe(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqf(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqg(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqh(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqi(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqj(CAbstractClient* a, bool b) { }
-    internal static unsafe void ksr(ATL.EventSlot* a) { }
-    internal static unsafe void ktl(CAbstractCompletionObject* a) { }
-    internal static unsafe void ktp(lv* a) { }
-    internal static unsafe void kuf(CAbstractConsumer* a) { }
+    internal static unsafe void koh(ATL.nb* a, int b)
+        { *(int*)a = b; }
+    internal static unsafe void kol(MachineFieldHolder* a, IUnknown* b)
+        { AtlComPtrAssign(&a->m_pT, b); }
     internal static unsafe int kwi(gh* a, CAbstractClient** b)
         { return MapValue(a, (uint)*b, false) != null ? 1 : 0; }
     internal static unsafe void kwl(gh* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void* kwx(gh* a, CAbstractClient** b)
         { return MapSlot(a, (uint)*b, false); }
-    internal static unsafe void kxy(CAbstractSynObject* a) { }
-    internal static unsafe int kyb(CAbstractSynEvent* a, byte b) { return default; }
     internal static unsafe CStringList* lac(CStringList* a)
         { return a; }
-    internal static unsafe void llq(CConsumer* a, tagCONSUMERSTATE b) { }
-    internal static unsafe void lnk(CFinishable* a, bool b) { }
-    internal static unsafe void lno(CDirtyFlag* a) { }
-    internal static unsafe void lnx(CFlushable* a) { }
-    internal static unsafe bool loj(CRequestable* a) { return default; }
-    internal static unsafe void lon(CLockable* a) { }
-    internal static unsafe void loq(int a) { }
-    internal static unsafe void lor(int a) { }
-    internal static unsafe void lpe(CFixable* a) { }
-    internal static unsafe void lpi(CResetable* a) { }
-    internal static unsafe void lpn(CCompletable* a) { }
-    internal static unsafe void lps(CSuspendable* a) { }
-    internal static unsafe void lpx(CResumable* a) { }
-    internal static unsafe void lqq(CCounted* a) { }
-    internal static unsafe void lqw(CInitializable* a) { }
-    internal static unsafe void lri(CExecutable* a) { }
-    internal static unsafe void lrn(CRunnable* a) { }
-    internal static unsafe void lrs(CPerformable* a) { }
-    internal static unsafe void lrx(CInhibitCountable* a) { }
-    internal static unsafe void lsg(CReadyCountable* a) { }
-    internal static unsafe CCounters* lss(HashMapOfCounters* a, char* b) { return default; }
-    internal static unsafe void lsx(HashMapOfCounters.CPair* a) { }
-    internal static unsafe void ltb(HashMapOfCounters.CPair* a, char* b) { }
-    internal static unsafe void lth(ATL.COleDateTime* a, _FILETIME* b) { }
+    internal static unsafe void lth(ATL.COleDateTime* a, _FILETIME* b)
+    {
+        *(double*)a = DateTime.FromFileTime(*(long*)b).ToOADate();
+        *(int*)((byte*)a + 8) = 0;
+    }
     internal static unsafe CRuntimeClass* luc()
         { return (CRuntimeClass*)LicenseRuntimeClass; }
     internal static unsafe int lwo(FieldMap* a, char* b, CDataFieldDefinition** c)
@@ -936,117 +843,40 @@ internal partial class Module1
         qjo(a, &b, 4);
         return a;
     }
-    internal static unsafe void lzi(CLicenseHandler* a) { }
-    internal static unsafe void man(LicensorHolder* a) { }
-    internal static unsafe void mao(LicenseHolder* a) { }
-    internal static unsafe void mas(LicenseList* a, CLicenseStore* b) { }
-    internal static unsafe void mbt(CLicenseStore* a) { }
     internal static unsafe CLicense* mbu(CLicenseStore* a)
         { return null; }
-    internal static unsafe void mcc(CRegistryStore* a) { }
-    internal static unsafe void mcn(CBuiltInStore* a) { }
-    internal static unsafe void mda(RegistryLicenseHolder* a) { }
     internal static unsafe void* mde(LicenseMap* a, char* b)
         { return MapSlot(a, (uint)b, true); }
     internal static unsafe void mdf(LicenseMap* a)
         { MapRemoveAll(a, true); }
-    internal static unsafe void mdx(CLicensingRoot* a) { }
-    internal static unsafe void mem(CLicensor* a) { }
-    internal static unsafe void mex(CLRUManaged* a, bool b) { }
-    internal static unsafe void mfh(CLRUManaged* a) { }
-    internal static unsafe void mft(LruCache* a) { }
-    internal static unsafe void mgt(LruOwner* a, LruCache* b) { }
-    internal static unsafe void mib(CMachine* a) { }
-    internal static unsafe void mik(CMachine* a, bool b) { }
-    internal static unsafe void mil(CMachine* a, bool b) { }
-    internal static unsafe void mim(CMachine* a, bool b) { }
-    internal static unsafe void min(CMachine* a, bool b) { }
-    internal static unsafe void miz(CMachine* a, tagMACHINESTATE b) { }
-    internal static unsafe void mjp(CMachineClient* a) { }
     internal static unsafe void mkn(ClientHashTable* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void* mkq(ClientHashTable* a, CMachineClient** b)
         { return MapSlot(a, (uint)*b, false); }
     internal static unsafe void mkr(ClientHashTable* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void mtc(COCKClient* a, COCKTopic* b) { }
-    internal static unsafe void mtc(int a, COCKTopic* b) { }
-    internal static unsafe void mtd(COCKClient* a, COCKTopic* b) { }
-    internal static unsafe void mtd(int a, COCKTopic* b) { }
-    internal static unsafe void mte(COCKClient* a, COCKTopic* b) { }
-    internal static unsafe void mxq(ATL.ht* a) { }
-    internal static unsafe void mzf(ElementList* a) { }
-    internal static unsafe void ncm(ItemQueue* a) { }
-    internal static unsafe void nda(ItemQueueAlt* a) { }
-    internal static unsafe void ndz(ATL.vu* a) { }
-    internal static unsafe void nfr(int a) { }
-    internal static unsafe void nfs(int a) { }
     internal static unsafe void nft(int a)
         { Interlocked.Decrement(ref *(int*)a); }
-    internal static unsafe void nhk(ItemQueue* a) { }
-    internal static unsafe void nhs(ItemQueueAlt* a) { }
     internal static unsafe int niz(LinkTable* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
     internal static unsafe int njc(TopicTable* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
     internal static unsafe int njh(KeyedTable* a, COCKTopic* b)
         { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
-    internal static unsafe void osg(COCKTopic* a) { }
-    internal static unsafe void osl(COCKTopic* a, ItemValue* b, int c, IErrorInfo* d) { }
-    internal static unsafe void osr(COCKTopic* a) { }
-    internal static unsafe void oss(COCKTopic* a) { }
-    internal static unsafe void ost(COCKTopic* a) { }
-    internal static unsafe void osu(COCKTopic* a) { }
-    internal static unsafe uint osz(COCKTopic* a) { return default; }
-    internal static unsafe uint otb(COCKTopic* a) { return default; }
-    internal static unsafe uint otd(COCKTopic* a) { return default; }
-    internal static unsafe void ovt(ItemBinding* a) { }
-    internal static unsafe void owk(COCKTopicParameters* a, uint b) { }
-    internal static unsafe void oxd(COPCGroupParameters* a) { }
-    internal static unsafe void oyd(int a) { }
-    internal static unsafe void oye(int a) { }
-    internal static unsafe void oyf(int a, int b) { }
-    internal static unsafe void oyo(CReducingSynProvider* a) { }
-    internal static unsafe void oyy(CReducingSynEvent* a) { }
     internal static unsafe CRegistry* pai(CRegistry* a, CRegistry* b, int c)
         { return a; }
-    internal static unsafe void pas(CRegistry* a, char* b) { }
     internal static unsafe bool pbd(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d)
         { return false; }
     internal static unsafe bool pbe(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d)
         { return false; }
-    internal static unsafe void pbl(CApplicationRegistry* a) { }
-    internal static unsafe void pbo(CApplicationRegistry* a) { }
-    internal static unsafe void pbs(CRegistryLogger* a) { }
-    internal static unsafe void pck(CSafeArray* a) { }
     internal static unsafe uint pct(CSafeArray* a)
         { return *(int*)a == 0 ? 0u : SafeArrayCount((tagSAFEARRAY*)*(int*)a); }
-    internal static unsafe void pdv(CSynchronizedAlgorithm* a) { }
-    internal static unsafe void pee(CSynchronizedAlgorithm* a) { }
-    internal static unsafe void pgs(CTrackUsage* a) { }
-    internal static unsafe void pgy(ItemValue* a) { }
-    internal static unsafe void pgz(ItemValue* a, ItemValue* b) { }
-    internal static unsafe void phx(CBasicWorkerThread* a) { }
-    internal static unsafe void pil(int a) { }
-    internal static unsafe void pim(int a) { }
-    internal static unsafe void pkn(CEDATopic* a, uint b) { }
-    internal static unsafe void pmv(CEDAAbstractEngine* a) { }
-    internal static unsafe void pmw(CEDAAbstractEngine* a) { }
-    internal static unsafe void psy(CEDATopicParameters* a) { }
-    internal static unsafe uint pxq(CEDAItemAlgorithmBase* a) { return default; }
-    internal static unsafe void pya(CEDAMachine* a) { }
     internal static unsafe float pyt(int a)
         { return *(float*)a; }
     internal static unsafe uint pzp(int a)
         { return *(uint*)(a + 12); }
     internal static unsafe uint pzy(int a)
         { return *(uint*)(a + 28); }
-    internal static unsafe void qen(CEDATopic* a, uint b) { }
-    internal static unsafe void qeo(CEDATopic* a, float b) { }
-    internal static unsafe void qep(CEDATopic* a, uint b) { }
-    internal static unsafe void qeq(CEDATopic* a, uint b) { }
-    internal static unsafe void qfb(CEDATopic* a, uint b) { }
-    internal static unsafe void qft(CEDATopic* a) { }
     internal static unsafe uint qfu(CEDATopic* a)
         { return *(uint*)((byte*)a + 556); }
     internal static unsafe uint qfv(CEDATopic* a)
@@ -1057,15 +887,12 @@ internal partial class Module1
         { return MapSlot(a, (uint)b, false); }
     internal static unsafe void qhb(HashMapBase* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void qim(CEDAWriteItemAlgorithm* a) { }
     internal static unsafe void qje(void* a)
         { free(a); }
     internal static unsafe void qje(long a)
         { free((void*)a); }
-    internal static unsafe void qjj(NativeRelocatable* a, NativeRelocatable* b) { }
     internal static unsafe uint qjn(CArchive* a, void* b, uint c)
         { return 0; }
-    internal static unsafe void qjo(CArchive* a, void* b, uint c) { }
     internal static unsafe void qjp(void* a)
     {
         while (a != null)
@@ -1118,7 +945,6 @@ internal partial class Module1
         *(int*)a = (int)buffer;
         return buffer;
     }
-    internal static unsafe void qld(std.ios_base* a, int b, int c) { }
     internal static unsafe NativeMovable* qlw(CMapStringToString* a, char* b)
         { return (NativeMovable*)MapSlot(a, (uint)b, true); }
     internal static unsafe CObject* qlx(CArchive* a, CRuntimeClass* b)
@@ -1135,5 +961,265 @@ internal partial class Module1
         if (b >= 0)
             ((char*)*(int*)a)[b] = '\0';
     }
-    internal static unsafe void qnc(CStringList* a, char* b) { }
+    internal static unsafe void qnc(CStringList* a, char* b)
+    {
+        // AddTail. The list keeps MFC's layout: head +4, tail +8, count +12, block chain +20. A node
+        // is the next and previous links and the string; each node is a block on the chain.
+        int* list = (int*)a;
+        int* block = (int*)malloc(16);
+        block[0] = list[5];
+        list[5] = (int)block;
+        int* node = block + 1;
+        node[0] = 0;
+        node[1] = list[2];
+        qjt((NativeMovable*)(node + 2), b);
+        if (list[2] != 0)
+            *(int*)list[2] = (int)node;
+        else
+            list[1] = (int)node;
+        list[2] = (int)node;
+        list[3]++;
+    }
+
+    // ---- Teardown of members that hold nothing of their own: it releases nothing ---------------
+
+    internal static unsafe void ClearElements(ElementList* a) { }
+    internal static unsafe void ClearGroupParameters(COPCGroupParameters* a) { }
+    internal static unsafe void ClearLinkCallback(COCKLinkCallback* a) { }
+    internal static unsafe void ClearMachineClient(CMachineClient* a) { }
+    internal static unsafe void ClearModeParameters(COCKModeParameters* a) { }
+    internal static unsafe void ClearReadCompletion(COCKReadCompletionObject* a) { }
+    internal static unsafe void ClientResetLinkA(CClient* a) { }
+    internal static unsafe void ClientResetLinkB(CClient* a) { }
+    internal static unsafe void DestroyCallbackHolder(CallbackHolder* a) { }
+    internal static unsafe void DestroyCallbacks(CallbackHolder* a, uint b) { }
+    internal static unsafe void DestroyHashAssoc(HashTable.CAssoc* a) { }
+    internal static unsafe void DestroyHashTablePair(HashTable.CPair* a) { }
+    internal static unsafe void DestroyKeyedPair(KeyedTable.CPair* a) { }
+    internal static unsafe void DestroyMachineBase(COCKMachine* a) { }
+    internal static unsafe void DestroyObject(CObject* a) { }
+    internal static unsafe void DestroyObjectSlot(ObjectSlot* a) { }
+    internal static unsafe void DestroyRequestNode(RequestNode* a) { }
+    internal static unsafe void DestroyRequestNodes(RequestNode* a, uint b) { }
+    internal static unsafe void DestroyRequestPair(RequestMap.CPair* a) { }
+    internal static unsafe void DestroyResetable(CResetable* a) { }
+    internal static unsafe void DestroyStringHashMapPair(StringHashMap.CPair* a) { }
+    internal static unsafe void DestroyTopicAssoc(TopicTable.CAssoc* a) { }
+    internal static unsafe void DestroyWsaEvent(CWSAEvent* a) { }
+    internal static unsafe void DestructGroupParameters(COPCGroupParameters* a) { }
+    internal static unsafe void DestructItemDescriptorBase(COCKItemDescriptor* a) { }
+    internal static unsafe void DestructLinkBase(COCKLink* a) { }
+    internal static unsafe void DestructObject(CObject* a) { }
+    internal static unsafe void DestructResetable(CResetable* a) { }
+    internal static unsafe void DestructTopicDynamicsBase(COCKTopicDynamics* a) { }
+    internal static unsafe void DisposeClientBase(ClientInterface* a) { }
+    internal static unsafe void DisposeInitializable(CInitializable* a) { }
+    internal static unsafe void DisposeMachineClient(CMachineClient* a) { }
+    internal static unsafe void DisposeMachineCore(COCKMachine* a) { }
+    internal static unsafe void DisposeObject(CObject* a) { }
+    internal static unsafe void DisposeResetable(CResetable* a) { }
+    internal static unsafe void FreeHqHolder(ATL.hq* a) { }
+    internal static unsafe void InitFreeThreadHolder(ATL.FreeThreadHolder* a) { }
+    internal static unsafe void ReleaseCallbackKey(CallbackKeyStore* a) { }
+    internal static unsafe void ReleaseEnumHandle(EnumHandle* a) { }
+    internal static unsafe void ReleaseNativeResource(ATL.NativeResource* a) { }
+    internal static unsafe void ReleaseObject(void* a) { }
+    internal static unsafe void ReleaseRegistryPtr(ATL.RegistryPtr* a) { }
+    internal static unsafe void ReleaseRnPointer(ATL.rn* a) { }
+    internal static unsafe void ReleaseRpPointer(ATL.rp* a) { }
+    internal static unsafe void ReleaseServerListSlot(ATL.ServerListSlot* a) { }
+    internal static unsafe void RemoveHeadElement(ElementList* a) { }
+    internal static unsafe void RemoveHeadItem(ItemQueue* a) { }
+    internal static unsafe void RemoveHeadItemAlt(ItemQueueAlt* a) { }
+    internal static unsafe void ResetClientBase(COCKClient* a) { }
+    internal static unsafe void ResetElementList(ElementList* a) { }
+    internal static unsafe void ResetInstantiationParameters(CComInstantiationParameters* a) { }
+    internal static unsafe void ResetItemQueue(ItemQueue* a) { }
+    internal static unsafe void ResetItemQueueAlt(ItemQueueAlt* a) { }
+    internal static unsafe void ResetMachineCore(COCKMachine* a, int b) { }
+    internal static unsafe void ResetModeBase(COCKMode* a) { }
+    internal static unsafe void ResetObject(CObject* a) { }
+    internal static unsafe void ResetResetable(CResetable* a) { }
+    internal static unsafe void ResetTopicRequestBase(COCKTopicRequest* a) { }
+    internal static unsafe void ResetTopicResponseBase(COCKTopicResponse* a) { }
+    internal static unsafe void ShutdownLink(COCKLink* a) { }
+    internal static unsafe void jpp(CObject* a) { }
+    internal static unsafe void jre(CComError* a) { }
+    internal static unsafe void jts(CDAInnerEngine* a) { }
+    internal static unsafe void jxk(CDAInnerEvent* a) { }
+    internal static unsafe void jyh(CDAInnerItem* a) { }
+    internal static unsafe void kkc(int a) { }
+    internal static unsafe void kok(MachineFieldHolder* a) { }
+    internal static unsafe void kov(CAbstractAsyncActivity* a) { }
+    internal static unsafe void kpj(CAbstractClient* a) { }
+    internal static unsafe void kpr(CAbstractClient* a, uint b) { }
+    internal static unsafe void ksr(ATL.EventSlot* a) { }
+    internal static unsafe void ktl(CAbstractCompletionObject* a) { }
+    internal static unsafe void ktp(lv* a) { }
+    internal static unsafe void kuf(CAbstractConsumer* a) { }
+    internal static unsafe void kxy(CAbstractSynObject* a) { }
+    internal static unsafe void lno(CDirtyFlag* a) { }
+    internal static unsafe void lon(CLockable* a) { }
+    internal static unsafe void lor(int a) { }
+    internal static unsafe void lpi(CResetable* a) { }
+    internal static unsafe void lpn(CCompletable* a) { }
+    internal static unsafe void lps(CSuspendable* a) { }
+    internal static unsafe void lpx(CResumable* a) { }
+    internal static unsafe void lqq(CCounted* a) { }
+    internal static unsafe void lqw(CInitializable* a) { }
+    internal static unsafe void lri(CExecutable* a) { }
+    internal static unsafe void lrn(CRunnable* a) { }
+    internal static unsafe void lrs(CPerformable* a) { }
+    internal static unsafe void lrx(CInhibitCountable* a) { }
+    internal static unsafe void lsg(CReadyCountable* a) { }
+    internal static unsafe void lsx(HashMapOfCounters.CPair* a) { }
+    internal static unsafe void ltb(HashMapOfCounters.CPair* a, char* b) { }
+    internal static unsafe void lzi(CLicenseHandler* a) { }
+    internal static unsafe void man(LicensorHolder* a) { }
+    internal static unsafe void mao(LicenseHolder* a) { }
+    internal static unsafe void mbt(CLicenseStore* a) { }
+    internal static unsafe void mcc(CRegistryStore* a) { }
+    internal static unsafe void mcn(CBuiltInStore* a) { }
+    internal static unsafe void mda(RegistryLicenseHolder* a) { }
+    internal static unsafe void mdx(CLicensingRoot* a) { }
+    internal static unsafe void mem(CLicensor* a) { }
+    internal static unsafe void mfh(CLRUManaged* a) { }
+    internal static unsafe void mft(LruCache* a) { }
+    internal static unsafe void mib(CMachine* a) { }
+    internal static unsafe void mjp(CMachineClient* a) { }
+    internal static unsafe void mxq(ATL.ht* a) { }
+    internal static unsafe void mzf(ElementList* a) { }
+    internal static unsafe void ncm(ItemQueue* a) { }
+    internal static unsafe void nda(ItemQueueAlt* a) { }
+    internal static unsafe void ndz(ATL.vu* a) { }
+    internal static unsafe void osg(COCKTopic* a) { }
+    internal static unsafe void ovt(ItemBinding* a) { }
+    internal static unsafe void oxd(COPCGroupParameters* a) { }
+    internal static unsafe void oyd(int a) { }
+    internal static unsafe void oyo(CReducingSynProvider* a) { }
+    internal static unsafe void oyy(CReducingSynEvent* a) { }
+    internal static unsafe void pbl(CApplicationRegistry* a) { }
+    internal static unsafe void pbs(CRegistryLogger* a) { }
+    internal static unsafe void pck(CSafeArray* a) { }
+    internal static unsafe void pee(CSynchronizedAlgorithm* a) { }
+    internal static unsafe void pgs(CTrackUsage* a) { }
+    internal static unsafe void pgy(ItemValue* a) { }
+    internal static unsafe void phx(CBasicWorkerThread* a) { }
+    internal static unsafe void pil(int a) { }
+    internal static unsafe void pim(int a) { }
+    internal static unsafe void pmv(CEDAAbstractEngine* a) { }
+    internal static unsafe void pmw(CEDAAbstractEngine* a) { }
+    internal static unsafe void psy(CEDATopicParameters* a) { }
+    internal static unsafe void pya(CEDAMachine* a) { }
+    internal static unsafe void qim(CEDAWriteItemAlgorithm* a) { }
+
+    // ---- Work that the code does not show ------------------------------------------------------
+    // These act on fields, layouts or a server that no code defines: which word holds the flag, the
+    // counter or the item value is not determinable, and the server they would talk to is not here.
+    // They do nothing, and the getters answer zero.
+
+    internal static unsafe void AddRefObject(void* a) { }
+    internal static unsafe void AddRequest(RequestHolder* a, COCKTopicRequest* b) { }
+    internal static unsafe void ApplyMaxLength(ElementList* a) { }
+    internal static unsafe void AssignItemValue(ItemValue* a, ItemValue* b) { }
+    internal static unsafe void AssignStringList(CStringListPlus* a, CStringListPlus* b) { }
+    internal static unsafe void CopyInstantiationParameters(CComInstantiationParameters* a, CComInstantiationParameters* b) { }
+    internal static unsafe void CopyItemValue(ItemValue* a, ItemValue* b) { }
+    internal static unsafe void CopyNativeAssignable(std.NativeAssignable* a, std.NativeAssignable* b) { }
+    internal static unsafe void CopyOPCServerStatus(tagOPCSERVERSTATUS* a, tagOPCSERVERSTATUS* b) { }
+    internal static unsafe void Disconnect(CClient* a) { }
+    internal static unsafe CConsumer* GetClientConsumer(CClient* a) { return default; }
+    internal static unsafe long GetLastPollTick(COCKTopicDynamics* a) { return default; }
+    internal static unsafe CStringListPlus* GetStringListSlot(StringHashMap* a, char* b) { return default; }
+    internal static unsafe bool HasLastPollTick(COCKTopicDynamics* a) { return default; }
+    internal static unsafe void InitItemValue(ItemValue* a, int b) { }
+    internal static unsafe bool IsConnected(CClient* a) { return default; }
+    internal static unsafe ItemValue* LookupUintKeyValue(UintKeyMap* a, uint b) { return default; }
+    internal static unsafe void NotifyLinkState(COCKLink* a, tagOCKLINKSTATE b) { }
+    internal static unsafe void OnClientActivated(COCKClient* a) { }
+    internal static unsafe void OnClientActiveChanged(CAbstractClient* a, bool b) { }
+    internal static unsafe void PopElement(ElementList* a, RequestNode* b) { }
+    internal static unsafe void PopItem(ItemQueue* a, CallbackHolder* b) { }
+    internal static unsafe void PopItemAlt(ItemQueueAlt* a, ObjectSlot* b) { }
+    internal static unsafe void ProcessReadTopics(COCKLink* a, IOPCServer* b, TopicSet* c) { }
+    internal static unsafe void ProcessRequests(COCKClient* a, RequestHolder* b) { }
+    internal static unsafe void ProcessTopicSet(COCKLink* a, TopicSet* b) { }
+    internal static unsafe void PropagateClientState(COCKClient* a, tagCLIENTSTATE b) { }
+    internal static unsafe void RegisterTopicAdvise(COCKLink* a, COCKTopic* b) { }
+    internal static unsafe void ReportClientState(COCKClient* a, tagCLIENTSTATE b) { }
+    internal static unsafe void ReportError(COCKClient* a, int b, IErrorInfo* c) { }
+    internal static unsafe void SetActiveFlag(COCKLink* a, bool b) { }
+    internal static unsafe void SetClientError(CClient* a, int b) { }
+    internal static unsafe void SetConnectedFlag(COCKLink* a, bool b) { }
+    internal static unsafe void SetDisconnectedFlag(COCKLink* a, bool b) { }
+    internal static unsafe void SetLocale(CClient* a, int b) { }
+    internal static unsafe void SetSuspendedFlag(COCKLink* a, bool b) { }
+    internal static unsafe void StopWorkerThread(CBasicWorkerThread* a) { }
+    internal static unsafe void StoreBytes(CArchive* a, void* b, uint c) { }
+    internal static unsafe void SubmitRequest(COCKLink* a, tagOCKREQUESTTYPE b, ElementRef* c) { }
+    internal static unsafe void TransferBytes(CArchive* a, byte* b, uint c) { }
+    internal static unsafe void UpdateTopicAdvise(COCKLink* a, COCKTopic* b) { }
+    internal static unsafe void bww(std.NativeBlock* a, std.NativeBlock* b) { }
+    internal static unsafe void jol(NativeCopyable* a, NativeCopyable* b) { }
+    internal static unsafe void jwz(CComError* a, CComError* b) { }
+    internal static unsafe void kon(CAbstractAsyncActivity* a, bool b) { }
+    internal static unsafe void kop(CAbstractAsyncActivity* a, bool b) { }
+    internal static unsafe void kqd(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqe(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqf(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqg(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqh(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqi(CAbstractClient* a, bool b) { }
+    internal static unsafe void kqj(CAbstractClient* a, bool b) { }
+    internal static unsafe int kyb(CAbstractSynEvent* a, byte b) { return default; }
+    internal static unsafe void llq(CConsumer* a, tagCONSUMERSTATE b) { }
+    internal static unsafe void lnk(CFinishable* a, bool b) { }
+    internal static unsafe void lnx(CFlushable* a) { }
+    internal static unsafe bool loj(CRequestable* a) { return default; }
+    internal static unsafe void loq(int a) { }
+    internal static unsafe void lpe(CFixable* a) { }
+    internal static unsafe CCounters* lss(HashMapOfCounters* a, char* b) { return default; }
+    internal static unsafe void mas(LicenseList* a, CLicenseStore* b) { }
+    internal static unsafe void mex(CLRUManaged* a, bool b) { }
+    internal static unsafe void mgt(LruOwner* a, LruCache* b) { }
+    internal static unsafe void mik(CMachine* a, bool b) { }
+    internal static unsafe void mil(CMachine* a, bool b) { }
+    internal static unsafe void mim(CMachine* a, bool b) { }
+    internal static unsafe void min(CMachine* a, bool b) { }
+    internal static unsafe void miz(CMachine* a, tagMACHINESTATE b) { }
+    internal static unsafe void mtc(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void mtc(int a, COCKTopic* b) { }
+    internal static unsafe void mtd(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void mtd(int a, COCKTopic* b) { }
+    internal static unsafe void mte(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void nfr(int a) { }
+    internal static unsafe void nfs(int a) { }
+    internal static unsafe void nhk(ItemQueue* a) { }
+    internal static unsafe void nhs(ItemQueueAlt* a) { }
+    internal static unsafe void osl(COCKTopic* a, ItemValue* b, int c, IErrorInfo* d) { }
+    internal static unsafe void osr(COCKTopic* a) { }
+    internal static unsafe void oss(COCKTopic* a) { }
+    internal static unsafe void ost(COCKTopic* a) { }
+    internal static unsafe void osu(COCKTopic* a) { }
+    internal static unsafe uint osz(COCKTopic* a) { return default; }
+    internal static unsafe uint otb(COCKTopic* a) { return default; }
+    internal static unsafe uint otd(COCKTopic* a) { return default; }
+    internal static unsafe void owk(COCKTopicParameters* a, uint b) { }
+    internal static unsafe void oye(int a) { }
+    internal static unsafe void oyf(int a, int b) { }
+    internal static unsafe void pas(CRegistry* a, char* b) { }
+    internal static unsafe void pbo(CApplicationRegistry* a) { }
+    internal static unsafe void pdv(CSynchronizedAlgorithm* a) { }
+    internal static unsafe void pgz(ItemValue* a, ItemValue* b) { }
+    internal static unsafe void pkn(CEDATopic* a, uint b) { }
+    internal static unsafe uint pxq(CEDAItemAlgorithmBase* a) { return default; }
+    internal static unsafe void qen(CEDATopic* a, uint b) { }
+    internal static unsafe void qeo(CEDATopic* a, float b) { }
+    internal static unsafe void qep(CEDATopic* a, uint b) { }
+    internal static unsafe void qeq(CEDATopic* a, uint b) { }
+    internal static unsafe void qfb(CEDATopic* a, uint b) { }
+    internal static unsafe void qft(CEDATopic* a) { }
+    internal static unsafe void qjj(NativeRelocatable* a, NativeRelocatable* b) { }
+    internal static unsafe void qjo(CArchive* a, void* b, uint c) { }
+    internal static unsafe void qld(std.ios_base* a, int b, int c) { }
 }
