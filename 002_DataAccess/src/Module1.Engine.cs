@@ -713,35 +713,40 @@ internal partial class Module1
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
     internal static unsafe void UnlockTopics(ClientCallback* a)
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+    /// <summary>
+    /// Copies the variant into the CLS-compliant type that GetCLSCompliantVARTYPE picks for it (VT_I1
+    /// to VT_I2, VT_UI2 to VT_I4, VT_UI4 and VT_UINT to VT_I8, VT_UI8 to VT_DECIMAL, an array to an
+    /// array of variants). A type with no such mapping gives DISP_E_BADVARTYPE.
+    /// </summary>
     internal static unsafe int VariantChangeTypeToCLSCompliant(tagVARIANT* a, tagVARIANT* b, bool c)
     {
-        int hr = VariantCopy(a, b);
-        if (hr != 0)
-            return hr;
-        byte* value = (byte*)a + 8;
-        switch (*(ushort*)a)
+        ushort vt;
+        if (!GetCLSCompliantVARTYPE(*(ushort*)b, &vt))
+            return unchecked((int)0x80020008);
+        if (vt == *(ushort*)b)
+            return VariantCopy(a, b);
+        try
         {
-            case 16:
-                *(short*)value = *(sbyte*)value;
-                *(ushort*)a = 2;
-                break;
-            case 18:
-                *(int*)value = *(ushort*)value;
-                *(ushort*)a = 3;
-                break;
-            case 19:
-            case 23:
-                *(long*)value = *(uint*)value;
-                *(ushort*)a = 20;
-                break;
-            case 21:
-                // A DECIMAL fills the whole variant: the type word, scale, sign, high 32 bits, low 64.
-                ulong low = *(ulong*)value;
-                *(ulong*)a = 14;
-                *(ulong*)value = low;
-                break;
+            object value = Marshal.GetObjectForNativeVariant((IntPtr)b);
+            if (value is Array array)
+            {
+                var items = new object[array.Length];
+                array.CopyTo(items, 0);
+                value = items;
+            }
+            else
+            {
+                Type type = vt == 2 ? typeof(short) : vt == 3 ? typeof(int) : vt == 20 ? typeof(long) : typeof(decimal);
+                value = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            VariantClear(a);
+            Marshal.GetNativeVariantForObject(value, (IntPtr)a);
+            return 0;
         }
-        return 0;
+        catch (Exception e)
+        {
+            return Marshal.GetHRForException(e);
+        }
     }
     internal static unsafe int WaitForElements(ElementList* a, uint b)
         { return WaitForCount(() => GetElementCount(a), b); }
