@@ -713,6 +713,7 @@ internal partial class Module1
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
     internal static unsafe void UnlockTopics(ClientCallback* a)
         { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)a); }
+
     /// <summary>
     /// Copies the variant into the CLS-compliant type that GetCLSCompliantVARTYPE picks for it (VT_I1
     /// to VT_I2, VT_UI2 to VT_I4, VT_UI4 and VT_UINT to VT_I8, VT_UI8 to VT_DECIMAL, an array to an
