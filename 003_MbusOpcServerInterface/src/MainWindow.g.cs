@@ -249,6 +249,7 @@ namespace MbusOpcServerInterface {
             propsWin.addObserver(this);
             NewProjectPropWin(propsWin);
             this.Properties.Items.Add(propsWin);
+            updateLanguage();
             ServerPrMonThread = new Thread(new ThreadStart(StartServerProcessMonitorThread));
             ServerPrMonThread.IsBackground = true;
             ServerPrMonThread.Start();
@@ -347,6 +348,10 @@ namespace MbusOpcServerInterface {
             case ApplicationModel.Actions.LANGUAGE_SELECTED:
                 string languageName = o.ToString();
                 CultureManager.CurrentLanguageName = languageName;
+                ResourceLanguageHandler.SetLanguage(languageName);
+                if (!startingUp) {
+                    updateLanguage();
+                }
                 break;
             case ApplicationModel.Actions.UPDATE_VIEW:
                 serverBrowser.updateTreeView();
@@ -1731,6 +1736,11 @@ namespace MbusOpcServerInterface {
         }
 
         public void updateLanguage() {
+            serverBrowser.updateLanguage();
+            tagWindow.updateLanguage();
+            deviceWindow.updateLanguage();
+            channelWindow.updateLanguage();
+            propsWin.updateLanguage();
         }
 
         public void updateMenuLanguage(MenuItem i) {
