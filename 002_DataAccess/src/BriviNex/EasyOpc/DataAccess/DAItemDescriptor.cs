@@ -26,7 +26,7 @@ namespace BriviNex.EasyOpc.DataAccess
         private string accessPathValue;
 
         /// <summary>
-        /// Kept to values that ModuleCode.IsValidInVARIANT accepts, both here in the constructors
+        /// Kept to values that Module1.IsValidInVARIANT accepts, both here in the constructors
         /// and in the property setter.
         /// </summary>
         private VarType requestedDataTypeValue;
@@ -333,7 +333,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The cast exposes the raw 16-bit code to the validity check, so out-of-range enum
                 // values are rejected and not stored.
-                if (!ModuleCode.IsValidInVARIANT((ushort)value))
+                if (!Module1.IsValidInVARIANT((ushort)(short)value))
                     throw new ArgumentOutOfRangeException("value");
                 requestedDataTypeValue = value;
             }
@@ -401,7 +401,7 @@ namespace BriviNex.EasyOpc.DataAccess
             // exception names the first one.
             if (object.Equals(nodeElement, null))
                 throw new ArgumentNullException("nodeElement");
-            if (!ModuleCode.IsValidInVARIANT((ushort)requestedDataType))
+            if (!Module1.IsValidInVARIANT((ushort)(short)requestedDataType))
                 throw new ArgumentOutOfRangeException("requestedDataType");
             if (object.Equals(accessPath, null))
                 throw new ArgumentNullException("accessPath");
@@ -429,7 +429,7 @@ namespace BriviNex.EasyOpc.DataAccess
             // pass, so a failed call leaves no partly set fields.
             if (object.Equals(itemId, null))
                 throw new ArgumentNullException("itemId");
-            if (!ModuleCode.IsValidInVARIANT((ushort)requestedDataType))
+            if (!Module1.IsValidInVARIANT((ushort)(short)requestedDataType))
                 throw new ArgumentOutOfRangeException("requestedDataType");
             if (object.Equals(accessPath, null))
                 throw new ArgumentNullException("accessPath");

@@ -161,7 +161,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // The cast to ushort keeps only the low 16 bits, so the check covers the VARIANT
                 // type code as it would be passed on; a failing value leaves the old filter in
                 // place.
-                if (!global::VarVariantFunctions.IsValidInVARIANT((ushort) value))
+                if (!global::Module1.IsValidInVARIANT((ushort)(short) value))
                     throw new ArgumentOutOfRangeException("value");
                 dataTypeFilterValue = value;
             }
@@ -228,7 +228,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 throw new ArgumentNullException("elementNameFilter");
             if (vendorFilter == null)
                 throw new ArgumentNullException("vendorFilter");
-            if (!global::VarVariantFunctions.IsValidInVARIANT((ushort) dataTypeFilter))
+            if (!global::Module1.IsValidInVARIANT((ushort)(short) dataTypeFilter))
                 throw new ArgumentOutOfRangeException("dataTypeFilter");
 
             // Fields are set only after all checks pass, so a thrown exception never leaves

@@ -243,8 +243,8 @@ namespace BriviNex.EasyOpc.DataAccess
         public bool HasValue()
         {
             // The cast to short and then UInt16 keeps all 16 bits and only reinterprets the sign,
-            // so a negative code reaches ModuleCode as a large unsigned one.
-            return ModuleCode.CarriesOPCValue((UInt16)(short)qualityValue);
+            // so a negative code reaches Module1 as a large unsigned one.
+            return Module1.CarriesOPCValue((UInt16)(short)qualityValue);
         }
 
         /// <summary>
