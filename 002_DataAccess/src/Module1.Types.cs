@@ -66,8 +66,11 @@ internal struct CDirtyFlag { }
 internal struct CEDAAbstractEngine { }
 internal struct CEDAAbstractItem { }
 internal struct CEDAAbstractModule { }
+internal struct CEDAEngineParameters { }
 internal struct CEDAItemAlgorithmBase { }
 internal struct CEDAMachine { }
+internal struct CEDAMode { }
+internal struct CEDAModeSettings { }
 internal struct CEDATopic { }
 internal struct CEDATopicParameters { }
 internal struct CEDAWriteItemAlgorithm { }

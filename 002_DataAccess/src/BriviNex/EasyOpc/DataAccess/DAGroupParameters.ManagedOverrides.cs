@@ -1,13 +1,7 @@
 using System;
 using System.ComponentModel;
-using BriviNex.EasyOpc.DataAccess.OpcRelated;
-using BriviNex.EasyOpc.DataAccess.OpcRelated.OpcWrappers;
 using System.Runtime.InteropServices;
-using BriviNex.EasyOpc.DataAccess.Marshalling;
-using BriviNex.EasyOpc.Interop.OpcCom.DataAccess;
-using BriviNex.EasyOpc.OperationModel;
-using BriviNex.BaseLib.Reflection;
-using BriviNex.BaseLib.SysUtils;
+using static Module1;
 
 namespace BriviNex.EasyOpc.DataAccess
 {
@@ -43,6 +37,35 @@ namespace BriviNex.EasyOpc.DataAccess
         public DAGroupParameters(int requestedUpdateRate, float percentDeadband, uint locale)
         {
             Construct(requestedUpdateRate, percentDeadband, locale);
+        }
+
+        /// <summary>
+        /// Allocates the native structure that this instance owns, then sets it through the
+        /// properties, so their range checks apply here too. A rejected value frees it again.
+        /// </summary>
+        private void Construct(int requestedUpdateRate, float percentDeadband, uint locale)
+        {
+            m_pOPCGroupParameters = (COPCGroupParameters*)malloc(20);
+            try
+            {
+                RequestedUpdateRate = requestedUpdateRate;
+                PercentDeadband = percentDeadband;
+                Locale = locale;
+            }
+            catch
+            {
+                DisposeInternal();
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Frees the native structure. The pointer is nulled, so the properties then throw.
+        /// </summary>
+        private void DisposeInternal()
+        {
+            free(m_pOPCGroupParameters);
+            m_pOPCGroupParameters = null;
         }
 
         #endregion

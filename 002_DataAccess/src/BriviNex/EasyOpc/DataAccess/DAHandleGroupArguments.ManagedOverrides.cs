@@ -1,13 +1,6 @@
 using System;
 using System.ComponentModel;
-using BriviNex.EasyOpc.DataAccess.OpcRelated;
-using BriviNex.EasyOpc.DataAccess.OpcRelated.OpcWrappers;
 using System.Runtime.InteropServices;
-using BriviNex.EasyOpc.DataAccess.Marshalling;
-using BriviNex.EasyOpc.Interop.OpcCom.DataAccess;
-using BriviNex.EasyOpc.OperationModel;
-using BriviNex.BaseLib.Reflection;
-using BriviNex.BaseLib.SysUtils;
 
 namespace BriviNex.EasyOpc.DataAccess
 {
