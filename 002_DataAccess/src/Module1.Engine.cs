@@ -880,9 +880,9 @@ internal partial class Module1
     internal static unsafe float pyt(int a)
         { return *(float*)a; }
     internal static unsafe uint pzp(int a)
-        { return *(uint*)(a + 12); }
+        { return pzp((CEDAModeSettings*)a); }
     internal static unsafe uint pzy(int a)
-        { return *(uint*)(a + 28); }
+        { return pzy((CEDAModeSettings*)a); }
     internal static unsafe uint qfu(CEDATopic* a)
         { return *(uint*)((byte*)a + 556); }
     internal static unsafe uint qfv(CEDATopic* a)

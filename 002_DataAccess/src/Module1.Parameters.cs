@@ -31,4 +31,69 @@ internal partial class Module1
         { return ParameterField<float>(a, 16); }
     internal static unsafe void GroupParameters_SetPercentDeadband(COPCGroupParameters* a, float b)
         { ParameterField<float>(a, 16) = b; }
+
+    // ---- Mode (CEDAMode: the COCKMode part, whose mode parameters are at +8..+27, then the settings
+    // block at +32) ------------------------------------------------------------------------------
+    // Settings: +0 pyt (float), +4 pzn and +8 pzo (the two automatic read rates), +12 pzp (automatic
+    // write rate), +16 pzv (topic read hold), +20 pzw (server detach hold), +24 pzx (item detach hold),
+    // +28 pzy (topic write hold); the setters pzr, pzs, pzt, pzz, qaa, qab, qac follow the getters'
+    // order. +32 and +33: the server and property scope isolation flags, one byte each.
+
+    internal static unsafe void SetDataSource(COCKModeParameters* a, tagOPCDATASOURCE b)
+        { ParameterField<tagOPCDATASOURCE>(a, 8) = b; }
+    internal static unsafe uint pzn(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 4); }
+    internal static unsafe uint pzo(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 8); }
+    internal static unsafe uint pzp(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 12); }
+    internal static unsafe uint pzv(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 16); }
+    internal static unsafe uint pzw(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 20); }
+    internal static unsafe uint pzx(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 24); }
+    internal static unsafe uint pzy(CEDAModeSettings* a)
+        { return ParameterField<uint>(a, 28); }
+    internal static unsafe void pzr(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 4) = b; }
+    internal static unsafe void pzs(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 8) = b; }
+    internal static unsafe void pzt(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 12) = b; }
+    internal static unsafe void pzz(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 16) = b; }
+    internal static unsafe void qaa(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 20) = b; }
+    internal static unsafe void qab(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 24) = b; }
+    internal static unsafe void qac(CEDAModeSettings* a, uint b)
+        { ParameterField<uint>(a, 28) = b; }
+    internal static unsafe bool IsServerScopeIsolated(CEDAModeSettings* a)
+        { return ParameterField<byte>(a, 32) != 0; }
+    internal static unsafe bool IsPropertyScopeIsolated(CEDAModeSettings* a)
+        { return ParameterField<byte>(a, 33) != 0; }
+    internal static unsafe void SetServerScopeIsolated(CEDAModeSettings* a, bool b)
+        { ParameterField<byte>(a, 32) = (byte)(b ? 1 : 0); }
+    internal static unsafe void SetPropertyScopeIsolated(CEDAModeSettings* a, bool b)
+        { ParameterField<byte>(a, 33) = (byte)(b ? 1 : 0); }
+
+    /// <summary>
+    /// The settings' defaults, which no document states: no write progress, automatic reads and writes
+    /// every 1000 ms (the desired value age that ResetModeParameters sets), each hold 60000 ms, and
+    /// no isolation.
+    /// </summary>
+    internal static unsafe void InitializeDefaults(CEDAModeSettings* a)
+    {
+        ParameterField<float>(a, 0) = 0f;
+        pzr(a, 1000);
+        pzs(a, 1000);
+        pzt(a, 1000);
+        pzz(a, 60000);
+        qaa(a, 60000);
+        qab(a, 60000);
+        qac(a, 60000);
+        SetServerScopeIsolated(a, false);
+        SetPropertyScopeIsolated(a, false);
+    }
 }

@@ -18,6 +18,16 @@ namespace BriviNex.EasyOpc.DataAccess
         /// </summary>
         private unsafe global::CEDAMode* m_pInnerMode;
 
+        /// <summary>
+        /// Constructor for internal use. The mode begins with its COCKMode part, which the base wraps;
+        /// the base rejects a null mode.
+        /// </summary>
+        internal unsafe EasyDAClientMode(global::CEDAMode* pInnerMode)
+            : base((global::COCKMode*) pInnerMode)
+        {
+            m_pInnerMode = pInnerMode;
+        }
+
         private void ReleaseInnerMode()
         {
             unsafe
@@ -25,7 +35,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // Releasing a mode that is already null throws, so Dispose must release it only
                 // once.
                 if (m_pInnerMode == null)
-                    global::VarVariantFunctions.AfxThrowInvalidArgException();
+                    global::Module1.AfxThrowInvalidArgException();
 
                 m_pInnerMode = null;
             }
@@ -46,12 +56,12 @@ namespace BriviNex.EasyOpc.DataAccess
                 unsafe
                 {
                     if (m_pInnerMode == null)
-                        global::VarVariantFunctions.AfxThrowInvalidArgException();
+                        global::Module1.AfxThrowInvalidArgException();
 
                     // Reads as true if either scope is isolated, so after only one scope was set
                     // separately the getter returns true while the other scope is not isolated.
-                    return global::VarVariantFunctions.IsServerScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32))
-                           || global::VarVariantFunctions.IsPropertyScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32));
+                    return global::Module1.IsServerScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32))
+                           || global::Module1.IsPropertyScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32));
                 }
             }
             set
@@ -59,15 +69,21 @@ namespace BriviNex.EasyOpc.DataAccess
                 unsafe
                 {
                     if (m_pInnerMode == null)
-                        global::VarVariantFunctions.AfxThrowInvalidArgException();
+                        global::Module1.AfxThrowInvalidArgException();
 
                     // The setter writes both scopes, so setting and then reading the value always
                     // round-trips.
-                    global::VarVariantFunctions.SetPropertyScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32), value);
-                    global::VarVariantFunctions.SetServerScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32), value);
+                    global::Module1.SetPropertyScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32), value);
+                    global::Module1.SetServerScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32), value);
                 }
             }
         }
+
+        /// <summary>
+        /// Gets or sets the name that the client gives the OPC server when it connects (the OPC client
+        /// name). Empty by default.
+        /// </summary>
+        public string Caller { get; set; } = "";
 
         /// <summary>
         /// Releases the unmanaged resources used by the <see cref="T:System.ComponentModel.Component"/> and optionally releases the managed resources.
