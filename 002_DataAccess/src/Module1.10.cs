@@ -1006,17 +1006,17 @@ internal unsafe static COCKClientParameters* CopyClientParameters(COCKClientPara
 	// Only the destination is checked. The getters read rhs as given.
 	if (parameters == null)
 		AfxThrowInvalidArgException();
-	*(float*) ((nuint) parameters + 12 /* 0xc */) = GetHoldFactor(rhs);
-	*(float*) ((nuint) parameters + 16 /* 0x10 */) = GetRetryFactor(rhs);
-	*(int*) ((nuint) parameters + 4 /* 0x4 */) = (int) GetPollingInterval(rhs);
-	*(int*) ((nuint) parameters + 8 /* 0x8 */) = (int) GetUpdateInterval(rhs);
-	*(int*) ((nuint) parameters + 20 /* 0x14 */) = (int) GetConnectTimeout(rhs);
-	*(int*) ((nuint) parameters + 24 /* 0x18 */) = (int) GetDisconnectTimeout(rhs);
-	*(int*) ((nuint) parameters + 28 /* 0x1c */) = GetRetryCount(rhs);
-	*(int*) ((nuint) parameters + 32 /* 0x20 */) = GetKeepAliveInterval(rhs);
-	*(int*) ((nuint) parameters + 36 /* 0x24 */) = GetRetryDelay(rhs);
-	*(int*) ((nuint) parameters + 40 /* 0x28 */) = GetMaxDelay(rhs);
-	*(int*) ((nuint) parameters + 44 /* 0x2c */) = GetQueueSize(rhs);
+	*(float*) ((nuint) parameters + 12 /* 0xc */) = COCKClientParameters_GetPercentDeadbandBucketsPerDecade(rhs);
+	*(float*) ((nuint) parameters + 16 /* 0x10 */) = COCKClientParameters_GetUpdateRateBucketsPerDecade(rhs);
+	*(int*) ((nuint) parameters + 4 /* 0x4 */) = (int) COCKClientParameters_GetTopicProcessingIntervalTimeout(rhs);
+	*(int*) ((nuint) parameters + 8 /* 0x8 */) = (int) COCKClientParameters_GetTopicProcessingTotalTimeout(rhs);
+	*(int*) ((nuint) parameters + 20 /* 0x14 */) = (int) COCKClientParameters_GetServerFailedReconnectDelay(rhs);
+	*(int*) ((nuint) parameters + 24 /* 0x18 */) = (int) COCKClientParameters_GetServerShutdownReconnectDelay(rhs);
+	*(int*) ((nuint) parameters + 28 /* 0x1c */) = COCKClientParameters_GetElementNameCaseSensitive(rhs);
+	*(int*) ((nuint) parameters + 32 /* 0x20 */) = COCKClientParameters_GetTopicRequestQueueSize(rhs);
+	*(int*) ((nuint) parameters + 36 /* 0x24 */) = COCKClientParameters_GetLinkCallbackQueueSize(rhs);
+	*(int*) ((nuint) parameters + 40 /* 0x28 */) = COCKClientParameters_GetTopicResponseQueueSize(rhs);
+	*(int*) ((nuint) parameters + 44 /* 0x2c */) = COCKClientParameters_GetBrowseNodesChunk(rhs);
 	*(int*) ((nuint) parameters + 48 /* 0x30 */) = (int) GetClientTimeout(rhs);
 	value = parameters;
 	return value;

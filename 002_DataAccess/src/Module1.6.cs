@@ -741,7 +741,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Only the int at offset 4 is taken from rhs, via kac; the rest of the object is left as is.
+    /// Only the int at offset 4, the machine reconnect delay, is taken from rhs; the rest of the
+    /// object is left as is.
     /// </summary>
     internal static CMachineParameters* AssignParameters(CMachineParameters* parameters, CMachineParameters* rhs)
     {
@@ -749,7 +750,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        *(int*)((byte*)parameters + 4) = (int)kac(rhs);
+        *(int*)((byte*)parameters + 4) = (int)CMachineParameters_GetMachineReconnectDelay(rhs);
         CMachineParameters* r;
         r = parameters;
         return r;

@@ -382,12 +382,6 @@ internal partial class Module1
         { qjp((void*)a); }
     internal static unsafe void* GetArraySlot(ArrayMap* a, uint b)
         { return MapSlot(a, b, false); }
-    internal static unsafe uint GetConnectTimeout(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(uint*)((byte*)a + 20);
-    }
     internal static unsafe uint GetConversionCodePage()
         { return 0; }
     internal static unsafe tagOPCDATASOURCE GetDataSource(COCKModeParameters* a)
@@ -396,18 +390,6 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         return *(tagOPCDATASOURCE*)((byte*)a + 8);
     }
-    internal static unsafe uint GetDisconnectTimeout(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(uint*)((byte*)a + 24);
-    }
-    internal static unsafe float GetHoldFactor(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(float*)((byte*)a + 12);
-    }
     internal static unsafe _ATL_INTMAP_ENTRY* GetInterfaceEntries()
         { return (_ATL_INTMAP_ENTRY*)EmptyInterfaceMap; }
     internal static unsafe void* GetIntSlot(IntMap* a, uint* b)
@@ -415,12 +397,6 @@ internal partial class Module1
     internal static unsafe IOPCItemMgt* GetItemMgtPointer(ATL.ItemMgtPtrBase* a)
     {
         return *(IOPCItemMgt**)a;
-    }
-    internal static unsafe int GetKeepAliveInterval(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(int*)((byte*)a + 32);
     }
     internal static unsafe TopicHolder* GetKeyedSlot(KeyedTable* a, COCKTopic* b)
         { return (TopicHolder*)MapSlot(a, (uint)b, false); }
@@ -432,12 +408,6 @@ internal partial class Module1
         { return MapSlot(a, b, false); }
     internal static unsafe long GetLongTickCount()
         { return Stopwatch.GetTimestamp() * 1000 / Stopwatch.Frequency; }
-    internal static unsafe int GetMaxDelay(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(int*)((byte*)a + 40);
-    }
     internal static unsafe void* GetNamedSlot(PairList* a, char* b)
         { return MapSlot(a, (uint)b, true); }
     internal static unsafe TopicHolder* GetNamedTopicSlot(HashTable* a, char* b)
@@ -450,12 +420,6 @@ internal partial class Module1
         *(int*)c = *value;
         return true;
     }
-    internal static unsafe uint GetPollingInterval(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(uint*)((byte*)a + 4);
-    }
     internal static unsafe int GetPropertiesViaBrowse(COCKClient* a, char* b, COCKPropertyElementMap* c)
     {
         return CO_E_NOTINITIALIZED;
@@ -464,34 +428,10 @@ internal partial class Module1
     {
         return CO_E_NOTINITIALIZED;
     }
-    internal static unsafe int GetQueueSize(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(int*)((byte*)a + 44);
-    }
     internal static unsafe RequestNode* GetRequestSlot(ElementRef* a, uint b)
         { return (RequestNode*)MapSlot(a, b, false); }
     internal static unsafe RequestNode* GetRequestSlot(RequestMap* a, COCKTopicRequest* b)
         { return (RequestNode*)MapSlot(a, (uint)b, false); }
-    internal static unsafe int GetRetryCount(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(int*)((byte*)a + 28);
-    }
-    internal static unsafe int GetRetryDelay(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(int*)((byte*)a + 36);
-    }
-    internal static unsafe float GetRetryFactor(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(float*)((byte*)a + 16);
-    }
     internal static unsafe ushort* GetStoredName(ATL.CallbackNameStore* a)
     {
         return *(ushort**)a;
@@ -504,12 +444,6 @@ internal partial class Module1
         { return (uint)Environment.TickCount; }
     internal static unsafe TopicHolder* GetTopicSlot(TopicTable* a, uint b)
         { return (TopicHolder*)MapSlot(a, b, false); }
-    internal static unsafe uint GetUpdateInterval(COCKClientParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(uint*)((byte*)a + 8);
-    }
     internal static unsafe void InitializeServerRef(ServerRef* a, int b = 0)
         { *(int*)a = b; }
     internal static unsafe void InitItemMgtPtrBase(ATL.ItemMgtPtrBase* a)
@@ -781,30 +715,6 @@ internal partial class Module1
         { return MapSlot(a, b, false); }
     internal static unsafe uint jyv(int* a)
         { return (uint)Interlocked.Decrement(ref *a); }
-    internal static unsafe uint kac(CMachineParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(uint*)((byte*)a + 4);
-    }
-    internal static unsafe uint kmg(CEDATopicParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(uint*)((byte*)a + 8);
-    }
-    internal static unsafe double kmi(CEDATopicParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(double*)((byte*)a + 16);
-    }
-    internal static unsafe double kmk(CEDATopicParameters* a)
-    {
-        if (a == null)
-            AfxThrowInvalidArgException();
-        return *(double*)((byte*)a + 24);
-    }
     internal static unsafe void koh(ATL.nb* a, int b)
         { *(int*)a = b; }
     internal static unsafe void kol(MachineFieldHolder* a, IUnknown* b)
@@ -1039,7 +949,6 @@ internal partial class Module1
     internal static unsafe void RemoveHeadItemAlt(ItemQueueAlt* a) { }
     internal static unsafe void ResetClientBase(COCKClient* a) { }
     internal static unsafe void ResetElementList(ElementList* a) { }
-    internal static unsafe void ResetInstantiationParameters(CComInstantiationParameters* a) { }
     internal static unsafe void ResetItemQueue(ItemQueue* a) { }
     internal static unsafe void ResetItemQueueAlt(ItemQueueAlt* a) { }
     internal static unsafe void ResetMachineCore(COCKMachine* a, int b) { }
@@ -1129,7 +1038,6 @@ internal partial class Module1
     internal static unsafe void ApplyMaxLength(ElementList* a) { }
     internal static unsafe void AssignItemValue(ItemValue* a, ItemValue* b) { }
     internal static unsafe void AssignStringList(CStringListPlus* a, CStringListPlus* b) { }
-    internal static unsafe void CopyInstantiationParameters(CComInstantiationParameters* a, CComInstantiationParameters* b) { }
     internal static unsafe void CopyItemValue(ItemValue* a, ItemValue* b) { }
     internal static unsafe void CopyNativeAssignable(std.NativeAssignable* a, std.NativeAssignable* b) { }
     internal static unsafe void CopyOPCServerStatus(tagOPCSERVERSTATUS* a, tagOPCSERVERSTATUS* b) { }

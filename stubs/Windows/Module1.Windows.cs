@@ -141,6 +141,12 @@ internal partial class Module1
         return CO_E_NOTINITIALIZED;
     }
 
+    /// <summary>Proxy security needs the COM runtime, which is not here: COM is not initialised.</summary>
+    internal static unsafe int CoSetProxyBlanket(IUnknown* pProxy, uint dwAuthnSvc, uint dwAuthzSvc, char* pServerPrincName, uint dwAuthnLevel, uint dwImpLevel, void* pAuthInfo, uint dwCapabilities)
+    {
+        return CO_E_NOTINITIALIZED;
+    }
+
     internal static unsafe void* CoTaskMemAlloc(uint cb)
     {
         return (void*)Marshal.AllocCoTaskMem((int)cb);

@@ -55,7 +55,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // The unsigned delay is reinterpreted as int, so the stored 4294967295 reads back
                 // as -1 ("never") in the default unchecked context, matching what the setter
                 // accepts.
-                var value = (int)EasyOpc_NativeImports.CMachineParameters_GetMachineReconnectDelay(m_pMachineParameters);
+                var value = (int)Module1.CMachineParameters_GetMachineReconnectDelay(m_pMachineParameters);
                 return value;
             }
             set
@@ -66,7 +66,7 @@ namespace BriviNex.EasyOpc.DataAccess
                     throw new ArgumentOutOfRangeException("value");
                 // The unchecked cast turns -1 into 4294967295 (uint.MaxValue); non-negative values
                 // pass through unchanged.
-                EasyOpc_NativeImports.CMachineParameters_SetMachineReconnectDelay(m_pMachineParameters, unchecked((uint)value));
+                Module1.CMachineParameters_SetMachineReconnectDelay(m_pMachineParameters, unchecked((uint)value));
             }
         }
 
@@ -82,12 +82,12 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The raw pointer cast applies no offset, so this relies on the COM instantiation
                 // parameters starting at the same address as the machine parameters structure.
-                var value = EasyOpc_NativeImports.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pOCKMachineParameters);
+                var value = Module1.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pOCKMachineParameters);
                 return value;
             }
             set
             {
-                EasyOpc_NativeImports.CComInstantiationParameters_SetExecutionContext((CComInstantiationParameters*)m_pOCKMachineParameters, value);
+                Module1.CComInstantiationParameters_SetExecutionContext((CComInstantiationParameters*)m_pOCKMachineParameters, value);
             }
         }
 
@@ -106,7 +106,7 @@ namespace BriviNex.EasyOpc.DataAccess
             get
             {
                 // Reports true for any installed callback, not only the one the setter installs.
-                var value = (EasyOpc_NativeImports.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pOCKMachineParameters) != null);
+                var value = (Module1.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pOCKMachineParameters) != null);
                 return value;
             }
             [param: MarshalAs(UnmanagedType.U1)]
@@ -115,10 +115,10 @@ namespace BriviNex.EasyOpc.DataAccess
                 // true installs the callback returned by oledb_CoSetProxyBlanketPatch; false
                 // clears it with null, after which the getter reads false.
                 if (value)
-                    EasyOpc_NativeImports.CComInstantiationParameters_SetCoSetProxyBlanketCallback(
-                        (CComInstantiationParameters*)m_pOCKMachineParameters, EasyOpc_NativeImports.oledb_CoSetProxyBlanketPatch());
+                    Module1.CComInstantiationParameters_SetCoSetProxyBlanketCallback(
+                        (CComInstantiationParameters*)m_pOCKMachineParameters, Module1.oledb_CoSetProxyBlanketPatch());
                 else
-                    EasyOpc_NativeImports.CComInstantiationParameters_SetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pOCKMachineParameters, null);
+                    Module1.CComInstantiationParameters_SetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pOCKMachineParameters, null);
             }
         }
 
@@ -133,13 +133,13 @@ namespace BriviNex.EasyOpc.DataAccess
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                var value = EasyOpc_NativeImports.GetBrowseViaCategories(m_pOCKMachineParameters);
+                var value = Module1.GetBrowseViaCategories(m_pOCKMachineParameters);
                 return value;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                EasyOpc_NativeImports.SetBrowseViaCategories(m_pOCKMachineParameters, value);
+                Module1.SetBrowseViaCategories(m_pOCKMachineParameters, value);
             }
         }
 
@@ -154,14 +154,27 @@ namespace BriviNex.EasyOpc.DataAccess
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                var value = EasyOpc_NativeImports.GetBrowseFromRegistry(m_pOCKMachineParameters);
+                var value = Module1.GetBrowseFromRegistry(m_pOCKMachineParameters);
                 return value;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                EasyOpc_NativeImports.SetBrowseFromRegistry(m_pOCKMachineParameters, value);
+                Module1.SetBrowseFromRegistry(m_pOCKMachineParameters, value);
             }
+        }
+
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+        /// <summary>
+        /// Drops the pointers to the native structures, which the engine owns and frees; the properties
+        /// then throw.
+        /// </summary>
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+
+        private unsafe void ReleaseNativeParameters()
+        {
+            m_pMachineParameters = null;
+            m_pOCKMachineParameters = null;
         }
 
         ////////////////////////////////////////////////////////////////////////////////////////////////////

@@ -130,7 +130,7 @@ public partial class EasyDAClient : Component
             var engine = FindEngine();
             // The wrapper is built from the address of the engine's own parameter block. It is
             // requested again on every get.
-            EasyDAEngineParameters returnValue = global::NativeModule.CreateEngineParameters(&engine->EngineParameters);
+            EasyDAEngineParameters returnValue = global::Module1.CreateEngineParameters(&engine->EngineParameters);
             return returnValue;
         }
     }
@@ -146,7 +146,7 @@ public partial class EasyDAClient : Component
         {
             // Same engine lookup and failure behaviour as EngineParameters.
             var engine = FindEngine();
-            DAMachineParameters returnValue = global::NativeModule.CreateMachineParameters(&engine->MachineParameters);
+            DAMachineParameters returnValue = global::Module1.CreateMachineParameters(&engine->MachineParameters);
             return returnValue;
         }
     }
@@ -162,7 +162,7 @@ public partial class EasyDAClient : Component
         {
             // Same engine lookup and failure behaviour as EngineParameters.
             var engine = FindEngine();
-            EasyDAClientParameters returnValue = global::NativeModule.CreateClientParameters(&engine->ClientParameters);
+            EasyDAClientParameters returnValue = global::Module1.CreateClientParameters(&engine->ClientParameters);
             return returnValue;
         }
     }
@@ -179,7 +179,7 @@ public partial class EasyDAClient : Component
         {
             // Same engine lookup and failure behaviour as EngineParameters.
             var engine = FindEngine();
-            EasyDATopicParameters returnValue = global::NativeModule.CreateTopicParameters(&engine->TopicParameters);
+            EasyDATopicParameters returnValue = global::Module1.CreateTopicParameters(&engine->TopicParameters);
             return returnValue;
         }
     }
@@ -281,12 +281,12 @@ public partial class EasyDAClient : Component
         // and is not silently ignored.
         if (System.Object.Equals(state, null))
         {
-            global::NativeModule.AfxThrowInvalidArgException();
+            global::Module1.AfxThrowInvalidArgException();
         }
         callbackState = state as CallbackState;
         if (System.Object.Equals(callbackState, null))
         {
-            global::NativeModule.AfxThrowInvalidArgException();
+            global::Module1.AfxThrowInvalidArgException();
         }
         // The client itself is passed as the event sender, and the event runs on whatever thread
         // this callback was dispatched to.
@@ -349,7 +349,7 @@ public partial class EasyDAClient : Component
     {
         int moduleExists;
         // A missing global module is treated as invalid state and reported by the throw below.
-        if (global::NativeModule.gpEDAAbstractModule != null)
+        if (global::Module1.gpEDAAbstractModule != null)
         {
             moduleExists = 1;
         }
@@ -362,16 +362,16 @@ public partial class EasyDAClient : Component
         int stateVariable = moduleExists;
         if (stateVariable == 0)
         {
-            global::NativeModule.AfxThrowInvalidArgException();
+            global::Module1.AfxThrowInvalidArgException();
         }
-        abstractEngine = global::NativeModule.GetAbstractEngine(global::NativeModule.gpEDAAbstractModule);
+        abstractEngine = global::Module1.GetAbstractEngine(global::Module1.gpEDAAbstractModule);
         // An existing module without an abstract engine is reported the same way as a missing
         // module.
         if (abstractEngine == null)
         {
-            global::NativeModule.AfxThrowInvalidArgException();
+            global::Module1.AfxThrowInvalidArgException();
         }
-        returnValue = global::NativeModule.GetInnerEngine(abstractEngine);
+        returnValue = global::Module1.GetInnerEngine(abstractEngine);
         return returnValue;
     }
 
@@ -395,7 +395,7 @@ public partial class EasyDAClient : Component
         // Passivating an inactive client is reported as an error, not ignored.
         if (stateVariable == 0)
         {
-            global::NativeModule.AfxThrowInvalidArgException();
+            global::Module1.AfxThrowInvalidArgException();
         }
         // Only asks the worker loop to end. It does not join the thread.
         FinishEvents();
@@ -478,7 +478,7 @@ public partial class EasyDAClient : Component
         if (stateVariable == 0)
         {
             // Thrown when events are already started.
-            global::NativeModule.AfxThrowInvalidArgException();
+            global::Module1.AfxThrowInvalidArgException();
         }
         returnValue = start();
         return returnValue;

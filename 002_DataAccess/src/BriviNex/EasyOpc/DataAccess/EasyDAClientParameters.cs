@@ -58,7 +58,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // 4294967295 (uint.MaxValue) is the sentinel for -1 ("never").
                 const uint defaultClientReconnectDelay = unchecked((uint)-1);
-                var value = EasyOpc_NativeImports.GetSendTimeout(m_pAbstractClientParameters);
+                var value = Module1.GetSendTimeout(m_pAbstractClientParameters);
                 // Other values are cast to int; the setter below writes only 0..int.MaxValue or
                 // that sentinel.
                 var result = (value == defaultClientReconnectDelay) ? -1 : (int)value;
@@ -72,7 +72,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // After the range check, value is 0 or above whenever this plain cast runs, so it
                 // cannot overflow even in a checked context; only -1 takes the unchecked branch.
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.SetConnectTimeout(m_pAbstractClientParameters, unsignedValue);
+                Module1.SetConnectTimeout(m_pAbstractClientParameters, unsignedValue);
             }
         }
 
@@ -88,7 +88,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 const uint defaultServerStatusCheckPeriod = unchecked((uint)-1);
                 // 4294967295 maps back to -1 ("never").
-                var value = EasyOpc_NativeImports.GetReceiveTimeout(m_pAbstractClientParameters);
+                var value = Module1.GetReceiveTimeout(m_pAbstractClientParameters);
                 var result = (value == defaultServerStatusCheckPeriod) ? -1 : (int)value;
                 return result;
             }
@@ -98,7 +98,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.SetStatusCheckPeriod(m_pAbstractClientParameters, unsignedValue);
+                Module1.SetStatusCheckPeriod(m_pAbstractClientParameters, unsignedValue);
             }
         }
 
@@ -115,12 +115,12 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The raw pointer cast applies no offset, so this relies on the COM instantiation
                 // parameters starting at the same address as the client parameters.
-                var value = EasyOpc_NativeImports.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pClientParameters);
+                var value = Module1.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pClientParameters);
                 return value;
             }
             set
             {
-                EasyOpc_NativeImports.CComInstantiationParameters_SetExecutionContext((CComInstantiationParameters*)m_pClientParameters, value);
+                Module1.CComInstantiationParameters_SetExecutionContext((CComInstantiationParameters*)m_pClientParameters, value);
             }
         }
 
@@ -139,7 +139,7 @@ namespace BriviNex.EasyOpc.DataAccess
             get
             {
                 // Any non-null callback reads as true, whichever callback it is.
-                var value = (EasyOpc_NativeImports.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pClientParameters) != null);
+                var value = (Module1.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pClientParameters) != null);
                 return value;
             }
             [param: MarshalAs(UnmanagedType.U1)]
@@ -148,10 +148,10 @@ namespace BriviNex.EasyOpc.DataAccess
                 // true installs the callback returned by oledb_CoSetProxyBlanketPatch; false
                 // stores null, so the getter then reads false.
                 if (value)
-                    EasyOpc_NativeImports.CComInstantiationParameters_SetCoSetProxyBlanketCallback(
-                        (CComInstantiationParameters*)m_pClientParameters, EasyOpc_NativeImports.oledb_CoSetProxyBlanketPatch());
+                    Module1.CComInstantiationParameters_SetCoSetProxyBlanketCallback(
+                        (CComInstantiationParameters*)m_pClientParameters, Module1.oledb_CoSetProxyBlanketPatch());
                 else
-                    EasyOpc_NativeImports.CComInstantiationParameters_SetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pClientParameters, null);
+                    Module1.CComInstantiationParameters_SetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pClientParameters, null);
             }
         }
 
@@ -168,7 +168,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // 4294967295 maps back to -1 ("infinite").
                 const uint defaultTopicProcessingIntervalTimeout = unchecked((uint)-1);
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetTopicProcessingIntervalTimeout(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetTopicProcessingIntervalTimeout(m_pOCKClientParameters);
                 var result = (value == defaultTopicProcessingIntervalTimeout) ? -1 : (int)value;
                 return result;
             }
@@ -179,7 +179,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value <= 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.COCKClientParameters_SetTopicProcessingIntervalTimeout(m_pOCKClientParameters, unsignedValue);
+                Module1.COCKClientParameters_SetTopicProcessingIntervalTimeout(m_pOCKClientParameters, unsignedValue);
             }
         }
 
@@ -196,7 +196,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 const uint defaultTopicProcessingTotalTimeout = unchecked((uint)-1);
                 // 4294967295 maps back to -1 ("infinite").
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetTopicProcessingTotalTimeout(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetTopicProcessingTotalTimeout(m_pOCKClientParameters);
                 var result = (value == defaultTopicProcessingTotalTimeout) ? -1 : (int)value;
                 return result;
             }
@@ -206,7 +206,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value <= 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.COCKClientParameters_SetTopicProcessingTotalTimeout(m_pOCKClientParameters, unsignedValue);
+                Module1.COCKClientParameters_SetTopicProcessingTotalTimeout(m_pOCKClientParameters, unsignedValue);
             }
         }
 
@@ -221,7 +221,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetPercentDeadbandBucketsPerDecade(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetPercentDeadbandBucketsPerDecade(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -230,7 +230,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // fractional values such as 2.5 are accepted.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKClientParameters_SetPercentDeadbandBucketsPerDecade(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetPercentDeadbandBucketsPerDecade(m_pOCKClientParameters, value);
             }
         }
 
@@ -245,7 +245,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetUpdateRateBucketsPerDecade(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetUpdateRateBucketsPerDecade(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -254,7 +254,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // allowed.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKClientParameters_SetUpdateRateBucketsPerDecade(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetUpdateRateBucketsPerDecade(m_pOCKClientParameters, value);
             }
         }
 
@@ -271,7 +271,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 const uint defaultServerFailedReconnectDelay = unchecked((uint)-1);
                 // 4294967295 maps back to -1 ("never").
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetServerFailedReconnectDelay(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetServerFailedReconnectDelay(m_pOCKClientParameters);
                 var result = (value == defaultServerFailedReconnectDelay) ? -1 : (int)value;
                 return result;
             }
@@ -282,7 +282,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.COCKClientParameters_SetServerFailedReconnectDelay(m_pOCKClientParameters, unsignedValue);
+                Module1.COCKClientParameters_SetServerFailedReconnectDelay(m_pOCKClientParameters, unsignedValue);
             }
         }
 
@@ -300,7 +300,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // There is no explicit sentinel check. The stored 4294967295 still reads as -1
                 // because the cast reinterprets the bits in the default unchecked context, so
                 // values round-trip with the setter.
-                var value = (int)EasyOpc_NativeImports.COCKClientParameters_GetServerShutdownReconnectDelay(m_pOCKClientParameters);
+                var value = (int)Module1.COCKClientParameters_GetServerShutdownReconnectDelay(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -309,7 +309,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 // -1 is stored as 4294967295; other accepted values are stored unchanged.
-                EasyOpc_NativeImports.COCKClientParameters_SetServerShutdownReconnectDelay(m_pOCKClientParameters, unchecked((uint)value));
+                Module1.COCKClientParameters_SetServerShutdownReconnectDelay(m_pOCKClientParameters, unchecked((uint)value));
             }
         }
 
@@ -325,13 +325,13 @@ namespace BriviNex.EasyOpc.DataAccess
             get
             {
                 // Any non-zero native value reads as true.
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetElementNameCaseSensitive(m_pOCKClientParameters) != 0;
+                var value = Module1.COCKClientParameters_GetElementNameCaseSensitive(m_pOCKClientParameters) != 0;
                 return value;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                EasyOpc_NativeImports.COCKClientParameters_SetElementNameCaseSensitive(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetElementNameCaseSensitive(m_pOCKClientParameters, value);
             }
         }
 
@@ -345,7 +345,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetTopicRequestQueueSize(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetTopicRequestQueueSize(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -354,7 +354,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // allows it.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKClientParameters_SetTopicRequestQueueSize(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetTopicRequestQueueSize(m_pOCKClientParameters, value);
             }
         }
 
@@ -368,7 +368,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetLinkCallbackQueueSize(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetLinkCallbackQueueSize(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -376,7 +376,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // Must be at least 1; 0 and negatives throw.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKClientParameters_SetLinkCallbackQueueSize(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetLinkCallbackQueueSize(m_pOCKClientParameters, value);
             }
         }
 
@@ -390,7 +390,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetTopicResponseQueueSize(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetTopicResponseQueueSize(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -398,7 +398,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // Must be at least 1; 0 and negatives throw.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKClientParameters_SetTopicResponseQueueSize(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetTopicResponseQueueSize(m_pOCKClientParameters, value);
             }
         }
 
@@ -413,7 +413,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKClientParameters_GetBrowseNodesChunk(m_pOCKClientParameters);
+                var value = Module1.COCKClientParameters_GetBrowseNodesChunk(m_pOCKClientParameters);
                 return value;
             }
             set
@@ -421,10 +421,24 @@ namespace BriviNex.EasyOpc.DataAccess
                 // At least one node per chunk; 0 would throw.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKClientParameters_SetBrowseNodesChunk(m_pOCKClientParameters, value);
+                Module1.COCKClientParameters_SetBrowseNodesChunk(m_pOCKClientParameters, value);
             }
         }
 
+
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+        /// <summary>
+        /// Drops the pointers to the native structures, which the engine owns and frees; the properties
+        /// then throw.
+        /// </summary>
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+
+        private unsafe void ReleaseNativeParameters()
+        {
+            m_pAbstractClientParameters = null;
+            m_pClientParameters = null;
+            m_pOCKClientParameters = null;
+        }
 
         ////////////////////////////////////////////////////////////////////////////////////////////////////
         /// <summary>

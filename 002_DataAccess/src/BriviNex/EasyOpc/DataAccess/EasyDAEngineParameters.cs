@@ -54,7 +54,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // The native side stores "infinity" as 4294967295 (uint.MaxValue); only that value
                 // maps to -1.
                 const uint defaultLruAge = unchecked((uint)-1);
-                var maxClientAge = EasyOpc_NativeImports.CEDAEngineParameters_GetMaxClientAge(m_pEDAEngineParameters);
+                var maxClientAge = Module1.CEDAEngineParameters_GetMaxClientAge(m_pEDAEngineParameters);
                 // Other values are cast to int. The setter only ever writes 0..int.MaxValue or the
                 // sentinel, so values written here never read back negative.
                 var result = (maxClientAge == defaultLruAge) ? -1 : (int)maxClientAge;
@@ -68,7 +68,7 @@ namespace BriviNex.EasyOpc.DataAccess
                     throw new ArgumentOutOfRangeException("value");
                 // Both branches give the same bits: -1 becomes 4294967295 and 30000 stays 30000.
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : unchecked((uint)value);
-                EasyOpc_NativeImports.CEDAEngineParameters_SetMaxClientAge(m_pEDAEngineParameters, unsignedValue);
+                Module1.CEDAEngineParameters_SetMaxClientAge(m_pEDAEngineParameters, unsignedValue);
             }
         }
 
@@ -85,7 +85,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // Same sentinel mapping as MaxClientAge: 4294967295 reads as -1.
                 const uint defaultLruAge = unchecked((uint)-1);
-                var maxTopicAge = EasyOpc_NativeImports.CEDAEngineParameters_GetMaxTopicAge(m_pEDAEngineParameters);
+                var maxTopicAge = Module1.CEDAEngineParameters_GetMaxTopicAge(m_pEDAEngineParameters);
                 var result = (maxTopicAge == defaultLruAge) ? -1 : (int)maxTopicAge;
                 return result;
             }
@@ -95,7 +95,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : unchecked((uint)value);
-                EasyOpc_NativeImports.CEDAEngineParameters_SetMaxTopicAge(m_pEDAEngineParameters, unsignedValue);
+                Module1.CEDAEngineParameters_SetMaxTopicAge(m_pEDAEngineParameters, unsignedValue);
             }
         }
 
@@ -110,7 +110,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.CEDAEngineParameters_GetClientLruSize(m_pEDAEngineParameters);
+                var value = Module1.CEDAEngineParameters_GetClientLruSize(m_pEDAEngineParameters);
                 return value;
             }
             set
@@ -118,7 +118,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 0 is allowed and means none are kept; only negative counts throw.
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.CEDAEngineParameters_SetClientLruSize(m_pEDAEngineParameters, value);
+                Module1.CEDAEngineParameters_SetClientLruSize(m_pEDAEngineParameters, value);
             }
         }
 
@@ -133,7 +133,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.CEDAEngineParameters_GetTopicLruSize(m_pEDAEngineParameters);
+                var value = Module1.CEDAEngineParameters_GetTopicLruSize(m_pEDAEngineParameters);
                 return value;
             }
             set
@@ -141,7 +141,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 0 is allowed, as for ClientLruSize; negatives throw.
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.CEDAEngineParameters_SetTopicLruSize(m_pEDAEngineParameters, value);
+                Module1.CEDAEngineParameters_SetTopicLruSize(m_pEDAEngineParameters, value);
             }
         }
 
@@ -156,7 +156,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.CEDAEngineParameters_GetGarbageCollectionPeriod(m_pEDAEngineParameters);
+                var value = Module1.CEDAEngineParameters_GetGarbageCollectionPeriod(m_pEDAEngineParameters);
                 // uint.MaxValue is the same 4294967295 that the setter writes for -1.
                 var result = (value == uint.MaxValue) ? -1 : (int)value;
                 return result;
@@ -167,7 +167,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : unchecked((uint)value);
-                EasyOpc_NativeImports.CEDAEngineParameters_SetGarbageCollectionPeriod(m_pEDAEngineParameters, unsignedValue);
+                Module1.CEDAEngineParameters_SetGarbageCollectionPeriod(m_pEDAEngineParameters, unsignedValue);
             }
         }
 
@@ -182,7 +182,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.CEDAEngineParameters_GetAutoAdjustmentPeriod(m_pEDAEngineParameters);
+                var value = Module1.CEDAEngineParameters_GetAutoAdjustmentPeriod(m_pEDAEngineParameters);
                 // 4294967295 reads as -1; any other value is cast to int.
                 var result = (value == uint.MaxValue) ? -1 : (int)value;
                 return result;
@@ -193,7 +193,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : unchecked((uint)value);
-                EasyOpc_NativeImports.CEDAEngineParameters_SetAutoAdjustmentPeriod(m_pEDAEngineParameters, unsignedValue);
+                Module1.CEDAEngineParameters_SetAutoAdjustmentPeriod(m_pEDAEngineParameters, unsignedValue);
             }
         }
 
@@ -208,7 +208,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.CEDAEngineParameters_GetWorkerSleepDelay(m_pEDAEngineParameters);
+                var value = Module1.CEDAEngineParameters_GetWorkerSleepDelay(m_pEDAEngineParameters);
                 // 4294967295 reads as -1 (infinite wait); any other value is cast to int.
                 var result = (value == uint.MaxValue) ? -1 : (int)value;
                 return result;
@@ -219,7 +219,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : unchecked((uint)value);
-                EasyOpc_NativeImports.CEDAEngineParameters_SetWorkerSleepDelay(m_pEDAEngineParameters, unsignedValue);
+                Module1.CEDAEngineParameters_SetWorkerSleepDelay(m_pEDAEngineParameters, unsignedValue);
             }
         }
 
@@ -234,7 +234,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.CEDAEngineParameters_GetDefaultEventQueueSize(m_pEDAEngineParameters);
+                var value = Module1.CEDAEngineParameters_GetDefaultEventQueueSize(m_pEDAEngineParameters);
                 return value;
             }
             set
@@ -242,8 +242,20 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 0 is a valid queue size; only negatives throw.
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.CEDAEngineParameters_SetDefaultEventQueueSize(m_pEDAEngineParameters, value);
+                Module1.CEDAEngineParameters_SetDefaultEventQueueSize(m_pEDAEngineParameters, value);
             }
+        }
+
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+        /// <summary>
+        /// Drops the pointers to the native structures, which the engine owns and frees; the properties
+        /// then throw.
+        /// </summary>
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+
+        private unsafe void ReleaseNativeParameters()
+        {
+            m_pEDAEngineParameters = null;
         }
 
         ////////////////////////////////////////////////////////////////////////////////////////////////////

@@ -57,7 +57,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 4294967295 (uint.MaxValue) maps back to -1 ("never"); other values are cast to
                 // int.
                 const uint defaultTopicRetrialDelay = unchecked((uint)-1);
-                var value = EasyOpc_NativeImports.COCKTopicParameters_GetTopicRetrialDelay(m_pOCKTopicParameters);
+                var value = Module1.COCKTopicParameters_GetTopicRetrialDelay(m_pOCKTopicParameters);
                 var result = (value == defaultTopicRetrialDelay) ? -1 : (int)value;
                 return result;
             }
@@ -68,7 +68,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.COCKTopicParameters_SetTopicRetrialDelay(m_pOCKTopicParameters, unsignedValue);
+                Module1.COCKTopicParameters_SetTopicRetrialDelay(m_pOCKTopicParameters, unsignedValue);
             }
         }
 
@@ -82,7 +82,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKTopicParameters_GetUpdateRateNegativeHysteresis(m_pOCKTopicParameters);
+                var value = Module1.COCKTopicParameters_GetUpdateRateNegativeHysteresis(m_pOCKTopicParameters);
                 return value;
             }
             set
@@ -90,7 +90,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // The range is inclusive: 0 and 100 are accepted, while 100.5 or -0.1 throw.
                 if ((value < 0) || (value > 100))
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKTopicParameters_SetUpdateRateNegativeHysteresis(m_pOCKTopicParameters, value);
+                Module1.COCKTopicParameters_SetUpdateRateNegativeHysteresis(m_pOCKTopicParameters, value);
             }
         }
 
@@ -104,7 +104,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.COCKTopicParameters_GetUpdateRatePositiveHysteresis(m_pOCKTopicParameters);
+                var value = Module1.COCKTopicParameters_GetUpdateRatePositiveHysteresis(m_pOCKTopicParameters);
                 return value;
             }
             set
@@ -112,7 +112,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // Same inclusive 0..100 range as the negative hysteresis.
                 if ((value < 0) || (value > 100))
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.COCKTopicParameters_SetUpdateRatePositiveHysteresis(m_pOCKTopicParameters, value);
+                Module1.COCKTopicParameters_SetUpdateRatePositiveHysteresis(m_pOCKTopicParameters, value);
             }
         }
 
@@ -129,7 +129,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // 4294967295 maps back to -1 ("infinite").
                 const uint defaultAbandonIntervalMinimum = unchecked((uint)-1);
-                var value = EasyOpc_NativeImports.CEDATopicParameters_GetAbandonIntervalMinimum(m_pEDATopicParameters);
+                var value = Module1.CEDATopicParameters_GetAbandonIntervalMinimum(m_pEDATopicParameters);
                 var result = (value == defaultAbandonIntervalMinimum) ? -1 : (int)value;
                 return result;
             }
@@ -139,7 +139,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value < 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.CEDATopicParameters_SetAbandonIntervalMinimum(m_pEDATopicParameters, unsignedValue);
+                Module1.CEDATopicParameters_SetAbandonIntervalMinimum(m_pEDATopicParameters, unsignedValue);
             }
         }
 
@@ -156,7 +156,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The native value is converted to float on read; the setter passes the float as
                 // given.
-                var value = (float)EasyOpc_NativeImports.CEDATopicParameters_GetAbandonRateMultiplier(m_pEDATopicParameters);
+                var value = (float)Module1.CEDATopicParameters_GetAbandonRateMultiplier(m_pEDATopicParameters);
                 return value;
             }
             set
@@ -164,7 +164,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 1 itself is accepted. For example, 1.0 passes and 0.99 throws.
                 if (value < 1)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.CEDATopicParameters_SetAbandonRateMultiplier(m_pEDATopicParameters, value);
+                Module1.CEDATopicParameters_SetAbandonRateMultiplier(m_pEDATopicParameters, value);
             }
         }
 
@@ -178,7 +178,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = (float)EasyOpc_NativeImports.CEDATopicParameters_GetSpeedupWeight(m_pEDATopicParameters);
+                var value = (float)Module1.CEDATopicParameters_GetSpeedupWeight(m_pEDATopicParameters);
                 return value;
             }
             set
@@ -186,7 +186,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 0 is allowed; only negative weights throw.
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.CEDATopicParameters_SetSpeedupWeight(m_pEDATopicParameters, value);
+                Module1.CEDATopicParameters_SetSpeedupWeight(m_pEDATopicParameters, value);
             }
         }
 
@@ -200,7 +200,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = (float)EasyOpc_NativeImports.GetSlowDownWeight(m_pEDATopicParameters);
+                var value = (float)Module1.GetSlowDownWeight(m_pEDATopicParameters);
                 return value;
             }
             set
@@ -208,7 +208,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 0 is allowed; only negative weights throw, as for SpeedupWeight.
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
-                EasyOpc_NativeImports.SetSlowDownWeight(m_pEDATopicParameters, value);
+                Module1.SetSlowDownWeight(m_pEDATopicParameters, value);
             }
         }
 
@@ -225,7 +225,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // 4294967295 maps back to -1.
                 const uint defaultFastestAutomaticUpdateRate = unchecked((uint)-1);
-                var value = EasyOpc_NativeImports.GetFastestAutomaticUpdateRate(m_pEDATopicParameters);
+                var value = Module1.GetFastestAutomaticUpdateRate(m_pEDATopicParameters);
                 var result = (value == defaultFastestAutomaticUpdateRate) ? -1 : (int)value;
                 return result;
             }
@@ -236,7 +236,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value <= 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.SetFastestAutomaticUpdateRate(m_pEDATopicParameters, unsignedValue);
+                Module1.SetFastestAutomaticUpdateRate(m_pEDATopicParameters, unsignedValue);
             }
         }
 
@@ -251,7 +251,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = EasyOpc_NativeImports.GetSlowestAutomaticUpdateRate(m_pEDATopicParameters);
+                var value = Module1.GetSlowestAutomaticUpdateRate(m_pEDATopicParameters);
                 // uint.MaxValue is the same 4294967295 that the setter writes for -1.
                 var result = (value == uint.MaxValue) ? -1 : (int)value;
                 return result;
@@ -262,8 +262,21 @@ namespace BriviNex.EasyOpc.DataAccess
                 if ((value <= 0) && (value != -1))
                     throw new ArgumentOutOfRangeException("value");
                 var unsignedValue = (value == -1) ? unchecked((uint)-1) : (uint)value;
-                EasyOpc_NativeImports.SetSlowestAutomaticUpdateRate(m_pEDATopicParameters, unsignedValue);
+                Module1.SetSlowestAutomaticUpdateRate(m_pEDATopicParameters, unsignedValue);
             }
+        }
+
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+        /// <summary>
+        /// Drops the pointers to the native structures, which the engine owns and frees; the properties
+        /// then throw.
+        /// </summary>
+        ////////////////////////////////////////////////////////////////////////////////////////////////////
+
+        private unsafe void ReleaseNativeParameters()
+        {
+            m_pOCKTopicParameters = null;
+            m_pEDATopicParameters = null;
         }
 
         ////////////////////////////////////////////////////////////////////////////////////////////////////

@@ -843,9 +843,9 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        *(uint*)((byte*)a + 8) = (uint)kmg(rhs);
-        *(double*)((byte*)a + 16) = kmi(rhs);
-        *(double*)((byte*)a + 24) = kmk(rhs);
+        *(uint*)((byte*)a + 8) = (uint)CEDATopicParameters_GetAbandonIntervalMinimum(rhs);
+        *(double*)((byte*)a + 16) = CEDATopicParameters_GetAbandonRateMultiplier(rhs);
+        *(double*)((byte*)a + 24) = CEDATopicParameters_GetSpeedupWeight(rhs);
         *(double*)((byte*)a + 32) = GetSlowDownWeight(rhs);
         *(uint*)((byte*)a + 40) = (uint)GetFastestAutomaticUpdateRate(rhs);
         *(uint*)((byte*)a + 44) = (uint)GetSlowestAutomaticUpdateRate(rhs);
