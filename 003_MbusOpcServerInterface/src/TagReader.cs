@@ -258,28 +258,28 @@ namespace MbusOpcServerInterface
                     case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadNonspecific:
                         qualityString += "";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadConfigurationError:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.ConfigError:
                         qualityString += "(Config Error)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadNotConnected:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.NotConnected:
                         qualityString += "(Not Connected)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadDeviceFailure:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.DeviceFailure:
                         qualityString += "(Device Failure)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadSensorFailure:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.SensorFailure:
                         qualityString += "(Sensor Failure)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadLastKnownValue:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.LastKnown:
                         qualityString += "(Last Known Value)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadCommFailure:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.CommFailure:
                         qualityString += "(Comm Failure)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadOutOfService:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.OutOfService:
                         qualityString += "(Out of Service)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.BadWaitingForInitialData:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.WaitingForInitialData:
                         qualityString += "(Waiting for data)";
                         break;
                     default:
@@ -295,7 +295,7 @@ namespace MbusOpcServerInterface
                     case BriviNex.EasyOpc.DataAccess.DAStatusChoice.GoodNonspecific:
                         qualityString += "";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.UncertainLastUsableValue:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.LastUsable:
                         qualityString += "(Last Usable Value)";
                         break;
                     default:
@@ -311,16 +311,16 @@ namespace MbusOpcServerInterface
                     case BriviNex.EasyOpc.DataAccess.DAStatusChoice.UncertainNonspecific:
                         qualityString += "";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.UncertainLastUsableValue:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.LastUsable:
                         qualityString += "(Last Usable Value)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.UncertainSensorNotAccurate:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.SensorCal:
                         qualityString += "(Sendsor not Accurate)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.UncertainEUExceeded:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.EguExceeded:
                         qualityString += "(Eng Unit Exceed)";
                         break;
-                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.UncertainSubNormal:
+                    case BriviNex.EasyOpc.DataAccess.DAStatusChoice.Subnormal:
                         qualityString += "(Sub Normal)";
                         break;
                     default:
