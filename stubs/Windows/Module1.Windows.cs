@@ -2,8 +2,9 @@
 // (kernel32, user32, shlwapi, advapi32), Winsock events, COM and OLE Automation (ole32, oleaut32),
 // ATL and MFC. These machines have no Windows. Plain memory, string, number and variant work is done
 // here for real. Calls whose work belongs to a Windows component that is not here (the registry,
-// COM marshalling, CryptoAPI, Winsock events, the system message table) answer as Windows answers
-// when that component is unavailable, and set the last error that GetLastError returns.
+// COM marshalling and proxy security, CryptoAPI, Winsock events, the system message table) answer
+// as Windows answers when that component is unavailable, and set the last error that GetLastError
+// returns.
 
 using System;
 using System.Collections.Concurrent;
