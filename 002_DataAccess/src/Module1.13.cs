@@ -512,6 +512,139 @@ internal partial class Module1 {
         lpi((CResetable*)&((byte*)parameters)[32]);
         jpp((CObject*)&((byte*)parameters)[16]);
     }
+    /// <summary>
+    /// Same scan as GetPathFileNameStart, and it returns the same offset.
+    /// </summary>
+    internal unsafe static uint GetPathBaseNameStart(char* lpszPathName) {
+        uint result;
+        if (lpszPathName == (void*)null) {
+            result = 0;
+        } else {
+            char* current;
+            char* next;
+            char* nameStart = lpszPathName;
+            current = lpszPathName;
+            while ((*(ushort*)&((byte*)current)[0]) != 0) {
+                next = CharNextW(current);
+                if ((*(ushort*)&((byte*)current)[0]) == 92 || (*(ushort*)&((byte*)current)[0]) == 47 || (*(ushort*)&((byte*)current)[0]) == 58) {
+                    nameStart = next;
+                }
+                current = unchecked(next);
+            }
+            result = (uint)(unchecked((int)unchecked((long)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName)))) >> 1)));
+        }
+        return unchecked((uint)result);
+    }
+    internal unsafe static void OnTransactionTypeChanging(COCKTransaction* transaction, tagOCKTRANSACTIONTYPE OldValue) {
+        if (transaction == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+    }
+    internal unsafe static void OnTransactionHandleChanging(COCKTransaction* transaction, uint OldValue) {
+        if (transaction == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+    }
+    internal unsafe static void OnTransactionStampChanging(COCKTransaction* transaction, uint OldValue) {
+        if (transaction == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+    }
+    /// <summary>
+    /// Finalises the embedded transaction part and then its object base.
+    /// </summary>
+    internal unsafe static void ResetTransaction(COCKTransaction* transaction) {
+        owu((COCKTransaction*)&((byte*)transaction)[48]);
+        jpp((CObject*)&((byte*)transaction)[48]);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool ContainsItemResponse(COCKTransaction* transaction, uint ItemHandle, ObjectSlot* pTopicResponse) {
+        if (transaction == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+        int found;
+        // True when the response table has an entry for ItemHandle. The result is written through
+        // pTopicResponse by owz.
+        if (owz((ItemResponseTable*)&((byte*)transaction)[20], ItemHandle, pTopicResponse) != 0) {
+            found = 1;
+        } else {
+            found = 0;
+        }
+        bool result = found != 0;
+        return result;
+    }
+    /// <summary>
+    /// Same scan as GetPathFileNameStart, and it returns the same offset.
+    /// </summary>
+    internal unsafe static uint GetPathLeafOffset2(char* lpszPathName) {
+        uint result;
+        if (lpszPathName == (void*)null) {
+            result = 0;
+        } else {
+            char* current;
+            char* next;
+            char* nameStart = lpszPathName;
+            current = lpszPathName;
+            while ((*(ushort*)&((byte*)current)[0]) != 0) {
+                next = CharNextW(current);
+                if ((*(ushort*)&((byte*)current)[0]) == 92 || (*(ushort*)&((byte*)current)[0]) == 47 || (*(ushort*)&((byte*)current)[0]) == 58) {
+                    nameStart = next;
+                }
+                current = unchecked(next);
+            }
+            result = (uint)(unchecked((int)unchecked((long)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName)))) >> 1)));
+        }
+        return unchecked((uint)result);
+    }
+    /// <summary>
+    /// Copies the three group settings from rhs and returns the target so calls can be chained. rhs
+    /// is not checked for null here.
+    /// </summary>
+    internal unsafe static COPCGroupParameters* CopyGroupParameters(COPCGroupParameters* parameters, COPCGroupParameters* rhs) {
+        if (parameters == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+        *(float*)&((byte*)parameters)[16] = GroupParameters_GetPercentDeadband(rhs);
+        *(uint*)&((byte*)parameters)[8] = GroupParameters_GetLocale(rhs);
+        *(uint*)&((byte*)parameters)[12] = GroupParameters_GetRequestedUpdateRate(rhs);
+        COPCGroupParameters* result = parameters;
+        return result;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool GroupParametersEqual(COPCGroupParameters* parameters, COPCGroupParameters* rhs) {
+        if (parameters == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+        int isEqual;
+        // The stored float is widened to double before it is compared with the deadband getter's result. All three
+        // fields must match for the parameters to be equal.
+        if (unchecked((double)(*(float*)&((byte*)parameters)[16])) == GroupParameters_GetPercentDeadband(rhs) && (*(uint*)&((byte*)parameters)[8]) == GroupParameters_GetLocale(rhs) && (*(uint*)&((byte*)parameters)[12]) == GroupParameters_GetRequestedUpdateRate(rhs)) {
+            isEqual = 1;
+        } else {
+            isEqual = 0;
+        }
+        bool result = isEqual != 0;
+        return result;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool GroupParametersDiffer(COPCGroupParameters* parameters, COPCGroupParameters* rhs) {
+        if (parameters == (void*)null) {
+            AfxThrowInvalidArgException();
+        }
+        int differs;
+        if (!(GroupParametersEqual(parameters, rhs))) {
+            differs = 1;
+        } else {
+            differs = 0;
+        }
+        bool result = differs != 0;
+        return result;
+    }
+    internal unsafe static void ClearGroupParameters(COPCGroupParameters* parameters) {
+        *(float*)&((byte*)parameters)[-28 + 16] = 0.0f;
+        *(uint*)&((byte*)parameters)[-28 + 8] = 0;
+        *(uint*)&((byte*)parameters)[-28 + 12] = 0;
+    }
     internal unsafe static void CopyServerStatusFrom(COPCServerStatus* status, tagOPCSERVERSTATUS* ss) {
         if (status == (void*)null) {
             AfxThrowInvalidArgException();

@@ -521,6 +521,14 @@ internal partial class Module1
         *(int*)c = *value;
         return 1;
     }
+    internal static unsafe int owz(ItemResponseTable* a, uint b, ObjectSlot* c)
+    {
+        int* value = MapValue(a, b, false);
+        if (value == null)
+            return 0;
+        *(int*)c = *value;
+        return 1;
+    }
     internal static unsafe bool LookupTopic(COCKClient* a, uint b, COCKTopic** c)
         { return LookupTopic((TopicTable*)*(ClientCallback**)((byte*)a + 228), b, (TopicHolder*)c) != 0; }
     internal static unsafe void ReadBytes(CArchive* a, void* b, uint c)
@@ -900,7 +908,6 @@ internal partial class Module1
     // ---- Teardown of members that hold nothing of their own: it releases nothing ---------------
 
     internal static unsafe void ClearElements(ElementList* a) { }
-    internal static unsafe void ClearGroupParameters(COPCGroupParameters* a) { }
     internal static unsafe void ClearLinkCallback(COCKLinkCallback* a) { }
     internal static unsafe void ClearMachineClient(CMachineClient* a) { }
     internal static unsafe void ClearModeParameters(COCKModeParameters* a) { }
@@ -1010,6 +1017,7 @@ internal partial class Module1
     internal static unsafe void osg(COCKTopic* a) { }
     internal static unsafe void ovt(ItemBinding* a) { }
     internal static unsafe void oxd(COPCGroupParameters* a) { }
+    internal static unsafe void owu(COCKTransaction* a) { }
     internal static unsafe void oyd(int a) { }
     internal static unsafe void oyo(CReducingSynProvider* a) { }
     internal static unsafe void oyy(CReducingSynEvent* a) { }
