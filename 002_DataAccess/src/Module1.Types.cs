@@ -58,7 +58,6 @@ internal struct CComVariantPlus { }
 internal struct CConsumer { }
 internal struct CCounted { }
 internal struct CCounters { }
-internal struct CDAInnerEngine { }
 internal struct CDAInnerEvent { }
 internal struct CDAInnerItem { }
 internal struct CDataFieldDefinition { }

@@ -279,14 +279,14 @@ internal partial class Module1
     /// <summary>
     /// Enters the item into the client's map under a new handle, then adds it to a group of the server
     /// whose updates become events of the client's queue, in the requested data type. A failure of the
-    /// server becomes the item's first event.
+    /// server becomes the item's first event. Gives the handle.
     /// </summary>
     internal static unsafe int SubscribeEngineItem(CDAInnerEngine* engine, CSubscribedItemMap* items, CEventQueue* events,
-        DAItemGroupArguments arguments, out int handle)
+        DAItemGroupArguments arguments)
     {
         var map = GetItemMap(items);
         EngineEventQueue queue = GetEventQueue(events);
-        int itemHandle = handle = Interlocked.Increment(ref lastItemHandle);
+        int itemHandle = Interlocked.Increment(ref lastItemHandle);
         var item = new SubscribedItem { Arguments = arguments };
         lock (map)
             map.Add(itemHandle, item);
@@ -303,7 +303,7 @@ internal partial class Module1
                 }, out item.Group);
         if (errorCode != 0)
             queue.Add(new EngineEvent { Handle = itemHandle, ErrorCode = errorCode });
-        return 0;
+        return itemHandle;
     }
 
     internal static unsafe int ChangeEngineItemSubscription(CSubscribedItemMap* items, int handle, DAGroupParameters groupParameters)
