@@ -314,8 +314,9 @@ namespace MbusOpcServerInterface
                     }
                 }
 
-                // The old flag is read here, so leaving cut mode (or cutting again) empties the
-                // clipboard list after the opacity reset, and a pasted cut cannot be pasted twice.
+                // The old flag is read here, so leaving cut mode empties the clipboard list after
+                // the opacity reset (a new cut leaves the old one before storing its list), and a
+                // pasted cut cannot be pasted twice.
                 if (isCut)
                 {
                     ObjectsToCopy = new List<object>();

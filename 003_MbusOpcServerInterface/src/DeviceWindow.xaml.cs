@@ -400,17 +400,19 @@ namespace MbusOpcServerInterface
                         + " " + DevicePropertiesList.SelectedItem.ToString() + "?", 
                         ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)))
                 {
-                    if(_activeChannel != null)
+                    if (DevicePropertiesList.SelectedItem is GroupModel)
                     {
-                        // The single item is cast to DeviceModel, so a lone selected group throws
-                        // InvalidCastException here.
+                        _activeChannel.RemoveGroup(((GroupModel)DevicePropertiesList.SelectedItem).GroupName);
+                    }
+                    else if(_activeChannel != null)
+                    {
                         _activeChannel.RemoveDevice(((DeviceModel)DevicePropertiesList.SelectedItem).DeviceName);
                     }
                     else if (_activeGroup != null)
                     {
                         _activeGroup.RemoveDevice(((DeviceModel)DevicePropertiesList.SelectedItem).DeviceName);
                     }
-                    budo.Add((DeviceModel)DevicePropertiesList.SelectedItem);
+                    budo.Add(DevicePropertiesList.SelectedItem);
                     UpdateList();
                 }
             }                

@@ -957,6 +957,8 @@ namespace MbusOpcServerInterface {
                     }
                 } else if (selectedItems.Count == 1) {
                     target = selectedItems.Single();
+                    selectedGroup = deviceWindow.ActiveGroup;
+                    selectedChannel = deviceWindow.ActiveChannel;
                 }
             } else if (dockingManager.ActiveContent.GetType() == typeof(ChannelWindow)) {
                 List<object> selectedChannels = channelWindow.getSelectedChannels();
@@ -1795,6 +1797,7 @@ namespace MbusOpcServerInterface {
             ApplicationModel.MainProjectName = ResourceLanguageHandler.getValue(301);
             ProjectProperties projectProperties = new ProjectProperties();
             projectProperties.addObserver(this);
+            projectProperties.updateLanguage();
             propsWin = projectProperties;
             NewProjectPropWin(propsWin);
             ApplicationModel.MainContainer.Clear();
@@ -2361,6 +2364,7 @@ namespace MbusOpcServerInterface {
         }
 
         private void cut(List<object> cutList) {
+            ApplicationModel.IsCut = false;
             ApplicationModel.ObjectsToCopy = cutList;
             ApplicationModel.IsCut = true;
             displayInStatusBar(ApplicationModel.ObjectsToCopy.Count + " " + ResourceLanguageHandler.getValue(1524));

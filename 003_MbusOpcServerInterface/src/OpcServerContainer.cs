@@ -263,7 +263,7 @@ namespace MbusOpcServerInterface
             }
             else
             {
-                root_.GetChannel(device.ChannelName).RemoveDevice(device.DeviceName);
+                RemoveDevice(device);
                 device.ChannelName = channelName;
                 device.GroupName = groupName;
                 channel.PutDevice(device.DeviceName, device);

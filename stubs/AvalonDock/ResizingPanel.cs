@@ -1,7 +1,10 @@
 // Stand-in for AvalonDock 1.x (the docking library, which no package registry serves): the panel that
 // lays its children out in a row or a column, each as long as its attached ResizeWidth (in a row) or
 // ResizeHeight (in a column) says: pixels, or a share of the rest for star lengths (the default 1*).
+// Only what is docked gets room: a panel with no docked pane below it, or an empty pane that is not a
+// document pane, gets none.
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -70,7 +73,7 @@ namespace AvalonDock
             double fixedSum = 0, stars = 0;
             for (int i = 0; i < wanted.Length; i++)
             {
-                wanted[i] = (GridLength)InternalChildren[i].GetValue(property);
+                wanted[i] = IsEmpty(InternalChildren[i]) ? new GridLength(0) : (GridLength)InternalChildren[i].GetValue(property);
                 if (wanted[i].IsAbsolute)
                     fixedSum += wanted[i].Value;
                 else
@@ -82,6 +85,19 @@ namespace AvalonDock
                 lengths[i] = wanted[i].IsAbsolute ? wanted[i].Value
                     : double.IsInfinity(rest) ? rest : rest * wanted[i].Value / stars;
             return lengths;
+        }
+
+        /// <summary>
+        /// A panel whose children are all empty (or that has none), or a pane other than a document
+        /// pane that holds no content.
+        /// </summary>
+        private static bool IsEmpty(UIElement child)
+        {
+            ResizingPanel panel = child as ResizingPanel;
+            if (panel != null)
+                return panel.Children.Cast<UIElement>().All(IsEmpty);
+            DockablePane pane = child as DockablePane;
+            return pane != null && !(pane is DocumentPane) && pane.Items.Count == 0;
         }
     }
 
