@@ -230,7 +230,8 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // Cannot give null here, because the exact type was checked above.
                 objAsOurType = obj as DAItemArguments;
-                return (objAsOurType.serverDescriptorValue == serverDescriptorValue) &&
+                return ((OperationArguments)objAsOurType == (OperationArguments)this) &&
+                    (objAsOurType.serverDescriptorValue == serverDescriptorValue) &&
                     (objAsOurType.itemDescriptorValue == itemDescriptorValue);
             }
         }
