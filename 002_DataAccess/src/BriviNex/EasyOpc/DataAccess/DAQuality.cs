@@ -364,9 +364,9 @@ namespace BriviNex.EasyOpc.DataAccess
         [SuppressMessage("Microsoft.Design", "CA1719:ParameterNamesShouldNotMatchMemberNames", Justification = "Naming conforms to OPC specification.")]
         public void SetQualityAndSubStatus(DAQualityChoice qualityChoice, short subStatus)
         {
-            // The lower four bits of subStatus must be zero, because the quality choice is shifted
+            // Only the lower four bits of subStatus may be set, because the quality choice is shifted
             // left by 4 and ORed with it to form the status field.
-            if ((subStatus & 0xF) != 0)
+            if ((subStatus & ~0xF) != 0)
                 throw new ArgumentOutOfRangeException("subStatus");
             // For example, quality choice 3 with subStatus 0 gives status 0x30, which the setter
             // stores as 0xC0. The limit bits are kept.
