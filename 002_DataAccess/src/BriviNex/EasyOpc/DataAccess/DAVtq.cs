@@ -131,11 +131,10 @@ namespace BriviNex.EasyOpc.DataAccess
             // Casts to object so that this null test does not call the operator itself.
             if (((object)vtq1 == null) || ((object)vtq2 == null))
                 return false;
-            // The values are compared with the == operator on object, which is reference equality.
-            // Two separately boxed equal numbers therefore compare unequal here, even though
-            // GetHashCode hashes them alike.
+            // The values are compared with object.Equals, so two separately boxed equal numbers
+            // compare equal here, consistent with GetHashCode.
             return (
-                (vtq1.valueValue == vtq2.valueValue) &&
+                (object.Equals(vtq1.valueValue, vtq2.valueValue)) &&
                 (vtq1.timestampValue == vtq2.timestampValue) &&
                 (vtq1.qualityValue == vtq2.qualityValue)
                 );
@@ -220,7 +219,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 return false;
             if (GetType() != obj.GetType())
                 return false;
-            // Delegates to operator ==, so Equals inherits its reference comparison of values.
+            // Delegates to operator ==, so Equals inherits its comparison of values.
             return (this == obj as DAVtq);
         }
 
