@@ -740,7 +740,7 @@ internal partial class Module1 {
             AfxThrowInvalidArgException();
         }
         byte b;
-        if (*(tagOCKLINKSTATE*)((nint)a + 68) == tagOCKLINKSTATE.Idle)
+        if (*(tagOCKLINKSTATE*)((nint)a + 68) != tagOCKLINKSTATE.Idle)
             b = 1;
         else
             b = 0;
