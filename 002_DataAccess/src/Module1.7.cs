@@ -734,11 +734,12 @@ internal unsafe partial class Module1
         return holder;
     }
     /// <summary>
-    /// The old reference is released before the new one is added. If p is the object already held
-    /// and this is its last reference, it could be freed before the re-add.
+    /// The old reference is released before the new one is added. If p is the object already held,
+    /// the holder is left as it is.
     /// </summary>
     internal static COCKTopic* ExchangeTopicRef(TopicHolder* holder, COCKTopic* p)
     {
+        if (*(COCKTopic**)holder == p) return p;
         if (*(COCKTopic**)holder != null) ReleaseObjectReference((CObject*)((byte*)*(COCKTopic**)holder + 212));
         *(COCKTopic**)holder = p;
         if (*(COCKTopic**)holder != null) AddObjectReference((CObject*)((byte*)*(COCKTopic**)holder + 212));
@@ -780,11 +781,12 @@ internal unsafe partial class Module1
         return holder;
     }
     /// <summary>
-    /// The release comes before the add, as in ExchangeTopicRef, and the same hazard applies when p
-    /// equals the held object.
+    /// The release comes before the add, as in ExchangeTopicRef, and likewise the holder is left as
+    /// it is when p equals the held object.
     /// </summary>
     internal static CCompletionObject* ExchangeCompletionRef(CompletionHolder* holder, CCompletionObject* p)
     {
+        if (*(CCompletionObject**)holder == p) return p;
         if (*(CCompletionObject**)holder != null) ReleaseCompletionReference((CObject*)((byte*)*(CCompletionObject**)holder + 8));
         *(CCompletionObject**)holder = p;
         if (*(CCompletionObject**)holder != null) AddCompletionReference((CObject*)((byte*)*(CCompletionObject**)holder + 8));
