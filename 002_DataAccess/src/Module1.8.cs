@@ -568,13 +568,14 @@ internal partial class Module1
 
 	internal unsafe static COCKTopicRequest* AssignRequest(RequestNode* node, RequestNode* p)
 	{
-		// The held reference is released before the new one is read and add-ref'd. After this the
+		// The new one is read and add-ref'd before the held reference is released. After this the
 		// node owns exactly one reference, to whatever p holds, or none when p is empty.
+		int newRequest = (int)PeekRequest(p);
+		if (newRequest != 0)
+			nfr(newRequest);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
 			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
-		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)PeekRequest(p);
-		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
-			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = newRequest;
 		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
 		return result;
 	}
@@ -624,13 +625,13 @@ internal partial class Module1
 
 	internal unsafe static COCKTopicResponse* ReplaceTopicResponse(ObjectSlot* slot, COCKTopicResponse* p)
 	{
-		// Release the old response first and then add-ref the new one, so the slot never keeps an
+		// Add-ref the new response first and then release the old one, so the slot never keeps an
 		// extra reference to its previous value.
+		if (p != null)
+			nfr((int)p);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
 			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
-		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
-			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
 		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
 		return result;
 	}
