@@ -186,6 +186,8 @@ namespace MbusOpcServerInterface
             if (!fileName.EndsWith(".pbz"))
                 fileName += ".pbz";
 
+            try
+            {
             using (ZipFile zip = new ZipFile(fileName))
             {
                 List<ZipEntry> entries = zip.Entries.ToList();
@@ -228,6 +230,11 @@ namespace MbusOpcServerInterface
                     GroupListBoxRestore.SelectedItems.Clear();
 
                 }
+            }
+            }
+            catch (Exception)
+            {
+                System.Windows.MessageBox.Show(ResourceLanguageHandler.getValue(2711), ResourceLanguageHandler.getValue(4508), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
