@@ -158,7 +158,7 @@ namespace MbusOpcServerInterface
         {
             // Delete is handled before the selection check below; copy and cut need at least one
             // selected item.
-            if (e.Key == Key.Delete)
+            if (e.Key == Key.Delete && ChannelPropertiesList.SelectedItems.Count > 0)
             {
                 deleteSelected();
             }
