@@ -1008,9 +1008,9 @@ namespace MbusOpcServerInterface
                     catch
                     {
                         // A matching name with no readable number, like the original "Meter"
-                        // itself, resets the count to 1, so the result is at least "(2)"; this
-                        // also discards any higher number found earlier.
-                        prevNr = 1;
+                        // itself, raises the count to at least 1, so the result is at least "(2)";
+                        // any higher number found is kept.
+                        prevNr = Math.Max(prevNr, 1);
                     }
                 }
                 return newStart + " (" + (prevNr + 1).ToString() + ")";
