@@ -449,8 +449,12 @@ namespace MbusOpcServerInterface
             try
             {
                 // Option3 bit layout: 1 unsigned, 2 preceding zeros, 4 show VIB code, 8 BCD, 32
-                // reset/start. Each set bit ticks its checkbox. Checkboxes are only ticked here,
-                // never unticked.
+                // reset/start. Each set bit ticks its checkbox. Checkboxes are unticked first, so
+                // only the bits of this tag stay ticked.
+                UnsignedintstrinCheckbox.IsChecked = false;
+                PrecedingZcheckBox.IsChecked = false;
+                ShowVibcodeCheckBox.IsChecked = false;
+                BcdCheckbox.IsChecked = false;
                 int opt3Bits = int.Parse(tag.Option3);
 
                 if ((opt3Bits & 1) == 1)
