@@ -547,11 +547,15 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Releases the old response before taking the new one. If a and p hold the same object, that
-    /// order matters unless another reference keeps it alive.
+    /// Releases the old response before taking the new one. If a and p hold the same object, the
+    /// slot is left as it is.
     /// </summary>
     internal unsafe static COCKTopicResponse* ReplaceTopicResponse(ObjectSlot* a, ObjectSlot* p)
     {
+        if (*(COCKTopicResponse**)a == Module1.PeekResponse(p))
+        {
+            return *(COCKTopicResponse**)a;
+        }
         if (*(COCKTopicResponse**)a != null)
         {
             Module1.ReleaseObject(*(COCKTopicResponse**)a);
@@ -1070,6 +1074,10 @@ internal partial class Module1
     /// </summary>
     internal unsafe static COCKTopic* AssignTopic(TopicHolder* a, TopicHolder* p)
     {
+        if (*(COCKTopic**)a == Module1.PeekTopicRef(p))
+        {
+            return *(COCKTopic**)a;
+        }
         if (*(COCKTopic**)a != null)
         {
             Module1.ReleaseTopic((byte*)*(COCKTopic**)a + 212);
@@ -1085,10 +1093,14 @@ internal partial class Module1
 
     /// <summary>
     /// Releases the previous request and adds a reference to p. Passing null empties the slot and
-    /// leaves no count held.
+    /// leaves no count held; passing the request already held leaves the slot as it is.
     /// </summary>
     internal unsafe static COCKTopicRequest* AssignRequest(RequestNode* a, COCKTopicRequest* p)
     {
+        if (*(COCKTopicRequest**)a == p)
+        {
+            return p;
+        }
         if (*(COCKTopicRequest**)a != null)
         {
             Module1.ReleaseObject(*(COCKTopicRequest**)a);
