@@ -137,15 +137,15 @@ namespace BriviNex.EasyOpc.DataAccess
             EasyDAItemChangedEventArgs other;
             // The && chain short-circuits. The "as" assignment runs only after the null and
             // exact-type checks pass, so "other" is never null when its fields are read. The
-            // object-typed State and the Exception field are compared with ==, which for those
-            // static types is reference identity.
+            // object-typed State is compared with object.Equals, so equal boxed values match; the
+            // Exception field is compared with ==, which for its static type is reference identity.
             return (obj != null) &&
                    (this.GetType() == obj.GetType()) &&
                    ((other = obj as EasyDAItemChangedEventArgs).handleValue == this.handleValue) &&
                    (other.serverDescriptorValue == this.serverDescriptorValue) &&
                    (other.itemDescriptorValue == this.itemDescriptorValue) &&
                    (other.groupParametersValue == this.groupParametersValue) &&
-                   (other.stateValue == this.stateValue) &&
+                   (object.Equals(other.stateValue, this.stateValue)) &&
                    (other.exceptionValue == this.exceptionValue) &&
                    (other.vtqValue == this.vtqValue);
         }
