@@ -34,6 +34,12 @@ namespace DataAccess.Tests
             Assert.True(quality.IsGood());
             Assert.Equal(DAQuality.GoodNonspecific.StatusBitField, quality.StatusBitField);
             Assert.Equal(DALimitChoice.LimitLow, quality.LimitBitField);
+
+            quality.SetQualityAndSubStatus(DAQualityChoice.Bad, (short)DAStatusChoice.CommFailure);
+            Assert.Equal(DAStatusChoice.CommFailure, quality.StatusBitField);
+            Assert.Equal(DALimitChoice.LimitLow, quality.LimitBitField);
+            // A substatus past the low four bits would reach into the quality bits.
+            Assert.Throws<ArgumentOutOfRangeException>(() => quality.SetQualityAndSubStatus(DAQualityChoice.Good, 0x10));
         }
     }
 }

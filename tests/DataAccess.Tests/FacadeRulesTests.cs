@@ -45,6 +45,24 @@ namespace DataAccess.Tests
         }
 
         [Fact]
+        public void VtqsAndItemArgumentsCompareTheirValuesAndStates()
+        {
+            var time = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var quality = new DAQuality(DAStatusChoice.GoodNonspecific);
+            // Each value is boxed on its own.
+            Assert.True(new DAVtq(1520.5, time, quality) == new DAVtq(1520.5, time, quality));
+            Assert.False(new DAVtq(1520.5, time, quality) == new DAVtq(1521.0, time, quality));
+
+            var server = new ServerDescriptor("", "VelnoZa.MBus.2");
+            var item = new DAItemDescriptor("Channel1.Meter1.Energy");
+            var energy = new DAItemArguments(server, item, "energy");
+            var volume = new DAItemArguments(server, item, "volume");
+            Assert.False(energy == volume);
+            Assert.False(energy.Equals(volume));
+            Assert.True(energy.Equals(new DAItemArguments(server, item, "energy")));
+        }
+
+        [Fact]
         public void RequestedDataTypesMustFitInAVariant()
         {
             var descriptor = new DAItemDescriptor("Meter1.Volume", (short)(VarType.Array | VarType.R8));
