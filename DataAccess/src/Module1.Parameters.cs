@@ -209,7 +209,7 @@ internal partial class Module1
     // COCKTopicParameters: +4 topic retrial delay, +8 negative and +12 positive update rate
     // hysteresis. CEDATopicParameters: the fields that CopyTopicParameters copies and
     // InitializeDefaults sets, +8 abandon interval minimum, +16 abandon rate multiplier, +24 speedup
-    // weight (then the slowdown weight and the rates of Module1.2).
+    // weight (then the slowdown weight and the rates of Module1.AbstractClient.cs).
 
     internal static unsafe uint COCKTopicParameters_GetTopicRetrialDelay(COCKTopicParameters* a)
         { return ParameterField<uint>(a, 4); }
