@@ -74,7 +74,7 @@ namespace MbusOpcServerInterface
         private static List<object> objectsToCopy = new List<object>();
         private static bool isCut = false;
         private static bool isModified = false;
-        private static DynamicNotifier obs;
+        private static DynamicNotifier notifier;
         private static bool displayStatTags = false;
         private static bool isDemo = false;
         private static bool isModBus = false;
@@ -87,8 +87,8 @@ namespace MbusOpcServerInterface
 
         public static DynamicNotifier DynamicObservable
         {
-            get { return ApplicationModel.obs; }
-            set { ApplicationModel.obs = value; }
+            get { return ApplicationModel.notifier; }
+            set { ApplicationModel.notifier = value; }
         }
 
         public static Window MainWindowHandle
@@ -214,11 +214,11 @@ namespace MbusOpcServerInterface
                 // IsModified still returns the old value.
                 if (value)
                 {
-                    obs.notifyObservers(ApplicationModel.Actions.MODIFIED, null);
+                    notifier.notifyObservers(ApplicationModel.Actions.MODIFIED, null);
                 }
                 else
                 {
-                    obs.notifyObservers(ApplicationModel.Actions.NOT_MODIFIED, null);
+                    notifier.notifyObservers(ApplicationModel.Actions.NOT_MODIFIED, null);
                 }
                 isModified = value;
             }
@@ -466,9 +466,9 @@ namespace MbusOpcServerInterface
 
         public static void AddUndoObject(UndoObject uo)
         {
-            obs.notifyObservers(ApplicationModel.Actions.UNDO_OBJECT_ADDED, null);
+            notifier.notifyObservers(ApplicationModel.Actions.UNDO_OBJECT_ADDED, null);
             // A new action ends the redo history.
-            obs.notifyObservers(ApplicationModel.Actions.CLEAR_REDO, null);
+            notifier.notifyObservers(ApplicationModel.Actions.CLEAR_REDO, null);
             redoObjects.Clear();
 
             if (undoObjects.Count > 10)
@@ -489,7 +489,7 @@ namespace MbusOpcServerInterface
             {
                 // Observers are notified before the undo runs; if uo.Undo throws, the object stays
                 // on the undo list.
-                obs.notifyObservers(ApplicationModel.Actions.UNDO_PERFORMED, null);
+                notifier.notifyObservers(ApplicationModel.Actions.UNDO_PERFORMED, null);
 
                 UndoObject uo = undoObjects.First();
                 uo.Undo();
@@ -506,7 +506,7 @@ namespace MbusOpcServerInterface
         {
             if (redoObjects.Count != 0)
             {
-                obs.notifyObservers(ApplicationModel.Actions.REDO_PERFORMED, null);
+                notifier.notifyObservers(ApplicationModel.Actions.REDO_PERFORMED, null);
 
                 UndoObject uo = redoObjects.First();
                 uo.Redo();
@@ -515,7 +515,7 @@ namespace MbusOpcServerInterface
                 // CLEAR_REDO.
                 redoObjects.RemoveFirst();
 
-                obs.notifyObservers(ApplicationModel.Actions.UNDO_OBJECT_ADDED, null);
+                notifier.notifyObservers(ApplicationModel.Actions.UNDO_OBJECT_ADDED, null);
 
                 if (undoObjects.Count > 10)
                     undoObjects.RemoveLast();
@@ -527,7 +527,7 @@ namespace MbusOpcServerInterface
 
         public static void NotifyMainWindow(ApplicationModel.Actions action, Object o)
         {
-            obs.notifyObservers(action, o);
+            notifier.notifyObservers(action, o);
         }
 
         /// <summary>
@@ -588,13 +588,13 @@ namespace MbusOpcServerInterface
 
                 // TagWindow.TagListView must already show the device's tags for this reference
                 // match to find the row.
-                MyListView someList = TagWindow.TagListView;
-                for (int i = 0; i < someList.Items.Count; i++)
+                MyListView tagList = TagWindow.TagListView;
+                for (int i = 0; i < tagList.Items.Count; i++)
                 {
-                    TagModel t = (TagModel)someList.Items[i];
+                    TagModel t = (TagModel)tagList.Items[i];
                     if (t == (TagModel)obj)
                     {
-                        someList.SelectedIndex = i;
+                        tagList.SelectedIndex = i;
                         break;
                     }
                 }

@@ -52,7 +52,7 @@ namespace MbusOpcServerInterface
 
             // Each "(x)" label shows the server default next to its field, so the user can see
             // what an empty or default choice will use.
-            LiveTimeDefault.Content = "(" + channel.ChacheLiveTimeDefault + ")";
+            LiveTimeDefault.Content = "(" + channel.CacheLiveTimeDefault + ")";
             NrTelegramsDefault.Content = "(" + channel.NrOfTelegramsDefault + ")";
             InitReadDefault.IsChecked = true;
             InitReadDefault.Content = ResourceLanguageHandler.getValue(532);
@@ -250,7 +250,7 @@ namespace MbusOpcServerInterface
             delayTxtBox.Text = channel.Delay;
             restartTxtBox.Text = channel.RestartTime;
 
-            LiveTimeDefault.Content = "(" + channel.ChacheLiveTimeDefault + ")";
+            LiveTimeDefault.Content = "(" + channel.CacheLiveTimeDefault + ")";
             NrTelegramsDefault.Content = "(" + channel.NrOfTelegramsDefault + ")";
             InitReadDefault.Content = ResourceLanguageHandler.getValue(532);
             switch (channel.InitReadDefault)

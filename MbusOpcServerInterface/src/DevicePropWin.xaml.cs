@@ -44,7 +44,7 @@ namespace MbusOpcServerInterface
 
 			// The default for each field is shown in parentheses next to it, and the Init read
 			// default is described by the label of its code.
-			LiveTimeDefault.Content = "(" + device.ChacheLiveTimeDefault + ")";
+			LiveTimeDefault.Content = "(" + device.CacheLiveTimeDefault + ")";
 			NrTelegramsDefault.Content = "(" + device.NrOfTelegramsDefault + ")";
 			InitReadDefault.Content = ResourceLanguageHandler.getValue(532);
 			// Init read codes are: 0 no init, 1 SND_NKE, 2 app reset, 3 SND_NKE plus app reset, 4
@@ -264,7 +264,7 @@ namespace MbusOpcServerInterface
 			delayTxtBox.Text = device.Delay;
 			restartTxtBox.Text = device.RestartTime;
 
-			LiveTimeDefault.Content = "(" + device.ChacheLiveTimeDefault + ")";
+			LiveTimeDefault.Content = "(" + device.CacheLiveTimeDefault + ")";
 			NrTelegramsDefault.Content = "(" + device.NrOfTelegramsDefault + ")";
 			InitReadDefault.Content = ResourceLanguageHandler.getValue(532);
 			switch (device.InitReadDefault)
@@ -317,7 +317,7 @@ namespace MbusOpcServerInterface
 		private Boolean validateInputFields()
 		{
 			Boolean addrOk = false;
-			Boolean pAddrOk = false;
+			Boolean secAddrOk = false;
 			// A manual reset value is checked as hex only when one of the two Man reset options is
 			// selected. In every other case its text is ignored.
 			if (sndnkeManResetRadioButton.IsChecked == true || manresetRadioButton.IsChecked == true)
@@ -371,9 +371,9 @@ namespace MbusOpcServerInterface
 					InputValidator.ValidateHexString(VersionTextBox.Text, false) &&
 					InputValidator.ValidateHexString(MedTextBox.Text, false))
 				{
-					pAddrOk = true;
+					secAddrOk = true;
 				}
-				if (pAddrOk &&  //Validate both primary and numeric values
+				if (secAddrOk &&  //Validate both secondary and numeric values
 					InputValidator.ValidateInt(liveTimeTxtBox.Text) &&
 					InputValidator.ValidateInt(nrOfTelegramsTxtBox.Text) &&
 					InputValidator.ValidateInt(retriesTxtBox.Text) &&
@@ -730,20 +730,20 @@ namespace MbusOpcServerInterface
 
 		private void DeviceDirectionUp_Click(object sender, RoutedEventArgs e)
 		{
-			MoveSelectedTag((MyListView lv) => lv.SelectedIndex > 0,-1);
+			SelectAdjacentDevice((MyListView lv) => lv.SelectedIndex > 0,-1);
 		}
 
 		private void DeviceDirectionDown_Click(object sender, RoutedEventArgs e)
 		{
-			MoveSelectedTag((MyListView lv) => lv.SelectedIndex < lv.Items.Count - 1,1);
+			SelectAdjacentDevice((MyListView lv) => lv.SelectedIndex < lv.Items.Count - 1,1);
 		}
 
 		/// <summary>
-		/// Moves the selected tag.
+		/// Selects the next or previous device.
 		/// </summary>
 		/// <param name="moveCondition">The move condition.</param>
 		/// <param name="direction">The direction.</param>
-		private void MoveSelectedTag(Predicate<MyListView> moveCondition, int direction)
+		private void SelectAdjacentDevice(Predicate<MyListView> moveCondition, int direction)
 		{
 			int selIndex = -1;
 			try

@@ -77,7 +77,7 @@ namespace MbusOpcServerInterface
             DeviceWindow.DeviceListView = this.DevicePropertiesList;
         }
 
-        public void ShowPropertiesForChannel(DeviceModel device)
+        public void ShowPropertiesForDevice(DeviceModel device)
         {
             // The device is cast to a settings sequence, so a DeviceModel that is not enumerable
             // as Settings throws here.
@@ -272,15 +272,15 @@ namespace MbusOpcServerInterface
                 deleteSelected();
             }
 
-            List<object> lIO = new List<object>();
+            List<object> selectedItems = new List<object>();
             foreach (object o in DevicePropertiesList.SelectedItems)
             {
-                lIO.Add(o);
+                selectedItems.Add(o);
             }
 
             // Copy and cut need at least one selected item; with none, nothing is sent to the
             // observers.
-            if (lIO.Count == 0)
+            if (selectedItems.Count == 0)
                 return;
 
             if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.C)
@@ -342,11 +342,11 @@ namespace MbusOpcServerInterface
             // both.
             int countGroups = DevicePropertiesList.SelectedItems.OfType<GroupModel>().Count();
             int countDevice = DevicePropertiesList.SelectedItems.OfType<DeviceModel>().Count();
-            string prefix = "";
-            List<object> budo = new List<object>();
+            string question = "";
+            List<object> deletedItems = new List<object>();
             if (countGroups > 0 && countDevice > 0)
             {
-                prefix = ResourceLanguageHandler.getValue(ResourceConstants.DELETEMULTIGRPDEV) + " "
+                question = ResourceLanguageHandler.getValue(ResourceConstants.DELETEMULTIGRPDEV) + " "
                     + DevicePropertiesList.SelectedItems.Count + " "
                     + ResourceLanguageHandler.getValue(ResourceConstants.DEVICES) + " "
                     + "and" + " "
@@ -354,13 +354,13 @@ namespace MbusOpcServerInterface
             }
             else if (countGroups > 0)
             {
-                prefix = ResourceLanguageHandler.getValue(ResourceConstants.DELETEMULTIGRPDEV) + " "
+                question = ResourceLanguageHandler.getValue(ResourceConstants.DELETEMULTIGRPDEV) + " "
                     + DevicePropertiesList.SelectedItems.Count + " "
                     + ResourceLanguageHandler.getValue(ResourceConstants.GROUPS) + "?";
             }
             else
             {
-                prefix = ResourceLanguageHandler.getValue(ResourceConstants.DELETEMULTIGRPDEV) + " "
+                question = ResourceLanguageHandler.getValue(ResourceConstants.DELETEMULTIGRPDEV) + " "
                     + DevicePropertiesList.SelectedItems.Count + " "
                     + ResourceLanguageHandler.getValue(ResourceConstants.DEVICES) + "?";
             }
@@ -369,7 +369,7 @@ namespace MbusOpcServerInterface
             if (DevicePropertiesList.SelectedItems.Count > 1)
             {
                 
-                if (System.Windows.MessageBoxResult.Yes == Dialogs.ShowYesNo(prefix, ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)))
+                if (System.Windows.MessageBoxResult.Yes == Dialogs.ShowYesNo(question, ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)))
                 {
                     foreach (DeviceModel device in DevicePropertiesList.SelectedItems.OfType<DeviceModel>())
                     {
@@ -381,14 +381,14 @@ namespace MbusOpcServerInterface
                         {
                             _activeGroup.RemoveDevice(device.DeviceName);
                         }
-                        budo.Add(device);
+                        deletedItems.Add(device);
                     }
                     foreach (GroupModel group in DevicePropertiesList.SelectedItems.OfType<GroupModel>())
                     {
                         // Groups are removed from the active channel only; in group view there are
                         // no groups listed.
                         _activeChannel.RemoveGroup(group.GroupName);
-                        budo.Add(group);
+                        deletedItems.Add(group);
                     }
                     UpdateList();
                 }
@@ -412,14 +412,14 @@ namespace MbusOpcServerInterface
                     {
                         _activeGroup.RemoveDevice(((DeviceModel)DevicePropertiesList.SelectedItem).DeviceName);
                     }
-                    budo.Add(DevicePropertiesList.SelectedItem);
+                    deletedItems.Add(DevicePropertiesList.SelectedItem);
                     UpdateList();
                 }
             }                
             // An undo entry is added even when the user answers No, in which case its list is
             // empty.
-            UndoObject budo_ = new UndoObject(budo, Actions.Delete);
-            ApplicationModel.AddUndoObject(budo_);
+            UndoObject undoObject = new UndoObject(deletedItems, Actions.Delete);
+            ApplicationModel.AddUndoObject(undoObject);
             notifyObservers(ApplicationModel.Actions.UPDATE_VIEW, null);
         }
 
@@ -601,12 +601,12 @@ namespace MbusOpcServerInterface
 
         private void CopyClick(object sender, RoutedEventArgs e)
         {
-            List<object> lIO = new List<object>();
+            List<object> selectedItems = new List<object>();
             foreach (object o in DevicePropertiesList.SelectedItems)
             {
-                lIO.Add(o);
+                selectedItems.Add(o);
             }
-            notifyObservers(ApplicationModel.Actions.COPY, lIO);
+            notifyObservers(ApplicationModel.Actions.COPY, selectedItems);
         }
 
         private void PasteClick(object sender, RoutedEventArgs e)
@@ -660,12 +660,12 @@ namespace MbusOpcServerInterface
 
         private void CutClick(object sender, RoutedEventArgs e)
         {
-            List<object> lIO = new List<object>();
+            List<object> selectedItems = new List<object>();
             foreach (object o in DevicePropertiesList.SelectedItems)
             {
-                lIO.Add(o);
+                selectedItems.Add(o);
             }
-            notifyObservers(ApplicationModel.Actions.CUT, lIO);
+            notifyObservers(ApplicationModel.Actions.CUT, selectedItems);
         }
 
         private void DockableContent_MouseDown(object sender, MouseButtonEventArgs e)

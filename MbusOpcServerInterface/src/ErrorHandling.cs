@@ -1,8 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Forms;
-using Application = System.Windows.Application;
-using Messagebox = System.Windows.Forms.MessageBox;
 using Velnoza.Wpf.Localization;
 namespace MbusOpcServerInterface
 {

@@ -38,7 +38,7 @@ namespace MbusOpcServerInterface
             // OK is hidden until the group has been added once. Before that, the Add button does
             // the work.
             this.OkButton.Visibility = Visibility.Hidden;
-            this.LiveTimeDefault.Content = "(" + _group.ChacheLiveTimeDefault + ")";
+            this.LiveTimeDefault.Content = "(" + _group.CacheLiveTimeDefault + ")";
             this.NrTelegramsDefault.Content = "(" + _group.NrOfTelegramsDefault + ")";
 
             // A new group starts with the default init mode selected.
@@ -186,7 +186,7 @@ namespace MbusOpcServerInterface
             delayTxtBox.Text = _group.Delay;
             restartTxtBox.Text = _group.RestartTime;
 
-            this.LiveTimeDefault.Content = "(" + _group.ChacheLiveTimeDefault + ")";
+            this.LiveTimeDefault.Content = "(" + _group.CacheLiveTimeDefault + ")";
             this.NrTelegramsDefault.Content = "(" + _group.NrOfTelegramsDefault + ")";
             this.InitReadDefault.Content = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(532);
 

@@ -193,7 +193,7 @@ namespace MbusOpcServerInterface
             return returnValue;
         }
 
-        public static bool ValidateIPString(String addr, Boolean wildcard)
+        public static bool ValidateIPString(String addr, Boolean showMessage)
         {
             string IPPattern = @"^([1-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])(\.([0-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])){3}$";
             Regex ipReg = new Regex(IPPattern);
@@ -210,9 +210,9 @@ namespace MbusOpcServerInterface
 
                 if (!validIP)
                 {
-                    // The error dialog appears only when wildcard is true; otherwise the result is
+                    // The error dialog appears only when showMessage is true; otherwise the result is
                     // a silent false.
-                    if (wildcard)
+                    if (showMessage)
                     {
                         Dialogs.ShowError(addr + " " + ResourceLanguageHandler.getValue(264));
                     }

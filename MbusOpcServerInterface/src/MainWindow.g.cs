@@ -2260,35 +2260,35 @@ namespace MbusOpcServerInterface {
             displayInStatusBar(ApplicationModel.ObjectsToCopy.Count + " " + ResourceLanguageHandler.getValue(1525));
         }
 
-        private void paste(object tvi, ChannelModel selectedChannel, GroupModel selectedGroup, DeviceModel selectedDevice) {
+        private void paste(object target, ChannelModel selectedChannel, GroupModel selectedGroup, DeviceModel selectedDevice) {
             List<object> cutObjects = new List<object>();
             List<object> pastedObjects = new List<object>();
             foreach (object item in ApplicationModel.ObjectsToCopy) {
                 if (item.GetType() == typeof(DeviceModel)) {
                     DeviceModel device = item as DeviceModel;
-                    if (tvi != null && tvi.GetType() == typeof(ChannelModel)) {
+                    if (target != null && target.GetType() == typeof(ChannelModel)) {
                         if (ApplicationModel.IsCut) {
                             pastedObjects.Add(device.Clone());
-                            ApplicationModel.MainContainer.CutAndPasteDevice(device, (ChannelModel)tvi, null);
+                            ApplicationModel.MainContainer.CutAndPasteDevice(device, (ChannelModel)target, null);
                             cutObjects.Add(device);
                             continue;
                         }
-                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, (ChannelModel)tvi, null));
+                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, (ChannelModel)target, null));
                         continue;
                     }
-                    if (tvi != null && tvi.GetType() == typeof(GroupModel)) {
-                        GroupModel targetGroup = tvi as GroupModel;
+                    if (target != null && target.GetType() == typeof(GroupModel)) {
+                        GroupModel targetGroup = target as GroupModel;
                         ChannelModel groupChannel = ApplicationModel.MainContainer.Root.GetChannel(targetGroup.ChannelName);
                         if (ApplicationModel.IsCut) {
                             pastedObjects.Add(device.Clone());
-                            ApplicationModel.MainContainer.CutAndPasteDevice(device, groupChannel, (GroupModel)tvi);
+                            ApplicationModel.MainContainer.CutAndPasteDevice(device, groupChannel, (GroupModel)target);
                             cutObjects.Add(device);
                             continue;
                         }
-                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, groupChannel, (GroupModel)tvi));
+                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, groupChannel, (GroupModel)target));
                         continue;
                     }
-                    if (tvi != null && tvi.GetType() == typeof(DeviceModel)) {
+                    if (target != null && target.GetType() == typeof(DeviceModel)) {
                         GroupModel parentGroup = selectedGroup;
                         if (parentGroup != null) {
                             ChannelModel parentChannel = ApplicationModel.MainContainer.Root.GetChannel(parentGroup.ChannelName);
@@ -2311,20 +2311,20 @@ namespace MbusOpcServerInterface {
                         pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, channel, null));
                         continue;
                     }
-                    Dialogs.ShowError(ResourceLanguageHandler.getValue(401) + " " + item.ToString() + " " + ResourceLanguageHandler.getValue(402) + " " + tvi.ToString() + ".");
+                    Dialogs.ShowError(ResourceLanguageHandler.getValue(401) + " " + item.ToString() + " " + ResourceLanguageHandler.getValue(402) + " " + target.ToString() + ".");
                     ApplicationModel.IsCut = false;
                     return;
                 }
                 if (item.GetType() == typeof(GroupModel)) {
-                    if (tvi.GetType() == typeof(ChannelModel)) {
+                    if (target.GetType() == typeof(ChannelModel)) {
                         if (ApplicationModel.IsCut) {
                             pastedObjects.Add(((GroupModel)item).Clone());
-                            ApplicationModel.MainContainer.CutAndPasteGroup(item as GroupModel, (ChannelModel)tvi);
+                            ApplicationModel.MainContainer.CutAndPasteGroup(item as GroupModel, (ChannelModel)target);
                             cutObjects.Add(item);
                         } else {
-                            pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteGroup(item as GroupModel, (ChannelModel)tvi));
+                            pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteGroup(item as GroupModel, (ChannelModel)target));
                         }
-                    } else if (tvi.GetType() == typeof(DeviceModel) || tvi.GetType() == typeof(GroupModel)) {
+                    } else if (target.GetType() == typeof(DeviceModel) || target.GetType() == typeof(GroupModel)) {
                         if (ApplicationModel.IsCut) {
                             pastedObjects.Add(((GroupModel)item).Clone());
                             ApplicationModel.MainContainer.CutAndPasteGroup(item as GroupModel, selectedChannel);
@@ -2334,17 +2334,17 @@ namespace MbusOpcServerInterface {
                         }
                     }
                 } else if (item.GetType() == typeof(TagModel)) {
-                    if (tvi.GetType() == typeof(DeviceModel)) {
+                    if (target.GetType() == typeof(DeviceModel)) {
                         if (ApplicationModel.IsCut) {
                             pastedObjects.Add(((TagModel)item).Clone());
-                            ApplicationModel.MainContainer.CutAndPasteTag(item as TagModel, (DeviceModel)tvi);
+                            ApplicationModel.MainContainer.CutAndPasteTag(item as TagModel, (DeviceModel)target);
                             cutObjects.Add(item);
                             continue;
                         }
-                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteTag(item as TagModel, (DeviceModel)tvi));
+                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteTag(item as TagModel, (DeviceModel)target));
                         continue;
                     }
-                    Dialogs.ShowError(ResourceLanguageHandler.getValue(401) + " " + item.ToString() + " " + ResourceLanguageHandler.getValue(402) + " " + tvi.ToString() + ".");
+                    Dialogs.ShowError(ResourceLanguageHandler.getValue(401) + " " + item.ToString() + " " + ResourceLanguageHandler.getValue(402) + " " + target.ToString() + ".");
                     ApplicationModel.IsCut = false;
                     return;
                 } else if (item.GetType() == typeof(ChannelModel)) {

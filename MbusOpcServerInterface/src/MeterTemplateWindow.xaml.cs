@@ -90,14 +90,14 @@ namespace MbusOpcServerInterface
                 // CreateDirectory also succeeds when the folder already exists, so an existing
                 // name just gets selected. Every failure, including an unmatched name below, shows
                 // the same error.
-                var dii = Directory.CreateDirectory(_ViewModel.PathTemplates + "\\" + NewGrupTextBox.Text.ToString());
+                var newGroupFolder = Directory.CreateDirectory(_ViewModel.PathTemplates + "\\" + NewGrupTextBox.Text.ToString());
                 NewGrupTextBox.Clear();
                 _ViewModel = this.FindResource("ViewModel") as VmTemplateWindow;
                 _ViewModel.ListAllGroups();
 
                 // First throws if the refreshed list holds no group with the new folder's name.
                 // The catch below handles that.
-                _ViewModel.SelectedGroup = _ViewModel.Groups.Where(g => g.Name == dii.Name).First();
+                _ViewModel.SelectedGroup = _ViewModel.Groups.Where(g => g.Name == newGroupFolder.Name).First();
 
 
                 GroupListBox.ScrollIntoView(_ViewModel.SelectedGroup);
@@ -112,10 +112,10 @@ namespace MbusOpcServerInterface
         private void SaveNewTemplate_Click(object sender, RoutedEventArgs e)
         {
            // Null when no group is selected; it is passed on unchanged.
-           DirectoryInfo groupName =  GroupListBox.SelectedItem as DirectoryInfo;
+           DirectoryInfo groupFolder =  GroupListBox.SelectedItem as DirectoryInfo;
 
             _ViewModel = this.FindResource("ViewModel") as VmTemplateWindow;
-            _ViewModel.SaveNewTemplate(groupName);
+            _ViewModel.SaveNewTemplate(groupFolder);
         }
 
         private void HelpButt_Click(object sender, RoutedEventArgs e)

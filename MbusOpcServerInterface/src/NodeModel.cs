@@ -79,7 +79,7 @@ namespace MbusOpcServerInterface
         public string DelayDefault
         { get { return inherited(n => n.Delay, r => r.Delay); } }
 
-        public string ChacheLiveTimeDefault
+        public string CacheLiveTimeDefault
         { get { return inherited(n => n.CacheLiveTime, r => r.CacheLiveTime); } }
 
         public string NrOfTelegramsDefault

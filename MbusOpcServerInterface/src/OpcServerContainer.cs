@@ -350,16 +350,16 @@ namespace MbusOpcServerInterface
             {
                 if(!File.Exists(ApplicationModel.MainProject.CsvPath))
                 {
-                    int index1 = ApplicationModel.MainProject.ProjectPath.LastIndexOf("\\");
-                    string path1 = ApplicationModel.MainProject.ProjectPath.Remove(index1);
-                    int index = ApplicationModel.MainProject.CsvPath.LastIndexOf("\\");
-                    string path = ApplicationModel.MainProject.CsvPath.Remove(0, index);
-                    if (File.Exists(path1 + path))
+                    int folderEnd = ApplicationModel.MainProject.ProjectPath.LastIndexOf("\\");
+                    string projectFolder = ApplicationModel.MainProject.ProjectPath.Remove(folderEnd);
+                    int nameStart = ApplicationModel.MainProject.CsvPath.LastIndexOf("\\");
+                    string fileName = ApplicationModel.MainProject.CsvPath.Remove(0, nameStart);
+                    if (File.Exists(projectFolder + fileName))
                     {
                         MessageBoxResult result = Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(328), ResourceLanguageHandler.getValue(450));
                         if(result == MessageBoxResult.Yes)
                         {
-                            ApplicationModel.MainProject.CsvPath = path1 + path;
+                            ApplicationModel.MainProject.CsvPath = projectFolder + fileName;
                         }
                         else
                         {
@@ -425,16 +425,16 @@ namespace MbusOpcServerInterface
             {
                 if(!File.Exists(ApplicationModel.MainProject.ModBusPath))
                 {
-                    int index1 = ApplicationModel.MainProject.ProjectPath.LastIndexOf("\\");
-                    string path1 = ApplicationModel.MainProject.ProjectPath.Remove(index1);
-                    int index = ApplicationModel.MainProject.ModBusPath.LastIndexOf("\\");
-                    string path = ApplicationModel.MainProject.ModBusPath.Remove(0, index);
-                    if (File.Exists(path1 + path))
+                    int folderEnd = ApplicationModel.MainProject.ProjectPath.LastIndexOf("\\");
+                    string projectFolder = ApplicationModel.MainProject.ProjectPath.Remove(folderEnd);
+                    int nameStart = ApplicationModel.MainProject.ModBusPath.LastIndexOf("\\");
+                    string fileName = ApplicationModel.MainProject.ModBusPath.Remove(0, nameStart);
+                    if (File.Exists(projectFolder + fileName))
                     {
                         MessageBoxResult result = Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(331), ResourceLanguageHandler.getValue(450));
                         if (result == MessageBoxResult.Yes)
                         {
-                            ApplicationModel.MainProject.ModBusPath = path1 + path;
+                            ApplicationModel.MainProject.ModBusPath = projectFolder + fileName;
                         }
                         else
                         {

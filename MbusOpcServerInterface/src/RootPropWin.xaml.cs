@@ -177,14 +177,14 @@ namespace MbusOpcServerInterface
         /// <returns></returns>
         private string getSubCodeString()
         {
-            int test = 0;
+            int subCode = 0;
             // Returns "" when the selected item's content is not an integer, such as the entry at
             // index 0; a null selection throws instead, which callers catch.
-            if (!Int32.TryParse(((ComboBoxItem)(sndnkeComboBox.SelectedItem)).Content.ToString(), out test))
+            if (!Int32.TryParse(((ComboBoxItem)(sndnkeComboBox.SelectedItem)).Content.ToString(), out subCode))
             {
                 return "";
             }
-            return test.ToString();
+            return subCode.ToString();
         }
 
 

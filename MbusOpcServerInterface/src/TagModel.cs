@@ -83,10 +83,10 @@ namespace MbusOpcServerInterface
         {
             public override int Compare(TagModel x, TagModel y)
             {
-                int xx=0; int yy=0;
-                Int32.TryParse(x.ModBusRegister,out xx);
-                Int32.TryParse(y.ModBusRegister, out yy);
-                return xx.CompareTo(yy);
+                int xRegister=0; int yRegister=0;
+                Int32.TryParse(x.ModBusRegister,out xRegister);
+                Int32.TryParse(y.ModBusRegister, out yRegister);
+                return xRegister.CompareTo(yRegister);
 
             }
         }
@@ -978,20 +978,20 @@ namespace MbusOpcServerInterface
                     // the outer catch returns the name as given.
                     newStart = newStart.Remove(remove - 1);
                 }
-                List<TagModel> tagUtan;
+                List<TagModel> siblingTags;
                 // Looks in the group's device only when the group exists in the channel; otherwise
                 // it uses the device directly under the channel.
                 if (this.GroupName != "" && ApplicationModel.MainContainer.Root.GetChannel(this.ChannelName).ContainsGroup(this.GroupName))
                 {
-                    tagUtan = ApplicationModel.MainContainer.Root.GetChannel(this.ChannelName).GetGroup(this.GroupName).GetDevice(this.DeviceName).Tags;
+                    siblingTags = ApplicationModel.MainContainer.Root.GetChannel(this.ChannelName).GetGroup(this.GroupName).GetDevice(this.DeviceName).Tags;
                 }
                 else
                 {
-                    tagUtan = ApplicationModel.MainContainer.Root.GetChannel(this.ChannelName).GetDevice(this.DeviceName).Tags;
+                    siblingTags = ApplicationModel.MainContainer.Root.GetChannel(this.ChannelName).GetDevice(this.DeviceName).Tags;
                 }
-                var pp = (from n in tagUtan where n.TagName.StartsWith(newStart) && n.ChannelName == this.ChannelName && n.DeviceName == this.DeviceName && n.GroupName == this.GroupName select n.TagName);
+                var matchingNames = (from n in siblingTags where n.TagName.StartsWith(newStart) && n.ChannelName == this.ChannelName && n.DeviceName == this.DeviceName && n.GroupName == this.GroupName select n.TagName);
                 int prevNr = 0;
-                foreach (string s in pp)
+                foreach (string s in matchingNames)
                 {
                     string nr;
                     try

@@ -607,9 +607,9 @@ namespace MbusOpcServerInterface
                     // DatatypeBoxPS is filled from the dictionary's Keys, and the dictionary
                     // yields Keys and Values in the same order, so the position of the matching
                     // value is the combo index of its key.
-                    foreach (int test in TagModel.PossibleExpectedTypes.Values)
+                    foreach (int value in TagModel.PossibleExpectedTypes.Values)
                     {
-                        if (test == operationNr)
+                        if (value == operationNr)
                         {
                             break;
                         }
@@ -698,14 +698,13 @@ namespace MbusOpcServerInterface
             {
                 tag.Option3 = "0";
             }
-            byte opt1Bits;
             byte opt3Bits;
             if (resetCB.IsChecked.Value)
             {
                 // byte.Parse only accepts 0–255, so an Option3 outside a byte's range throws here.
-                opt1Bits = byte.Parse(tag.Option3);
-                opt1Bits |= (32);
-                tag.Option3 = opt1Bits.ToString();
+                opt3Bits = byte.Parse(tag.Option3);
+                opt3Bits |= (32);
+                tag.Option3 = opt3Bits.ToString();
             }
             else
             {
@@ -1007,10 +1006,10 @@ namespace MbusOpcServerInterface
 
             UpdateEnabledStatus();
 
-            int IdI = _SelectedDataType.Number;
+            int dataTypeNumber = _SelectedDataType.Number;
             if (!ApplicationModel.IsModBus)
             {
-                switch (IdI)
+                switch (dataTypeNumber)
                 {
                     ///string (ascii)
                     case 5:
@@ -1039,7 +1038,7 @@ namespace MbusOpcServerInterface
             {
                 // In Modbus mode, the register count is cleared for every data type except 8.
                 // MaxCharsBoxEnabled likewise allows editing only for data type 8.
-                if (IdI != 8) // Real
+                if (dataTypeNumber != 8) // Real
                 {
                     MaxCharsBox.Text = "";
                 }

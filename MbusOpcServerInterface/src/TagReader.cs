@@ -16,8 +16,8 @@ namespace MbusOpcServerInterface
         // Internal states
         private delegate void DEL_ReadValues();
         private bool isReading;
-        private BriviNex.EasyOpc.DataAccess.DAItemDescriptor[] tagNames;
-        private BriviNex.EasyOpc.DataAccess.DAItemGroupArguments[] groupTagNames;
+        private BriviNex.EasyOpc.DataAccess.DAItemDescriptor[] itemDescriptors;
+        private BriviNex.EasyOpc.DataAccess.DAItemGroupArguments[] itemArguments;
         private object lockObject = new object();
 
         public bool IsReading
@@ -123,11 +123,11 @@ namespace MbusOpcServerInterface
             // Define event handler                
             easyDa.ItemChanged += new EventHandler<BriviNex.EasyOpc.DataAccess.EasyDAItemChangedEventArgs>(ReadValues);
 
-            // The tags, tagNames and groupTagNames arrays share one index, so tagNames[i] and
-            // groupTagNames[i] always describe tags[i].
+            // The tags, itemDescriptors and itemArguments arrays share one index, so itemDescriptors[i] and
+            // itemArguments[i] always describe tags[i].
             tags = tagList.ToArray();
-            tagNames = new BriviNex.EasyOpc.DataAccess.DAItemDescriptor[tags.Length];                
-            groupTagNames = new BriviNex.EasyOpc.DataAccess.DAItemGroupArguments[tags.Length];
+            itemDescriptors = new BriviNex.EasyOpc.DataAccess.DAItemDescriptor[tags.Length];                
+            itemArguments = new BriviNex.EasyOpc.DataAccess.DAItemGroupArguments[tags.Length];
 
 
             BriviNex.EasyOpc.ServerDescriptor serverDescriptor = new BriviNex.EasyOpc.ServerDescriptor(ApplicationModel.ServerId);
@@ -143,13 +143,13 @@ namespace MbusOpcServerInterface
                 }
 
                 // Channel.Group_Device.Tag
-                tagNames[i] = new BriviNex.EasyOpc.DataAccess.DAItemDescriptor(tags[i].ChannelName.Clone() + "." + 
+                itemDescriptors[i] = new BriviNex.EasyOpc.DataAccess.DAItemDescriptor(tags[i].ChannelName.Clone() + "." + 
                     tags[i].GroupName + (tags[i].GroupName==""?"":"_") + tags[i].DeviceName.Clone() + "." + tags[i].TagName.Clone());
                 // The TagModel is passed as the subscription state and comes back as e.State in
                 // ReadValues. The group update rate is 1000 ms.
-                groupTagNames[i] = new BriviNex.EasyOpc.DataAccess.DAItemGroupArguments(
+                itemArguments[i] = new BriviNex.EasyOpc.DataAccess.DAItemGroupArguments(
                     serverDescriptor,
-                    tagNames[i], 
+                    itemDescriptors[i], 
                     new BriviNex.EasyOpc.DataAccess.DAGroupParameters(1000),
                     tags[i]);
             }
@@ -157,7 +157,7 @@ namespace MbusOpcServerInterface
             // still running.
             isReading = true;                
             // Subscribe all tags in one shot
-            easyDa.SubscribeMultipleItems(groupTagNames);
+            easyDa.SubscribeMultipleItems(itemArguments);
             
         }
 
@@ -204,7 +204,7 @@ namespace MbusOpcServerInterface
                         {
                             tag.Value = "";
                         }
-                        tag.Quality = getQulityString(value.Quality);
+                        tag.Quality = getQualityString(value.Quality);
                         tag.QualityToolTip = value.Quality.ToString();
 
                     }
@@ -246,7 +246,7 @@ namespace MbusOpcServerInterface
         /// status gives "Bad (Not Connected)". A status outside the listed cases replaces the whole
         /// text, dropping the "Bad ", "Good " or "Uncertain " prefix.
         /// </summary>
-        private string getQulityString(BriviNex.EasyOpc.DataAccess.DAQuality quality)
+        private string getQualityString(BriviNex.EasyOpc.DataAccess.DAQuality quality)
         {
             string qualityString;
 

@@ -237,32 +237,32 @@ namespace MbusOpcServerInterface
             // the tooltip and flags the conflict.
             for (int i = 0; i < mr.Length; i++)
             {
-                ModbusRegisterData mrtest = _ListAddressRegisters.Find(r => r.Register == mr.Register + i);
+                ModbusRegisterData addressRow = _ListAddressRegisters.Find(r => r.Register == mr.Register + i);
                 // Find always succeeds here, because the address list spans every register any tag
                 // covers.
-                if (mrtest.Occupied)
+                if (addressRow.Occupied)
                 {
                     this.ConflictFound = true;
                     // TagNameEx is set only for registers after a tag's first one, so when the
                     // earlier claimant started exactly at this register its name is not added to
                     // the tooltip.
-                    mrtest.Tooltip = mrtest.Tooltip + mrtest.TagNameEx + "\r\n";
-                    mrtest.Tooltip = mrtest.Tooltip + mr.TagName + "\r\n";
-                    mrtest.Conflict = true;
+                    addressRow.Tooltip = addressRow.Tooltip + addressRow.TagNameEx + "\r\n";
+                    addressRow.Tooltip = addressRow.Tooltip + mr.TagName + "\r\n";
+                    addressRow.Conflict = true;
                 }
                 else
                 {
-                    mrtest.Occupied = true;
+                    addressRow.Occupied = true;
 
                     if (i == 0)
                     {
                         // The tag name goes only on its starting register; the following registers
                         // store it in TagNameEx.
-                        mrtest.TagName = mr.TagName;
+                        addressRow.TagName = mr.TagName;
                     }
                     else
                     {
-                        mrtest.TagNameEx = mr.TagName;
+                        addressRow.TagNameEx = mr.TagName;
                     }
 
                 }

@@ -191,8 +191,8 @@ namespace MbusOpcServerInterface
                     {
                         String path = SelectedTemplate.FilePath;
                         DeviceModel templateDevice = new DeviceModel();
-                        CSVHandler temp = new CSVHandler(path);
-                        temp.ParseTemplate(ref templateDevice, path, 0);
+                        CSVHandler csvHandler = new CSVHandler(path);
+                        csvHandler.ParseTemplate(ref templateDevice, path, 0);
                         TemplateDescription = templateDevice.TemplateDescription;
                     }
                     catch (Exception e)
@@ -384,9 +384,9 @@ namespace MbusOpcServerInterface
             try
             {
                 Groups.Clear();
-                DirectoryInfo dii = new DirectoryInfo(_PathTemplates);
+                DirectoryInfo templateRoot = new DirectoryInfo(_PathTemplates);
                 // Each subdirectory of the template root is a group, apart from ".svn".
-                foreach (DirectoryInfo group in dii.GetDirectories())
+                foreach (DirectoryInfo group in templateRoot.GetDirectories())
                 {
 
                     if (group.Name != ".svn")
@@ -404,24 +404,24 @@ namespace MbusOpcServerInterface
             SelectedGroup = null;
         }
 
-        private void ListAllTemplates(DirectoryInfo dii)
+        private void ListAllTemplates(DirectoryInfo groupFolder)
         {
             List<TemplateModel> templates = new List<TemplateModel>();
-            if (dii != null)
+            if (groupFolder != null)
             {
                 
-                foreach (FileInfo file in dii.GetFiles())
+                foreach (FileInfo file in groupFolder.GetFiles())
                 {
                     if (file.Name.EndsWith(".tpl"))
                     {
-                        TemplateModel TempMod = new TemplateModel();
+                        TemplateModel template = new TemplateModel();
                         // Underscores are doubled, presumably so a WPF label shows them literally
                         // instead of as access keys, e.g. "heat_meter.tpl" shows as "heat_meter".
                         String fileName = file.Name.Replace(".tpl", "");
                         fileName = fileName.Replace("_", "__");
-                        TempMod.Name = fileName;
-                        TempMod.FilePath = file.FullName;
-                        templates.Add(TempMod);
+                        template.Name = fileName;
+                        template.FilePath = file.FullName;
+                        templates.Add(template);
                     }
                 }
 
@@ -435,8 +435,8 @@ namespace MbusOpcServerInterface
             {
                 String path = SelectedTemplate.FilePath;
                 DeviceModel templateDevice = new DeviceModel();
-                CSVHandler temp = new CSVHandler(path);
-                temp.ParseTemplate(ref templateDevice, path, 0);
+                CSVHandler csvHandler = new CSVHandler(path);
+                csvHandler.ParseTemplate(ref templateDevice, path, 0);
                 TemplateTags = templateDevice.Tags;
             }
             catch (Exception e)
@@ -467,8 +467,8 @@ namespace MbusOpcServerInterface
         {
             int start, end;
             List<int> addressRanges = new List<int>();
-            string[] trimmedAddresses = addresses.Split(',');
-            foreach (String address in trimmedAddresses)
+            string[] addressParts = addresses.Split(',');
+            foreach (String address in addressParts)
             {
                     if (address.Contains('-'))
                     {
@@ -503,9 +503,9 @@ namespace MbusOpcServerInterface
         {
             DeviceModel newDevice = null;
             int newModStart = ModbusStart;
-            int newMod;
-            int mod;
-            int diff;
+            int register;
+            int lowestRegister;
+            int shift;
             ApplicationModel.IsModified = true;
             String path = SelectedTemplate.FilePath;
 
@@ -533,24 +533,24 @@ namespace MbusOpcServerInterface
                 // 0 to 65535.
                 if (ApplicationModel.IsModBus && ModbusAutoGenerate)
                 {
-                    mod = 65535;
+                    lowestRegister = 65535;
                     foreach (TagModel TagMod in newDevice.Tags)
                     {
                         if (TagMod.ModBusRegister != "")
                         {
-                            newMod = Convert.ToUInt16(TagMod.ModBusRegister);
-                            if (newMod <= mod)
+                            register = Convert.ToUInt16(TagMod.ModBusRegister);
+                            if (register <= lowestRegister)
                             {
-                                mod = newMod;
+                                lowestRegister = register;
                             }
                         }
                     }
-                    diff = mod - newModStart;
+                    shift = lowestRegister - newModStart;
 
                     foreach (TagModel tm in newDevice.Tags)
                     {
                         if (tm.ModBusRegister != "")
-                            tm.ModBusRegister = String.Format("{0}", Convert.ToUInt16(tm.ModBusRegister) - diff);
+                            tm.ModBusRegister = String.Format("{0}", Convert.ToUInt16(tm.ModBusRegister) - shift);
 
                     }
                     newModStart = newModStart + ModbusOffset;
@@ -560,12 +560,12 @@ namespace MbusOpcServerInterface
         }
 
         /// <summary>
-        /// Returns one more than the highest "(n)" among devices whose name starts with Dname in
+        /// Returns one more than the highest "(n)" among devices whose name starts with baseName in
         /// the group, or in the channel if there is no group. Example: "Meter (2)" and "Meter (5)"
         /// give 6. A name that cannot be parsed sets the running maximum back to 1, and any other
         /// failure returns 0.
         /// </summary>
-        public int genNextNewNr(String Dname)
+        public int genNextNewNr(String baseName)
         {
             try
             {
@@ -576,7 +576,7 @@ namespace MbusOpcServerInterface
                     devices = _Channel.Devices;
 
                 IEnumerable<string> results = from n in devices
-                                              where n.DeviceName.StartsWith(Dname)
+                                              where n.DeviceName.StartsWith(baseName)
                                               select n.DeviceName;
                 int lastNumber = 0;
 
@@ -587,10 +587,10 @@ namespace MbusOpcServerInterface
                     {
                         // Removes the name plus the " (" before it, then trims ")" and spaces to
                         // leave the number.
-                        string sTemp = s.Remove(0, Dname.Length + 2).Trim(new Char[] { ' ', ')' });
-                        int iRes = int.Parse(sTemp);
-                        if (iRes > lastNumber)
-                            lastNumber = iRes;
+                        string numberText = s.Remove(0, baseName.Length + 2).Trim(new Char[] { ' ', ')' });
+                        int number = int.Parse(numberText);
+                        if (number > lastNumber)
+                            lastNumber = number;
 
                     }
                     catch
@@ -613,14 +613,14 @@ namespace MbusOpcServerInterface
         /// overwrites an existing file. The name field is cleared and the list reloaded whether or
         /// not the save happened.
         /// </summary>
-        public void SaveNewTemplate(DirectoryInfo dii)
+        public void SaveNewTemplate(DirectoryInfo groupFolder)
         {
             try
             {
                 _Device.TemplateDescription = NewTemplateDesc;
-                if (dii != null)
+                if (groupFolder != null)
                 {
-                    string templateName = _PathTemplates + "\\" + dii.Name + "\\" + NewTemplateName + ".tpl";
+                    string templateName = _PathTemplates + "\\" + groupFolder.Name + "\\" + NewTemplateName + ".tpl";
 
                     if (!File.Exists(templateName))
                     {
@@ -636,7 +636,7 @@ namespace MbusOpcServerInterface
                     Dialogs.ShowError(ResourceLanguageHandler.getValue(253));
                 }
                 NewTemplateName = "";
-                ListAllTemplates(dii);
+                ListAllTemplates(groupFolder);
             }
             catch (Exception e)
             {

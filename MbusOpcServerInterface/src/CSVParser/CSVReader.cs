@@ -478,10 +478,10 @@ namespace MbusOpcServerInterface.CSVParser
                             // register unset and is ignored silently.
                             if (row[38] != "") {
                                 try {
-                                    int rNr = Int32.Parse(row[38]) + modBusOffset;
-                                    tm.ModBusRegister = rNr.ToString();
-                                    int rL = Int32.Parse(row[39]);
-                                    tm.ModBusRegisterLength = rL.ToString();
+                                    int register = Int32.Parse(row[38]) + modBusOffset;
+                                    tm.ModBusRegister = register.ToString();
+                                    int registerLength = Int32.Parse(row[39]);
+                                    tm.ModBusRegisterLength = registerLength.ToString();
                                 } catch { }
                             }
                         }
@@ -506,17 +506,17 @@ namespace MbusOpcServerInterface.CSVParser
             while (row != null) {
                 switch (row[0].ToString().ToLower()) {
                     case "[item]":
-                        string rnr = row[1];
-                        string rl = row[2];
-                        string tag = row[3];
+                        string register = row[1];
+                        string registerLength = row[2];
+                        string itemPath = row[3];
                         if (allTags.Count > 0) {
-                            IEnumerable<TagModel> tagQuery = allTags.Where(t => (t.ChannelName + "." + t.GroupName + (t.GroupName == "" ? "" : "_") + t.DeviceName + "." + t.TagName) == tag);
+                            IEnumerable<TagModel> tagQuery = allTags.Where(t => (t.ChannelName + "." + t.GroupName + (t.GroupName == "" ? "" : "_") + t.DeviceName + "." + t.TagName) == itemPath);
                             if (tagQuery != null && tagQuery.Count() > 0) {
                                 // Single throws when two tags produce the same path, and that
                                 // exception is not caught here.
                                 TagModel sTag = tagQuery.Single<TagModel>();
-                                sTag.ModBusRegister = rnr;
-                                sTag.ModBusRegisterLength = rl;
+                                sTag.ModBusRegister = register;
+                                sTag.ModBusRegisterLength = registerLength;
                             }
                         }
                         
