@@ -592,7 +592,7 @@ namespace MbusOpcServerInterface
                 for (int i = 0; i < tagList.Items.Count; i++)
                 {
                     TagModel t = (TagModel)tagList.Items[i];
-                    if (t == (TagModel)obj)
+                    if (t == tag)
                     {
                         tagList.SelectedIndex = i;
                         break;

@@ -114,8 +114,6 @@ namespace MbusOpcServerInterface
                 // empty, the constructor throws and the catch shows the generic error.
                 using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile(TextPathBackupFile.Text))
                 {
-                    var entries = zip.Entries.ToList();
-
                     if (CheckBoxProjectRestore.IsChecked.Value)
                     {
                         FolderBrowserDialog folderBrowser = new FolderBrowserDialog();
@@ -159,8 +157,6 @@ namespace MbusOpcServerInterface
                         // flattening keeps the archive's inner folders out of the path.
                         foreach (ZipEntryData z in GroupListBoxRestore.SelectedItems)
                         {
-                            ZipEntry entry = z.Entry;
-
                             zip.ExtractSelectedEntries(@"name = *.tpl", "VelnoZa_Templates\\" + z.Name, folderName + "\\" + z.Name, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently);
                         }
                     }

@@ -158,7 +158,7 @@ namespace MbusOpcServerInterface
             {
                 // ComPort is 1-based and the list starts at COM1, so port 3 selects index 2. If
                 // parsing fails, the selection stays as it is.
-                comPortComboBox.SelectedIndex = Int32.Parse(channel.ComPort.ToString()) - 1;
+                comPortComboBox.SelectedIndex = channel.ComPort - 1;
             }
             catch { }
             try

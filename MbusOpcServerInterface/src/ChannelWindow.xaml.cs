@@ -148,7 +148,7 @@ namespace MbusOpcServerInterface
                 }
                 if (ChannelPropertiesList.SelectedItem != null)
                 {
-                    notifyObservers(ApplicationModel.Actions.CHANNEL_SELECTED, (ChannelModel)ChannelPropertiesList.SelectedItem);
+                    notifyObservers(ApplicationModel.Actions.CHANNEL_SELECTED, ChannelPropertiesList.SelectedItem);
                 }
             }
             mouseClickOnHeader = false;
@@ -218,7 +218,7 @@ namespace MbusOpcServerInterface
                 {
                     ApplicationModel.MainContainer.Root.RemoveChannel(((ChannelModel)ChannelPropertiesList.SelectedItem).ChannelName);
                     List<object> itemsToDelete = new List<object>();
-                    itemsToDelete.Add((ChannelModel)ChannelPropertiesList.SelectedItem);
+                    itemsToDelete.Add(ChannelPropertiesList.SelectedItem);
                     UndoObject undoDel = new UndoObject(itemsToDelete, Actions.Delete);
                     ApplicationModel.AddUndoObject(undoDel);
                     UpdateList();
@@ -278,7 +278,7 @@ namespace MbusOpcServerInterface
 
         private void propertiesClick(object sender, RoutedEventArgs e)
         {
-            notifyObservers(ApplicationModel.Actions.CHANNEL_DOUBLECLICKED, (ChannelModel)ChannelPropertiesList.SelectedItem);
+            notifyObservers(ApplicationModel.Actions.CHANNEL_DOUBLECLICKED, ChannelPropertiesList.SelectedItem);
         }
 
         private void ImportTplClick_Click(object sender, RoutedEventArgs e)
@@ -286,7 +286,7 @@ namespace MbusOpcServerInterface
             // Slot 0 holds the selected channel, or null when nothing is selected; slot 1 is left
             // null.
             object[] o = new object[2];
-            o[0] = (ChannelModel)ChannelPropertiesList.SelectedItem;
+            o[0] = ChannelPropertiesList.SelectedItem;
             notifyObservers(ApplicationModel.Actions.LOAD_TEMPLATE, o);
         }
 

@@ -627,7 +627,7 @@ namespace MbusOpcServerInterface
 				notifyObservers(ApplicationModel.Actions.UPDATE_VIEW, null);
 				// On the first add the window asks its observers to close it, right after the undo
 				// entry and the view update.
-				notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, (Object)this);
+				notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, this);
 				OkButton.Visibility = Visibility.Visible;
 				notifyObservers(ApplicationModel.Actions.DISPLAY_IN_STATUSBAR, ResourceLanguageHandler.getValue(1529));
 			}
@@ -647,7 +647,7 @@ namespace MbusOpcServerInterface
 
 		 void close_click(object sender, RoutedEventArgs e)
 		{
-			notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, (Object)this);
+			notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, this);
 		}
 		private void PrimaryAddressRadioB_Checked(object sender, RoutedEventArgs e)
 		{
@@ -709,7 +709,7 @@ namespace MbusOpcServerInterface
 			Apply_Click(sender, e);
 			if (applySuceeded)
 			{
-				notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, (Object)this);
+				notifyObservers(ApplicationModel.Actions.CLOSE_WINDOW, this);
 			}
 			applySuceeded = false;
 		}

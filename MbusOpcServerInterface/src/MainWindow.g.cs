@@ -2281,11 +2281,11 @@ namespace MbusOpcServerInterface {
                         ChannelModel groupChannel = ApplicationModel.MainContainer.Root.GetChannel(targetGroup.ChannelName);
                         if (ApplicationModel.IsCut) {
                             pastedObjects.Add(device.Clone());
-                            ApplicationModel.MainContainer.CutAndPasteDevice(device, groupChannel, (GroupModel)target);
+                            ApplicationModel.MainContainer.CutAndPasteDevice(device, groupChannel, targetGroup);
                             cutObjects.Add(device);
                             continue;
                         }
-                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, groupChannel, (GroupModel)target));
+                        pastedObjects.Add(ApplicationModel.MainContainer.CopyAndPasteDevice(device, groupChannel, targetGroup));
                         continue;
                     }
                     if (target != null && target.GetType() == typeof(DeviceModel)) {

@@ -63,7 +63,6 @@ namespace MbusOpcServerInterface
             this.modifiedLabel.Content = ApplicationModel.MainProject.Modified;
             this.createdLabel.Content = ApplicationModel.MainProject.Created;
             this.typeLabel.Content = ApplicationModel.CurrentProjectTypeString;
-            bool IsModeBus = ApplicationModel.IsModBus;
         }
 
         public void updateLanguage()

@@ -88,14 +88,12 @@ namespace MbusOpcServerInterface
             else if (treeView.SelectedItem.GetType() == typeof(DeviceModel))
             {
                 string channelName = ((DeviceModel)treeView.SelectedItem).ChannelName;
-                ChannelModel cm = ApplicationModel.MainContainer.Root.GetChannel(channelName);
-                return cm;
+                return ApplicationModel.MainContainer.Root.GetChannel(channelName);
             }
             else if (treeView.SelectedItem.GetType() == typeof(GroupModel))
             {
                 string channelName = ((GroupModel)treeView.SelectedItem).ChannelName;
-                ChannelModel cm = ApplicationModel.MainContainer.Root.GetChannel(channelName);
-                return cm;
+                return ApplicationModel.MainContainer.Root.GetChannel(channelName);
             }
             else if (treeView.SelectedItem.GetType() == typeof(ChannelModel))
             {
@@ -116,8 +114,7 @@ namespace MbusOpcServerInterface
                 {
                     string groupName = ((DeviceModel)treeView.SelectedItem).GroupName;
                     string channelName = ((DeviceModel)treeView.SelectedItem).ChannelName;
-                    GroupModel gm = ApplicationModel.MainContainer.Root.GetChannel(channelName).GetGroup(groupName);
-                    return gm;
+                    return ApplicationModel.MainContainer.Root.GetChannel(channelName).GetGroup(groupName);
                 }
                 else if (treeView.SelectedItem.GetType() == typeof(GroupModel))
                 {
@@ -210,7 +207,6 @@ namespace MbusOpcServerInterface
         private void addDevicesToChannelTreeView(TreeViewItem expandedItem)
         {
             ChannelModel c = (ChannelModel)expandedItem.Header;
-            c = (ChannelModel)expandedItem.Header;
             c.isExpanded = true;
             List<DeviceModel> devices = c.Devices;
 
@@ -581,15 +577,15 @@ namespace MbusOpcServerInterface
             {
                 if (tvi.Header.GetType() == typeof(DeviceModel))
                 {
-                    notifyObservers(ApplicationModel.Actions.ITEMS_DROPPED, tvi.Header as DeviceModel);
+                    notifyObservers(ApplicationModel.Actions.ITEMS_DROPPED, tvi.Header);
                 }
                 else if (tvi.Header.GetType() == typeof(GroupModel))
                 {
-                    notifyObservers(ApplicationModel.Actions.ITEMS_DROPPED, tvi.Header as GroupModel);
+                    notifyObservers(ApplicationModel.Actions.ITEMS_DROPPED, tvi.Header);
                 }
                 else if (tvi.Header.GetType() == typeof(ChannelModel))
                 {
-                    notifyObservers(ApplicationModel.Actions.ITEMS_DROPPED, tvi.Header as ChannelModel);
+                    notifyObservers(ApplicationModel.Actions.ITEMS_DROPPED, tvi.Header);
                 }
                 else if (tvi == RootItem)
                 {

@@ -360,9 +360,8 @@ namespace MbusOpcServerInterface
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string s = ex.Message;                
             }
         }
 

@@ -142,7 +142,6 @@ namespace MbusOpcServerInterface {
 			tagGridView.Columns[5].Header = ResourceLanguageHandler.getValue(105);
 			tagGridView.Columns[6].Header = ResourceLanguageHandler.getValue(106);
 			tagGridView.Columns[7].Header = ResourceLanguageHandler.getValue(107);
-			tagGridView.Columns[7].Header = ResourceLanguageHandler.getValue(107);
 			tagGridView.Columns[8].Header = ResourceLanguageHandler.getValue(108);
 			tagGridView.Columns[9].Header = ResourceLanguageHandler.getValue(109);
 
@@ -256,7 +255,7 @@ namespace MbusOpcServerInterface {
 		{
 			if(!mouseClickOnHeader)
 				if (TagPropertiesList.SelectedItem != null)
-					notifyObservers(ApplicationModel.Actions.TAG_DOUBLECLICKED, (TagModel)TagPropertiesList.SelectedItem);
+					notifyObservers(ApplicationModel.Actions.TAG_DOUBLECLICKED, TagPropertiesList.SelectedItem);
 
 			mouseClickOnHeader = false;
 		}
@@ -361,7 +360,7 @@ namespace MbusOpcServerInterface {
 			{
 				List<Object> objList = new List<Object>();
 				this._activeDevice.RemoveTag(((TagModel)TagPropertiesList.SelectedItem).TagName);
-				objList.Add((TagModel)TagPropertiesList.SelectedItem);
+				objList.Add(TagPropertiesList.SelectedItem);
 
 				UndoObject uo = new UndoObject(objList, Actions.Delete);
 				ApplicationModel.AddUndoObject(uo);
@@ -421,7 +420,7 @@ namespace MbusOpcServerInterface {
 
 		private void propertiesClick(object sender, RoutedEventArgs e)
 		{
-			notifyObservers(ApplicationModel.Actions.TAG_DOUBLECLICKED, (TagModel)TagPropertiesList.SelectedItem);
+			notifyObservers(ApplicationModel.Actions.TAG_DOUBLECLICKED, TagPropertiesList.SelectedItem);
 		}
 
 		/// <summary>

@@ -598,8 +598,7 @@ namespace MbusOpcServerInterface
                         lastNumber = 1;
                     }
                 }
-                int iRet = lastNumber + 1;
-                return iRet;
+                return lastNumber + 1;
 
             }
             catch
