@@ -90,7 +90,7 @@ internal partial class Module1
         // holder.
         if (!jpt(src) && jpt(a))
         {
-            jrx(-2147024882);
+            ThrowComError(-2147024882);
         }
         return a;
     }
@@ -131,7 +131,7 @@ internal partial class Module1
 
     internal static unsafe CArchive* CopyArchiveState(CArchive* a, CArchive* arSrc)
     {
-        qjt((NativeMovable*)((nint)a + 20L));
+        InitNativeString((NativeMovable*)((nint)a + 20L));
         return a;
     }
 
@@ -202,7 +202,7 @@ internal partial class Module1
     internal static unsafe void DisposeAsyncActivity(CAbstractAsyncActivity* a)
     {
         kov((CAbstractAsyncActivity*)((nint)a + 16L));
-        jpp((CObject*)((nint)a + 16L));
+        DestructObjectBase((CObject*)((nint)a + 16L));
     }
 
     internal static unsafe CSynchronizedAlgorithm* GetSyncAlgorithm(CAbstractAsyncActivity* a)
@@ -263,7 +263,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        kon(a, true);
+        SetAsyncActive(a, true);
     }
 
     internal static unsafe void DisableAsyncActivity(CAbstractAsyncActivity* a)
@@ -277,7 +277,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        kon(a, false);
+        SetAsyncActive(a, false);
     }
 
     /// <summary>
@@ -321,14 +321,14 @@ internal partial class Module1
 
     internal static unsafe void DisposeClient(CAbstractClient* a)
     {
-        // Members are torn down before the base at offset 168 is finalised by jpp, which always
+        // Members are torn down before the base at offset 168 is finalised by DestructObjectBase, which always
         // comes last.
         kpj((CAbstractClient*)((nint)a + 168L));
         ClearConsumer((ClientTopicSet*)((nint)a + 224L));
         ReleaseNamedReference((CNamed*)((nint)a + 212L));
         ClearAbstractClientParameters((CAbstractClientParameters*)((nint)a + 196L));
-        lpi((CResetable*)((nint)a + 184L));
-        jpp((CObject*)((nint)a + 168L));
+        DestructResetableBase((CResetable*)((nint)a + 184L));
+        DestructObjectBase((CObject*)((nint)a + 168L));
     }
 
     internal static unsafe void OnClientStateChanged(CAbstractClient* a, tagCLIENTSTATE OldValue)
@@ -367,7 +367,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
         int state = *(int*)((nint)a + 32L);
-        kqd(a, state == 1);
+        SetClientConnectingFlag(a, state == 1);
     }
 
     internal static unsafe void UpdateActiveFlag(CAbstractClient* a)
@@ -383,7 +383,7 @@ internal partial class Module1
         int state = *(int*)((nint)a + 32L);
         // Active covers states 2, 4, 5, 6, 7 and 9, so it overlaps Negotiating (2, 4), Retrying
         // (5) and Suspended (7).
-        kqe(a, state == 2 || state == 4 || state == 5 || state == 6 || state == 7 || state == 9);
+        SetClientActiveFlag(a, state == 2 || state == 4 || state == 5 || state == 6 || state == 7 || state == 9);
     }
 
     internal static unsafe void UpdateSuspendedFlag(CAbstractClient* a)
@@ -397,7 +397,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
         int state = *(int*)((nint)a + 32L);
-        kqf(a, state == 7);
+        SetClientSuspendedFlag(a, state == 7);
     }
 
     internal static unsafe void UpdateNegotiatingFlag(CAbstractClient* a)
@@ -411,7 +411,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
         int state = *(int*)((nint)a + 32L);
-        kqg(a, state == 2 || state == 4);
+        SetClientNegotiatingFlag(a, state == 2 || state == 4);
     }
 
     internal static unsafe void UpdateRetryingFlag(CAbstractClient* a)
@@ -426,7 +426,7 @@ internal partial class Module1
         }
         int state = *(int*)((nint)a + 32L);
         // States 5 and 8 both count as retrying, and only 5 also counts as active.
-        kqh(a, state == 8 || state == 5);
+        SetClientRetryingFlag(a, state == 8 || state == 5);
     }
 
     internal static unsafe void UpdateIdleFlag(CAbstractClient* a)
@@ -442,7 +442,7 @@ internal partial class Module1
         int state = *(int*)((nint)a + 32L);
         // Idle is the complement of states 1 and 6 only. A state can therefore be idle and active
         // at once, for example state 7.
-        kqi(a, state != 1 && state != 6);
+        SetClientIdleFlag(a, state != 1 && state != 6);
     }
 
     internal static bool IsTransitionalState(tagCLIENTSTATE ClientState)
@@ -470,7 +470,7 @@ internal partial class Module1
         }
         // The raw integer is cast to the enum without a range check, so an unknown value simply
         // reads as non-transitional.
-        kqj(a, IsTransitionalState((tagCLIENTSTATE)(*(int*)((nint)a + 32L))));
+        SetClientTransitionalFlag(a, IsTransitionalState((tagCLIENTSTATE)(*(int*)((nint)a + 32L))));
     }
 
     internal static unsafe void ValidateConnectionFlag(CAbstractClient* a, bool OldValue)
@@ -795,7 +795,7 @@ internal partial class Module1
     {
         // The basic worker is shut down before the base object is finalised.
         ShutdownBasicWorker((CAbstractClientWorkerThread*)((nint)a + 56L));
-        jpp((CObject*)((nint)a + 56L));
+        DestructObjectBase((CObject*)((nint)a + 56L));
     }
 
     internal static unsafe void ShutdownBasicWorker(CAbstractClientWorkerThread* a)
@@ -858,8 +858,8 @@ internal partial class Module1
         // The parameters at offset 12 are cleared before the resettable at 28, and the base is
         // finalised last.
         ClearAbstractClientParameters((CAbstractClientParameters*)((nint)a + 12L));
-        lpi((CResetable*)((nint)a + 28L));
-        jpp((CObject*)((nint)a + 12L));
+        DestructResetableBase((CResetable*)((nint)a + 28L));
+        DestructObjectBase((CObject*)((nint)a + 12L));
     }
 
     internal static unsafe void ResetDefaultTimeouts(CAbstractClientParameters* a)
@@ -947,7 +947,7 @@ internal partial class Module1
     internal static unsafe void DisposeCompletionObject(CAbstractCompletionObject* a)
     {
         ktl((CAbstractCompletionObject*)((nint)a + 24L));
-        jpp((CObject*)((nint)a + 24L));
+        DestructObjectBase((CObject*)((nint)a + 24L));
     }
 
     internal static unsafe CAbstractSynEvent* GetCompletionEvent(CAbstractCompletionObject* a)
@@ -978,7 +978,7 @@ internal partial class Module1
     internal static unsafe void DisposeSlot(lv* a)
     {
         ktp((lv*)((nint)a + 12L));
-        jpp((CObject*)((nint)a + 12L));
+        DestructObjectBase((CObject*)((nint)a + 12L));
     }
 
     /// <summary>
@@ -1040,18 +1040,18 @@ internal partial class Module1
 
     internal static unsafe void ReleaseQueueHandle(qu* a)
     {
-        kwl((gh*)a);
+        RemoveAllAbstractClients((gh*)a);
     }
 
     internal static unsafe void DisposeConsumer(CAbstractConsumer* a)
     {
-        // Members are torn down first and jpp on the base at offset 200 runs last. The same order
+        // Members are torn down first and DestructObjectBase on the base at offset 200 runs last. The same order
         // is kept in the other Dispose helpers.
         kuf((CAbstractConsumer*)((nint)a + 200L));
         ClearAbstractClientParameters((CAbstractClientParameters*)((nint)a + 244L));
-        lpi((CResetable*)((nint)a + 232L));
-        lqw((CInitializable*)((nint)a + 220L));
-        jpp((CObject*)((nint)a + 200L));
+        DestructResetableBase((CResetable*)((nint)a + 232L));
+        DestructInitializableBase((CInitializable*)((nint)a + 220L));
+        DestructObjectBase((CObject*)((nint)a + 200L));
     }
 
     internal static unsafe CAbstractSynProvider* GetConsumerProvider(CAbstractConsumer* a)
@@ -1130,7 +1130,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
         int _;
-        _ = kwi((gh*)a, rValue);
+        _ = ContainsAbstractClient((gh*)a, rValue);
         return _;
     }
 
@@ -1151,6 +1151,6 @@ internal partial class Module1
 
     internal static unsafe void StoreClientMapping(gh* a, CAbstractClient** key, CAbstractClient** newValue)
     {
-        *(int*)kwx(a, key) = *(int*)newValue;
+        *(int*)GetAbstractClientSlot(a, key) = *(int*)newValue;
     }
 }

@@ -348,7 +348,7 @@ internal unsafe static void* DeleteRequestNode(RequestNode* element, uint flags)
 {
 	DestroyRequestNode(element);
 	if ((flags & 1) != 0)
-		jqv(element);
+		OperatorDelete(element);
 	void* value = element;
 	return value;
 }
@@ -363,7 +363,7 @@ internal unsafe static void* DeleteCallbackHolder(CallbackHolder* element, uint 
 {
 	DestroyCallbackHolder(element);
 	if ((flags & 1) != 0)
-		jqv(element);
+		OperatorDelete(element);
 	void* value = element;
 	return value;
 }
@@ -372,7 +372,7 @@ internal unsafe static void* DeleteObjectSlot(ObjectSlot* element, uint flags)
 {
 	DestroyObjectSlot(element);
 	if ((flags & 1) != 0)
-		jqv(element);
+		OperatorDelete(element);
 	void* value = element;
 	return value;
 }

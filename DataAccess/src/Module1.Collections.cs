@@ -272,7 +272,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void ReleaseHandle(HandleHolder* a)
     {
-        Module1.qje(*(void**)a);
+        Module1.FreeBlock(*(void**)a);
         *(void**)a = null;
     }
 
@@ -636,7 +636,7 @@ internal partial class Module1
         // therefore discards the bucket heads but not the associations they pointed to.
         if (*(void**)((byte*)a + 4) != null)
         {
-            Module1.qje(*(void**)((byte*)a + 4));
+            Module1.FreeBlock(*(void**)((byte*)a + 4));
             *(void**)((byte*)a + 4) = null;
         }
         if (bAllocNow != 0)
@@ -653,7 +653,7 @@ internal partial class Module1
             {
                 size = uint.MaxValue;
             }
-            HashTable.CAssoc** ptr = (HashTable.CAssoc**)Module1.qjs(size);
+            HashTable.CAssoc** ptr = (HashTable.CAssoc**)Module1.AllocateHashBuckets(size);
             *(HashTable.CAssoc***)((byte*)a + 4) = ptr;
             int allocated;
             if (*(void**)((byte*)a + 4) != null)
@@ -1198,7 +1198,7 @@ internal partial class Module1
                 // Stores or loads at most 536870911 elements per call, so the byte count num3 * 4
                 // stays below 2^31 (536870911 * 4 = 2147483644) and fits the int cast used to
                 // advance the pointer.
-                Module1.qjo(ar, ptr3, num3 * 4U);
+                Module1.WriteToArchive(ar, ptr3, num3 * 4U);
                 num -= num3;
                 ptr3 = (COCKLink**)((byte*)ptr3 + (int)(num3 * 4U));
             }
@@ -1273,7 +1273,7 @@ internal partial class Module1
                 {
                     num3 = 536870911U;
                 }
-                Module1.qjo(ar, ptr3, num3 * 4U);
+                Module1.WriteToArchive(ar, ptr3, num3 * 4U);
                 num -= num3;
                 ptr3 = (TopicHolder*)((byte*)ptr3 + (int)(num3 * 4U));
             }
@@ -1378,7 +1378,7 @@ internal partial class Module1
         *(void**)((byte*)a + 16) = null;
         *(void**)((byte*)a + 8) = null;
         *(void**)((byte*)a + 4) = null;
-        Module1.qjp(*(CPlex**)((byte*)a + 20));
+        Module1.FreeBlockChain(*(CPlex**)((byte*)a + 20));
         *(CPlex**)((byte*)a + 20) = null;
     }
 
@@ -1432,7 +1432,7 @@ internal partial class Module1
                 {
                     num3 = 536870911U;
                 }
-                Module1.qjo(ar, ptr3, num3 * 4U);
+                Module1.WriteToArchive(ar, ptr3, num3 * 4U);
                 num -= num3;
                 ptr3 = (RequestNode*)((byte*)ptr3 + (int)(num3 * 4U));
             }
@@ -1519,7 +1519,7 @@ internal partial class Module1
     {
         if (*(void**)((byte*)a + 4) != null)
         {
-            Module1.qje(*(void**)((byte*)a + 4));
+            Module1.FreeBlock(*(void**)((byte*)a + 4));
             *(void**)((byte*)a + 4) = null;
         }
         if (bAllocNow != 0)
@@ -1536,7 +1536,7 @@ internal partial class Module1
             {
                 size = uint.MaxValue;
             }
-            StringHashMap.CAssoc** ptr = (StringHashMap.CAssoc**)Module1.qjs(size);
+            StringHashMap.CAssoc** ptr = (StringHashMap.CAssoc**)Module1.AllocateHashBuckets(size);
             *(StringHashMap.CAssoc***)((byte*)a + 4) = ptr;
             int allocated;
             if (*(void**)((byte*)a + 4) != null)
@@ -1592,7 +1592,7 @@ internal partial class Module1
                 }
                 // The chunk cap keeps num3 * 28 within int range (76695844 * 28 = 2147483632), so
                 // the pointer advance by (int)(num3 * 28) never wraps.
-                Module1.qjo(ar, ptr3, num3 * 28U);
+                Module1.WriteToArchive(ar, ptr3, num3 * 28U);
                 num -= num3;
                 ptr3 = (CStringListPlus*)((byte*)ptr3 + (int)(num3 * 28U));
             }
@@ -1634,7 +1634,7 @@ internal partial class Module1
         *(void**)((byte*)a + 16) = null;
         *(void**)((byte*)a + 8) = null;
         *(void**)((byte*)a + 4) = null;
-        Module1.qjp(*(CPlex**)((byte*)a + 20));
+        Module1.FreeBlockChain(*(CPlex**)((byte*)a + 20));
         *(CPlex**)((byte*)a + 20) = null;
     }
 

@@ -380,21 +380,21 @@ internal partial class Module1
 		// Offset 128 holds an id that the queue counters report to; zero means no counter is
 		// attached, so the callbacks below only run the queue's own hook and report nothing.
 		if (*(int*)((byte*)queue + 128) != 0)
-			oye(*(int*)((byte*)queue + 128));
+			ReportQueueElementAdded(*(int*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void OnElementRemoved(ul* queue, CallbackHolder* Element)
 	{
 		OnQueueElementRemoved((ItemQueue*)queue, Element);
 		if (*(int*)((byte*)queue + 128) != 0)
-			oyd(*(int*)((byte*)queue + 128));
+			ReportQueueElementRemoved(*(int*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void OnCountChanged(ul* queue, int OldValue)
 	{
 		OnQueueCountChanged((ItemQueue*)queue, OldValue);
 		if (*(int*)((byte*)queue + 128) != 0)
-			oyf(*(int*)((byte*)queue + 128), GetItemCount((ItemQueue*)queue) - OldValue);
+			ReportQueueLengthChange(*(int*)((byte*)queue + 128), GetItemCount((ItemQueue*)queue) - OldValue);
 	}
 
 	internal unsafe static void OnStateChanged(ul* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
@@ -461,21 +461,21 @@ internal partial class Module1
 	{
 		OnQueueElementAdded((ItemQueueAlt*)queue, Element);
 		if (*(int*)((byte*)queue + 128) != 0)
-			oye(*(int*)((byte*)queue + 128));
+			ReportQueueElementAdded(*(int*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void OnElementRemoved(um* queue, ObjectSlot* Element)
 	{
 		OnQueueElementRemoved((ItemQueueAlt*)queue, Element);
 		if (*(int*)((byte*)queue + 128) != 0)
-			oyd(*(int*)((byte*)queue + 128));
+			ReportQueueElementRemoved(*(int*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void OnCountChanged(um* queue, int OldValue)
 	{
 		OnQueueCountChanged((ItemQueueAlt*)queue, OldValue);
 		if (*(int*)((byte*)queue + 128) != 0)
-			oyf(*(int*)((byte*)queue + 128), GetItemCountAlt((ItemQueueAlt*)queue) - OldValue);
+			ReportQueueLengthChange(*(int*)((byte*)queue + 128), GetItemCountAlt((ItemQueueAlt*)queue) - OldValue);
 	}
 
 	internal unsafe static void OnStateChanged(um* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
@@ -551,7 +551,7 @@ internal partial class Module1
 		// reference.
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)p;
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
-			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
 		return (RequestNode*)(void*)node;
 	}
 
@@ -562,7 +562,7 @@ internal partial class Module1
 		// own reference.
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)PeekRequest(p);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
-			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
 		return (RequestNode*)(void*)node;
 	}
 
@@ -572,9 +572,9 @@ internal partial class Module1
 		// node owns exactly one reference, to whatever p holds, or none when p is empty.
 		int newRequest = (int)PeekRequest(p);
 		if (newRequest != 0)
-			nfr(newRequest);
+			AddHeldReference(newRequest);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
-			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = newRequest;
 		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
 		return result;
@@ -586,7 +586,7 @@ internal partial class Module1
 		// holder, does nothing more.
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
 		{
-			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
+			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
 			global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = 0;
 		}
 	}
@@ -619,7 +619,7 @@ internal partial class Module1
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
-			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
 		return (ObjectSlot*)(void*)slot;
 	}
 
@@ -628,9 +628,9 @@ internal partial class Module1
 		// Add-ref the new response first and then release the old one, so the slot never keeps an
 		// extra reference to its previous value.
 		if (p != null)
-			nfr((int)p);
+			AddHeldReference((int)p);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
-			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
 		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
 		return result;
@@ -640,7 +640,7 @@ internal partial class Module1
 	{
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
 		{
-			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
+			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
 			global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = 0;
 		}
 	}
@@ -732,7 +732,7 @@ internal partial class Module1
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) = (int)p;
 		// The holder takes a reference to the callback, and ReleaseCallback gives it back.
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) != 0)
-			nfr(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
+			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
 		return (CallbackHolder*)(void*)callback;
 	}
 
@@ -740,7 +740,7 @@ internal partial class Module1
 	{
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) != 0)
 		{
-			nfs(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
+			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
 			global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) = 0;
 		}
 	}
@@ -785,25 +785,25 @@ internal partial class Module1
 		// object base is torn down. Each destructor below follows that order: members first, base
 		// last.
 		ReleaseTopicWrapper((TopicWrapper*)((byte*)wrapper + 8));
-		jpp((CObject*)((byte*)wrapper + 8));
+		DestructObjectBase((CObject*)((byte*)wrapper + 8));
 	}
 
 	internal unsafe static void DestroyElementList(ElementList* list)
 	{
 		mzf((ElementList*)((byte*)list + 128));
-		jpp((CObject*)((byte*)list + 128));
+		DestructObjectBase((CObject*)((byte*)list + 128));
 	}
 
 	internal unsafe static void DestroyItemQueue(ItemQueue* queue)
 	{
 		ncm((ItemQueue*)((byte*)queue + 128));
-		jpp((CObject*)((byte*)queue + 128));
+		DestructObjectBase((CObject*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void DestroyItemQueue(ItemQueueAlt* queue)
 	{
 		nda((ItemQueueAlt*)((byte*)queue + 128));
-		jpp((CObject*)((byte*)queue + 128));
+		DestructObjectBase((CObject*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void DestroyLink(ATL.vu* link)
@@ -812,9 +812,9 @@ internal partial class Module1
 		// the base at 408.
 		ndz((ATL.vu*)((byte*)link + 408));
 		ClearOckLinkParameters((COCKLinkParameters*)((byte*)link + 460));
-		oxd((COPCGroupParameters*)((byte*)link + 444));
-		lpi((CResetable*)((byte*)link + 424));
-		jpp((CObject*)((byte*)link + 408));
+		DestructGroupParameters((COPCGroupParameters*)((byte*)link + 444));
+		DestructResetableBase((CResetable*)((byte*)link + 424));
+		DestructObjectBase((CObject*)((byte*)link + 408));
 	}
 
 	internal unsafe static ATL.ht* ResetPointer(ATL.ht* pointer)
@@ -832,7 +832,7 @@ internal partial class Module1
 
 	internal unsafe static uint DecrementRefCount(ATL.rk* counter)
 	{
-		uint result = jyv((int*)(void*)counter);
+		uint result = InterlockedDecrementUint((int*)(void*)counter);
 		return result;
 	}
 
@@ -844,7 +844,7 @@ internal partial class Module1
 		LockSink(sink);
 		// The handle lookup runs under the sink's critical section at offset 28, so a concurrent
 		// add or remove cannot change the table during the check.
-		bool flag = niz((LinkTable*)sink, Handle) != 0;
+		bool flag = ContainsLinkTableHandle((LinkTable*)sink, Handle) != 0;
 		UnlockSink(sink);
 		return flag;
 	}
@@ -867,7 +867,7 @@ internal partial class Module1
 		LockCallback(clientCallback);
 		// Same locking pattern as ContainsLink, using the callback's critical section at offset
 		// 28.
-		bool flag = njc((TopicTable*)clientCallback, Handle) != 0;
+		bool flag = ContainsTopicTableHandle((TopicTable*)clientCallback, Handle) != 0;
 		UnlockCallback(clientCallback);
 		return flag;
 	}
@@ -886,7 +886,7 @@ internal partial class Module1
 	{
 		// The stored block is freed and the field zeroed, so a later release passes a zero value
 		// rather than the freed address.
-		qje((void*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(store));
+		FreeBlock((void*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(store));
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(store) = 0;
 	}
 
@@ -903,7 +903,7 @@ internal partial class Module1
 	{
 		if (topics == null)
 			AfxThrowInvalidArgException();
-		int result = njh((KeyedTable*)topics, rValue);
+		int result = ContainsTopicKey((KeyedTable*)topics, rValue);
 		return result;
 	}
 

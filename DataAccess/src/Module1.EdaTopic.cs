@@ -106,7 +106,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        pkn(a, AutomaticUpdateRate);
+        SetAutomaticRateField(a, AutomaticUpdateRate);
     }
 
     internal static void SetAutoSyncFlag(CEDATopic* a, uint OldValue)
@@ -162,7 +162,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        // A request equal to the current manual rate at offset 560 returns before clamping, so qen
+        // A request equal to the current manual rate at offset 560 returns before clamping, so SetManualRateField
         // is not called again for an unchanged value.
         if (ManualUpdateRate == *(uint*)((byte*)a + 560))
         {
@@ -205,7 +205,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qen(a, ManualUpdateRate);
+        SetManualRateField(a, ManualUpdateRate);
     }
 
     internal static void SetManualPercentDeadband(CEDATopic* a, float ManualPercentDeadband)
@@ -258,7 +258,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qeo(a, ManualPercentDeadband);
+        SetManualDeadbandField(a, ManualPercentDeadband);
     }
 
     internal static void SetManualAutoFlag(CEDATopic* a, uint OldValue)
@@ -327,7 +327,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qeq(a, qfu(a));
+        qeq(a, GetAutomaticRateField(a));
     }
 
     internal static void RefreshManualRate(CEDATopic* a)
@@ -336,7 +336,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qep(a, qfv(a));
+        qep(a, GetManualRateField(a));
     }
 
     internal static void ReapplyManualDeadband(CEDATopic* a, float OldValue)
@@ -394,7 +394,7 @@ unsafe internal partial class Module1
         {
             return;
         }
-        pkn(a, AutomaticUpdateRate);
+        SetAutomaticRateField(a, AutomaticUpdateRate);
     }
 
     internal static void RequestTopicUpdate(CEDATopic* a, [MarshalAs(UnmanagedType.U1)] bool OldValue)
@@ -411,7 +411,7 @@ unsafe internal partial class Module1
             {
                 AfxThrowInvalidArgException();
             }
-            mtc(*(int*)((byte*)a + 552), (COCKTopic*)((byte*)a + 32));
+            NotifyTopicReferenced(*(int*)((byte*)a + 552), (COCKTopic*)((byte*)a + 32));
         }
         else
         {
@@ -419,7 +419,7 @@ unsafe internal partial class Module1
             {
                 AfxThrowInvalidArgException();
             }
-            mtd(*(int*)((byte*)a + 300), (COCKTopic*)((byte*)a + 32));
+            ReturnTopicToClient(*(int*)((byte*)a + 300), (COCKTopic*)((byte*)a + 32));
         }
     }
 
@@ -486,7 +486,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int b = qgu((HashMapBase*)a, rValue);
+        int b = ContainsAbstractItem((HashMapBase*)a, rValue);
         return b;
     }
 
@@ -503,12 +503,12 @@ unsafe internal partial class Module1
     }
 
     /// <summary>
-    /// The value is written through the slot returned by qha as a 32-bit int, so this code assumes
+    /// The value is written through the slot returned by GetAbstractItemSlot as a 32-bit int, so this code assumes
     /// 4-byte pointers.
     /// </summary>
     internal static void SetMapValue(HashMapBase* a, CEDAAbstractItem* key, CEDAAbstractItem* newValue)
     {
-        *(int*)qha(a, key) = (int)newValue;
+        *(int*)GetAbstractItemSlot(a, key) = (int)newValue;
     }
 
     internal static __POSITION* GetStartPosition(HashMapBase* a)
@@ -536,10 +536,10 @@ unsafe internal partial class Module1
         *(int*)((byte*)b + 8) = *(int*)((byte*)a + 16);
         *(int*)((byte*)a + 16) = (int)b;
         *(int*)((byte*)a + 12) = *(int*)((byte*)a + 12) - 1;
-        // When the last entry is freed, qhb is called on the map.
+        // When the last entry is freed, RemoveAllAbstractItems is called on the map.
         if (*(int*)((byte*)a + 12) == 0)
         {
-            qhb(a);
+            RemoveAllAbstractItems(a);
         }
     }
 
@@ -608,7 +608,7 @@ unsafe internal partial class Module1
                     num4 = 536870911u;
                 }
                 b = num4;
-                qjo(ar, ptr, b * 4u);
+                WriteToArchive(ar, ptr, b * 4u);
                 num2 -= b;
                 // The pointer moves forward by the bytes of the chunk just handled, with 4 bytes
                 // per element.
@@ -646,7 +646,7 @@ unsafe internal partial class Module1
         // never reused.
         if (*(int*)((byte*)a + 4) != 0)
         {
-            qje((void*)(*(int*)((byte*)a + 4)));
+            FreeBlock((void*)(*(int*)((byte*)a + 4)));
             *(int*)((byte*)a + 4) = 0;
         }
         if (bAllocNow != 0)
@@ -663,7 +663,7 @@ unsafe internal partial class Module1
             {
                 num2 = uint.MaxValue;
             }
-            HashMapBase.CAssoc** ptr = (HashMapBase.CAssoc**)qjs(num2);
+            HashMapBase.CAssoc** ptr = (HashMapBase.CAssoc**)AllocateHashBuckets(num2);
             *(int*)((byte*)a + 4) = (int)ptr;
             if (*(int*)((byte*)a + 4) == 0)
             {
@@ -813,8 +813,8 @@ unsafe internal partial class Module1
     internal static void DestructTopicParameters(CEDATopicParameters* a)
     {
         psy((CEDATopicParameters*)((byte*)a + 72));
-        lpi((CResetable*)((byte*)a + 88));
-        jpp((CObject*)((byte*)a + 72));
+        DestructResetableBase((CResetable*)((byte*)a + 88));
+        DestructObjectBase((CObject*)((byte*)a + 72));
     }
 
     internal static void InitializeDefaults(CEDATopicParameters* a)
@@ -890,7 +890,7 @@ unsafe internal partial class Module1
     internal static void DestructWriteAlgorithm(CEDAWriteItemAlgorithm* a)
     {
         qim((CEDAWriteItemAlgorithm*)((byte*)a + 144));
-        jpp((CObject*)((byte*)a + 144));
+        DestructObjectBase((CObject*)((byte*)a + 144));
     }
 
     internal static void ResetWriteAlgorithm(CEDAWriteItemAlgorithm* a)
@@ -932,7 +932,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint i = pzp(*(int*)((byte*)a + 44) + 32);
+        uint i = CEDAModeSettings_GetAutomaticWriteRate(*(int*)((byte*)a + 44) + 32);
         return i;
     }
 
@@ -960,7 +960,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint i = pzy(*(int*)((byte*)a + 44) + 32);
+        uint i = CEDAModeSettings_GetTopicWriteHold(*(int*)((byte*)a + 44) + 32);
         return i;
     }
 }
@@ -986,13 +986,13 @@ internal struct NativeMovable
     [SpecialName]
     public unsafe static void CopyAssign(NativeMovable* a, NativeMovable* b)
     {
-        Module1.qjt(a, b);
+        Module1.InitNativeString(a, b);
     }
 
     [SpecialName]
     public unsafe static void Destruct(NativeMovable* a)
     {
-        Module1.qju(a);
+        Module1.FreeNativeString(a);
     }
 }
 

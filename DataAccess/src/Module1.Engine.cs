@@ -69,7 +69,7 @@ internal partial class Module1
     {
         if (!text)
             return (uint)assoc[0] == key;
-        char* held = qjx((NameBuffer*)assoc);
+        char* held = GetNameChars((NameBuffer*)assoc);
         char* wanted = (char*)key;
         while (*held != '\0' && *held == *wanted)
         {
@@ -126,7 +126,7 @@ internal partial class Module1
         }
         uint hash = HashKey(key, text);
         if (text)
-            qjt((NativeMovable*)assoc, (char*)key);
+            InitNativeString((NativeMovable*)assoc, (char*)key);
         else
             assoc[0] = (int)key;
         assoc[1] = 0;
@@ -187,14 +187,14 @@ internal partial class Module1
             for (uint i = 0; text && i < (uint)m[2]; i++)
             {
                 for (int* assoc = (int*)((int*)m[1])[i]; assoc != null; assoc = (int*)assoc[2])
-                    qju((NativeMovable*)assoc);
+                    FreeNativeString((NativeMovable*)assoc);
             }
             free(m[1]);
             m[1] = 0;
         }
         m[3] = 0;
         m[4] = 0;
-        qjp(m[5]);
+        FreeBlockChain(m[5]);
         m[5] = 0;
     }
 
@@ -228,14 +228,14 @@ internal partial class Module1
         *holder = 0;
     }
 
-    /// <summary>The one-argument operator delete: the memory came from operator new (jqt), that is malloc.</summary>
-    internal static unsafe void jqv(void* a)
+    /// <summary>The one-argument operator delete: the memory came from operator new (OperatorNew), that is malloc.</summary>
+    internal static unsafe void OperatorDelete(void* a)
     {
         free(a);
     }
 
     /// <summary>The domain-unload handler. The engine keeps nothing managed that must be let go at unload.</summary>
-    internal static void jtv(object sender, EventArgs e)
+    internal static void OnDomainUnload(object sender, EventArgs e)
     {
     }
 
@@ -317,7 +317,7 @@ internal partial class Module1
         { return CO_E_NOTINITIALIZED; }
     internal static unsafe void ConstructHashTablePair(HashTable.CPair* a, char* b)
     {
-        qjt((NativeMovable*)a, b);
+        InitNativeString((NativeMovable*)a, b);
         *((int*)a + 1) = 0;
     }
     internal static unsafe void ConstructKeyedTablePair(KeyedTable.CPair* a, COCKTopic* b)
@@ -326,7 +326,7 @@ internal partial class Module1
         *((int*)a + 1) = 0;
     }
     internal static unsafe void ConstructMovable(NativeMovable* a, char* b)
-        { qjt(a, b); }
+        { InitNativeString(a, b); }
     internal static unsafe void ConstructRequestMapPair(RequestMap.CPair* a, COCKTopicRequest* b)
     {
         *(int*)a = (int)b;
@@ -337,7 +337,7 @@ internal partial class Module1
     internal static unsafe void ConstructResult(CHResult* a, int b)
         { *(int*)a = b; }
     internal static unsafe void ConstructStringHashMapPair(StringHashMap.CPair* a, char* b)
-        { qjt((NativeMovable*)a, b); }
+        { InitNativeString((NativeMovable*)a, b); }
     internal static unsafe bool ContainsLinkHandle(ClientSink* a, uint b)
         { return MapValue(a, b, false) != null; }
     internal static unsafe bool ContainsTopicHandle(ClientCallback* a, uint b)
@@ -345,7 +345,7 @@ internal partial class Module1
     internal static unsafe void CopyNativeResource(ATL.NativeResource* a, ATL.NativeResource* b)
         { *(int*)a = *(int*)b; }
     internal static unsafe void DestroyMovable(NativeMovable* a)
-        { qju(a); }
+        { FreeNativeString(a); }
     internal static unsafe bool DiffersFromItemMgtPtrBase(ATL.ItemMgtPtrBase* a, IOPCItemMgt* b)
     {
         return *(IOPCItemMgt**)a != b;
@@ -361,14 +361,14 @@ internal partial class Module1
     internal static unsafe uint FindTopicHandle(ClientCallback* a, COCKTopic* b)
         { return MapKeyOf(a, (int)b); }
     internal static unsafe void FreeBlocks(void* a)
-        { qjp(a); }
+        { FreeBlockChain(a); }
     internal static unsafe void FreeBstr(BstrHolder* a)
     {
         SysFreeString(*(char**)a);
         *(char**)a = null;
     }
     internal static unsafe void FreeDataChain(CPlex* a)
-        { qjp(a); }
+        { FreeBlockChain(a); }
     internal static unsafe void FreeHeapBuffer(char* a, char* b, int c)
     {
         if (a != b)
@@ -379,7 +379,7 @@ internal partial class Module1
     internal static unsafe void FreeMemory(int a)
         { free(a); }
     internal static unsafe void FreePlexChain(int a)
-        { qjp((void*)a); }
+        { FreeBlockChain((void*)a); }
     internal static unsafe void* GetArraySlot(ArrayMap* a, uint b)
         { return MapSlot(a, b, false); }
     internal static unsafe uint GetConversionCodePage()
@@ -521,7 +521,7 @@ internal partial class Module1
         *(int*)c = *value;
         return 1;
     }
-    internal static unsafe int owz(ItemResponseTable* a, uint b, ObjectSlot* c)
+    internal static unsafe int LookupItemResponse(ItemResponseTable* a, uint b, ObjectSlot* c)
     {
         int* value = MapValue(a, b, false);
         if (value == null)
@@ -533,7 +533,7 @@ internal partial class Module1
         { return LookupTopic((TopicTable*)*(ClientCallback**)((byte*)a + 228), b, (TopicHolder*)c) != 0; }
     internal static unsafe void ReadBytes(CArchive* a, void* b, uint c)
     {
-        if (qjn(a, b, c) != c)
+        if (ReadFromArchive(a, b, c) != c)
             AfxThrowArchiveException(3, 0);
     }
     internal static unsafe int ReadVariantFromStream(CComVariant* a, IStream* b, ushort c)
@@ -703,11 +703,11 @@ internal partial class Module1
     }
     internal static unsafe bool jpt(BstrHolder* a)
         { return *(char**)a != null; }
-    internal static unsafe void* jqt(uint a)
+    internal static unsafe void* OperatorNew(uint a)
         { return malloc(a); }
-    internal static unsafe void jrx(int a)
+    internal static unsafe void ThrowComError(int a)
         { ThrowHResult(a); }
-    internal static unsafe int jvx(jg* a, uint b, CDAInnerItem** c)
+    internal static unsafe int LookupInnerItem(jg* a, uint b, CDAInnerItem** c)
     {
         int* value = MapValue(a, b, false);
         if (value == null)
@@ -715,34 +715,34 @@ internal partial class Module1
         *(int*)c = *value;
         return 1;
     }
-    internal static unsafe int jvz(jg* a, uint b)
+    internal static unsafe int ContainsInnerItem(jg* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
-    internal static unsafe void jwa(jg* a)
+    internal static unsafe void RemoveAllInnerItems(jg* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void* jwi(jg* a, uint b)
+    internal static unsafe void* GetInnerItemSlot(jg* a, uint b)
         { return MapSlot(a, b, false); }
-    internal static unsafe uint jyv(int* a)
+    internal static unsafe uint InterlockedDecrementUint(int* a)
         { return (uint)Interlocked.Decrement(ref *a); }
     internal static unsafe void koh(ATL.nb* a, int b)
         { *(int*)a = b; }
     internal static unsafe void kol(MachineFieldHolder* a, IUnknown* b)
         { AtlComPtrAssign(&a->m_pT, b); }
-    internal static unsafe int kwi(gh* a, CAbstractClient** b)
+    internal static unsafe int ContainsAbstractClient(gh* a, CAbstractClient** b)
         { return MapValue(a, (uint)*b, false) != null ? 1 : 0; }
-    internal static unsafe void kwl(gh* a)
+    internal static unsafe void RemoveAllAbstractClients(gh* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void* kwx(gh* a, CAbstractClient** b)
+    internal static unsafe void* GetAbstractClientSlot(gh* a, CAbstractClient** b)
         { return MapSlot(a, (uint)*b, false); }
     internal static unsafe CStringList* lac(CStringList* a)
         { return a; }
-    internal static unsafe void lth(ATL.COleDateTime* a, _FILETIME* b)
+    internal static unsafe void SetOleDateFromFileTime(ATL.COleDateTime* a, _FILETIME* b)
     {
         *(double*)a = DateTime.FromFileTime(*(long*)b).ToOADate();
         *(int*)((byte*)a + 8) = 0;
     }
     internal static unsafe CRuntimeClass* luc()
         { return (CRuntimeClass*)LicenseRuntimeClass; }
-    internal static unsafe int lwo(FieldMap* a, char* b, CDataFieldDefinition** c)
+    internal static unsafe int LookupFieldDefinition(FieldMap* a, char* b, CDataFieldDefinition** c)
     {
         int* value = MapValue(a, (uint)b, true);
         if (value == null)
@@ -750,42 +750,42 @@ internal partial class Module1
         *(int*)c = *value;
         return 1;
     }
-    internal static unsafe void* lye(FieldMap* a, char* b)
+    internal static unsafe void* GetFieldDefinitionSlot(FieldMap* a, char* b)
         { return MapSlot(a, (uint)b, true); }
-    internal static unsafe void* lyg(ValueMap* a, char* b)
+    internal static unsafe void* GetNamedValueSlot(ValueMap* a, char* b)
         { return MapSlot(a, (uint)b, true); }
-    internal static unsafe uint lyj(uint a, int b)
+    internal static unsafe uint CheckedMultiply(uint a, int b)
         { return checked(a * (uint)b); }
-    internal static unsafe CArchive* lyx(CArchive* a, int* b)
+    internal static unsafe CArchive* ReadInt32FromArchive(CArchive* a, int* b)
     {
-        if (qjn(a, b, 4) != 4)
+        if (ReadFromArchive(a, b, 4) != 4)
             AfxThrowArchiveException(3, 0);
         return a;
     }
-    internal static unsafe CArchive* lyy(CArchive* a, int b)
+    internal static unsafe CArchive* WriteInt32ToArchive(CArchive* a, int b)
     {
-        qjo(a, &b, 4);
+        WriteToArchive(a, &b, 4);
         return a;
     }
     internal static unsafe CLicense* mbu(CLicenseStore* a)
         { return null; }
-    internal static unsafe void* mde(LicenseMap* a, char* b)
+    internal static unsafe void* GetLicenseSlot(LicenseMap* a, char* b)
         { return MapSlot(a, (uint)b, true); }
-    internal static unsafe void mdf(LicenseMap* a)
+    internal static unsafe void RemoveAllLicenses(LicenseMap* a)
         { MapRemoveAll(a, true); }
-    internal static unsafe void mkn(ClientHashTable* a)
+    internal static unsafe void RemoveAllClientMapEntries(ClientHashTable* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void* mkq(ClientHashTable* a, CMachineClient** b)
+    internal static unsafe void* GetMachineClientSlot(ClientHashTable* a, CMachineClient** b)
         { return MapSlot(a, (uint)*b, false); }
-    internal static unsafe void mkr(ClientHashTable* a)
+    internal static unsafe void RemoveAllMachineClients(ClientHashTable* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void nft(int a)
         { Interlocked.Decrement(ref *(int*)a); }
-    internal static unsafe int niz(LinkTable* a, uint b)
+    internal static unsafe int ContainsLinkTableHandle(LinkTable* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
-    internal static unsafe int njc(TopicTable* a, uint b)
+    internal static unsafe int ContainsTopicTableHandle(TopicTable* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
-    internal static unsafe int njh(KeyedTable* a, COCKTopic* b)
+    internal static unsafe int ContainsTopicKey(KeyedTable* a, COCKTopic* b)
         { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
     internal static unsafe CRegistry* pai(CRegistry* a, CRegistry* b, int c)
         { return a; }
@@ -793,31 +793,31 @@ internal partial class Module1
         { return false; }
     internal static unsafe bool pbe(CRegistry* a, ATL.CRegKey* b, uint c, CStringList* d)
         { return false; }
-    internal static unsafe uint pct(CSafeArray* a)
+    internal static unsafe uint GetSafeArrayElementCount(CSafeArray* a)
         { return *(int*)a == 0 ? 0u : SafeArrayCount((tagSAFEARRAY*)*(int*)a); }
     internal static unsafe float pyt(int a)
         { return *(float*)a; }
-    internal static unsafe uint pzp(int a)
-        { return pzp((CEDAModeSettings*)a); }
-    internal static unsafe uint pzy(int a)
-        { return pzy((CEDAModeSettings*)a); }
-    internal static unsafe uint qfu(CEDATopic* a)
+    internal static unsafe uint CEDAModeSettings_GetAutomaticWriteRate(int a)
+        { return CEDAModeSettings_GetAutomaticWriteRate((CEDAModeSettings*)a); }
+    internal static unsafe uint CEDAModeSettings_GetTopicWriteHold(int a)
+        { return CEDAModeSettings_GetTopicWriteHold((CEDAModeSettings*)a); }
+    internal static unsafe uint GetAutomaticRateField(CEDATopic* a)
         { return *(uint*)((byte*)a + 556); }
-    internal static unsafe uint qfv(CEDATopic* a)
+    internal static unsafe uint GetManualRateField(CEDATopic* a)
         { return *(uint*)((byte*)a + 560); }
-    internal static unsafe int qgu(HashMapBase* a, CEDAAbstractItem* b)
+    internal static unsafe int ContainsAbstractItem(HashMapBase* a, CEDAAbstractItem* b)
         { return MapValue(a, (uint)b, false) != null ? 1 : 0; }
-    internal static unsafe void* qha(HashMapBase* a, CEDAAbstractItem* b)
+    internal static unsafe void* GetAbstractItemSlot(HashMapBase* a, CEDAAbstractItem* b)
         { return MapSlot(a, (uint)b, false); }
-    internal static unsafe void qhb(HashMapBase* a)
+    internal static unsafe void RemoveAllAbstractItems(HashMapBase* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void qje(void* a)
+    internal static unsafe void FreeBlock(void* a)
         { free(a); }
-    internal static unsafe void qje(long a)
+    internal static unsafe void FreeBlock(long a)
         { free((void*)a); }
-    internal static unsafe uint qjn(CArchive* a, void* b, uint c)
+    internal static unsafe uint ReadFromArchive(CArchive* a, void* b, uint c)
         { return 0; }
-    internal static unsafe void qjp(void* a)
+    internal static unsafe void FreeBlockChain(void* a)
     {
         while (a != null)
         {
@@ -826,25 +826,25 @@ internal partial class Module1
             a = next;
         }
     }
-    internal static unsafe void qjp(int a)
-        { qjp((void*)a); }
-    internal static unsafe void* qjs(uint a)
+    internal static unsafe void FreeBlockChain(int a)
+        { FreeBlockChain((void*)a); }
+    internal static unsafe void* AllocateHashBuckets(uint a)
         { return malloc(a); }
-    internal static unsafe void qjt(NativeMovable* a)
+    internal static unsafe void InitNativeString(NativeMovable* a)
         { *(int*)a = 0; }
-    internal static unsafe void qjt(NativeMovable* a, char* b)
+    internal static unsafe void InitNativeString(NativeMovable* a, char* b)
     {
         *(int*)a = 0;
-        qjv(a, b);
+        AssignNativeString(a, b);
     }
-    internal static unsafe void qjt(NativeMovable* a, NativeMovable* b)
-        { qjv(a, *(char**)b); }
-    internal static unsafe void qju(NativeMovable* a)
+    internal static unsafe void InitNativeString(NativeMovable* a, NativeMovable* b)
+        { AssignNativeString(a, *(char**)b); }
+    internal static unsafe void FreeNativeString(NativeMovable* a)
     {
         free(*(int*)a);
         *(int*)a = 0;
     }
-    internal static unsafe void qjv(NativeMovable* a, char* b)
+    internal static unsafe void AssignNativeString(NativeMovable* a, char* b)
     {
         int length = b == null ? 0 : (int)wcslen(b);
         char* copy = (char*)malloc((uint)(length + 1) * 2);
@@ -854,13 +854,13 @@ internal partial class Module1
         free(*(int*)a);
         *(int*)a = (int)copy;
     }
-    internal static unsafe char* qjx(NameBuffer* a)
-        { return *(int*)a != 0 ? (char*)*(int*)a : qkx(a, 0); }
-    internal static unsafe int qkt(NameBuffer* a)
+    internal static unsafe char* GetNameChars(NameBuffer* a)
+        { return *(int*)a != 0 ? (char*)*(int*)a : GetWritableNameBuffer(a, 0); }
+    internal static unsafe int GetNameLength(NameBuffer* a)
         { return *(int*)a == 0 ? 0 : (int)wcslen((char*)*(int*)a); }
-    internal static unsafe char* qkx(NameBuffer* a, int b)
+    internal static unsafe char* GetWritableNameBuffer(NameBuffer* a, int b)
     {
-        int length = qkt(a);
+        int length = GetNameLength(a);
         char* buffer = (char*)malloc((uint)(Math.Max(length, b) + 1) * 2);
         if (length > 0)
             memcpy(buffer, (void*)*(int*)a, (uint)length * 2);
@@ -869,23 +869,23 @@ internal partial class Module1
         *(int*)a = (int)buffer;
         return buffer;
     }
-    internal static unsafe NativeMovable* qlw(CMapStringToString* a, char* b)
+    internal static unsafe NativeMovable* GetMapStringSlot(CMapStringToString* a, char* b)
         { return (NativeMovable*)MapSlot(a, (uint)b, true); }
     internal static unsafe CObject* qlx(CArchive* a, CRuntimeClass* b)
     {
         ushort tag;
-        if (qjn(a, &tag, 2) != 2)
+        if (ReadFromArchive(a, &tag, 2) != 2)
             AfxThrowArchiveException(3, 0);
         return null;
     }
     internal static unsafe CRuntimeClass* qly()
         { return (CRuntimeClass*)LicenseRuntimeClass; }
-    internal static unsafe void qmq(NameBuffer* a, int b)
+    internal static unsafe void ReleaseNameBuffer(NameBuffer* a, int b)
     {
         if (b >= 0)
             ((char*)*(int*)a)[b] = '\0';
     }
-    internal static unsafe void qnc(CStringList* a, char* b)
+    internal static unsafe void AddTailString(CStringList* a, char* b)
     {
         // AddTail. The list keeps MFC's layout: head +4, tail +8, count +12, block chain +20. A node
         // is the next and previous links and the string; each node is a block on the chain.
@@ -896,7 +896,7 @@ internal partial class Module1
         int* node = block + 1;
         node[0] = 0;
         node[1] = list[2];
-        qjt((NativeMovable*)(node + 2), b);
+        InitNativeString((NativeMovable*)(node + 2), b);
         if (list[2] != 0)
             *(int*)list[2] = (int)node;
         else
@@ -965,7 +965,7 @@ internal partial class Module1
     internal static unsafe void ResetTopicRequestBase(COCKTopicRequest* a) { }
     internal static unsafe void ResetTopicResponseBase(COCKTopicResponse* a) { }
     internal static unsafe void ShutdownLink(COCKLink* a) { }
-    internal static unsafe void jpp(CObject* a) { }
+    internal static unsafe void DestructObjectBase(CObject* a) { }
     internal static unsafe void jre(CComError* a) { }
     internal static unsafe void jts(CDAInnerEngine* a) { }
     internal static unsafe void jxk(CDAInnerEvent* a) { }
@@ -982,13 +982,13 @@ internal partial class Module1
     internal static unsafe void kxy(CAbstractSynObject* a) { }
     internal static unsafe void lno(CDirtyFlag* a) { }
     internal static unsafe void lon(CLockable* a) { }
-    internal static unsafe void lor(int a) { }
-    internal static unsafe void lpi(CResetable* a) { }
+    internal static unsafe void UnlockLockable(int a) { }
+    internal static unsafe void DestructResetableBase(CResetable* a) { }
     internal static unsafe void lpn(CCompletable* a) { }
     internal static unsafe void lps(CSuspendable* a) { }
     internal static unsafe void lpx(CResumable* a) { }
     internal static unsafe void lqq(CCounted* a) { }
-    internal static unsafe void lqw(CInitializable* a) { }
+    internal static unsafe void DestructInitializableBase(CInitializable* a) { }
     internal static unsafe void lri(CExecutable* a) { }
     internal static unsafe void lrn(CRunnable* a) { }
     internal static unsafe void lrs(CPerformable* a) { }
@@ -1016,14 +1016,13 @@ internal partial class Module1
     internal static unsafe void ndz(ATL.vu* a) { }
     internal static unsafe void osg(COCKTopic* a) { }
     internal static unsafe void ovt(ItemBinding* a) { }
-    internal static unsafe void oxd(COPCGroupParameters* a) { }
     internal static unsafe void owu(COCKTransaction* a) { }
-    internal static unsafe void oyd(int a) { }
+    internal static unsafe void ReportQueueElementRemoved(int a) { }
     internal static unsafe void oyo(CReducingSynProvider* a) { }
     internal static unsafe void oyy(CReducingSynEvent* a) { }
     internal static unsafe void pbl(CApplicationRegistry* a) { }
     internal static unsafe void pbs(CRegistryLogger* a) { }
-    internal static unsafe void pck(CSafeArray* a) { }
+    internal static unsafe void DestroyOwnedSafeArray(CSafeArray* a) { }
     internal static unsafe void pee(CSynchronizedAlgorithm* a) { }
     internal static unsafe void pgs(CTrackUsage* a) { }
     internal static unsafe void pgy(ItemValue* a) { }
@@ -1084,41 +1083,41 @@ internal partial class Module1
     internal static unsafe void bww(std.NativeBlock* a, std.NativeBlock* b) { }
     internal static unsafe void jol(NativeCopyable* a, NativeCopyable* b) { }
     internal static unsafe void jwz(CComError* a, CComError* b) { }
-    internal static unsafe void kon(CAbstractAsyncActivity* a, bool b) { }
+    internal static unsafe void SetAsyncActive(CAbstractAsyncActivity* a, bool b) { }
     internal static unsafe void kop(CAbstractAsyncActivity* a, bool b) { }
-    internal static unsafe void kqd(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqe(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqf(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqg(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqh(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqi(CAbstractClient* a, bool b) { }
-    internal static unsafe void kqj(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientConnectingFlag(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientActiveFlag(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientSuspendedFlag(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientNegotiatingFlag(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientRetryingFlag(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientIdleFlag(CAbstractClient* a, bool b) { }
+    internal static unsafe void SetClientTransitionalFlag(CAbstractClient* a, bool b) { }
     internal static unsafe int kyb(CAbstractSynEvent* a, byte b) { return default; }
     internal static unsafe void llq(CConsumer* a, tagCONSUMERSTATE b) { }
     internal static unsafe void lnk(CFinishable* a, bool b) { }
     internal static unsafe void lnx(CFlushable* a) { }
     internal static unsafe bool loj(CRequestable* a) { return default; }
-    internal static unsafe void loq(int a) { }
-    internal static unsafe void lpe(CFixable* a) { }
+    internal static unsafe void LockLockable(int a) { }
+    internal static unsafe void UnfixTopic(CFixable* a) { }
     internal static unsafe CCounters* lss(HashMapOfCounters* a, char* b) { return default; }
     internal static unsafe void mas(LicenseList* a, CLicenseStore* b) { }
     internal static unsafe void mex(CLRUManaged* a, bool b) { }
     internal static unsafe void mgt(LruOwner* a, LruCache* b) { }
-    internal static unsafe void mik(CMachine* a, bool b) { }
-    internal static unsafe void mil(CMachine* a, bool b) { }
-    internal static unsafe void mim(CMachine* a, bool b) { }
-    internal static unsafe void min(CMachine* a, bool b) { }
+    internal static unsafe void SetMachineIdleFlag(CMachine* a, bool b) { }
+    internal static unsafe void SetMachineBusyFlag(CMachine* a, bool b) { }
+    internal static unsafe void SetMachinePausedFlag(CMachine* a, bool b) { }
+    internal static unsafe void SetMachineStoppedFlag(CMachine* a, bool b) { }
     internal static unsafe void miz(CMachine* a, tagMACHINESTATE b) { }
-    internal static unsafe void mtc(COCKClient* a, COCKTopic* b) { }
-    internal static unsafe void mtc(int a, COCKTopic* b) { }
-    internal static unsafe void mtd(COCKClient* a, COCKTopic* b) { }
-    internal static unsafe void mtd(int a, COCKTopic* b) { }
-    internal static unsafe void mte(COCKClient* a, COCKTopic* b) { }
-    internal static unsafe void nfr(int a) { }
-    internal static unsafe void nfs(int a) { }
+    internal static unsafe void NotifyTopicReferenced(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void NotifyTopicReferenced(int a, COCKTopic* b) { }
+    internal static unsafe void ReturnTopicToClient(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void ReturnTopicToClient(int a, COCKTopic* b) { }
+    internal static unsafe void RemoveTopicFromClient(COCKClient* a, COCKTopic* b) { }
+    internal static unsafe void AddHeldReference(int a) { }
+    internal static unsafe void ReleaseHeldReference(int a) { }
     internal static unsafe void nhk(ItemQueue* a) { }
     internal static unsafe void nhs(ItemQueueAlt* a) { }
-    internal static unsafe void osl(COCKTopic* a, ItemValue* b, int c, IErrorInfo* d) { }
+    internal static unsafe void ApplyTopicValue(COCKTopic* a, ItemValue* b, int c, IErrorInfo* d) { }
     internal static unsafe void osr(COCKTopic* a) { }
     internal static unsafe void oss(COCKTopic* a) { }
     internal static unsafe void ost(COCKTopic* a) { }
@@ -1127,21 +1126,21 @@ internal partial class Module1
     internal static unsafe uint otb(COCKTopic* a) { return default; }
     internal static unsafe uint otd(COCKTopic* a) { return default; }
     internal static unsafe void owk(COCKTopicParameters* a, uint b) { }
-    internal static unsafe void oye(int a) { }
-    internal static unsafe void oyf(int a, int b) { }
+    internal static unsafe void ReportQueueElementAdded(int a) { }
+    internal static unsafe void ReportQueueLengthChange(int a, int b) { }
     internal static unsafe void pas(CRegistry* a, char* b) { }
     internal static unsafe void pbo(CApplicationRegistry* a) { }
     internal static unsafe void pdv(CSynchronizedAlgorithm* a) { }
     internal static unsafe void pgz(ItemValue* a, ItemValue* b) { }
-    internal static unsafe void pkn(CEDATopic* a, uint b) { }
+    internal static unsafe void SetAutomaticRateField(CEDATopic* a, uint b) { }
     internal static unsafe uint pxq(CEDAItemAlgorithmBase* a) { return default; }
-    internal static unsafe void qen(CEDATopic* a, uint b) { }
-    internal static unsafe void qeo(CEDATopic* a, float b) { }
+    internal static unsafe void SetManualRateField(CEDATopic* a, uint b) { }
+    internal static unsafe void SetManualDeadbandField(CEDATopic* a, float b) { }
     internal static unsafe void qep(CEDATopic* a, uint b) { }
     internal static unsafe void qeq(CEDATopic* a, uint b) { }
     internal static unsafe void qfb(CEDATopic* a, uint b) { }
     internal static unsafe void qft(CEDATopic* a) { }
     internal static unsafe void qjj(NativeRelocatable* a, NativeRelocatable* b) { }
-    internal static unsafe void qjo(CArchive* a, void* b, uint c) { }
+    internal static unsafe void WriteToArchive(CArchive* a, void* b, uint c) { }
     internal static unsafe void qld(std.ios_base* a, int b, int c) { }
 }

@@ -61,11 +61,11 @@ internal partial class Module1
     internal static unsafe void DisposeNamedMembers(CNamed* this0)
     {
         ReleaseNamedReference((CNamed*)((nint)this0 + 12));
-        jpp((CObject*)((nint)this0 + 12));
+        DestructObjectBase((CObject*)((nint)this0 + 12));
     }
 
     internal static unsafe void ReleaseNamedReference(CNamed* this0)
-        { qju((NativeMovable*)((nint)this0 - 12 + 8)); }
+        { FreeNativeString((NativeMovable*)((nint)this0 - 12 + 8)); }
 
     internal static unsafe void ValidateFinishableArgument(CFinishable* this0, [MarshalAs(UnmanagedType.U1)] bool OldValue)
     {
@@ -221,7 +221,7 @@ internal partial class Module1
     {
         jts((CDAInnerEngine*)((nint)this0 + 1424));
         ClearOckTopicParameters((COCKTopicParameters*)((nint)this0 + 1616));
-        oxd((COPCGroupParameters*)((nint)this0 + 1600));
+        DestructGroupParameters((COPCGroupParameters*)((nint)this0 + 1600));
         ClearOckLinkParameters((COCKLinkParameters*)((nint)this0 + 1580));
         ClearOckClientParameters((COCKClientParameters*)((nint)this0 + 1560));
         // DisposeOckMachineParameters applies -20 + 12, so it works on offset 1500 of the engine.
@@ -229,9 +229,9 @@ internal partial class Module1
         DisposeClientParameters((CClientParameters*)((nint)this0 + 1488));
         ClearMachineParameters((CMachineParameters*)((nint)this0 + 1476));
         ClearAbstractClientParameters((CAbstractClientParameters*)((nint)this0 + 1468));
-        lqw((CInitializable*)((nint)this0 + 1456));
-        lpi((CResetable*)((nint)this0 + 1440));
-        jpp((CObject*)((nint)this0 + 1424));
+        DestructInitializableBase((CInitializable*)((nint)this0 + 1456));
+        DestructResetableBase((CResetable*)((nint)this0 + 1440));
+        DestructObjectBase((CObject*)((nint)this0 + 1424));
     }
 
     internal static unsafe void ClearComInstantiationParameters(CComInstantiationParameters* this0)
@@ -247,7 +247,7 @@ internal partial class Module1
         if (this0 == null)
             AfxThrowInvalidArgException();
         pmv((CEDAAbstractEngine*)this0);
-        SetEventHandleTarget((iq*)((nint)this0 + 1420), new EventHandler(jtv));
+        SetEventHandleTarget((iq*)((nint)this0 + 1420), new EventHandler(OnDomainUnload));
         AppDomain.CurrentDomain.DomainUnload += GetEventHandleTarget((iq*)((nint)this0 + 1420));
     }
 
@@ -408,7 +408,7 @@ internal partial class Module1
         {
             LockItemPool(this0);
 
-            ret = jvx((jg*)this0, Handle, Object) != 0;
+            ret = LookupInnerItem((jg*)this0, Handle, Object) != 0;
             if (!ret)
                 UnlockItemPool(this0);
         }
@@ -472,7 +472,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
 
         LockItemPool(this0);
-        bool ret = (jvz((jg*)this0, Handle) != 0);
+        bool ret = (ContainsInnerItem((jg*)this0, Handle) != 0);
         UnlockItemPool(this0);
 
         return ret;
@@ -504,9 +504,9 @@ internal partial class Module1
         DisposeOckMachineParameters((COCKMachineParameters*)((nint)this0 + 332));
         ClearConsumer((ClientTopicSet*)((nint)this0 + 312));
         ClearMachineParameters((CMachineParameters*)((nint)this0 + 300));
-        lpi((CResetable*)((nint)this0 + 292));
+        DestructResetableBase((CResetable*)((nint)this0 + 292));
         ReleaseNamedReference((CNamed*)((nint)this0 + 280));
-        jpp((CObject*)((nint)this0 + 264));
+        DestructObjectBase((CObject*)((nint)this0 + 264));
     }
 
     internal static unsafe void ShutdownMachine(it* this0)
@@ -515,12 +515,12 @@ internal partial class Module1
     internal static unsafe void DisposeConsumerBase(ClientTopicSet* this0)
     {
         ClearConsumer((ClientTopicSet*)((nint)this0 + 12));
-        jpp((CObject*)((nint)this0 + 12));
+        DestructObjectBase((CObject*)((nint)this0 + 12));
     }
 
     internal static unsafe void SetAssocValue(jg* this0, uint key, CDAInnerItem** newValue)
     {
-        *(CDAInnerItem**)jwi(this0, key) = *(CDAInnerItem**)newValue;
+        *(CDAInnerItem**)GetInnerItemSlot(this0, key) = *(CDAInnerItem**)newValue;
     }
 
     /// <summary>
@@ -538,7 +538,7 @@ internal partial class Module1
     {
         if (*(int*)((nint)this0 + 4) != 0)
         {
-            qje((uint)(*(int*)((nint)this0 + 4)));
+            FreeBlock((uint)(*(int*)((nint)this0 + 4)));
             *(int*)((nint)this0 + 4) = 0/* null */;
         }
 
@@ -549,7 +549,7 @@ internal partial class Module1
             // saturates to uint.MaxValue and the allocation fails instead of coming back too
             // small. For example, 17 buckets take 68 bytes.
             uint size = (hashSize <= 0x3FFFFFFFU) ? hashSize * 4 : uint.MaxValue;
-            jg.CAssoc** re = (jg.CAssoc**)qjs(size);
+            jg.CAssoc** re = (jg.CAssoc**)AllocateHashBuckets(size);
             *(int*)((nint)this0 + 4) = (int)re;
             result = (*(int*)((nint)this0 + 4) != 0 /* null */) ? 1 : 0;
             // A failed allocation throws before memset could touch a null table.
@@ -583,7 +583,7 @@ internal partial class Module1
                     // 2147483644 bytes still fits in a signed int for the pointer advance. For
                     // example, 600000000 elements go as 536870911 and then 63129089.
                     uint chunk = (remaining < 536870911U) ? remaining : 536870911U;
-                    qjo(ar, position, chunk * 4);
+                    WriteToArchive(ar, position, chunk * 4);
                     remaining -= chunk;
                     position = (uint*)((nint)position + (int)(chunk * 4));
                 }
@@ -599,7 +599,7 @@ internal partial class Module1
                 {
                     uint chunk = (remaining < 536870911U) ? remaining : 536870911U;
                     // In the loading branch, WriteBytes throws an end-of-file archive exception
-                    // whenever qjn returns fewer bytes than requested. A short archive therefore
+                    // whenever ReadFromArchive returns fewer bytes than requested. A short archive therefore
                     // never leaves the buffer half-filled without notice.
                     WriteBytes(ar, position, chunk * 4);
                     remaining -= chunk;
@@ -611,7 +611,7 @@ internal partial class Module1
 
     /// <summary>
     /// The freed association is pushed onto the free list headed at offset 16, and the count at
-    /// offset 12 drops by one. When the count reaches zero, jwa runs.
+    /// offset 12 drops by one. When the count reaches zero, RemoveAllInnerItems runs.
     /// </summary>
     internal static unsafe void RemoveAssoc(jg* this0, jg.CAssoc* b)
     {
@@ -619,7 +619,7 @@ internal partial class Module1
         *(int*)((nint)this0 + 16) = (int)b;
         *(int*)((nint)this0 + 12) = unchecked((int)(*(int*)((nint)this0 + 12) - 1));
         if (*(int*)((nint)this0 + 12) == 0)
-            jwa(this0);
+            RemoveAllInnerItems(this0);
     }
 
     /// <summary>
@@ -664,7 +664,7 @@ internal partial class Module1
                 unchecked
                 {
                     uint chunk = (remaining < 536870911U) ? remaining : 536870911U;
-                    qjo(ar, position, chunk * 4);
+                    WriteToArchive(ar, position, chunk * 4);
                     remaining -= chunk;
                     position = (CDAInnerItem**)((nint)position + (int)(chunk * 4));
                 }
@@ -723,7 +723,7 @@ internal partial class Module1
         uint nRead;
 
 
-        nRead = qjn(ar, lpBuf, nCount);
+        nRead = ReadFromArchive(ar, lpBuf, nCount);
         if (nRead != nCount)
             AfxThrowArchiveException(3 /* CArchiveException::endOfFile */, 0/* null */);
         return;
@@ -804,13 +804,13 @@ internal partial class Module1
     internal static unsafe void DisposeVtqField(ItemValue* this0)
     {
         pgy((ItemValue*)((nint)this0 + 48));
-        jpp((CObject*)((nint)this0 + 48));
+        DestructObjectBase((CObject*)((nint)this0 + 48));
     }
 
     internal static unsafe void DisposeEventTail(CDAInnerEvent* this0)
     {
         jxk((CDAInnerEvent*)((nint)this0 + 120));
-        jpp((CObject*)((nint)this0 + 120));
+        DestructObjectBase((CObject*)((nint)this0 + 120));
     }
 
     /// <summary>
@@ -873,7 +873,7 @@ internal partial class Module1
     internal static unsafe void DisposeComErrorEntry(lm* this0)
     {
         ClearComErrorField((lm*)((nint)this0 + 56));
-        jpp((CObject*)((nint)this0 + 56));
+        DestructObjectBase((CObject*)((nint)this0 + 56));
     }
 
     /// <summary>
@@ -964,8 +964,8 @@ internal partial class Module1
     internal static unsafe void DisposeInnerItem(CDAInnerItem* this0)
     {
         jyh((CDAInnerItem*)((nint)this0 + 140));
-        lpi((CResetable*)((nint)this0 + 156));
-        jpp((CObject*)((nint)this0 + 140));
+        DestructResetableBase((CResetable*)((nint)this0 + 156));
+        DestructObjectBase((CObject*)((nint)this0 + 140));
     }
 
     [System.Diagnostics.DebuggerStepThrough]

@@ -4,13 +4,13 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
 	/// <summary>
-	/// Tears down the part at +8, then passes the same address to jpp; the Release methods below
+	/// Tears down the part at +8, then passes the same address to DestructObjectBase; the Release methods below
 	/// follow this order with their own offsets.
 	/// </summary>
 	internal static unsafe void ReleaseCompletable(CCompletable* self)
 	{
 		lpn((CCompletable*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ValidateCompletable(CCompletable* self)
@@ -34,7 +34,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseSuspendable(CSuspendable* self)
 	{
 		lps((CSuspendable*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ValidateSuspendable(CSuspendable* self)
@@ -58,7 +58,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseResumable(CResumable* self)
 	{
 		lpx((CResumable*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ValidateResumable(CResumable* self)
@@ -82,7 +82,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseIndexed(CIndexed* self)
 	{
 		InitializeIndexed((CIndexed*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void InitializeIndexed(CIndexed* self)
@@ -130,7 +130,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// The pointer is stored before the null check, so a null lockable is already recorded when the
-	/// exception is thrown. loq is called only for a non-null lockable.
+	/// exception is thrown. LockLockable is called only for a non-null lockable.
 	/// </summary>
 	internal static unsafe CGenericLock* AttachLock(CGenericLock* self, CLockable* pLockable)
 	{
@@ -151,14 +151,14 @@ internal partial class Module1
 		}
 		if (pLockable != null)
 		{
-			loq(*(int*)((nint)self + 0));
+			LockLockable(*(int*)((nint)self + 0));
 		}
 		CGenericLock* result = self;
 		return result;
 	}
 
 	/// <summary>
-	/// Throws if no lockable was attached; otherwise lor is called on the stored one.
+	/// Throws if no lockable was attached; otherwise UnlockLockable is called on the stored one.
 	/// </summary>
 	internal static unsafe void ReleaseLock(CGenericLock* self)
 	{
@@ -178,13 +178,13 @@ internal partial class Module1
 		}
 		if (*(int*)((nint)self + 0) != 0)
 		{
-			lor(*(int*)((nint)self + 0));
+			UnlockLockable(*(int*)((nint)self + 0));
 		}
 	}
 
 	internal static unsafe void ReleaseCounters(CCounters* self)
 	{
-		jpp((CObject*)self);
+		DestructObjectBase((CObject*)self);
 	}
 
 	/// <summary>
@@ -217,13 +217,13 @@ internal partial class Module1
 	internal static unsafe void ReleaseCounted(CCounted* self)
 	{
 		lqq((CCounted*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ReleaseInitializable(CInitializable* self)
 	{
-		lqw((CInitializable*)((nint)self + 12));
-		jpp((CObject*)((nint)self + 12));
+		DestructInitializableBase((CInitializable*)((nint)self + 12));
+		DestructObjectBase((CObject*)((nint)self + 12));
 	}
 
 	/// <summary>
@@ -322,7 +322,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseFinishable(CFinishable* self)
 	{
 		ResetFinishable((CFinishable*)((nint)self + 12));
-		jpp((CObject*)((nint)self + 12));
+		DestructObjectBase((CObject*)((nint)self + 12));
 	}
 
 	internal static unsafe void ResetFinishable(CFinishable* self)
@@ -351,7 +351,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseExecutable(CExecutable* self)
 	{
 		lri((CExecutable*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ValidateExecutable(CExecutable* self)
@@ -375,7 +375,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseRunnable(CRunnable* self)
 	{
 		lrn((CRunnable*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ValidateRunnable(CRunnable* self)
@@ -399,7 +399,7 @@ internal partial class Module1
 	internal static unsafe void ReleasePerformable(CPerformable* self)
 	{
 		lrs((CPerformable*)((nint)self + 8));
-		jpp((CObject*)((nint)self + 8));
+		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
 	internal static unsafe void ValidatePerformable(CPerformable* self)
@@ -423,7 +423,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseInhibitCountable(CInhibitCountable* self)
 	{
 		lrx((CInhibitCountable*)((nint)self + 44));
-		jpp((CObject*)((nint)self + 44));
+		DestructObjectBase((CObject*)((nint)self + 44));
 	}
 
 	/// <summary>
@@ -498,7 +498,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseReadyCountable(CReadyCountable* self)
 	{
 		lsg((CReadyCountable*)((nint)self + 44));
-		jpp((CObject*)((nint)self + 44));
+		DestructObjectBase((CObject*)((nint)self + 44));
 	}
 
 	/// <summary>
@@ -623,7 +623,7 @@ internal partial class Module1
 					storeLimit = 134217727U;
 				}
 				storeChunk = storeLimit;
-				qjo(ar, (void*)storeCursor, storeChunk * 16);
+				WriteToArchive(ar, (void*)storeCursor, storeChunk * 16);
 				storeRemaining -= storeChunk;
 				storeCursor = (CCounters*)((nint)storeCursor + (int)(storeChunk * 16));
 			}
@@ -664,7 +664,7 @@ internal partial class Module1
 	{
 		if (*(int*)((nint)self + 4) != 0)
 		{
-			qje(*(int*)((nint)self + 4));
+			FreeBlock(*(int*)((nint)self + 4));
 			*(int*)((nint)self + 4) = 0;
 		}
 		if (bAllocNow != 0)
@@ -682,7 +682,7 @@ internal partial class Module1
 				byteCount = 4294967295U;
 			}
 			int tableCheck;
-			HashMapOfCounters.CAssoc** table = (HashMapOfCounters.CAssoc**)qjs(byteCount);
+			HashMapOfCounters.CAssoc** table = (HashMapOfCounters.CAssoc**)AllocateHashBuckets(byteCount);
 			*(int*)((nint)self + 4) = (int)table;
 			int allocated;
 			if (*(int*)((nint)self + 4) != 0)
@@ -792,7 +792,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The value and status word are zeroed before lth runs, so the object never holds leftover
+	/// The value and status word are zeroed before SetOleDateFromFileTime runs, so the object never holds leftover
 	/// memory.
 	/// </summary>
 	internal static unsafe ATL.COleDateTime* InitDateTimeFromFileTime(
@@ -801,7 +801,7 @@ internal partial class Module1
 	{
 		*(double*)((nint)self + 0) = 0;
 		*(int*)((nint)self + 8) = 0;
-		lth(self, filetimeSrc);
+		SetOleDateFromFileTime(self, filetimeSrc);
 		return self;
 	}
 
@@ -912,14 +912,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The name buffer and the named reference are released before jpp runs on the same +24
+	/// The name buffer and the named reference are released before DestructObjectBase runs on the same +24
 	/// address.
 	/// </summary>
 	internal static unsafe void ReleaseDataField(CDataFieldDefinition* self)
 	{
 		ReleaseFieldNameBuffer((CDataFieldDefinition*)((nint)self + 24));
 		ReleaseNamedReference((CNamed*)((nint)self + 40));
-		jpp((CObject*)((nint)self + 24));
+		DestructObjectBase((CObject*)((nint)self + 24));
 	}
 
 	/// <summary>
@@ -928,7 +928,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ReleaseFieldNameBuffer(CDataFieldDefinition* self)
 	{
-		qju((NativeMovable*)((nint)self - 24 + 16));
+		FreeNativeString((NativeMovable*)((nint)self - 24 + 16));
 	}
 
 	/// <summary>
@@ -1509,7 +1509,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Returns true only when lwo reports a nonzero result; pDefinition is filled by lwo.
+	/// Returns true only when LookupFieldDefinition reports a nonzero result; pDefinition is filled by LookupFieldDefinition.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool TryGetLicenseField(
@@ -1532,7 +1532,7 @@ internal partial class Module1
 			AfxThrowInvalidArgException();
 		}
 		int found;
-		if (lwo((FieldMap*)((nint)self + 4), Name, pDefinition) != 0)
+		if (LookupFieldDefinition((FieldMap*)((nint)self + 4), Name, pDefinition) != 0)
 		{
 			found = 1;
 		}
@@ -1605,7 +1605,7 @@ internal partial class Module1
 		char* key,
 		CDataFieldDefinition* newValue)
 	{
-		*(int*)lye(self, key) = (int)newValue;
+		*(int*)GetFieldDefinitionSlot(self, key) = (int)newValue;
 	}
 
 	/// <summary>
@@ -1632,7 +1632,7 @@ internal partial class Module1
 		char* key,
 		void* newValue)
 	{
-		*(int*)lyg(self, key) = (int)newValue;
+		*(int*)GetNamedValueSlot(self, key) = (int)newValue;
 	}
 
 	/// <summary>
@@ -1670,12 +1670,12 @@ internal partial class Module1
 	{
 		AfxWriteStringLength(
 			ar,
-			(uint)(qkt((NameBuffer*)str)),
+			(uint)(GetNameLength((NameBuffer*)str)),
 			1);
-		qjo(
+		WriteToArchive(
 			ar,
-			(void*)qjx((NameBuffer*)str),
-			(uint)(qkt((NameBuffer*)str) * 2));
+			(void*)GetNameChars((NameBuffer*)str),
+			(uint)(GetNameLength((NameBuffer*)str) * 2));
 		CArchive* result = (CArchive*)ar;
 		return result;
 	}
@@ -1692,12 +1692,12 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseFieldPair(FieldMap.CPair* self)
 	{
-		qju((NativeMovable*)((nint)self + 0));
+		FreeNativeString((NativeMovable*)((nint)self + 0));
 	}
 
 	internal static unsafe void ReleaseValuePair(ValueMap.CPair* self)
 	{
-		qju((NativeMovable*)((nint)self + 0));
+		FreeNativeString((NativeMovable*)((nint)self + 0));
 	}
 
 	internal static unsafe CharValue* SetChar(CharValue* self, sbyte _Ch)
@@ -1757,7 +1757,7 @@ internal partial class Module1
 
 	internal static unsafe sbyte* AllocNarrowStringBuffer(NarrowStringBuffer* self, uint nElements)
 	{
-		sbyte* buffer = (sbyte*)(checked(AllocNarrowStringBytes(self, checked(lyj(nElements, 1)))));
+		sbyte* buffer = (sbyte*)(checked(AllocNarrowStringBytes(self, checked(CheckedMultiply(nElements, 1)))));
 		return buffer;
 	}
 
@@ -1768,7 +1768,7 @@ internal partial class Module1
 
 	internal static unsafe char* AllocWideStringBuffer(WideStringBuffer* self, uint nElements)
 	{
-		char* buffer = (char*)(checked(AllocWideStringBytes(self, checked(lyj(nElements, 2)))));
+		char* buffer = (char*)(checked(AllocWideStringBytes(self, checked(CheckedMultiply(nElements, 2)))));
 		return buffer;
 	}
 
@@ -1817,7 +1817,7 @@ internal partial class Module1
 		if (buffer == null)
 		{
 			// -2147024882 is E_OUTOFMEMORY.
-			jrx(-2147024882);
+			ThrowComError(-2147024882);
 		}
 		*(int*)self = (int)buffer;
 	}
@@ -1827,7 +1827,7 @@ internal partial class Module1
 		char* buffer = (char*)((char*)(AllocateMemory(nBytes)));
 		if (buffer == null)
 		{
-			jrx(-2147024882);
+			ThrowComError(-2147024882);
 		}
 		*(int*)self = (int)buffer;
 	}
@@ -1876,7 +1876,7 @@ internal partial class Module1
 					storeLimit = 536870911U;
 				}
 				storeChunk = storeLimit;
-				qjo(ar, (void*)storeCursor, storeChunk * 4);
+				WriteToArchive(ar, (void*)storeCursor, storeChunk * 4);
 				storeRemaining -= storeChunk;
 				storeCursor = (void**)((nint)storeCursor + (int)(storeChunk * 4));
 			}
@@ -1911,7 +1911,7 @@ internal partial class Module1
 	{
 		if (*(int*)((nint)self + 4) != 0)
 		{
-			qje(*(int*)((nint)self + 4));
+			FreeBlock(*(int*)((nint)self + 4));
 			*(int*)((nint)self + 4) = 0;
 		}
 		if (bAllocNow != 0)
@@ -1927,7 +1927,7 @@ internal partial class Module1
 				byteCount = 4294967295U;
 			}
 			int tableCheck;
-			FieldMap.CAssoc** table = (FieldMap.CAssoc**)(qjs(byteCount));
+			FieldMap.CAssoc** table = (FieldMap.CAssoc**)(AllocateHashBuckets(byteCount));
 			*(int*)((nint)self + 4) = (int)table;
 			int allocated;
 			if (*(int*)((nint)self + 4) != 0)
@@ -1958,7 +1958,7 @@ internal partial class Module1
 	{
 		if (*(int*)((nint)self + 4) != 0)
 		{
-			qje(*(int*)((nint)self + 4));
+			FreeBlock(*(int*)((nint)self + 4));
 			*(int*)((nint)self + 4) = 0;
 		}
 		if (bAllocNow != 0)
@@ -1974,7 +1974,7 @@ internal partial class Module1
 				byteCount = 4294967295U;
 			}
 			int tableCheck;
-			ValueMap.CAssoc** table = (ValueMap.CAssoc**)(qjs(byteCount));
+			ValueMap.CAssoc** table = (ValueMap.CAssoc**)(AllocateHashBuckets(byteCount));
 			*(int*)((nint)self + 4) = (int)table;
 			int allocated;
 			if (*(int*)((nint)self + 4) != 0)
@@ -2012,13 +2012,13 @@ internal partial class Module1
 
 	internal static unsafe FieldMap.CPair* SetFieldPairKey(FieldMap.CPair* self, char* keyval)
 	{
-		qjt((NativeMovable*)((nint)self + 0), keyval);
+		InitNativeString((NativeMovable*)((nint)self + 0), keyval);
 		return self;
 	}
 
 	internal static unsafe ValueMap.CPair* SetValuePairKey(ValueMap.CPair* self, char* keyval)
 	{
-		qjt((NativeMovable*)((nint)self + 0), keyval);
+		InitNativeString((NativeMovable*)((nint)self + 0), keyval);
 		return self;
 	}
 
@@ -2057,18 +2057,18 @@ internal partial class Module1
 		char* key,
 		char* newValue)
 	{
-		qjv(qlw(self, key), newValue);
+		AssignNativeString(GetMapStringSlot(self, key), newValue);
 	}
 
 	internal static unsafe CArchive* ReadInt(CArchive* self, int* i)
 	{
-		CArchive* result = lyx(self, i);
+		CArchive* result = ReadInt32FromArchive(self, i);
 		return result;
 	}
 
 	internal static unsafe CArchive* WriteInt(CArchive* self, int i)
 	{
-		CArchive* result = lyy(self, i);
+		CArchive* result = WriteInt32ToArchive(self, i);
 		return result;
 	}
 
@@ -2152,7 +2152,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseLicenseHandler(CLicenseHandler* self)
 	{
 		lzi((CLicenseHandler*)((nint)self + 84));
-		jpp((CObject*)((nint)self + 84));
+		DestructObjectBase((CObject*)((nint)self + 84));
 	}
 
 	/// <summary>

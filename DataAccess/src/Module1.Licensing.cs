@@ -154,7 +154,7 @@ internal partial class Module1
         *((int*)list + 1) = 0;
         // The node blocks are released as one chain only after all head, tail, count and free-list
         // fields are zeroed, so the list is then empty and can be reused.
-        Module1.qjp(*((int*)list + 5));
+        Module1.FreeBlockChain(*((int*)list + 5));
         *((int*)list + 5) = 0;
     }
     internal static unsafe __POSITION* GetHeadPosition(LicenseList* list)
@@ -254,7 +254,7 @@ internal partial class Module1
                 {
                     chunk = 536870911u;
                 }
-                qjo(ar, (void*)storeCurrent, chunk * 4u);
+                WriteToArchive(ar, (void*)storeCurrent, chunk * 4u);
                 storeRemaining = storeRemaining - chunk;
                 storeCurrent = (CLicenseStore**)((byte*)storeCurrent + (int)(chunk * 4u));
             }
@@ -306,7 +306,7 @@ internal partial class Module1
                 {
                     chunk = 536870911u;
                 }
-                qjo(ar, (void*)storeCurrent, chunk * 4u);
+                WriteToArchive(ar, (void*)storeCurrent, chunk * 4u);
                 storeRemaining = storeRemaining - chunk;
                 storeCurrent = (CLicense**)((byte*)storeCurrent + (int)(chunk * 4u));
             }
@@ -342,7 +342,7 @@ internal partial class Module1
         *((int*)list + 4) = 0;
         *((int*)list + 2) = 0;
         *((int*)list + 1) = 0;
-        Module1.qjp(*((int*)list + 5));
+        Module1.FreeBlockChain(*((int*)list + 5));
         *((int*)list + 5) = 0;
     }
     /// <summary>
@@ -377,7 +377,7 @@ internal partial class Module1
     internal static unsafe void ClearLicenseStore(CLicenseStore* store)
     {
         Module1.mbt((CLicenseStore*)((byte*)store + 8));
-        jpp((CObject*)((byte*)store + 8));
+        DestructObjectBase((CObject*)((byte*)store + 8));
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool IsStoreDirty(CLicenseStore* store)
@@ -399,7 +399,7 @@ internal partial class Module1
     internal static unsafe void ClearRegistryStore(CRegistryStore* store)
     {
         Module1.mcc((CRegistryStore*)((byte*)store + 48));
-        jpp((CObject*)((byte*)store + 48));
+        DestructObjectBase((CObject*)((byte*)store + 48));
     }
     internal static unsafe CRegistry* FindOrCreateRegistryLicense(CRegistryStore* store, char* LicenseID)
     {
@@ -410,7 +410,7 @@ internal partial class Module1
         CRegistry* registry;
         // 44 bytes are allocated for the registry entry. If the constructor throws, the finally
         // block frees that memory through the unwind helper, because constructed is still false.
-        CRegistry* allocated = (CRegistry*)jqt(44);
+        CRegistry* allocated = (CRegistry*)OperatorNew(44);
         bool constructed = false;
         CRegistry* created;
         CRegistryStore* parent;
@@ -444,7 +444,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jqv), (void*)allocated);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)allocated);
             }
         }
         registry = newRegistry;
@@ -471,7 +471,7 @@ internal partial class Module1
     internal static unsafe void ClearBuiltInStore(CBuiltInStore* store)
     {
         Module1.mcn((CBuiltInStore*)((byte*)store + 36));
-        jpp((CObject*)((byte*)store + 36));
+        DestructObjectBase((CObject*)((byte*)store + 36));
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool HasBuiltInLicense(CBuiltInStore* store, char* LicenseID)
@@ -567,11 +567,11 @@ internal partial class Module1
     }
     internal static unsafe void FreePairNode(LicenseMap.CPair* pair)
     {
-        qju((NativeMovable*)pair);
+        FreeNativeString((NativeMovable*)pair);
     }
     internal static unsafe void SetMapEntry(LicenseMap* map, char* key, CLicense* newValue)
     {
-        *((int*)Module1.mde(map, key)) = (int)newValue;
+        *((int*)Module1.GetLicenseSlot(map, key)) = (int)newValue;
     }
     internal static unsafe void InitHashTable(LicenseMap* map, uint hashSize, int bAllocNow)
     {
@@ -579,7 +579,7 @@ internal partial class Module1
         // bAllocNow zero, the map is left with no table and only the new size recorded.
         if (*((int*)map + 1) != 0)
         {
-            qje((LicenseMap.CAssoc**)*((int*)map + 1));
+            FreeBlock((LicenseMap.CAssoc**)*((int*)map + 1));
             *((int*)map + 1) = 0;
         }
         if (bAllocNow != 0)
@@ -598,7 +598,7 @@ internal partial class Module1
                 byteCount = uint.MaxValue;
             }
             int valid;
-            LicenseMap.CAssoc** table = (LicenseMap.CAssoc**)qjs(byteCount);
+            LicenseMap.CAssoc** table = (LicenseMap.CAssoc**)AllocateHashBuckets(byteCount);
             *((int*)map + 1) = (int)table;
             int allocated;
             if (*((int*)map + 1) != 0)
@@ -626,7 +626,7 @@ internal partial class Module1
     }
     internal static unsafe LicenseMap.CPair* SetPairKey(LicenseMap.CPair* pair, char* keyval)
     {
-        qjt((NativeMovable*)pair, keyval);
+        InitNativeString((NativeMovable*)pair, keyval);
         return pair;
     }
     internal static unsafe uint GetPathLeafStart(char* lpszPathName)
@@ -656,7 +656,7 @@ internal partial class Module1
     internal static unsafe void ClearLicensingRoot(CLicensingRoot* root)
     {
         Module1.mdx((CLicensingRoot*)((byte*)root + 44));
-        jpp((CObject*)((byte*)root + 44));
+        DestructObjectBase((CObject*)((byte*)root + 44));
     }
     /// <summary>
     /// This may run only once, while the flag at offset 12 is clear and the license map at offset
@@ -753,14 +753,14 @@ internal partial class Module1
     {
         // The key of the association is destroyed before the node goes onto the free list at map
         // offset 16, where offset 8 of the node holds the link. When the count reaches zero, the
-        // map's storage is reset by mdf.
+        // map's storage is reset by RemoveAllLicenses.
         Module1.FreeAssocNode(assoc);
         *((int*)assoc + 2) = *((int*)map + 4);
         *((int*)map + 4) = (int)assoc;
         *((int*)map + 3) = *((int*)map + 3) - 1;
         if (*((int*)map + 3) == 0)
         {
-            Module1.mdf(map);
+            Module1.RemoveAllLicenses(map);
         }
     }
     internal static unsafe uint GetBaseNameStart(char* lpszPathName)
@@ -797,7 +797,7 @@ internal partial class Module1
     internal static unsafe void DestroyLicensorState(CLicensor* licensor)
     {
         Module1.mem((CLicensor*)((byte*)licensor + 64));
-        jpp((CObject*)((byte*)licensor + 64));
+        DestructObjectBase((CObject*)((byte*)licensor + 64));
     }
     internal static unsafe void SetLicensorParamSize(CLicensor* licensor, int ParamSize)
     {
@@ -938,7 +938,7 @@ internal partial class Module1
         Module1.mfh((CLRUManaged*)((byte*)managed + 28));
         pgs((CTrackUsage*)((byte*)managed + 56));
         lon((CLockable*)((byte*)managed + 48));
-        jpp((CObject*)((byte*)managed + 28));
+        DestructObjectBase((CObject*)((byte*)managed + 28));
     }
     /// <summary>
     /// The position at offset 24 is only meaningful while the entry has an owning cache at offset
@@ -1058,7 +1058,7 @@ internal partial class Module1
     internal static unsafe void DestroyLruCache(LruCache* cache)
     {
         Module1.mft((LruCache*)((byte*)cache + 76));
-        jpp((CObject*)((byte*)cache + 76));
+        DestructObjectBase((CObject*)((byte*)cache + 76));
     }
     /// <summary>
     /// Negative sizes throw. A size equal to the current one leaves the field untouched.
@@ -1297,7 +1297,7 @@ internal partial class Module1
     internal static unsafe void DestroyLinkState(LruOwner* owner)
     {
         Module1.ResetLinkState((LruOwner*)((byte*)owner + 12));
-        jpp((CObject*)((byte*)owner + 12));
+        DestructObjectBase((CObject*)((byte*)owner + 12));
     }
     internal static unsafe int GetListCount(ManagedList* list)
     {
@@ -1380,7 +1380,7 @@ internal partial class Module1
         *((int*)list + 4) = 0;
         *((int*)list + 2) = 0;
         *((int*)list + 1) = 0;
-        Module1.qjp(*((int*)list + 5));
+        Module1.FreeBlockChain(*((int*)list + 5));
         *((int*)list + 5) = 0;
     }
     internal static unsafe void AddFreeManagedNode(ManagedList* list, ManagedList.CNode* node)
@@ -1447,7 +1447,7 @@ internal partial class Module1
                 {
                     chunk = 536870911u;
                 }
-                qjo(ar, (void*)storeCurrent, chunk * 4u);
+                WriteToArchive(ar, (void*)storeCurrent, chunk * 4u);
                 storeRemaining = storeRemaining - chunk;
                 storeCurrent = (CLRUManaged**)((byte*)storeCurrent + (int)(chunk * 4u));
             }
@@ -1498,7 +1498,7 @@ internal partial class Module1
     }
     internal static unsafe void ReleaseTuHandle(ClientMap* map)
     {
-        Module1.mkn((ClientHashTable*)map);
+        Module1.RemoveAllClientMapEntries((ClientHashTable*)map);
     }
     /// <summary>
     /// Members are torn down in a fixed order (120, 168, 156, 148, 136) before the base object at
@@ -1509,8 +1509,8 @@ internal partial class Module1
         Module1.mib((CMachine*)((byte*)machine + 120));
         ClearConsumer((ClientTopicSet*)((byte*)machine + 168));
         ClearMachineParameters((CMachineParameters*)((byte*)machine + 156));
-        lpi((CResetable*)((byte*)machine + 148));
+        DestructResetableBase((CResetable*)((byte*)machine + 148));
         ReleaseNamedReference((CNamed*)((byte*)machine + 136));
-        jpp((CObject*)((byte*)machine + 120));
+        DestructObjectBase((CObject*)((byte*)machine + 120));
     }
 }

@@ -70,7 +70,7 @@ internal unsafe partial class Module1
         {
             flag = 0;
         }
-        mik(machine, flag != 0);
+        SetMachineIdleFlag(machine, flag != 0);
     }
 
     /// <summary>
@@ -92,7 +92,7 @@ internal unsafe partial class Module1
         {
             flag = 1;
         }
-        mil(machine, flag != 0);
+        SetMachineBusyFlag(machine, flag != 0);
     }
 
     internal static void UpdateStoppedFlag(CMachine* machine)
@@ -110,7 +110,7 @@ internal unsafe partial class Module1
         {
             flag = 0;
         }
-        min(machine, flag != 0);
+        SetMachineStoppedFlag(machine, flag != 0);
     }
 
     internal static void UpdatePausedFlag(CMachine* machine)
@@ -128,7 +128,7 @@ internal unsafe partial class Module1
         {
             flag = 0;
         }
-        mim(machine, flag != 0);
+        SetMachinePausedFlag(machine, flag != 0);
     }
 
     internal static void NotifyDirtyFlag(CMachine* machine, bool OldValue)
@@ -285,14 +285,14 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Calls the helpers in a fixed order: mjp and ClearConsumer run before the named reference is
-    /// released, and jpp on the base part at offset 24 runs last.
+    /// released, and DestructObjectBase on the base part at offset 24 runs last.
     /// </summary>
     internal static void DisposeClient(CMachineClient* client)
     {
         mjp((CMachineClient*)((byte*)client + 24));
         ClearConsumer((ClientTopicSet*)((byte*)client + 52));
         ReleaseNamedReference((CNamed*)((byte*)client + 40));
-        jpp((CObject*)((byte*)client + 24));
+        DestructObjectBase((CObject*)((byte*)client + 24));
     }
 
     internal static void NotifyClientStateChanged(CMachineClient* client, tagMACHINESTATE OldValue)
@@ -338,7 +338,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qjv((NativeMovable*)((byte*)client + 16), MachineName);
+        AssignNativeString((NativeMovable*)((byte*)client + 16), MachineName);
     }
 
     internal static void SetMachineIsolator(CMachineClient* client, char* MachineIsolator)
@@ -347,7 +347,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qjv((NativeMovable*)((byte*)client + 8), MachineIsolator);
+        AssignNativeString((NativeMovable*)((byte*)client + 8), MachineIsolator);
     }
 
     internal static void LookupClient(ClientMap* map, CMachineClient** rValue)
@@ -430,12 +430,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// mkq yields the value slot for the key; the client pointer is written into it, so the key and
+    /// GetMachineClientSlot yields the value slot for the key; the client pointer is written into it, so the key and
     /// the value are the same pointer.
     /// </summary>
     internal static void SetAssocValue(ClientHashTable* table, CMachineClient** key, CMachineClient** newValue)
     {
-        *(CMachineClient**)mkq(table, key) = *newValue;
+        *(CMachineClient**)GetMachineClientSlot(table, key) = *newValue;
     }
 
     /// <summary>
@@ -496,7 +496,7 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Pushes the entry onto the free list at offset 16 and drops the count at offset 12. When the
-    /// count reaches zero, mkr is called on the whole table.
+    /// count reaches zero, RemoveAllMachineClients is called on the whole table.
     /// </summary>
     internal static void FreeAssoc(ClientHashTable* table, ClientHashTable.CAssoc* assoc)
     {
@@ -505,7 +505,7 @@ internal unsafe partial class Module1
         *(int*)((byte*)table + 12) = *(int*)((byte*)table + 12) - 1;
         if (*(int*)((byte*)table + 12) == 0)
         {
-            mkr(table);
+            RemoveAllMachineClients(table);
         }
     }
 
@@ -573,7 +573,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        // When the archive is storing, the chunks go to qjo; otherwise they go to WriteBytes. Each
+        // When the archive is storing, the chunks go to WriteToArchive; otherwise they go to WriteBytes. Each
         // chunk advances j or f by the number of elements just handled.
         if (IsArchiveStoring(ar) != 0)
         {
@@ -594,7 +594,7 @@ internal unsafe partial class Module1
                     v1 = 536870911u;
                 }
                 n = v1;
-                qjo(ar, (void*)j, n * 4u);
+                WriteToArchive(ar, (void*)j, n * 4u);
                 e = e - n;
                 j += n;
             }
@@ -633,7 +633,7 @@ internal unsafe partial class Module1
     {
         if (*(void**)((byte*)table + 4) != null)
         {
-            qje(*(void**)((byte*)table + 4));
+            FreeBlock(*(void**)((byte*)table + 4));
             *(void**)((byte*)table + 4) = null;
         }
         if (bAllocNow != 0)
@@ -645,7 +645,7 @@ internal unsafe partial class Module1
             int v;
             o = hashSize;
             // hashSize above 1073741823 would overflow hashSize * 4, so the request is clamped to
-            // 4294967295, which qjs is then asked for.
+            // 4294967295, which AllocateHashBuckets is then asked for.
             if (o <= 1073741823u)
             {
                 k = o * 4u;
@@ -654,7 +654,7 @@ internal unsafe partial class Module1
             {
                 k = 4294967295u;
             }
-            p = (ClientHashTable.CAssoc**)qjs(k);
+            p = (ClientHashTable.CAssoc**)AllocateHashBuckets(k);
             *(ClientHashTable.CAssoc***)((byte*)table + 4) = p;
             if (*(void**)((byte*)table + 4) != null)
             {
@@ -727,8 +727,8 @@ internal unsafe partial class Module1
     internal static void DisposeParameters(CMachineParameters* parameters)
     {
         ClearMachineParameters((CMachineParameters*)((byte*)parameters + 8));
-        lpi((CResetable*)((byte*)parameters + 24));
-        jpp((CObject*)((byte*)parameters + 8));
+        DestructResetableBase((CResetable*)((byte*)parameters + 24));
+        DestructObjectBase((CObject*)((byte*)parameters + 8));
     }
 
     /// <summary>
@@ -1156,13 +1156,13 @@ internal unsafe partial class Module1
         *(ClientList.CNode**)((byte*)list + 8) = null;
         *(int*)((byte*)list + 12) = 0;
         *(ClientList.CNode**)((byte*)list + 16) = null;
-        qjp(*(void**)((byte*)list + 20));
+        FreeBlockChain(*(void**)((byte*)list + 20));
         *(void**)((byte*)list + 20) = null;
     }
 
     /// <summary>
     /// Pushes the node onto the free list at offset 16. When the count falls to zero,
-    /// RemoveAllNodes clears head, tail and the free list and hands the block at offset 20 to qjp.
+    /// RemoveAllNodes clears head, tail and the free list and hands the block at offset 20 to FreeBlockChain.
     /// </summary>
     internal static void FreeNode(ClientList* list, ClientList.CNode* pNode)
     {

@@ -836,12 +836,12 @@ internal unsafe partial class Module1
     internal static void AddTyElement(RequestQueue* queue, RequestNode* Element)
     {
         OnUvElementAdded((ElementList*)queue, Element);
-        if (*(int*)((byte*)queue + 128) != 0) oye(*(int*)((byte*)queue + 128));
+        if (*(int*)((byte*)queue + 128) != 0) ReportQueueElementAdded(*(int*)((byte*)queue + 128));
     }
     internal static void RemoveTyElement(RequestQueue* queue, RequestNode* Element)
     {
         OnUvElementRemoved((ElementList*)queue, Element);
-        if (*(int*)((byte*)queue + 128) != 0) oyd(*(int*)((byte*)queue + 128));
+        if (*(int*)((byte*)queue + 128) != 0) ReportQueueElementRemoved(*(int*)((byte*)queue + 128));
     }
     /// <summary>
     /// The peak is updated before the counter is told the change. The delta is the current count
@@ -850,7 +850,7 @@ internal unsafe partial class Module1
     internal static void SetTyCount(RequestQueue* queue, int OldValue)
     {
         UpdateUvPeak((ElementList*)queue, OldValue);
-        if (*(int*)((byte*)queue + 128) != 0) oyf(*(int*)((byte*)queue + 128), GetElementCount((ElementList*)queue) - OldValue);
+        if (*(int*)((byte*)queue + 128) != 0) ReportQueueLengthChange(*(int*)((byte*)queue + 128), GetElementCount((ElementList*)queue) - OldValue);
     }
     internal static void SetTyFlag(RequestQueue* queue, bool OldValue)
     {

@@ -1097,7 +1097,7 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        return qjx((NameBuffer*)((nint)a + 404));
+        return GetNameChars((NameBuffer*)((nint)a + 404));
     }
 
     internal static unsafe IStream* GetStream(ATL.StreamPtr* a) {

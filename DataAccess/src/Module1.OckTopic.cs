@@ -9,9 +9,9 @@ internal partial class Module1 {
     internal unsafe static void ResetTopicMembers(COCKTopic* topic) {
         osg((COCKTopic*)&((byte*)topic)[448]);
         lno((CDirtyFlag*)&((byte*)topic)[500]);
-        oxd((COPCGroupParameters*)&((byte*)topic)[488]);
-        lpi((CResetable*)&((byte*)topic)[464]);
-        jpp((CObject*)&((byte*)topic)[448]);
+        DestructGroupParameters((COPCGroupParameters*)&((byte*)topic)[488]);
+        DestructResetableBase((CResetable*)&((byte*)topic)[464]);
+        DestructObjectBase((CObject*)&((byte*)topic)[448]);
     }
     internal unsafe static void OnLinkStateChanging(COCKTopic* topic, tagOCKLINKSTATE OldValue) {
         if (topic == (void*)null) {
@@ -255,7 +255,7 @@ internal partial class Module1 {
         // When the last reference goes and a dynamic client is set, the topic is handed back to
         // that client. Example: count 1 becomes 0 and the client at 404 is notified once.
         if ((*(int*)&((byte*)topic)[408]) == 0 && (*(COCKClient**)&((byte*)topic)[404]) != null) {
-            mtd(*(COCKClient**)&((byte*)topic)[404], topic);
+            ReturnTopicToClient(*(COCKClient**)&((byte*)topic)[404], topic);
         }
     }
     /// <summary>
@@ -280,7 +280,7 @@ internal partial class Module1 {
         // The client is notified before the increment, so it sees the topic on the zero-to-one
         // step only. Adding a second reference (1 to 2) calls nothing.
         if ((*(int*)&((byte*)topic)[408]) == 0 && (*(COCKClient**)&((byte*)topic)[404]) != null) {
-            mtc(*(COCKClient**)&((byte*)topic)[404], topic);
+            NotifyTopicReferenced(*(COCKClient**)&((byte*)topic)[404], topic);
         }
         *(int*)&((byte*)topic)[408] = *(int*)&((byte*)topic)[408] + 1;
     }
@@ -363,7 +363,7 @@ internal partial class Module1 {
         }
         // The new value is applied between the two copies. Moving it before the first copy would
         // make the previous pair hold the new timestamp.
-        osl(topic, VTQ, ErrorCode, pErrorInfo);
+        ApplyTopicValue(topic, VTQ, ErrorCode, pErrorInfo);
         *(byte*)&((byte*)topic)[104] = *(byte*)&((byte*)topic)[80];
         if (*(byte*)&((byte*)topic)[80] != 0) {
             *(long*)&((byte*)topic)[112] = *(long*)&((byte*)topic)[88];
@@ -377,7 +377,7 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        osl(topic, VTQ, ErrorCode, pErrorInfo);
+        ApplyTopicValue(topic, VTQ, ErrorCode, pErrorInfo);
         *(byte*)&((byte*)topic)[104] = *(byte*)&((byte*)topic)[80];
         if (*(byte*)&((byte*)topic)[80] != 0) {
             *(long*)&((byte*)topic)[112] = *(long*)&((byte*)topic)[88];
@@ -418,17 +418,17 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        qjv((NativeMovable*)&((byte*)topic)[280], (char*)LinkIsolator);
+        AssignNativeString((NativeMovable*)&((byte*)topic)[280], (char*)LinkIsolator);
     }
     internal unsafe static void DisconnectFromClient(COCKTopic* topic) {
         // The topic is unfixed before the client is checked, so a missing client throws only after
         // that step has run.
-        lpe((CFixable*)&((byte*)topic)[200]);
+        UnfixTopic((CFixable*)&((byte*)topic)[200]);
         if ((*(COCKClient**)&((byte*)topic)[268]) == null) {
             AfxThrowInvalidArgException();
         }
         // The topic is removed from the client it was attached to through SetClient.
-        mte((*(COCKClient**)&((byte*)topic)[268]), topic);
+        RemoveTopicFromClient((*(COCKClient**)&((byte*)topic)[268]), topic);
     }
     internal unsafe static void ValidateItemHandle(ItemBinding* binding) {
         if (binding == (void*)null) {
@@ -445,7 +445,7 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static void ReleaseItemBase(ItemBinding* binding) {
         ovt((ItemBinding*)&((byte*)binding)[12]);
-        jpp((CObject*)&((byte*)binding)[12]);
+        DestructObjectBase((CObject*)&((byte*)binding)[12]);
     }
     internal unsafe static COCKConsumer* Identity(COCKConsumer* p) {
         COCKConsumer* result = unchecked(p);
@@ -508,9 +508,9 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static void ResetTopicParameters(COCKTopicParameters* parameters) {
         ClearOckTopicParameters((COCKTopicParameters*)&((byte*)parameters)[16]);
-        oxd((COPCGroupParameters*)&((byte*)parameters)[52]);
-        lpi((CResetable*)&((byte*)parameters)[32]);
-        jpp((CObject*)&((byte*)parameters)[16]);
+        DestructGroupParameters((COPCGroupParameters*)&((byte*)parameters)[52]);
+        DestructResetableBase((CResetable*)&((byte*)parameters)[32]);
+        DestructObjectBase((CObject*)&((byte*)parameters)[16]);
     }
     /// <summary>
     /// Same scan as GetPathFileNameStart, and it returns the same offset.
@@ -555,7 +555,7 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static void ResetTransaction(COCKTransaction* transaction) {
         owu((COCKTransaction*)&((byte*)transaction)[48]);
-        jpp((CObject*)&((byte*)transaction)[48]);
+        DestructObjectBase((CObject*)&((byte*)transaction)[48]);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool ContainsItemResponse(COCKTransaction* transaction, uint ItemHandle, ObjectSlot* pTopicResponse) {
@@ -564,8 +564,8 @@ internal partial class Module1 {
         }
         int found;
         // True when the response table has an entry for ItemHandle. The result is written through
-        // pTopicResponse by owz.
-        if (owz((ItemResponseTable*)&((byte*)transaction)[20], ItemHandle, pTopicResponse) != 0) {
+        // pTopicResponse by LookupItemResponse.
+        if (LookupItemResponse((ItemResponseTable*)&((byte*)transaction)[20], ItemHandle, pTopicResponse) != 0) {
             found = 1;
         } else {
             found = 0;

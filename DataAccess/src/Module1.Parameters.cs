@@ -34,40 +34,42 @@ internal partial class Module1
 
     // ---- Mode (CEDAMode: the COCKMode part, whose mode parameters are at +8..+27, then the settings
     // block at +32) ------------------------------------------------------------------------------
-    // Settings: +0 pyt (float), +4 pzn and +8 pzo (the two automatic read rates), +12 pzp (automatic
-    // write rate), +16 pzv (topic read hold), +20 pzw (server detach hold), +24 pzx (item detach hold),
-    // +28 pzy (topic write hold); the setters pzr, pzs, pzt, pzz, qaa, qab, qac follow the getters'
-    // order. +32 and +33: the server and property scope isolation flags, one byte each.
+    // Settings, reached through CEDAModeSettings_Get<Field> and CEDAModeSettings_Set<Field>: +0 pyt
+    // (float), +4 AutomaticReadRate and +8 AutomaticReadRate2 (the two automatic read rates), +12
+    // AutomaticWriteRate (automatic write rate), +16 TopicReadHold (topic read hold), +20
+    // ServerDetachHold (server detach hold), +24 ItemDetachHold (item detach hold), +28
+    // TopicWriteHold (topic write hold); the setters follow the getters' order. +32 and +33: the
+    // server and property scope isolation flags, one byte each.
 
     internal static unsafe void SetDataSource(COCKModeParameters* a, tagOPCDATASOURCE b)
         { ParameterField<tagOPCDATASOURCE>(a, 8) = b; }
-    internal static unsafe uint pzn(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetAutomaticReadRate(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 4); }
-    internal static unsafe uint pzo(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetAutomaticReadRate2(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 8); }
-    internal static unsafe uint pzp(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetAutomaticWriteRate(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 12); }
-    internal static unsafe uint pzv(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetTopicReadHold(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 16); }
-    internal static unsafe uint pzw(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetServerDetachHold(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 20); }
-    internal static unsafe uint pzx(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetItemDetachHold(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 24); }
-    internal static unsafe uint pzy(CEDAModeSettings* a)
+    internal static unsafe uint CEDAModeSettings_GetTopicWriteHold(CEDAModeSettings* a)
         { return ParameterField<uint>(a, 28); }
-    internal static unsafe void pzr(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetAutomaticReadRate(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 4) = b; }
-    internal static unsafe void pzs(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetAutomaticReadRate2(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 8) = b; }
-    internal static unsafe void pzt(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetAutomaticWriteRate(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 12) = b; }
-    internal static unsafe void pzz(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetTopicReadHold(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 16) = b; }
-    internal static unsafe void qaa(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetServerDetachHold(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 20) = b; }
-    internal static unsafe void qab(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetItemDetachHold(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 24) = b; }
-    internal static unsafe void qac(CEDAModeSettings* a, uint b)
+    internal static unsafe void CEDAModeSettings_SetTopicWriteHold(CEDAModeSettings* a, uint b)
         { ParameterField<uint>(a, 28) = b; }
     internal static unsafe bool IsServerScopeIsolated(CEDAModeSettings* a)
         { return ParameterField<byte>(a, 32) != 0; }
@@ -86,13 +88,13 @@ internal partial class Module1
     internal static unsafe void InitializeDefaults(CEDAModeSettings* a)
     {
         ParameterField<float>(a, 0) = 0f;
-        pzr(a, 1000);
-        pzs(a, 1000);
-        pzt(a, 1000);
-        pzz(a, 60000);
-        qaa(a, 60000);
-        qab(a, 60000);
-        qac(a, 60000);
+        CEDAModeSettings_SetAutomaticReadRate(a, 1000);
+        CEDAModeSettings_SetAutomaticReadRate2(a, 1000);
+        CEDAModeSettings_SetAutomaticWriteRate(a, 1000);
+        CEDAModeSettings_SetTopicReadHold(a, 60000);
+        CEDAModeSettings_SetServerDetachHold(a, 60000);
+        CEDAModeSettings_SetItemDetachHold(a, 60000);
+        CEDAModeSettings_SetTopicWriteHold(a, 60000);
         SetServerScopeIsolated(a, false);
         SetPropertyScopeIsolated(a, false);
     }

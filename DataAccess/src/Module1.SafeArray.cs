@@ -213,7 +213,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qnc((CStringList*) ((byte*) a + 12), KeyName);
+        AddTailString((CStringList*) ((byte*) a + 12), KeyName);
     }
 
     /// <summary>
@@ -719,13 +719,13 @@ internal partial class Module1
     internal static unsafe void DestructReducingSynProviderMember(CReducingSynProvider* a)
     {
         oyo((CReducingSynProvider*) ((byte*) a + 12));
-        jpp((CObject*) ((byte*) a + 12));
+        DestructObjectBase((CObject*) ((byte*) a + 12));
     }
 
     internal static unsafe void DestructAbstractSynProviderMember(CAbstractSynProvider* a)
     {
         DestructAbstractSynProvider((CAbstractSynProvider*) ((byte*) a + 8));
-        jpp((CObject*) ((byte*) a + 8));
+        DestructObjectBase((CObject*) ((byte*) a + 8));
     }
 
     internal static unsafe void DestructComBase(ComBase* a)
@@ -736,7 +736,7 @@ internal partial class Module1
     {
         oyy((CReducingSynEvent*) ((byte*) a + 28));
         kxy((CAbstractSynObject*) ((byte*) a + 44));
-        jpp((CObject*) ((byte*) a + 28));
+        DestructObjectBase((CObject*) ((byte*) a + 28));
     }
 
     /// <summary>
@@ -789,7 +789,7 @@ internal partial class Module1
     internal static unsafe void DestructComBaseMember(ComBase* a)
     {
         DestructComBase((ComBase*) ((byte*) a + 12));
-        jpp((CObject*) ((byte*) a + 12));
+        DestructObjectBase((CObject*) ((byte*) a + 12));
     }
 
     internal static unsafe int DeleteRegKeyValue(ATL.CRegKey* a, char* lpszValue)
@@ -831,7 +831,7 @@ internal partial class Module1
     internal static unsafe void DestructAbstractRegistryMember(CAbstractRegistry* a)
     {
         DestructAbstractRegistry((CAbstractRegistry*) ((byte*) a + 8));
-        jpp((CObject*) ((byte*) a + 8));
+        DestructObjectBase((CObject*) ((byte*) a + 8));
     }
 
     internal static unsafe CStringListPlus* GetRegistryKeyNames(CRegistry* a)
@@ -869,7 +869,7 @@ internal partial class Module1
     internal static unsafe void DestructApplicationRegistryMember(CApplicationRegistry* a)
     {
         pbl((CApplicationRegistry*) ((byte*) a + 0x30));
-        jpp((CObject*) ((byte*) a + 0x30));
+        DestructObjectBase((CObject*) ((byte*) a + 0x30));
     }
 
     /// <summary>
@@ -882,7 +882,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qjv((NativeMovable*) ((byte*) a + 0x2c), ApplicationName);
+        AssignNativeString((NativeMovable*) ((byte*) a + 0x2c), ApplicationName);
         pbo(a);
     }
 
@@ -892,14 +892,14 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        qjv((NativeMovable*) ((byte*) a + 0x28), CompanyName);
+        AssignNativeString((NativeMovable*) ((byte*) a + 0x28), CompanyName);
         pbo(a);
     }
 
     internal static unsafe void DestructRegistryLoggerMember(CRegistryLogger* a)
     {
         pbs((CRegistryLogger*) ((byte*) a + 0x10));
-        jpp((CObject*) ((byte*) a + 0x10));
+        DestructObjectBase((CObject*) ((byte*) a + 0x10));
     }
 
     /// <summary>
@@ -960,7 +960,7 @@ internal partial class Module1
     {
         if ((*((byte*) a + 4) != 0) && (*(int*) a != 0))
         {
-            pck(a);
+            DestroyOwnedSafeArray(a);
         }
     }
 
@@ -1285,7 +1285,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe uint GetSafeArrayDataSize(CSafeArray* a)
     {
-        return pct(a) * GetSafeArrayElemsize(a);
+        return GetSafeArrayElementCount(a) * GetSafeArrayElemsize(a);
     }
 
     internal static unsafe int GetSafeArrayUBound(CSafeArray* a, uint nDim, int* Ubound)
@@ -1510,22 +1510,22 @@ internal partial class Module1
     internal static unsafe int AppendPath(NativeMovable* Path, char* More)
     {
         int num;
-        num = PathAppendW(qkx((NameBuffer*) Path, 260), More);
-        qmq((NameBuffer*) Path, -1);
+        num = PathAppendW(GetWritableNameBuffer((NameBuffer*) Path, 260), More);
+        ReleaseNameBuffer((NameBuffer*) Path, -1);
         return num;
     }
 
     internal static unsafe int RemovePathFileSpec(NativeMovable* Path)
     {
         int num;
-        num = PathRemoveFileSpecW(qkx((NameBuffer*) Path, 260));
-        qmq((NameBuffer*) Path, -1);
+        num = PathRemoveFileSpecW(GetWritableNameBuffer((NameBuffer*) Path, 260));
+        ReleaseNameBuffer((NameBuffer*) Path, -1);
         return num;
     }
 
     internal static unsafe void StripPath(NativeMovable* Path)
     {
-        PathStripPathW(qkx((NameBuffer*) Path, 260));
-        qmq((NameBuffer*) Path, -1);
+        PathStripPathW(GetWritableNameBuffer((NameBuffer*) Path, 260));
+        ReleaseNameBuffer((NameBuffer*) Path, -1);
     }
 }

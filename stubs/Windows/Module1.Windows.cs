@@ -87,7 +87,7 @@ internal partial class Module1
                 n += 6;
             }
         }
-        qjo(ar, buffer, (uint)n);
+        WriteToArchive(ar, buffer, (uint)n);
     }
 
     /// <summary>Assigns a COM pointer: the new one is add-ref'd, the old one released.</summary>

@@ -70,7 +70,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
             // All hold periods are in the settings block at byte offset 32 of the mode structure.
             // Every accessor in both classes uses this same offset.
-            return (int)Module1.pzv((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+            return (int)Module1.CEDAModeSettings_GetTopicReadHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
          }
 
          set
@@ -82,7 +82,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
             // The cast keeps the number unchanged because the value is already nonnegative; for
             // example, 5000 is stored as 5000u.
-            Module1.pzz((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
+            Module1.CEDAModeSettings_SetTopicReadHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
          }
       }
 
@@ -94,7 +94,7 @@ namespace BriviNex.EasyOpc.DataAccess
          get
          {
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            return (int)Module1.pzy((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+            return (int)Module1.CEDAModeSettings_GetTopicWriteHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
          }
 
          set
@@ -102,7 +102,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (value < 0)
                throw new ArgumentOutOfRangeException("value");
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            Module1.qac((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
+            Module1.CEDAModeSettings_SetTopicWriteHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
          }
       }
 
@@ -114,7 +114,7 @@ namespace BriviNex.EasyOpc.DataAccess
          get
          {
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            return (int)Module1.pzw((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+            return (int)Module1.CEDAModeSettings_GetServerDetachHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
          }
 
          set
@@ -122,7 +122,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (value < 0)
                throw new ArgumentOutOfRangeException("value");
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            Module1.qaa((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
+            Module1.CEDAModeSettings_SetServerDetachHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
          }
       }
 
@@ -134,7 +134,7 @@ namespace BriviNex.EasyOpc.DataAccess
          get
          {
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            return (int)Module1.pzx((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+            return (int)Module1.CEDAModeSettings_GetItemDetachHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
          }
 
          set
@@ -142,7 +142,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (value < 0)
                throw new ArgumentOutOfRangeException("value");
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            Module1.qab((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
+            Module1.CEDAModeSettings_SetItemDetachHold((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (uint)value);
          }
       }
 

@@ -66,10 +66,10 @@ namespace BriviNex.EasyOpc.DataAccess
             uint nRate;
             // The read rate is kept as two settings, and the getter reports the larger one. The
             // setter writes both with the same value, so setting 1000 reads back 1000.
-            if (Module1.pzn((CEDAModeSettings*)((byte*)m_pInnerMode + 32)) > Module1.pzo((CEDAModeSettings*)((byte*)m_pInnerMode + 32)))
-               nRate = Module1.pzn((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+            if (Module1.CEDAModeSettings_GetAutomaticReadRate((CEDAModeSettings*)((byte*)m_pInnerMode + 32)) > Module1.CEDAModeSettings_GetAutomaticReadRate2((CEDAModeSettings*)((byte*)m_pInnerMode + 32)))
+               nRate = Module1.CEDAModeSettings_GetAutomaticReadRate((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
             else
-               nRate = Module1.pzo((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+               nRate = Module1.CEDAModeSettings_GetAutomaticReadRate2((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
             // uint.MaxValue marks an infinite period and maps back to -1. Being the largest uint,
             // it wins the comparison above, so if either setting is infinite the result is -1.
             int result = (nRate == uint.MaxValue) ? -1 : (int)nRate;
@@ -85,8 +85,8 @@ namespace BriviNex.EasyOpc.DataAccess
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
             // -1 is stored as uint.MaxValue (4294967295). Both settings are written together so
             // that the getter's maximum matches the value set.
-            Module1.pzr((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (value == -1) ? uint.MaxValue : (uint)value);
-            Module1.pzs((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (value == -1) ? uint.MaxValue : (uint)value);
+            Module1.CEDAModeSettings_SetAutomaticReadRate((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (value == -1) ? uint.MaxValue : (uint)value);
+            Module1.CEDAModeSettings_SetAutomaticReadRate2((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (value == -1) ? uint.MaxValue : (uint)value);
          }
       }
 
@@ -101,7 +101,7 @@ namespace BriviNex.EasyOpc.DataAccess
          get
          {
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            uint nRate = Module1.pzp((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
+            uint nRate = Module1.CEDAModeSettings_GetAutomaticWriteRate((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
             // This uses the same mapping as ReadAutomatic: uint.MaxValue reads back as -1.
             int result = (nRate == uint.MaxValue) ? -1 : (int)nRate;
             return result;
@@ -112,7 +112,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (value <= 0 && value != -1)
                throw new ArgumentOutOfRangeException("value");
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
-            Module1.pzt((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (value == -1) ? uint.MaxValue : (uint)value);
+            Module1.CEDAModeSettings_SetAutomaticWriteRate((CEDAModeSettings*)((byte*)m_pInnerMode + 32), (value == -1) ? uint.MaxValue : (uint)value);
          }
       }
 
