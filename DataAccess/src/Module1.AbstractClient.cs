@@ -1038,9 +1038,9 @@ internal partial class Module1
         return a == b ? a : tagINDICATORCOLOR.Yellow;
     }
 
-    internal static unsafe void ReleaseQueueHandle(qu* a)
+    internal static unsafe void ReleaseQueueHandle(AbstractClientSet* a)
     {
-        RemoveAllAbstractClients((gh*)a);
+        RemoveAllAbstractClients((AbstractClientMap*)a);
     }
 
     internal static unsafe void DisposeConsumer(CAbstractConsumer* a)
@@ -1065,7 +1065,7 @@ internal partial class Module1
         return _;
     }
 
-    internal static unsafe void GetClientByKey(qu* a, CAbstractClient** rValue)
+    internal static unsafe void GetClientByKey(AbstractClientSet* a, CAbstractClient** rValue)
     {
         if (a == null)
         {
@@ -1075,7 +1075,7 @@ internal partial class Module1
         SetClientMapping(a, rValue);
     }
 
-    internal static unsafe int IsClientMapEmpty(qu* a)
+    internal static unsafe int IsClientMapEmpty(AbstractClientSet* a)
     {
         if (a == null)
         {
@@ -1083,11 +1083,11 @@ internal partial class Module1
         }
         int _;
         // Returns 1 when the map holds no entries and 0 otherwise, as an int rather than a bool.
-        _ = GetMapCount((gh*)a) == 0 ? 1 : 0;
+        _ = GetMapCount((AbstractClientMap*)a) == 0 ? 1 : 0;
         return _;
     }
 
-    internal static unsafe void EnsureClientLookup(qu* a, CAbstractClient** rValue)
+    internal static unsafe void EnsureClientLookup(AbstractClientSet* a, CAbstractClient** rValue)
     {
         if (a == null)
         {
@@ -1112,7 +1112,7 @@ internal partial class Module1
         return _;
     }
 
-    internal static unsafe void SetClientMapping(qu* a, CAbstractClient** rValue)
+    internal static unsafe void SetClientMapping(AbstractClientSet* a, CAbstractClient** rValue)
     {
         if (a == null)
         {
@@ -1120,21 +1120,21 @@ internal partial class Module1
         }
         // The same pointer is passed as both key and value, so the entry maps the slot to whatever
         // it currently holds.
-        StoreClientMapping((gh*)a, rValue, rValue);
+        StoreClientMapping((AbstractClientMap*)a, rValue, rValue);
     }
 
-    internal static unsafe int TryGetClientMapping(qu* a, CAbstractClient** rValue)
+    internal static unsafe int TryGetClientMapping(AbstractClientSet* a, CAbstractClient** rValue)
     {
         if (a == null)
         {
             AfxThrowInvalidArgException();
         }
         int _;
-        _ = ContainsAbstractClient((gh*)a, rValue);
+        _ = ContainsAbstractClient((AbstractClientMap*)a, rValue);
         return _;
     }
 
-    internal static unsafe int GetMapCount(gh* a)
+    internal static unsafe int GetMapCount(AbstractClientMap* a)
     {
         int _;
         // This reads the same field as GetMapSize.
@@ -1142,14 +1142,14 @@ internal partial class Module1
         return _;
     }
 
-    internal static unsafe int GetMapSize(gh* a)
+    internal static unsafe int GetMapSize(AbstractClientMap* a)
     {
         int _;
         _ = *(int*)((nint)a + 12L);
         return _;
     }
 
-    internal static unsafe void StoreClientMapping(gh* a, CAbstractClient** key, CAbstractClient** newValue)
+    internal static unsafe void StoreClientMapping(AbstractClientMap* a, CAbstractClient** key, CAbstractClient** newValue)
     {
         *(int*)GetAbstractClientSlot(a, key) = *(int*)newValue;
     }

@@ -1,53 +1,53 @@
 internal partial class Module1
 {
-	internal unsafe static IOPCServer* AssignServer(ATL.tz* serverPtr, IOPCServer* lp)
+	internal unsafe static IOPCServer* AssignServer(ATL.OPCServerComPtr* serverPtr, IOPCServer* lp)
 	{
 		IOPCServer* result;
 		// AtlComPtrAssign runs only when the pointer actually changes. Assigning the same
 		// interface again returns it unchanged and keeps the reference count as it is.
-		if (IsServerDifferent((ATL.uw*)serverPtr, lp))
+		if (IsServerDifferent((ATL.OPCServerComPtrBase*)serverPtr, lp))
 			result = (IOPCServer*)AtlComPtrAssign((IUnknown**)serverPtr, (IUnknown*)lp);
 		else
-			result = GetServer((ATL.uw*)serverPtr);
+			result = GetServer((ATL.OPCServerComPtrBase*)serverPtr);
 		return result;
 	}
 
-	internal unsafe static IOPCServer* AssignServer(ATL.tz* serverPtr, ATL.tz* lp)
+	internal unsafe static IOPCServer* AssignServer(ATL.OPCServerComPtr* serverPtr, ATL.OPCServerComPtr* lp)
 	{
 		IOPCServer* result;
 		{
 			// Read the source holder's interface once, then apply the same rule as the overload
 			// that takes a raw pointer.
-			IOPCServer* source = GetServer((ATL.uw*)lp);
-			if (IsServerDifferent((ATL.uw*)serverPtr, source))
+			IOPCServer* source = GetServer((ATL.OPCServerComPtrBase*)lp);
+			if (IsServerDifferent((ATL.OPCServerComPtrBase*)serverPtr, source))
 				result = (IOPCServer*)AtlComPtrAssign((IUnknown**)serverPtr, (IUnknown*)source);
 			else
-				result = GetServer((ATL.uw*)serverPtr);
+				result = GetServer((ATL.OPCServerComPtrBase*)serverPtr);
 		}
 		return result;
 	}
 
-	internal unsafe static IOPCServer* GetServer(ATL.uw* serverPtr)
+	internal unsafe static IOPCServer* GetServer(ATL.OPCServerComPtrBase* serverPtr)
 	{
 		IOPCServer* result = *(IOPCServer**)serverPtr;
 		return result;
 	}
 
-	internal unsafe static ATL.ux* GetServerAccess(ATL.uw* serverPtr)
+	internal unsafe static ATL.ux* GetServerAccess(ATL.OPCServerComPtrBase* serverPtr)
 	{
 		ATL.ux* result = *(ATL.ux**)serverPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsServerDifferent(ATL.uw* serverPtr, IOPCServer* pT)
+	internal unsafe static bool IsServerDifferent(ATL.OPCServerComPtrBase* serverPtr, IOPCServer* pT)
 	{
 		bool result = !IsServerEqual(serverPtr, pT);
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsServerEqual(ATL.uw* serverPtr, IOPCServer* pT)
+	internal unsafe static bool IsServerEqual(ATL.OPCServerComPtrBase* serverPtr, IOPCServer* pT)
 	{
 		// Identity is decided by comparing raw addresses, not by QueryInterface for IUnknown, so
 		// two different interface pointers to one object count as different.
@@ -55,143 +55,143 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static ATL.ua* InitCommonPtr(ATL.ua* commonPtr)
+	internal unsafe static ATL.CommonComPtr* InitCommonPtr(ATL.CommonComPtr* commonPtr)
 	{
 		// Each Init method zeroes the holder, so it starts out holding no interface and a first
 		// Assign has nothing to release.
-		ClearCommonPtr((ATL.uy*)commonPtr);
+		ClearCommonPtr((ATL.CommonComPtrBase*)commonPtr);
 		return commonPtr;
 	}
 
-	internal unsafe static IOPCCommon* AssignCommon(ATL.ua* commonPtr, IOPCCommon* lp)
+	internal unsafe static IOPCCommon* AssignCommon(ATL.CommonComPtr* commonPtr, IOPCCommon* lp)
 	{
 		IOPCCommon* result;
-		if (IsCommonDifferent((ATL.uy*)commonPtr, lp))
+		if (IsCommonDifferent((ATL.CommonComPtrBase*)commonPtr, lp))
 			result = (IOPCCommon*)AtlComPtrAssign((IUnknown**)commonPtr, (IUnknown*)lp);
 		else
-			result = GetCommon((ATL.uy*)commonPtr);
+			result = GetCommon((ATL.CommonComPtrBase*)commonPtr);
 		return result;
 	}
 
-	internal unsafe static ATL.uz* GetCommonAccess(ATL.uy* commonPtr)
+	internal unsafe static ATL.uz* GetCommonAccess(ATL.CommonComPtrBase* commonPtr)
 	{
 		ATL.uz* result = *(ATL.uz**)commonPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsCommonDifferent(ATL.uy* commonPtr, IOPCCommon* pT)
+	internal unsafe static bool IsCommonDifferent(ATL.CommonComPtrBase* commonPtr, IOPCCommon* pT)
 	{
 		bool result = !IsCommonEqual(commonPtr, pT);
 		return result;
 	}
 
-	internal unsafe static ATL.ub* InitContainerPtr(ATL.ub* containerPtr)
+	internal unsafe static ATL.ContainerComPtr* InitContainerPtr(ATL.ContainerComPtr* containerPtr)
 	{
-		ClearContainerPtr((ATL.va*)containerPtr);
+		ClearContainerPtr((ATL.ContainerComPtrBase*)containerPtr);
 		return containerPtr;
 	}
 
-	internal unsafe static IConnectionPointContainer* AssignContainer(ATL.ub* containerPtr, IConnectionPointContainer* lp)
+	internal unsafe static IConnectionPointContainer* AssignContainer(ATL.ContainerComPtr* containerPtr, IConnectionPointContainer* lp)
 	{
 		IConnectionPointContainer* result;
-		if (IsContainerDifferent((ATL.va*)containerPtr, lp))
+		if (IsContainerDifferent((ATL.ContainerComPtrBase*)containerPtr, lp))
 			result = (IConnectionPointContainer*)AtlComPtrAssign((IUnknown**)containerPtr, (IUnknown*)lp);
 		else
-			result = GetContainer((ATL.va*)containerPtr);
+			result = GetContainer((ATL.ContainerComPtrBase*)containerPtr);
 		return result;
 	}
 
-	internal unsafe static ATL.vc* GetContainerAccess(ATL.va* containerPtr)
+	internal unsafe static ATL.vc* GetContainerAccess(ATL.ContainerComPtrBase* containerPtr)
 	{
 		ATL.vc* result = *(ATL.vc**)containerPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsContainerDifferent(ATL.va* containerPtr, IConnectionPointContainer* pT)
+	internal unsafe static bool IsContainerDifferent(ATL.ContainerComPtrBase* containerPtr, IConnectionPointContainer* pT)
 	{
 		bool result = !IsContainerEqual(containerPtr, pT);
 		return result;
 	}
 
-	internal unsafe static ATL.uc* InitPropertiesPtr(ATL.uc* propertiesPtr)
+	internal unsafe static ATL.ItemPropertiesComPtr* InitPropertiesPtr(ATL.ItemPropertiesComPtr* propertiesPtr)
 	{
-		ClearPropertiesPtr((ATL.vd*)propertiesPtr);
+		ClearPropertiesPtr((ATL.ItemPropertiesComPtrBase*)propertiesPtr);
 		return propertiesPtr;
 	}
 
-	internal unsafe static IOPCItemProperties* AssignProperties(ATL.uc* propertiesPtr, IOPCItemProperties* lp)
+	internal unsafe static IOPCItemProperties* AssignProperties(ATL.ItemPropertiesComPtr* propertiesPtr, IOPCItemProperties* lp)
 	{
 		IOPCItemProperties* result;
-		if (IsPropertiesDifferent((ATL.vd*)propertiesPtr, lp))
+		if (IsPropertiesDifferent((ATL.ItemPropertiesComPtrBase*)propertiesPtr, lp))
 			result = (IOPCItemProperties*)AtlComPtrAssign((IUnknown**)propertiesPtr, (IUnknown*)lp);
 		else
-			result = GetProperties((ATL.vd*)propertiesPtr);
+			result = GetProperties((ATL.ItemPropertiesComPtrBase*)propertiesPtr);
 		return result;
 	}
 
-	internal unsafe static IOPCItemProperties* GetProperties(ATL.vd* propertiesPtr)
+	internal unsafe static IOPCItemProperties* GetProperties(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
 		IOPCItemProperties* result = *(IOPCItemProperties**)propertiesPtr;
 		return result;
 	}
 
-	internal unsafe static IOPCItemProperties** GetPropertiesAddress(ATL.vd* propertiesPtr)
+	internal unsafe static IOPCItemProperties** GetPropertiesAddress(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
 		IOPCItemProperties** result = (IOPCItemProperties**)(void*)propertiesPtr;
 		return result;
 	}
 
-	internal unsafe static ATL.ve* GetPropertiesAccess(ATL.vd* propertiesPtr)
+	internal unsafe static ATL.ve* GetPropertiesAccess(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
 		ATL.ve* result = *(ATL.ve**)propertiesPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsPropertiesDifferent(ATL.vd* propertiesPtr, IOPCItemProperties* pT)
+	internal unsafe static bool IsPropertiesDifferent(ATL.ItemPropertiesComPtrBase* propertiesPtr, IOPCItemProperties* pT)
 	{
 		bool result = !IsPropertiesEqual(propertiesPtr, pT);
 		return result;
 	}
 
-	internal unsafe static ATL.ud* InitBrowsePtr(ATL.ud* browsePtr)
+	internal unsafe static ATL.BrowseComPtr* InitBrowsePtr(ATL.BrowseComPtr* browsePtr)
 	{
-		ClearBrowsePtr((ATL.vf*)browsePtr);
+		ClearBrowsePtr((ATL.BrowseComPtrBase*)browsePtr);
 		return browsePtr;
 	}
 
-	internal unsafe static IOPCBrowse* AssignBrowse(ATL.ud* browsePtr, IOPCBrowse* lp)
+	internal unsafe static IOPCBrowse* AssignBrowse(ATL.BrowseComPtr* browsePtr, IOPCBrowse* lp)
 	{
 		IOPCBrowse* result;
-		if (IsBrowseDifferent((ATL.vf*)browsePtr, lp))
+		if (IsBrowseDifferent((ATL.BrowseComPtrBase*)browsePtr, lp))
 			result = (IOPCBrowse*)AtlComPtrAssign((IUnknown**)browsePtr, (IUnknown*)lp);
 		else
-			result = GetBrowse((ATL.vf*)browsePtr);
+			result = GetBrowse((ATL.BrowseComPtrBase*)browsePtr);
 		return result;
 	}
 
-	internal unsafe static IOPCBrowse* GetBrowse(ATL.vf* browsePtr)
+	internal unsafe static IOPCBrowse* GetBrowse(ATL.BrowseComPtrBase* browsePtr)
 	{
 		IOPCBrowse* result = *(IOPCBrowse**)browsePtr;
 		return result;
 	}
 
-	internal unsafe static IOPCBrowse** GetBrowseAddress(ATL.vf* browsePtr)
+	internal unsafe static IOPCBrowse** GetBrowseAddress(ATL.BrowseComPtrBase* browsePtr)
 	{
 		IOPCBrowse** result = (IOPCBrowse**)(void*)browsePtr;
 		return result;
 	}
 
-	internal unsafe static ATL.vg* GetBrowseAccess(ATL.vf* browsePtr)
+	internal unsafe static ATL.vg* GetBrowseAccess(ATL.BrowseComPtrBase* browsePtr)
 	{
 		ATL.vg* result = *(ATL.vg**)browsePtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsBrowseDifferent(ATL.vf* browsePtr, IOPCBrowse* pT)
+	internal unsafe static bool IsBrowseDifferent(ATL.BrowseComPtrBase* browsePtr, IOPCBrowse* pT)
 	{
 		bool result = !IsBrowseEqual(browsePtr, pT);
 		return result;
@@ -213,65 +213,65 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static ATL.uf* InitAddressSpacePtr(ATL.uf* addressSpacePtr)
+	internal unsafe static ATL.AddressSpaceComPtr* InitAddressSpacePtr(ATL.AddressSpaceComPtr* addressSpacePtr)
 	{
-		ClearAddressSpacePtr((ATL.vi*)addressSpacePtr);
+		ClearAddressSpacePtr((ATL.AddressSpaceComPtrBase*)addressSpacePtr);
 		return addressSpacePtr;
 	}
 
-	internal unsafe static IOPCBrowseServerAddressSpace* AssignAddressSpace(ATL.uf* addressSpacePtr, IOPCBrowseServerAddressSpace* lp)
+	internal unsafe static IOPCBrowseServerAddressSpace* AssignAddressSpace(ATL.AddressSpaceComPtr* addressSpacePtr, IOPCBrowseServerAddressSpace* lp)
 	{
 		IOPCBrowseServerAddressSpace* result;
-		if (IsAddressSpaceDifferent((ATL.vi*)addressSpacePtr, lp))
+		if (IsAddressSpaceDifferent((ATL.AddressSpaceComPtrBase*)addressSpacePtr, lp))
 			result = (IOPCBrowseServerAddressSpace*)AtlComPtrAssign((IUnknown**)addressSpacePtr, (IUnknown*)lp);
 		else
-			result = GetAddressSpace((ATL.vi*)addressSpacePtr);
+			result = GetAddressSpace((ATL.AddressSpaceComPtrBase*)addressSpacePtr);
 		return result;
 	}
 
-	internal unsafe static IOPCBrowseServerAddressSpace* GetAddressSpace(ATL.vi* addressSpacePtr)
+	internal unsafe static IOPCBrowseServerAddressSpace* GetAddressSpace(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
 		IOPCBrowseServerAddressSpace* result = *(IOPCBrowseServerAddressSpace**)addressSpacePtr;
 		return result;
 	}
 
-	internal unsafe static IOPCBrowseServerAddressSpace** GetAddressSpaceAddress(ATL.vi* addressSpacePtr)
+	internal unsafe static IOPCBrowseServerAddressSpace** GetAddressSpaceAddress(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
 		IOPCBrowseServerAddressSpace** result = (IOPCBrowseServerAddressSpace**)(void*)addressSpacePtr;
 		return result;
 	}
 
-	internal unsafe static ATL.vj* GetAddressSpaceAccess(ATL.vi* addressSpacePtr)
+	internal unsafe static ATL.vj* GetAddressSpaceAccess(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
 		ATL.vj* result = *(ATL.vj**)addressSpacePtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsAddressSpaceDifferent(ATL.vi* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
+	internal unsafe static bool IsAddressSpaceDifferent(ATL.AddressSpaceComPtrBase* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
 	{
 		bool result = !IsAddressSpaceEqual(addressSpacePtr, pT);
 		return result;
 	}
 
-	internal unsafe static ATL.ug* InitItemIOPtr(ATL.ug* itemIOPtr)
+	internal unsafe static ATL.ItemIOComPtr* InitItemIOPtr(ATL.ItemIOComPtr* itemIOPtr)
 	{
-		ClearItemIOPtr((ATL.vk*)itemIOPtr);
+		ClearItemIOPtr((ATL.ItemIOComPtrBase*)itemIOPtr);
 		return itemIOPtr;
 	}
 
-	internal unsafe static IOPCItemIO* AssignItemIO(ATL.ug* itemIOPtr, IOPCItemIO* lp)
+	internal unsafe static IOPCItemIO* AssignItemIO(ATL.ItemIOComPtr* itemIOPtr, IOPCItemIO* lp)
 	{
 		IOPCItemIO* result;
-		if (IsItemIODifferent((ATL.vk*)itemIOPtr, lp))
+		if (IsItemIODifferent((ATL.ItemIOComPtrBase*)itemIOPtr, lp))
 			result = (IOPCItemIO*)AtlComPtrAssign((IUnknown**)itemIOPtr, (IUnknown*)lp);
 		else
-			result = GetItemIO((ATL.vk*)itemIOPtr);
+			result = GetItemIO((ATL.ItemIOComPtrBase*)itemIOPtr);
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsItemIODifferent(ATL.vk* itemIOPtr, IOPCItemIO* pT)
+	internal unsafe static bool IsItemIODifferent(ATL.ItemIOComPtrBase* itemIOPtr, IOPCItemIO* pT)
 	{
 		bool result = !IsItemIOEqual(itemIOPtr, pT);
 		return result;
@@ -374,7 +374,7 @@ internal partial class Module1
 			AfxThrowInvalidArgException();
 	}
 
-	internal unsafe static void OnElementAdded(ul* queue, CallbackHolder* Element)
+	internal unsafe static void OnElementAdded(StatsItemQueue* queue, CallbackHolder* Element)
 	{
 		OnQueueElementAdded((ItemQueue*)queue, Element);
 		// Offset 128 holds an id that the queue counters report to; zero means no counter is
@@ -383,21 +383,21 @@ internal partial class Module1
 			ReportQueueElementAdded(*(int*)((byte*)queue + 128));
 	}
 
-	internal unsafe static void OnElementRemoved(ul* queue, CallbackHolder* Element)
+	internal unsafe static void OnElementRemoved(StatsItemQueue* queue, CallbackHolder* Element)
 	{
 		OnQueueElementRemoved((ItemQueue*)queue, Element);
 		if (*(int*)((byte*)queue + 128) != 0)
 			ReportQueueElementRemoved(*(int*)((byte*)queue + 128));
 	}
 
-	internal unsafe static void OnCountChanged(ul* queue, int OldValue)
+	internal unsafe static void OnCountChanged(StatsItemQueue* queue, int OldValue)
 	{
 		OnQueueCountChanged((ItemQueue*)queue, OldValue);
 		if (*(int*)((byte*)queue + 128) != 0)
 			ReportQueueLengthChange(*(int*)((byte*)queue + 128), GetItemCount((ItemQueue*)queue) - OldValue);
 	}
 
-	internal unsafe static void OnStateChanged(ul* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
+	internal unsafe static void OnStateChanged(StatsItemQueue* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
 	{
 		OnQueueStateChanged((ItemQueue*)queue, OldValue);
 	}
@@ -457,28 +457,28 @@ internal partial class Module1
 			*(int*)((byte*)queue + 124) = count;
 	}
 
-	internal unsafe static void OnElementAdded(um* queue, ObjectSlot* Element)
+	internal unsafe static void OnElementAdded(StatsItemQueueAlt* queue, ObjectSlot* Element)
 	{
 		OnQueueElementAdded((ItemQueueAlt*)queue, Element);
 		if (*(int*)((byte*)queue + 128) != 0)
 			ReportQueueElementAdded(*(int*)((byte*)queue + 128));
 	}
 
-	internal unsafe static void OnElementRemoved(um* queue, ObjectSlot* Element)
+	internal unsafe static void OnElementRemoved(StatsItemQueueAlt* queue, ObjectSlot* Element)
 	{
 		OnQueueElementRemoved((ItemQueueAlt*)queue, Element);
 		if (*(int*)((byte*)queue + 128) != 0)
 			ReportQueueElementRemoved(*(int*)((byte*)queue + 128));
 	}
 
-	internal unsafe static void OnCountChanged(um* queue, int OldValue)
+	internal unsafe static void OnCountChanged(StatsItemQueueAlt* queue, int OldValue)
 	{
 		OnQueueCountChanged((ItemQueueAlt*)queue, OldValue);
 		if (*(int*)((byte*)queue + 128) != 0)
 			ReportQueueLengthChange(*(int*)((byte*)queue + 128), GetItemCountAlt((ItemQueueAlt*)queue) - OldValue);
 	}
 
-	internal unsafe static void OnStateChanged(um* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
+	internal unsafe static void OnStateChanged(StatsItemQueueAlt* queue, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool OldValue)
 	{
 		OnQueueStateChanged((ItemQueueAlt*)queue, OldValue);
 	}
@@ -669,7 +669,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddRefLink(ATL.vu* link)
+	internal unsafe static uint AddRefLink(ATL.LinkComObject* link)
 	{
 		// The link's reference count lives at offset 12; the increment is interlocked, so
 		// concurrent add-refs are not lost.
@@ -677,7 +677,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static int QueryInterface(ATL.vu* link, _GUID* iid, void** ppvObject)
+	internal unsafe static int QueryInterface(ATL.LinkComObject* link, _GUID* iid, void** ppvObject)
 	{
 		int result = QueryLinkInterface((COCKLink*)link, iid, ppvObject);
 		return result;
@@ -806,11 +806,11 @@ internal partial class Module1
 		DestructObjectBase((CObject*)((byte*)queue + 128));
 	}
 
-	internal unsafe static void DestroyLink(ATL.vu* link)
+	internal unsafe static void DestroyLink(ATL.LinkComObject* link)
 	{
 		// Members are destroyed at their offsets within the link: 408, 460, 444, 424, and finally
 		// the base at 408.
-		ndz((ATL.vu*)((byte*)link + 408));
+		ndz((ATL.LinkComObject*)((byte*)link + 408));
 		ClearOckLinkParameters((COCKLinkParameters*)((byte*)link + 460));
 		DestructGroupParameters((COPCGroupParameters*)((byte*)link + 444));
 		DestructResetableBase((CResetable*)((byte*)link + 424));
@@ -944,71 +944,71 @@ internal partial class Module1
 		SetNormalLengthUv(list, *(int*)((byte*)list + 116) / 2);
 	}
 
-	internal unsafe static ATL.uw* ClearServerPtr(ATL.uw* serverPtr)
+	internal unsafe static ATL.OPCServerComPtrBase* ClearServerPtr(ATL.OPCServerComPtrBase* serverPtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(serverPtr) = 0;
 		return serverPtr;
 	}
 
-	internal unsafe static ATL.uy* ClearCommonPtr(ATL.uy* commonPtr)
+	internal unsafe static ATL.CommonComPtrBase* ClearCommonPtr(ATL.CommonComPtrBase* commonPtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(commonPtr) = 0;
 		return commonPtr;
 	}
 
-	internal unsafe static IOPCCommon* GetCommon(ATL.uy* commonPtr)
+	internal unsafe static IOPCCommon* GetCommon(ATL.CommonComPtrBase* commonPtr)
 	{
 		IOPCCommon* result = *(IOPCCommon**)commonPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsCommonEqual(ATL.uy* commonPtr, IOPCCommon* pT)
+	internal unsafe static bool IsCommonEqual(ATL.CommonComPtrBase* commonPtr, IOPCCommon* pT)
 	{
 		bool result = (nint)(*(IOPCCommon**)commonPtr) == (nint)pT;
 		return result;
 	}
 
-	internal unsafe static ATL.va* ClearContainerPtr(ATL.va* containerPtr)
+	internal unsafe static ATL.ContainerComPtrBase* ClearContainerPtr(ATL.ContainerComPtrBase* containerPtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(containerPtr) = 0;
 		return containerPtr;
 	}
 
-	internal unsafe static IConnectionPointContainer* GetContainer(ATL.va* containerPtr)
+	internal unsafe static IConnectionPointContainer* GetContainer(ATL.ContainerComPtrBase* containerPtr)
 	{
 		IConnectionPointContainer* result = *(IConnectionPointContainer**)containerPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsContainerEqual(ATL.va* containerPtr, IConnectionPointContainer* pT)
+	internal unsafe static bool IsContainerEqual(ATL.ContainerComPtrBase* containerPtr, IConnectionPointContainer* pT)
 	{
 		bool result = (nint)(*(IConnectionPointContainer**)containerPtr) == (nint)pT;
 		return result;
 	}
 
-	internal unsafe static ATL.vd* ClearPropertiesPtr(ATL.vd* propertiesPtr)
+	internal unsafe static ATL.ItemPropertiesComPtrBase* ClearPropertiesPtr(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(propertiesPtr) = 0;
 		return propertiesPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsPropertiesEqual(ATL.vd* propertiesPtr, IOPCItemProperties* pT)
+	internal unsafe static bool IsPropertiesEqual(ATL.ItemPropertiesComPtrBase* propertiesPtr, IOPCItemProperties* pT)
 	{
 		bool result = (nint)(*(IOPCItemProperties**)propertiesPtr) == (nint)pT;
 		return result;
 	}
 
-	internal unsafe static ATL.vf* ClearBrowsePtr(ATL.vf* browsePtr)
+	internal unsafe static ATL.BrowseComPtrBase* ClearBrowsePtr(ATL.BrowseComPtrBase* browsePtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(browsePtr) = 0;
 		return browsePtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsBrowseEqual(ATL.vf* browsePtr, IOPCBrowse* pT)
+	internal unsafe static bool IsBrowseEqual(ATL.BrowseComPtrBase* browsePtr, IOPCBrowse* pT)
 	{
 		bool result = (nint)(*(IOPCBrowse**)browsePtr) == (nint)pT;
 		return result;
@@ -1033,33 +1033,33 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static ATL.vi* ClearAddressSpacePtr(ATL.vi* addressSpacePtr)
+	internal unsafe static ATL.AddressSpaceComPtrBase* ClearAddressSpacePtr(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(addressSpacePtr) = 0;
 		return addressSpacePtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsAddressSpaceEqual(ATL.vi* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
+	internal unsafe static bool IsAddressSpaceEqual(ATL.AddressSpaceComPtrBase* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
 	{
 		bool result = (nint)(*(IOPCBrowseServerAddressSpace**)addressSpacePtr) == (nint)pT;
 		return result;
 	}
 
-	internal unsafe static ATL.vk* ClearItemIOPtr(ATL.vk* itemIOPtr)
+	internal unsafe static ATL.ItemIOComPtrBase* ClearItemIOPtr(ATL.ItemIOComPtrBase* itemIOPtr)
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(itemIOPtr) = 0;
 		return itemIOPtr;
 	}
 
-	internal unsafe static IOPCItemIO* GetItemIO(ATL.vk* itemIOPtr)
+	internal unsafe static IOPCItemIO* GetItemIO(ATL.ItemIOComPtrBase* itemIOPtr)
 	{
 		IOPCItemIO* result = *(IOPCItemIO**)itemIOPtr;
 		return result;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool IsItemIOEqual(ATL.vk* itemIOPtr, IOPCItemIO* pT)
+	internal unsafe static bool IsItemIOEqual(ATL.ItemIOComPtrBase* itemIOPtr, IOPCItemIO* pT)
 	{
 		bool result = (nint)(*(IOPCItemIO**)itemIOPtr) == (nint)pT;
 		return result;

@@ -535,11 +535,11 @@ internal partial class Module1 {
     internal static bool VariantBoolToBool(short vb) {
         return vb != 0;
     }
-    internal static unsafe void ResetRgHolder(ATL.rg* holder) {
-        ReleaseRnPointer((ATL.rn*)holder);
+    internal static unsafe void ResetRgHolder(ATL.CatRegisterPtrHolder* holder) {
+        ReleaseRnPointer((ATL.CatRegisterComPtr*)holder);
     }
-    internal static unsafe void ResetRhHolder(ATL.rh* holder) {
-        ReleaseRpPointer((ATL.rp*)holder);
+    internal static unsafe void ResetRhHolder(ATL.MultiQIPtrHolder* holder) {
+        ReleaseRpPointer((ATL.MultiQIComPtr*)holder);
     }
     internal static short BoolToVariantBool([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool b) {
         return b ? (short)-1 : (short)0;
@@ -634,38 +634,38 @@ internal partial class Module1 {
     internal static unsafe ICreateErrorInfo* GetCreateErrorInfo(ATL.lw* holder) {
         return *(ICreateErrorInfo**)holder;
     }
-    internal static unsafe ATL.rm* InitAnsiHolder(ATL.rm* holder, sbyte* psz) {
+    internal static unsafe ATL.AnsiToWideBuffer* InitAnsiHolder(ATL.AnsiToWideBuffer* holder, sbyte* psz) {
         *(int*)holder = (int)((nint)holder + 4);
         ConvertAnsiToWide(holder, psz, GetConversionCodePage());
         return holder;
     }
-    internal static unsafe void ClearWideBuffer(ATL.rm* holder) {
+    internal static unsafe void ClearWideBuffer(ATL.AnsiToWideBuffer* holder) {
         FreeHeapBuffer(*(char**)holder, (char*)((nint)holder + 4), 128);
     }
-    internal static unsafe char* GetBufferPointer(ATL.rm* holder) {
+    internal static unsafe char* GetBufferPointer(ATL.AnsiToWideBuffer* holder) {
         return *(char**)holder;
     }
-    internal static unsafe ATL.rg* InitRgHolder(ATL.rg* holder) {
-        ResetRnPointer((ATL.rn*)holder);
+    internal static unsafe ATL.CatRegisterPtrHolder* InitRgHolder(ATL.CatRegisterPtrHolder* holder) {
+        ResetRnPointer((ATL.CatRegisterComPtr*)holder);
         return holder;
     }
-    internal static unsafe ICatRegister** AsCatRegisterPointer(ATL.rn* holder) {
+    internal static unsafe ICatRegister** AsCatRegisterPointer(ATL.CatRegisterComPtr* holder) {
         return (ICatRegister**)holder;
     }
-    internal static unsafe ATL.ro* GetRoField(ATL.rn* holder) {
+    internal static unsafe ATL.ro* GetRoField(ATL.CatRegisterComPtr* holder) {
         return *(ATL.ro**)holder;
     }
-    internal static unsafe ATL.rh* InitRhHolder(ATL.rh* holder) {
-        ResetRpPointer((ATL.rp*)holder);
+    internal static unsafe ATL.MultiQIPtrHolder* InitRhHolder(ATL.MultiQIPtrHolder* holder) {
+        ResetRpPointer((ATL.MultiQIComPtr*)holder);
         return holder;
     }
-    internal static unsafe IMultiQI** AsMultiQIPointer(ATL.rp* holder) {
+    internal static unsafe IMultiQI** AsMultiQIPointer(ATL.MultiQIComPtr* holder) {
         return (IMultiQI**)holder;
     }
-    internal static unsafe ATL.rq* GetRqField(ATL.rp* holder) {
+    internal static unsafe ATL.rq* GetRqField(ATL.MultiQIComPtr* holder) {
         return *(ATL.rq**)holder;
     }
-    internal static unsafe void ConvertAnsiToWide(ATL.rm* holder, sbyte* psz, uint nCodePage) {
+    internal static unsafe void ConvertAnsiToWide(ATL.AnsiToWideBuffer* holder, sbyte* psz, uint nCodePage) {
         if (psz == null) {
             *(char**)holder = null;
             return;
@@ -685,11 +685,11 @@ internal partial class Module1 {
             ThrowLastError();
         }
     }
-    internal static unsafe ATL.rn* ResetRnPointer(ATL.rn* holder) {
+    internal static unsafe ATL.CatRegisterComPtr* ResetRnPointer(ATL.CatRegisterComPtr* holder) {
         *(int*)holder = 0;
         return holder;
     }
-    internal static unsafe ATL.rp* ResetRpPointer(ATL.rp* holder) {
+    internal static unsafe ATL.MultiQIComPtr* ResetRpPointer(ATL.MultiQIComPtr* holder) {
         *(int*)holder = 0;
         return holder;
     }

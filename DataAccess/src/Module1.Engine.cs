@@ -707,7 +707,7 @@ internal partial class Module1
         { return malloc(a); }
     internal static unsafe void ThrowComError(int a)
         { ThrowHResult(a); }
-    internal static unsafe int LookupInnerItem(jg* a, uint b, CDAInnerItem** c)
+    internal static unsafe int LookupInnerItem(InnerItemMap* a, uint b, CDAInnerItem** c)
     {
         int* value = MapValue(a, b, false);
         if (value == null)
@@ -715,11 +715,11 @@ internal partial class Module1
         *(int*)c = *value;
         return 1;
     }
-    internal static unsafe int ContainsInnerItem(jg* a, uint b)
+    internal static unsafe int ContainsInnerItem(InnerItemMap* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
-    internal static unsafe void RemoveAllInnerItems(jg* a)
+    internal static unsafe void RemoveAllInnerItems(InnerItemMap* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void* GetInnerItemSlot(jg* a, uint b)
+    internal static unsafe void* GetInnerItemSlot(InnerItemMap* a, uint b)
         { return MapSlot(a, b, false); }
     internal static unsafe uint InterlockedDecrementUint(int* a)
         { return (uint)Interlocked.Decrement(ref *a); }
@@ -727,11 +727,11 @@ internal partial class Module1
         { *(int*)a = b; }
     internal static unsafe void kol(MachineFieldHolder* a, IUnknown* b)
         { AtlComPtrAssign(&a->m_pT, b); }
-    internal static unsafe int ContainsAbstractClient(gh* a, CAbstractClient** b)
+    internal static unsafe int ContainsAbstractClient(AbstractClientMap* a, CAbstractClient** b)
         { return MapValue(a, (uint)*b, false) != null ? 1 : 0; }
-    internal static unsafe void RemoveAllAbstractClients(gh* a)
+    internal static unsafe void RemoveAllAbstractClients(AbstractClientMap* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void* GetAbstractClientSlot(gh* a, CAbstractClient** b)
+    internal static unsafe void* GetAbstractClientSlot(AbstractClientMap* a, CAbstractClient** b)
         { return MapSlot(a, (uint)*b, false); }
     internal static unsafe CStringList* lac(CStringList* a)
         { return a; }
@@ -948,8 +948,8 @@ internal partial class Module1
     internal static unsafe void ReleaseNativeResource(ATL.NativeResource* a) { }
     internal static unsafe void ReleaseObject(void* a) { }
     internal static unsafe void ReleaseRegistryPtr(ATL.RegistryPtr* a) { }
-    internal static unsafe void ReleaseRnPointer(ATL.rn* a) { }
-    internal static unsafe void ReleaseRpPointer(ATL.rp* a) { }
+    internal static unsafe void ReleaseRnPointer(ATL.CatRegisterComPtr* a) { }
+    internal static unsafe void ReleaseRpPointer(ATL.MultiQIComPtr* a) { }
     internal static unsafe void ReleaseServerListSlot(ATL.ServerListSlot* a) { }
     internal static unsafe void RemoveHeadElement(ElementList* a) { }
     internal static unsafe void RemoveHeadItem(ItemQueue* a) { }
@@ -1013,7 +1013,7 @@ internal partial class Module1
     internal static unsafe void mzf(ElementList* a) { }
     internal static unsafe void ncm(ItemQueue* a) { }
     internal static unsafe void nda(ItemQueueAlt* a) { }
-    internal static unsafe void ndz(ATL.vu* a) { }
+    internal static unsafe void ndz(ATL.LinkComObject* a) { }
     internal static unsafe void osg(COCKTopic* a) { }
     internal static unsafe void ovt(ItemBinding* a) { }
     internal static unsafe void owu(COCKTransaction* a) { }

@@ -247,8 +247,8 @@ internal partial class Module1
         if (this0 == null)
             AfxThrowInvalidArgException();
         pmv((CEDAAbstractEngine*)this0);
-        SetEventHandleTarget((iq*)((nint)this0 + 1420), new EventHandler(OnDomainUnload));
-        AppDomain.CurrentDomain.DomainUnload += GetEventHandleTarget((iq*)((nint)this0 + 1420));
+        SetEventHandleTarget((EventHandlerHandle*)((nint)this0 + 1420), new EventHandler(OnDomainUnload));
+        AppDomain.CurrentDomain.DomainUnload += GetEventHandleTarget((EventHandlerHandle*)((nint)this0 + 1420));
     }
 
     internal static unsafe void UnregisterDomainUnloadHandler(CDAInnerEngine* this0)
@@ -257,8 +257,8 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         // Unsubscribes with the stored delegate before clearing the slot. Clearing first would
         // pass null to -=, which removes nothing.
-        AppDomain.CurrentDomain.DomainUnload -= GetEventHandleTarget((iq*)((nint)this0 + 1420));
-        SetEventHandleTarget((iq*)((nint)this0 + 1420), null);
+        AppDomain.CurrentDomain.DomainUnload -= GetEventHandleTarget((EventHandlerHandle*)((nint)this0 + 1420));
+        SetEventHandleTarget((EventHandlerHandle*)((nint)this0 + 1420), null);
         pmw((CEDAAbstractEngine*)this0);
     }
 
@@ -266,7 +266,7 @@ internal partial class Module1
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        RemoveHandleChecked((ip*)((nint)this0 + 1360), ItemHandle);
+        RemoveHandleChecked((InnerItemPool*)((nint)this0 + 1360), ItemHandle);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -274,7 +274,7 @@ internal partial class Module1
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        return TryFindInnerItem((ip*)((nint)this0 + 1360), ItemHandle, pInnerItem);
+        return TryFindInnerItem((InnerItemPool*)((nint)this0 + 1360), ItemHandle, pInnerItem);
     }
 
     /// <summary>
@@ -290,7 +290,7 @@ internal partial class Module1
         // offsets in this file assume.
         if (*(int*)pInnerItem == 0 /* null */)
             AfxThrowInvalidArgException();
-        UnlockItemPool((ip*)((nint)this0 + 1360), pInnerItem);
+        UnlockItemPool((InnerItemPool*)((nint)this0 + 1360), pInnerItem);
         *(int*)pInnerItem = 0/* null */;
     }
 
@@ -330,57 +330,57 @@ internal partial class Module1
     /// must be freed exactly once with the matching Free method. Free nulls the slot.
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ik* AllocateEngineParamsHandle(ik* this0)
-        { ((ik*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (ik*)this0; }
+    internal static unsafe EngineParamsHandle* AllocateEngineParamsHandle(EngineParamsHandle* this0)
+        { ((EngineParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (EngineParamsHandle*)this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeEngineParamsHandle(ik* this0)
-        { ((GCHandle)new IntPtr(((ik*)this0)->m_Handle)).Free(); ((ik*)this0)->m_Handle = null; }
+    internal static unsafe void FreeEngineParamsHandle(EngineParamsHandle* this0)
+        { ((GCHandle)new IntPtr(((EngineParamsHandle*)this0)->m_Handle)).Free(); ((EngineParamsHandle*)this0)->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ik* SetEngineParamsHandleTarget(ik* this0, BriviNex.EasyOpc.DataAccess.EasyDAEngineParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((ik*)this0)->m_Handle); handle.Target = t; return this0; }
+    internal static unsafe EngineParamsHandle* SetEngineParamsHandleTarget(EngineParamsHandle* this0, BriviNex.EasyOpc.DataAccess.EasyDAEngineParameters t)
+        { GCHandle handle = (GCHandle)new IntPtr(((EngineParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe il* AllocateMachineParamsHandle(il* this0)
-        { ((il*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (il*)this0; }
+    internal static unsafe MachineParamsHandle* AllocateMachineParamsHandle(MachineParamsHandle* this0)
+        { ((MachineParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (MachineParamsHandle*)this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeMachineParamsHandle(il* this0)
-        { ((GCHandle)new IntPtr(((il*)this0)->m_Handle)).Free(); ((il*)this0)->m_Handle = null; }
+    internal static unsafe void FreeMachineParamsHandle(MachineParamsHandle* this0)
+        { ((GCHandle)new IntPtr(((MachineParamsHandle*)this0)->m_Handle)).Free(); ((MachineParamsHandle*)this0)->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe il* SetMachineParamsHandleTarget(il* this0, BriviNex.EasyOpc.DataAccess.DAMachineParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((il*)this0)->m_Handle); handle.Target = t; return this0; }
+    internal static unsafe MachineParamsHandle* SetMachineParamsHandleTarget(MachineParamsHandle* this0, BriviNex.EasyOpc.DataAccess.DAMachineParameters t)
+        { GCHandle handle = (GCHandle)new IntPtr(((MachineParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe im* AllocateClientParamsHandle(im* this0)
-        { ((im*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (im*)this0; }
+    internal static unsafe ClientParamsHandle* AllocateClientParamsHandle(ClientParamsHandle* this0)
+        { ((ClientParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (ClientParamsHandle*)this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeClientParamsHandle(im* this0)
-        { ((GCHandle)new IntPtr(((im*)this0)->m_Handle)).Free(); ((im*)this0)->m_Handle = null; }
+    internal static unsafe void FreeClientParamsHandle(ClientParamsHandle* this0)
+        { ((GCHandle)new IntPtr(((ClientParamsHandle*)this0)->m_Handle)).Free(); ((ClientParamsHandle*)this0)->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe im* SetClientParamsHandleTarget(im* this0, BriviNex.EasyOpc.DataAccess.EasyDAClientParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((im*)this0)->m_Handle); handle.Target = t; return this0; }
+    internal static unsafe ClientParamsHandle* SetClientParamsHandleTarget(ClientParamsHandle* this0, BriviNex.EasyOpc.DataAccess.EasyDAClientParameters t)
+        { GCHandle handle = (GCHandle)new IntPtr(((ClientParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe io* AllocateTopicParamsHandle(io* this0)
-        { ((io*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (io*)this0; }
+    internal static unsafe TopicParamsHandle* AllocateTopicParamsHandle(TopicParamsHandle* this0)
+        { ((TopicParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (TopicParamsHandle*)this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeTopicParamsHandle(io* this0)
-        { ((GCHandle)new IntPtr(((io*)this0)->m_Handle)).Free(); ((io*)this0)->m_Handle = null; }
+    internal static unsafe void FreeTopicParamsHandle(TopicParamsHandle* this0)
+        { ((GCHandle)new IntPtr(((TopicParamsHandle*)this0)->m_Handle)).Free(); ((TopicParamsHandle*)this0)->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe io* SetTopicParamsHandleTarget(io* this0, BriviNex.EasyOpc.DataAccess.EasyDATopicParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((io*)this0)->m_Handle); handle.Target = t; return this0; }
+    internal static unsafe TopicParamsHandle* SetTopicParamsHandleTarget(TopicParamsHandle* this0, BriviNex.EasyOpc.DataAccess.EasyDATopicParameters t)
+        { GCHandle handle = (GCHandle)new IntPtr(((TopicParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
 
     /// <summary>
     /// Only checks membership under the pool lock and throws when the handle is absent.
     /// </summary>
-    internal static unsafe void RemoveHandleChecked(ip* this0, uint Handle)
+    internal static unsafe void RemoveHandleChecked(InnerItemPool* this0, uint Handle)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
@@ -394,7 +394,7 @@ internal partial class Module1
     /// 0 returns false without ever locking.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool TryFindInnerItem(ip* this0, uint Handle, CDAInnerItem** Object)
+    internal static unsafe bool TryFindInnerItem(InnerItemPool* this0, uint Handle, CDAInnerItem** Object)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
@@ -408,7 +408,7 @@ internal partial class Module1
         {
             LockItemPool(this0);
 
-            ret = LookupInnerItem((jg*)this0, Handle, Object) != 0;
+            ret = LookupInnerItem((InnerItemMap*)this0, Handle, Object) != 0;
             if (!ret)
                 UnlockItemPool(this0);
         }
@@ -416,7 +416,7 @@ internal partial class Module1
         return ret;
     }
 
-    internal static unsafe void UnlockItemPool(ip* this0, CDAInnerItem** Object)
+    internal static unsafe void UnlockItemPool(InnerItemPool* this0, CDAInnerItem** Object)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
@@ -425,19 +425,19 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe iq* AllocateEventHandleSlot(iq* this0)
-        { ((iq*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (iq*)this0; }
+    internal static unsafe EventHandlerHandle* AllocateEventHandleSlot(EventHandlerHandle* this0)
+        { ((EventHandlerHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (EventHandlerHandle*)this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeEventHandleSlot(iq* this0)
-        { ((GCHandle)new IntPtr(((iq*)this0)->m_Handle)).Free(); ((iq*)this0)->m_Handle = null; }
+    internal static unsafe void FreeEventHandleSlot(EventHandlerHandle* this0)
+        { ((GCHandle)new IntPtr(((EventHandlerHandle*)this0)->m_Handle)).Free(); ((EventHandlerHandle*)this0)->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe iq* SetEventHandleTarget(iq* this0, EventHandler t)
-        { GCHandle handle = (GCHandle)new IntPtr(((iq*)this0)->m_Handle); handle.Target = t; return this0; }
+    internal static unsafe EventHandlerHandle* SetEventHandleTarget(EventHandlerHandle* this0, EventHandler t)
+        { GCHandle handle = (GCHandle)new IntPtr(((EventHandlerHandle*)this0)->m_Handle); handle.Target = t; return this0; }
 
-    internal static unsafe EventHandler GetEventHandleTarget(iq* this0)
-        { return (EventHandler)((GCHandle)new IntPtr(((iq*)this0)->m_Handle)).Target; }
+    internal static unsafe EventHandler GetEventHandleTarget(EventHandlerHandle* this0)
+        { return (EventHandler)((GCHandle)new IntPtr(((EventHandlerHandle*)this0)->m_Handle)).Target; }
 
     /// <summary>
     /// The copy allocates its own handle to the same target, so source and copy keep the object
@@ -466,13 +466,13 @@ internal partial class Module1
     /// the answer can be stale once the caller sees it.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ContainsHandle(ip* this0, uint Handle)
+    internal static unsafe bool ContainsHandle(InnerItemPool* this0, uint Handle)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
 
         LockItemPool(this0);
-        bool ret = (ContainsInnerItem((jg*)this0, Handle) != 0);
+        bool ret = (ContainsInnerItem((InnerItemMap*)this0, Handle) != 0);
         UnlockItemPool(this0);
 
         return ret;
@@ -481,13 +481,13 @@ internal partial class Module1
     /// <summary>
     /// The pool's critical section lives at offset 28.
     /// </summary>
-    internal static unsafe void LockItemPool(ip* this0)
+    internal static unsafe void LockItemPool(InnerItemPool* this0)
     {
         EnterCriticalSectionOf((CSynCriticalSection*)((nint)this0 + 28));
     }
 
 
-    internal static unsafe void UnlockItemPool(ip* this0)
+    internal static unsafe void UnlockItemPool(InnerItemPool* this0)
         { LeaveCriticalSectionOf((CSynCriticalSection*)((nint)this0 + 28)); }
 
     internal static unsafe void ClearConsumer(ClientTopicSet* this0)
@@ -518,7 +518,7 @@ internal partial class Module1
         DestructObjectBase((CObject*)((nint)this0 + 12));
     }
 
-    internal static unsafe void SetAssocValue(jg* this0, uint key, CDAInnerItem** newValue)
+    internal static unsafe void SetAssocValue(InnerItemMap* this0, uint key, CDAInnerItem** newValue)
     {
         *(CDAInnerItem**)GetInnerItemSlot(this0, key) = *(CDAInnerItem**)newValue;
     }
@@ -527,14 +527,14 @@ internal partial class Module1
     /// A count of zero gives a null position, so iteration ends at once. Otherwise it returns MFC's
     /// before-start position, -1.
     /// </summary>
-    internal static unsafe __POSITION* GetAssocStartPosition(jg* this0)
+    internal static unsafe __POSITION* GetAssocStartPosition(InnerItemMap* this0)
         { return (*(int*)((nint)this0 + 12) == 0) ? null : (__POSITION*)(~0L); }
 
     /// <summary>
     /// Any existing bucket array is freed and zeroed first, so calling this again never leaks the
     /// old table. The size at offset 8 is recorded even when nothing is allocated now.
     /// </summary>
-    internal static unsafe void InitHashTable(jg* this0, uint hashSize, [MarshalAs(UnmanagedType.I4)] int bAllocNow)
+    internal static unsafe void InitHashTable(InnerItemMap* this0, uint hashSize, [MarshalAs(UnmanagedType.I4)] int bAllocNow)
     {
         if (*(int*)((nint)this0 + 4) != 0)
         {
@@ -549,7 +549,7 @@ internal partial class Module1
             // saturates to uint.MaxValue and the allocation fails instead of coming back too
             // small. For example, 17 buckets take 68 bytes.
             uint size = (hashSize <= 0x3FFFFFFFU) ? hashSize * 4 : uint.MaxValue;
-            jg.CAssoc** re = (jg.CAssoc**)AllocateHashBuckets(size);
+            InnerItemMap.CAssoc** re = (InnerItemMap.CAssoc**)AllocateHashBuckets(size);
             *(int*)((nint)this0 + 4) = (int)re;
             result = (*(int*)((nint)this0 + 4) != 0 /* null */) ? 1 : 0;
             // A failed allocation throws before memset could touch a null table.
@@ -613,7 +613,7 @@ internal partial class Module1
     /// The freed association is pushed onto the free list headed at offset 16, and the count at
     /// offset 12 drops by one. When the count reaches zero, RemoveAllInnerItems runs.
     /// </summary>
-    internal static unsafe void RemoveAssoc(jg* this0, jg.CAssoc* b)
+    internal static unsafe void RemoveAssoc(InnerItemMap* this0, InnerItemMap.CAssoc* b)
     {
         *(int*)((nint)b + 8) = *(int*)((nint)this0 + 16);
         *(int*)((nint)this0 + 16) = (int)b;
@@ -689,9 +689,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe jg.CAssoc* InitAssocKey(jg.CAssoc* this0, uint key)
+    internal static unsafe InnerItemMap.CAssoc* InitAssocKey(InnerItemMap.CAssoc* this0, uint key)
     {
-        SetPairKey((jg.CPair*)this0, key);
+        SetPairKey((InnerItemMap.CPair*)this0, key);
 
         return this0;
     }
@@ -699,7 +699,7 @@ internal partial class Module1
     /// <summary>
     /// The key occupies the first 4 bytes of the pair.
     /// </summary>
-    internal static unsafe jg.CPair* SetPairKey(jg.CPair* this0, uint keyval)
+    internal static unsafe InnerItemMap.CPair* SetPairKey(InnerItemMap.CPair* this0, uint keyval)
     {
         *(int*)this0 = unchecked((int)keyval);
         return this0;
@@ -798,7 +798,7 @@ internal partial class Module1
         *(int*)((nint)this0 + 60) = unchecked((int)Handle);
     }
 
-    internal static unsafe void ClearComErrorField(lm* this0)
+    internal static unsafe void ClearComErrorField(InnerEventErrorPart* this0)
         { jre((CComError*)((nint)this0 - 56 + 4)); }
 
     internal static unsafe void DisposeVtqField(ItemValue* this0)
@@ -823,7 +823,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         SetEventConnected((CDAInnerEvent*)this0, (bool)IsEventConnected((CDAInnerEvent*)e));
         SetEventHandle((CDAInnerEvent*)this0, (uint)GetEventHandle((CDAInnerEvent*)e));
-        SetComErrorField((lm*)(CDAInnerEvent*)this0, GetComErrorField((lm*)(CDAInnerEvent*)e));
+        SetComErrorField((InnerEventErrorPart*)(CDAInnerEvent*)this0, GetComErrorField((InnerEventErrorPart*)(CDAInnerEvent*)e));
         SetEventVtq((CDAInnerEvent*)this0, (ItemValue*)GetEventVtq((CDAInnerEvent*)e));
     }
 
@@ -852,14 +852,14 @@ internal partial class Module1
         pgz((ItemValue*)((nint)this0 + 64), (ItemValue*)VTQ);
     }
 
-    internal static unsafe CComError* GetComErrorField(lm* this0)
+    internal static unsafe CComError* GetComErrorField(InnerEventErrorPart* this0)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
         return (CComError*)((nint)this0 + 4);
     }
 
-    internal static unsafe void SetComErrorField(lm* this0, CComError* Error)
+    internal static unsafe void SetComErrorField(InnerEventErrorPart* this0, CComError* Error)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
@@ -870,9 +870,9 @@ internal partial class Module1
     /// ClearComErrorField subtracts 56 and adds 4, so the error cleared is the one at offset 4 of
     /// this entry.
     /// </summary>
-    internal static unsafe void DisposeComErrorEntry(lm* this0)
+    internal static unsafe void DisposeComErrorEntry(InnerEventErrorPart* this0)
     {
-        ClearComErrorField((lm*)((nint)this0 + 56));
+        ClearComErrorField((InnerEventErrorPart*)((nint)this0 + 56));
         DestructObjectBase((CObject*)((nint)this0 + 56));
     }
 

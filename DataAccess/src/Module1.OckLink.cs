@@ -846,7 +846,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void ReleaseBuffer(ATL.BufferHolder* a) {
-        ResetRhHolder((ATL.rh*)a);
+        ResetRhHolder((ATL.MultiQIPtrHolder*)a);
     }
 
     /// <summary>

@@ -183,7 +183,7 @@ internal struct FieldMap
     internal struct CAssoc { }
     internal struct CPair { }
 }
-internal struct gh { }
+internal struct AbstractClientMap { }
 internal struct HandleHolder { }
 internal struct HashMapBase
 {
@@ -202,15 +202,15 @@ internal struct HashTable
 }
 internal struct ho { }
 internal struct ij { }
-internal unsafe struct ik
+internal unsafe struct EngineParamsHandle
 {
     internal void* m_Handle;
 }
-internal unsafe struct il
+internal unsafe struct MachineParamsHandle
 {
     internal void* m_Handle;
 }
-internal unsafe struct im
+internal unsafe struct ClientParamsHandle
 {
     internal void* m_Handle;
 }
@@ -228,12 +228,12 @@ internal unsafe struct IntMap
     internal struct CPair { }
 }
 internal struct IntMapHolder { }
-internal unsafe struct io
+internal unsafe struct TopicParamsHandle
 {
     internal void* m_Handle;
 }
-internal struct ip { }
-internal unsafe struct iq
+internal struct InnerItemPool { }
+internal unsafe struct EventHandlerHandle
 {
     internal void* m_Handle;
 }
@@ -254,7 +254,7 @@ internal struct ItemResponseTable
     internal struct CPair { }
 }
 internal struct ItemValue { }
-internal struct jg
+internal struct InnerItemMap
 {
     internal struct CAssoc { }
     internal struct CPair { }
@@ -302,7 +302,7 @@ internal unsafe struct LinkTable
     internal struct CPair { }
 }
 internal struct ll { }
-internal struct lm { }
+internal struct InnerEventErrorPart { }
 internal struct LockedSection { }
 internal struct LongKeyMap
 {
@@ -372,7 +372,7 @@ internal struct PersistFileHolder { }
 internal struct PersistFileRef { }
 internal struct PublicGroupsHolder { }
 internal struct PublicGroupsRef { }
-internal struct qu { }
+internal struct AbstractClientSet { }
 internal struct ReferenceCounter { }
 internal struct RegistryLicenseHolder { }
 internal struct RequestHolder { }
@@ -467,8 +467,8 @@ internal struct UintKeyMap
     internal struct CPair { }
 }
 internal struct uj { }
-internal struct ul { }
-internal struct um { }
+internal struct StatsItemQueue { }
+internal struct StatsItemQueueAlt { }
 internal struct ur { }
 internal struct ValueMap
 {
@@ -524,14 +524,14 @@ namespace ATL
     internal struct rc { }
     internal struct RegistryPtr { }
     internal struct rf { }
-    internal struct rg { }
-    internal struct rh { }
+    internal struct CatRegisterPtrHolder { }
+    internal struct MultiQIPtrHolder { }
     internal struct ri { }
     internal struct rk { }
-    internal struct rm { }
-    internal struct rn { }
+    internal struct AnsiToWideBuffer { }
+    internal struct CatRegisterComPtr { }
     internal struct ro { }
-    internal struct rp { }
+    internal struct MultiQIComPtr { }
     internal struct rq { }
     internal struct ServerEnumSlot { }
     internal struct ServerListPtr { }
@@ -540,32 +540,32 @@ namespace ATL
     internal struct ServerPtrBase { }
     internal struct StreamPtr { }
     internal struct StreamPtrAccess { }
-    internal struct tz { }
-    internal struct ua { }
-    internal struct ub { }
-    internal struct uc { }
-    internal struct ud { }
+    internal struct OPCServerComPtr { }
+    internal struct CommonComPtr { }
+    internal struct ContainerComPtr { }
+    internal struct ItemPropertiesComPtr { }
+    internal struct BrowseComPtr { }
     internal struct ue { }
-    internal struct uf { }
-    internal struct ug { }
+    internal struct AddressSpaceComPtr { }
+    internal struct ItemIOComPtr { }
     internal struct uh { }
     internal struct ui { }
     internal struct up { }
-    internal struct uw { }
+    internal struct OPCServerComPtrBase { }
     internal struct ux { }
-    internal struct uy { }
+    internal struct CommonComPtrBase { }
     internal struct uz { }
-    internal struct va { }
+    internal struct ContainerComPtrBase { }
     internal struct vc { }
-    internal struct vd { }
+    internal struct ItemPropertiesComPtrBase { }
     internal struct ve { }
-    internal struct vf { }
+    internal struct BrowseComPtrBase { }
     internal struct vg { }
-    internal struct vi { }
+    internal struct AddressSpaceComPtrBase { }
     internal struct vj { }
-    internal struct vk { }
+    internal struct ItemIOComPtrBase { }
     internal struct vn { }
-    internal struct vu { }
+    internal struct LinkComObject { }
     internal struct vw { }
     internal struct vy { }
 }
