@@ -91,9 +91,9 @@ namespace MbusOpcServerInterface
             // and the indexes used in GridHeaderClick.
             GridView ChannelPropertiesListViewView = (GridView)ChannelPropertiesList.View;
 
-            ChannelPropertiesListViewView.Columns[0].Header = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(130);
-            ChannelPropertiesListViewView.Columns[1].Header = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(131);
-            ChannelPropertiesListViewView.Columns[2].Header = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(132);            
+            ChannelPropertiesListViewView.Columns[0].Header = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(ResourceConstants.PARAMETER_COL);
+            ChannelPropertiesListViewView.Columns[1].Header = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(ResourceConstants.VALUE_COL);
+            ChannelPropertiesListViewView.Columns[2].Header = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(ResourceConstants.DESC_COL);            
             this.Title = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(1003) + " " + ApplicationModel.MainProjectName; 
         }
 
@@ -200,7 +200,7 @@ namespace MbusOpcServerInterface
             // here.
             if (ChannelPropertiesList.SelectedItems.Count > 1)
             {
-                if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(466) + " " + ChannelPropertiesList.SelectedItems.Count + " " + ResourceLanguageHandler.getValue(469) + "?", ResourceLanguageHandler.getValue(450)))
+                if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(466) + " " + ChannelPropertiesList.SelectedItems.Count + " " + ResourceLanguageHandler.getValue(469) + "?", ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)))
                 {
                     List<object> itemsToDelete = new List<object>(); 
                     foreach (ChannelModel c in ChannelPropertiesList.SelectedItems)
@@ -214,7 +214,7 @@ namespace MbusOpcServerInterface
             }
             else
             {
-                if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + ChannelPropertiesList.SelectedItem.ToString() + "?", ResourceLanguageHandler.getValue(450)))
+                if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + ChannelPropertiesList.SelectedItem.ToString() + "?", ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)))
                 {
                     ApplicationModel.MainContainer.Root.RemoveChannel(((ChannelModel)ChannelPropertiesList.SelectedItem).ChannelName);
                     List<object> itemsToDelete = new List<object>();
@@ -305,23 +305,23 @@ namespace MbusOpcServerInterface
             newChannelMenuItem.Click += new RoutedEventHandler(newChannelClick);
 
             MenuItem deleteMenuItem = new MenuItem();
-            deleteMenuItem.Header = ResourceLanguageHandler.getValue(1307);
+            deleteMenuItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.DELETECMENU);
             deleteMenuItem.Click += new RoutedEventHandler(deleteClick);            
 
             MenuItem ImportTplMenuItem = new MenuItem();
-            ImportTplMenuItem.Header = ResourceLanguageHandler.getValue(1310);
+            ImportTplMenuItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENULOADTMPL);
             ImportTplMenuItem.Click += new RoutedEventHandler(ImportTplClick_Click);  
 
             MenuItem propertiesMenuItem = new MenuItem();
-            propertiesMenuItem.Header = ResourceLanguageHandler.getValue(1309);
+            propertiesMenuItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENUPROPS);
             propertiesMenuItem.Click += new RoutedEventHandler(propertiesClick);
 
             MenuItem copyMenuItem = new MenuItem();
-            copyMenuItem.Header = ResourceLanguageHandler.getValue(1300);
+            copyMenuItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.COPYCMENU);
             copyMenuItem.Click += new RoutedEventHandler(CopyClick);
 
             MenuItem pasteMenuItem = new MenuItem();
-            pasteMenuItem.Header = ResourceLanguageHandler.getValue(1301);
+            pasteMenuItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.PASTECMENU);
             pasteMenuItem.Click += new RoutedEventHandler(PasteClick);
             // Paste is greyed out while the copy buffer is empty.
             if (ApplicationModel.ObjectsToCopy.Count == 0)
@@ -330,7 +330,7 @@ namespace MbusOpcServerInterface
             }
 
             MenuItem cutMenuItem = new MenuItem();
-            cutMenuItem.Header = ResourceLanguageHandler.getValue(1302);
+            cutMenuItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.CUTCMENU);
             cutMenuItem.Click += new RoutedEventHandler(CutClick);           
 
             ChannelPropertiesListViewContextMenu.Items.Add(newChannelMenuItem);

@@ -37,7 +37,7 @@ namespace MbusOpcServerInterface
                 case DialogType.ErrorDialog:
                     okButton.Focus();
                     // Only the error dialog sets a title; the other types keep an empty one.
-                    Title = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(400);
+                    Title = Velnoza.Wpf.Localization.ResourceLanguageHandler.getValue(ResourceConstants.ERRORTITLE);
                     Icon = (ImageSource)new ImageSourceConverter().ConvertFromString("pack://application:,,,/GarvoLio;component/Images/CustomDialogStop.png");
                     image.Source = (ImageSource)new ImageSourceConverter().ConvertFromString("pack://application:,,,/GarvoLio;component/Images/CustomDialogStop.png");
                     cancelButton.Visibility = Visibility.Collapsed;

@@ -782,7 +782,7 @@ namespace MbusOpcServerInterface {
             }
             List<object> deleted = new List<object>();
             foreach (object item in selection) {
-                if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + item.ToString() + "?", ResourceLanguageHandler.getValue(450))) {
+                if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + item.ToString() + "?", ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE))) {
                     if (item.GetType() == typeof(ChannelModel)) {
                         ApplicationModel.MainContainer.Root.RemoveChannel(((ChannelModel)item).ChannelName);
                     } else if (item.GetType() == typeof(DeviceModel)) {

@@ -478,7 +478,7 @@ namespace MbusOpcServerInterface
         private void removeTVI(TreeViewItem tvi)
         {
             ApplicationModel.IsModified = true;
-            if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + tvi.Header.ToString() + "?", ResourceLanguageHandler.getValue(450)))
+            if (MessageBoxResult.Yes == Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + tvi.Header.ToString() + "?", ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)))
             {
                 if (tvi.Header.GetType() == typeof(ChannelModel))
                 {
@@ -675,11 +675,11 @@ namespace MbusOpcServerInterface
             addChannelMI.Click += new RoutedEventHandler(AddChannelMI_Click);
 
             MenuItem addGroupMI = new MenuItem();
-            addGroupMI.Header = ResourceLanguageHandler.getValue(1304);
+            addGroupMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENUADDGRP);
             addGroupMI.Click += new RoutedEventHandler(AddGroupMI_Click);
 
             MenuItem addDeviceMI = new MenuItem();
-            addDeviceMI.Header = ResourceLanguageHandler.getValue(1305);
+            addDeviceMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENUADDDEV);
             addDeviceMI.Click += new RoutedEventHandler(AddDeviceMI_Click);
 
             MenuItem addTagMI = new MenuItem();
@@ -687,19 +687,19 @@ namespace MbusOpcServerInterface
             addTagMI.Click += new RoutedEventHandler(AddTagMI_Click);
 
             MenuItem deleteMI = new MenuItem();
-            deleteMI.Header = ResourceLanguageHandler.getValue(1307);
+            deleteMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.DELETECMENU);
             deleteMI.Click += new RoutedEventHandler(Delete_Click);
 
             MenuItem saveTemplMI = new MenuItem();
-            saveTemplMI.Header = ResourceLanguageHandler.getValue(1308);
+            saveTemplMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENUSAVETMPLDEV);
             saveTemplMI.Click += new RoutedEventHandler(saveTemplClick);
 
             MenuItem copyMI = new MenuItem();
-            copyMI.Header = ResourceLanguageHandler.getValue(1300);
+            copyMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.COPYCMENU);
             copyMI.Click += new RoutedEventHandler(CopyClick);
 
             MenuItem pasteMI = new MenuItem();
-            pasteMI.Header = ResourceLanguageHandler.getValue(1301);
+            pasteMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.PASTECMENU);
             pasteMI.Click += new RoutedEventHandler(PasteClick);
 
             // Paste is disabled when nothing has been copied or cut.
@@ -709,15 +709,15 @@ namespace MbusOpcServerInterface
             }
 
             MenuItem cutMI = new MenuItem();
-            cutMI.Header = ResourceLanguageHandler.getValue(1302);
+            cutMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.CUTCMENU);
             cutMI.Click += new RoutedEventHandler(CutClick);
 
             MenuItem importTemplMI = new MenuItem();
-            importTemplMI.Header = ResourceLanguageHandler.getValue(1310);
+            importTemplMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENULOADTMPL);
             importTemplMI.Click += new RoutedEventHandler(ImportTplClick_Click);
 
             MenuItem propertiesMI = new MenuItem();
-            propertiesMI.Header = ResourceLanguageHandler.getValue(1309);
+            propertiesMI.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENUPROPS);
             propertiesMI.Click += new RoutedEventHandler(propertiesMI_Click);
 
             if (tvi != null && tvi.Header != null)

@@ -337,7 +337,7 @@ namespace MbusOpcServerInterface {
 			// shows that tag's text, which expects SelectedItem to be non-null.
 			if (TagPropertiesList.SelectedItems.Count > 1)
 			{
-				if (Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(466)+" " + TagPropertiesList.SelectedItems.Count + " " + ResourceLanguageHandler.getValue(467) + "?" , ResourceLanguageHandler.getValue(450)) == MessageBoxResult.Yes)
+				if (Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(466)+" " + TagPropertiesList.SelectedItems.Count + " " + ResourceLanguageHandler.getValue(467) + "?" , ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)) == MessageBoxResult.Yes)
 				{
 					List<Object> objList = new List<Object>();
 					// Tags are removed by name while the loop walks SelectedItems. UpdateList only
@@ -356,7 +356,7 @@ namespace MbusOpcServerInterface {
 					UpdateList();
 				}
 			}
-			else if (Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + TagPropertiesList.SelectedItem.ToString() + "?", ResourceLanguageHandler.getValue(450)) == MessageBoxResult.Yes)
+			else if (Dialogs.ShowYesNo(ResourceLanguageHandler.getValue(465) + " " + TagPropertiesList.SelectedItem.ToString() + "?", ResourceLanguageHandler.getValue(ResourceConstants.DELDIALOGTITLE)) == MessageBoxResult.Yes)
 			{
 				List<Object> objList = new List<Object>();
 				this._activeDevice.RemoveTag(((TagModel)TagPropertiesList.SelectedItem).TagName);
@@ -437,27 +437,27 @@ namespace MbusOpcServerInterface {
 			newItem.Click += newTagClick;
 
 			System.Windows.Controls.MenuItem deleteItem = new System.Windows.Controls.MenuItem();
-			deleteItem.Header = ResourceLanguageHandler.getValue(1307);
+			deleteItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.DELETECMENU);
 			deleteItem.Click += deleteClick;
 
 
 			System.Windows.Controls.MenuItem propertiesItem = new System.Windows.Controls.MenuItem();
-			propertiesItem.Header = ResourceLanguageHandler.getValue(1309);
+			propertiesItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.DEVCMENUPROPS);
 			propertiesItem.Click += propertiesClick;
 
 			System.Windows.Controls.MenuItem copyItem = new System.Windows.Controls.MenuItem();
-			copyItem.Header = ResourceLanguageHandler.getValue(1300);
+			copyItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.COPYCMENU);
 			copyItem.Click += CopyClick;
 
 			MenuItem pasteItem = new MenuItem();
-			pasteItem.Header = ResourceLanguageHandler.getValue(1301);
+			pasteItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.PASTECMENU);
 			pasteItem.Click += PasteClick;
 			if (ApplicationModel.ObjectsToCopy.Count == 0)
 				pasteItem.IsEnabled = false;
 
 
 			System.Windows.Controls.MenuItem cutItem = new System.Windows.Controls.MenuItem();
-			cutItem.Header = ResourceLanguageHandler.getValue(1302);
+			cutItem.Header = ResourceLanguageHandler.getValue(ResourceConstants.CUTCMENU);
 			cutItem.Click += CutClick;
 
 			MenuItem writeItem = new MenuItem();
