@@ -156,8 +156,7 @@ namespace MbusOpcServerInterface
             }
             try
             {
-                // ComPort is 1-based and the list starts at COM1, so port 3 selects index 2. If
-                // parsing fails, the selection stays as it is.
+                // ComPort is 1-based and the list starts at COM1, so port 3 selects index 2.
                 comPortComboBox.SelectedIndex = channel.ComPort - 1;
             }
             catch { }
