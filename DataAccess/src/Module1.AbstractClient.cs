@@ -1065,13 +1065,12 @@ internal partial class Module1
         return _;
     }
 
-    internal static unsafe void GetClientByKey(AbstractClientSet* a, CAbstractClient** rValue)
+    internal static unsafe void AddClientMapping(AbstractClientSet* a, CAbstractClient** rValue)
     {
         if (a == null)
         {
             AfxThrowInvalidArgException();
         }
-        // Despite the name, this stores a mapping through SetClientMapping and does not read one.
         SetClientMapping(a, rValue);
     }
 

@@ -40,7 +40,7 @@ internal unsafe static void SerializeCallbackHolders(CArchive* ar, CallbackHolde
 				cb = bytes;
 			else
 				cb = 536870911;
-			WriteBytes(ar, pBuffer, cb * 4 /* 0x4 */);
+			ReadBytesExact(ar, pBuffer, cb * 4 /* 0x4 */);
 			bytes -= cb;
 			pBuffer = ((CallbackHolder*) ((nuint) pBuffer + cb * 4 /* 0x4 */));
 		}
@@ -121,7 +121,7 @@ internal unsafe static void SerializeObjectSlots(CArchive* ar, ObjectSlot* pElem
 				cb = bytes;
 			else
 				cb = 536870911;
-			WriteBytes(ar, pBuffer, cb * 4 /* 0x4 */);
+			ReadBytesExact(ar, pBuffer, cb * 4 /* 0x4 */);
 			bytes -= cb;
 			pBuffer = ((ObjectSlot*) ((nuint) pBuffer + cb * 4 /* 0x4 */));
 		}
@@ -234,7 +234,7 @@ internal unsafe static void SerializeVariants(CArchive* ar, CComVariant* pElemen
 				cb = bytes;
 			else
 				cb = 134217727;
-			WriteBytes(ar, pBuffer, cb * 16 /* 0x10 */);
+			ReadBytesExact(ar, pBuffer, cb * 16 /* 0x10 */);
 			bytes -= cb;
 			pBuffer = ((CComVariant*) ((nuint) pBuffer + cb * 16 /* 0x10 */));
 		}
@@ -284,7 +284,7 @@ internal unsafe static void SerializeRequestHolders(CArchive* ar, RequestHolder*
 				cb = bytes;
 			else
 				cb = 536870911;
-			WriteBytes(ar, pBuffer, cb * 4 /* 0x4 */);
+			ReadBytesExact(ar, pBuffer, cb * 4 /* 0x4 */);
 			bytes -= cb;
 			pBuffer = ((RequestHolder**) ((nuint) pBuffer + cb * 4 /* 0x4 */));
 		}
@@ -321,7 +321,7 @@ internal unsafe static void SerializeResults(CArchive* ar, CHResult* pElements, 
 				cb = bytes;
 			else
 				cb = 536870911;
-			WriteBytes(ar, pBuffer, cb * 4 /* 0x4 */);
+			ReadBytesExact(ar, pBuffer, cb * 4 /* 0x4 */);
 			bytes -= cb;
 			pBuffer = ((CHResult*) ((nuint) pBuffer + cb * 4 /* 0x4 */));
 		}

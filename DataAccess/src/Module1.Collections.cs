@@ -462,10 +462,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Returns true when the stack at offset 12 is empty, despite the name.
+    /// Returns true when the stack at offset 12 is empty.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool HasRemainingItems(ItemQueue* a)
+    internal unsafe static bool IsItemStackEmpty(ItemQueue* a)
     {
         if (a == null)
         {
@@ -489,9 +489,9 @@ internal partial class Module1
                 *(__POSITION**)((byte*)a + 112) = null;
             }
             bool flag;
-            // HasRemainingItems returns true when the stack is empty, so the throw fires only when
+            // IsItemStackEmpty returns true when the stack is empty, so the throw fires only when
             // nothing is left to remove.
-            if (!Module1.HasRemainingItems(a))
+            if (!Module1.IsItemStackEmpty(a))
             {
                 flag = true;
             }
@@ -1218,7 +1218,7 @@ internal partial class Module1
                 {
                     num6 = 536870911U;
                 }
-                Module1.WriteBytes(ar, ptr4, num6 * 4U);
+                Module1.ReadBytesExact(ar, ptr4, num6 * 4U);
                 num4 -= num6;
                 ptr4 = (COCKLink**)((byte*)ptr4 + (int)(num6 * 4U));
             }
@@ -1293,7 +1293,7 @@ internal partial class Module1
                 {
                     num6 = 536870911U;
                 }
-                Module1.WriteBytes(ar, ptr4, num6 * 4U);
+                Module1.ReadBytesExact(ar, ptr4, num6 * 4U);
                 num4 -= num6;
                 ptr4 = (TopicHolder*)((byte*)ptr4 + (int)(num6 * 4U));
             }
@@ -1452,7 +1452,7 @@ internal partial class Module1
                 {
                     num6 = 536870911U;
                 }
-                Module1.WriteBytes(ar, ptr4, num6 * 4U);
+                Module1.ReadBytesExact(ar, ptr4, num6 * 4U);
                 num4 -= num6;
                 ptr4 = (RequestNode*)((byte*)ptr4 + (int)(num6 * 4U));
             }
@@ -1612,7 +1612,7 @@ internal partial class Module1
                 {
                     num6 = 76695844U;
                 }
-                Module1.WriteBytes(ar, ptr4, num6 * 28U);
+                Module1.ReadBytesExact(ar, ptr4, num6 * 28U);
                 num4 -= num6;
                 ptr4 = (CStringListPlus*)((byte*)ptr4 + (int)(num6 * 28U));
             }

@@ -899,7 +899,7 @@ internal partial class Module1
 		return (TopicHolder*)(void*)holder;
 	}
 
-	internal unsafe static int GetTopic(tx* topics, COCKTopic* rValue)
+	internal unsafe static int HasTopicKey(tx* topics, COCKTopic* rValue)
 	{
 		if (topics == null)
 			AfxThrowInvalidArgException();

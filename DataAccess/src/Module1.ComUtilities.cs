@@ -41,7 +41,7 @@ internal partial class Module1 {
         } else {
             while (remaining > 0u) {
                 uint chunk = remaining < 536870911u ? remaining : 536870911u;
-                WriteBytes(ar, (void*)current, chunk * 4u);
+                ReadBytesExact(ar, (void*)current, chunk * 4u);
                 remaining = remaining - chunk;
                 current = (CAbstractAsyncActivity**)((nint)current + (int)(chunk * 4u));
             }

@@ -453,7 +453,7 @@ unsafe internal partial class Module1
         return b;
     }
 
-    internal static void RemoveItem(ItemMap* a, CEDAAbstractItem* rValue)
+    internal static void EnsureItemPresent(ItemMap* a, CEDAAbstractItem* rValue)
     {
         if (a == null)
         {
@@ -632,7 +632,7 @@ unsafe internal partial class Module1
                     num5 = 536870911u;
                 }
                 num3 = num5;
-                WriteBytes(ar, ptr2, num3 * 4u);
+                ReadBytesExact(ar, ptr2, num3 * 4u);
                 num -= num3;
                 ptr2 = (CEDAAbstractItem**)((byte*)ptr2 + (int)(num3 * 4u));
             }
@@ -750,7 +750,7 @@ unsafe internal partial class Module1
         return num;
     }
 
-    internal static uint GetThrottleLimit(CEDATopicParameters* a)
+    internal static uint GetFastestManualUpdateRate(CEDATopicParameters* a)
     {
         if (a == null)
         {
@@ -760,7 +760,7 @@ unsafe internal partial class Module1
         return i;
     }
 
-    internal static uint GetMaxUpdateInterval(CEDATopicParameters* a)
+    internal static uint GetSlowestManualUpdateRate(CEDATopicParameters* a)
     {
         if (a == null)
         {
@@ -849,8 +849,8 @@ unsafe internal partial class Module1
         *(double*)((byte*)a + 32) = GetSlowDownWeight(rhs);
         *(uint*)((byte*)a + 40) = (uint)GetFastestAutomaticUpdateRate(rhs);
         *(uint*)((byte*)a + 44) = (uint)GetSlowestAutomaticUpdateRate(rhs);
-        *(uint*)((byte*)a + 48) = GetThrottleLimit(rhs);
-        *(uint*)((byte*)a + 52) = GetMaxUpdateInterval(rhs);
+        *(uint*)((byte*)a + 48) = GetFastestManualUpdateRate(rhs);
+        *(uint*)((byte*)a + 52) = GetSlowestManualUpdateRate(rhs);
         *(float*)((byte*)a + 56) = GetPercentMin(rhs);
         *(float*)((byte*)a + 60) = GetPercentMax(rhs);
         *(float*)((byte*)a + 64) = GetAltPercentMin(rhs);
@@ -921,7 +921,7 @@ unsafe internal partial class Module1
         return i;
     }
 
-    internal static uint GetWriteBufferSize(CEDAWriteItemAlgorithm* a)
+    internal static uint GetAutomaticWriteRate(CEDAWriteItemAlgorithm* a)
     {
         if (a == null)
         {

@@ -143,12 +143,12 @@ internal partial class Module1
     internal static unsafe _bstr_t* CopyBstrAssign(_bstr_t* this0, _bstr_t* s)
     {
         this0->m_Data = s->m_Data;
-        ReleaseBstr(this0);
+        AddRefBstr(this0);
 
         return this0;
     }
 
-    internal static unsafe void ReleaseBstr(_bstr_t* this0)
+    internal static unsafe void AddRefBstr(_bstr_t* this0)
     {
         if (this0->m_Data != null)
             IncrementBstrRefCount(this0->m_Data);
@@ -262,11 +262,11 @@ internal partial class Module1
         pmw((CEDAAbstractEngine*)this0);
     }
 
-    internal static unsafe void RemoveItemHandle(CDAInnerEngine* this0, uint ItemHandle)
+    internal static unsafe void EnsureItemHandlePresent(CDAInnerEngine* this0, uint ItemHandle)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        RemoveHandleChecked((InnerItemPool*)((nint)this0 + 1360), ItemHandle);
+        EnsureHandlePresent((InnerItemPool*)((nint)this0 + 1360), ItemHandle);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -380,7 +380,7 @@ internal partial class Module1
     /// <summary>
     /// Only checks membership under the pool lock and throws when the handle is absent.
     /// </summary>
-    internal static unsafe void RemoveHandleChecked(InnerItemPool* this0, uint Handle)
+    internal static unsafe void EnsureHandlePresent(InnerItemPool* this0, uint Handle)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
@@ -598,10 +598,10 @@ internal partial class Module1
                 unchecked
                 {
                     uint chunk = (remaining < 536870911U) ? remaining : 536870911U;
-                    // In the loading branch, WriteBytes throws an end-of-file archive exception
+                    // In the loading branch, ReadBytesExact throws an end-of-file archive exception
                     // whenever ReadFromArchive returns fewer bytes than requested. A short archive therefore
                     // never leaves the buffer half-filled without notice.
-                    WriteBytes(ar, position, chunk * 4);
+                    ReadBytesExact(ar, position, chunk * 4);
                     remaining -= chunk;
                     position = (uint*)((nint)position + (int)(chunk * 4));
                 }
@@ -630,10 +630,10 @@ internal partial class Module1
         { return key >> 4; }
 
     /// <summary>
-    /// Despite the comparer shape, the result is 1 for equal and 0 for different, not a three-way
-    /// order. A null on either side throws.
+    /// The result is 1 for equal and 0 for different, not a three-way order. A null on either side
+    /// throws.
     /// </summary>
-    internal static unsafe int CompareDwordElements(uint* pElement1, uint* pElement2)
+    internal static unsafe int AreDwordElementsEqual(uint* pElement1, uint* pElement2)
     {
         int result;
         if ((pElement1 != null) && (pElement2 != null))
@@ -681,7 +681,7 @@ internal partial class Module1
                     // Same cap as for dwords. Each element is a 4-byte pointer, so chunk * 4 stays
                     // within int range.
                     uint chunk = (remaining < 536870911U) ? remaining : 536870911U;
-                    WriteBytes(ar, position, chunk * 4);
+                    ReadBytesExact(ar, position, chunk * 4);
                     remaining -= chunk;
                     position = (CDAInnerItem**)((nint)position + (int)(chunk * 4));
                 }
@@ -718,7 +718,7 @@ internal partial class Module1
         return p0;
     }
 
-    internal static unsafe void WriteBytes(CArchive* ar, void* lpBuf, uint nCount)
+    internal static unsafe void ReadBytesExact(CArchive* ar, void* lpBuf, uint nCount)
     {
         uint nRead;
 

@@ -644,7 +644,7 @@ internal partial class Module1
 					loadLimit = 134217727U;
 				}
 				loadChunk = loadLimit;
-				WriteBytes(ar, (void*)loadCursor, loadChunk * 16);
+				ReadBytesExact(ar, (void*)loadCursor, loadChunk * 16);
 				loadRemaining -= loadChunk;
 				loadCursor = (CCounters*)((nint)loadCursor + (int)(loadChunk * 16));
 			}
@@ -1897,7 +1897,7 @@ internal partial class Module1
 					loadLimit = 536870911U;
 				}
 				loadChunk = loadLimit;
-				WriteBytes(ar, (void*)loadCursor, loadChunk * 4);
+				ReadBytesExact(ar, (void*)loadCursor, loadChunk * 4);
 				loadRemaining -= loadChunk;
 				loadCursor = (void**)((nint)loadCursor + (int)(loadChunk * 4));
 			}

@@ -275,7 +275,7 @@ internal partial class Module1
                 {
                     chunk = 536870911u;
                 }
-                WriteBytes(ar, (void*)loadCurrent, chunk * 4u);
+                ReadBytesExact(ar, (void*)loadCurrent, chunk * 4u);
                 loadRemaining = loadRemaining - chunk;
                 loadCurrent = (CLicenseStore**)((byte*)loadCurrent + (int)(chunk * 4u));
             }
@@ -325,7 +325,7 @@ internal partial class Module1
                 {
                     chunk = 536870911u;
                 }
-                WriteBytes(ar, (void*)loadCurrent, chunk * 4u);
+                ReadBytesExact(ar, (void*)loadCurrent, chunk * 4u);
                 loadRemaining = loadRemaining - chunk;
                 loadCurrent = (CLicense**)((byte*)loadCurrent + (int)(chunk * 4u));
             }
@@ -1466,7 +1466,7 @@ internal partial class Module1
                 {
                     chunk = 536870911u;
                 }
-                WriteBytes(ar, (void*)loadCurrent, chunk * 4u);
+                ReadBytesExact(ar, (void*)loadCurrent, chunk * 4u);
                 loadRemaining = loadRemaining - chunk;
                 loadCurrent = (CLRUManaged**)((byte*)loadCurrent + (int)(chunk * 4u));
             }

@@ -390,7 +390,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        if (FindClient(map, rValue) == 0)
+        if (RemoveClient(map, rValue) == 0)
         {
             int found = 0;
             if (found == 0)
@@ -410,10 +410,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Despite the lookup role, this removes the entry through RemoveAssoc and returns 1 only when
-    /// it was there.
+    /// Removes the entry through RemoveAssoc and returns 1 only when it was there.
     /// </summary>
-    internal static int FindClient(ClientMap* map, CMachineClient** rValue)
+    internal static int RemoveClient(ClientMap* map, CMachineClient** rValue)
     {
         if (map == null)
         {
@@ -573,7 +572,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        // When the archive is storing, the chunks go to WriteToArchive; otherwise they go to WriteBytes. Each
+        // When the archive is storing, the chunks go to WriteToArchive; otherwise they go to ReadBytesExact. Each
         // chunk advances j or f by the number of elements just handled.
         if (IsArchiveStoring(ar) != 0)
         {
@@ -618,7 +617,7 @@ internal unsafe partial class Module1
                     u = 536870911u;
                 }
                 d = u;
-                WriteBytes(ar, (void*)f, d * 4u);
+                ReadBytesExact(ar, (void*)f, d * 4u);
                 remaining = remaining - d;
                 f += d;
             }
@@ -995,7 +994,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Throws when the sequencer itself is synchronized. pdv is reached only when IsListEmpty is
+    /// Throws when the sequencer itself is synchronized. pdv is reached only when HasAlgorithms is
     /// true, that is, when the list has nodes.
     /// </summary>
     internal static void CompleteSequence(CMultiAlgorithmSequencer* sequencer)
@@ -1018,7 +1017,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        if (!IsListEmpty(sequencer))
+        if (!HasAlgorithms(sequencer))
         {
             return;
         }
@@ -1091,7 +1090,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Returns true when the list at offset 40 has at least one node, and false when it has none.
     /// </summary>
-    internal static bool IsListEmpty(CMultiAlgorithmSequencer* sequencer)
+    internal static bool HasAlgorithms(CMultiAlgorithmSequencer* sequencer)
     {
         if (sequencer == null)
         {

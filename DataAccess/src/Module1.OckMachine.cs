@@ -39,7 +39,7 @@ internal unsafe partial class Module1
             while (remaining > 0)
             {
                 uint chunk = ((remaining >= 536870911) ? 536870911u : remaining);
-                WriteBytes(ar, cursor, chunk * 4);
+                ReadBytesExact(ar, cursor, chunk * 4);
                 remaining -= chunk;
                 cursor += chunk * 4;
             }
@@ -125,7 +125,7 @@ internal unsafe partial class Module1
             while (remaining > 0)
             {
                 uint chunk = ((remaining >= 41297762) ? 41297762u : remaining);
-                WriteBytes(ar, cursor, chunk * 52);
+                ReadBytesExact(ar, cursor, chunk * 52);
                 remaining -= chunk;
                 cursor += chunk * 52;
             }
