@@ -895,7 +895,7 @@ internal partial class Module1
 	{
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) = (int)PeekTopicRef(p);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) != 0)
-			nft(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) + 212);
+			AddTopicReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) + 212);
 		return (TopicHolder*)(void*)holder;
 	}
 

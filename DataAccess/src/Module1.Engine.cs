@@ -779,8 +779,8 @@ internal partial class Module1
         { return MapSlot(a, (uint)*b, false); }
     internal static unsafe void RemoveAllMachineClients(ClientHashTable* a)
         { MapRemoveAll(a, false); }
-    internal static unsafe void nft(int a)
-        { Interlocked.Decrement(ref *(int*)a); }
+    internal static unsafe void AddTopicReference(int a)
+        { InterlockedIncrement((int*)a); }
     internal static unsafe int ContainsLinkTableHandle(LinkTable* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
     internal static unsafe int ContainsTopicTableHandle(TopicTable* a, uint b)
