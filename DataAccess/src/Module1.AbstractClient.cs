@@ -6,11 +6,9 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        double _;
         // This is a double stored at offset 32. The automatic update rates follow it at offsets 40
         // and 44.
-        _ = *(double*)((nint)a + 32L);
-        return _;
+        return *(double*)((nint)a + 32L);
     }
 
     internal static unsafe void SetSlowDownWeight(CEDATopicParameters* a, double SlowDownWeight)
@@ -28,11 +26,9 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint _;
         // The value is stored signed and reinterpreted as unsigned, so values above int.MaxValue
         // round-trip unchanged.
-        _ = (uint)(*(int*)((nint)a + 40L));
-        return _;
+        return (uint)(*(int*)((nint)a + 40L));
     }
 
     internal static unsafe void SetFastestAutomaticUpdateRate(CEDATopicParameters* a, uint FastestAutomaticUpdateRate)
@@ -50,9 +46,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint _;
-        _ = (uint)(*(int*)((nint)a + 44L));
-        return _;
+        return (uint)(*(int*)((nint)a + 44L));
     }
 
     internal static unsafe void SetSlowestAutomaticUpdateRate(CEDATopicParameters* a, uint SlowestAutomaticUpdateRate)
@@ -106,13 +100,13 @@ internal partial class Module1
         {
             // The copy keeps the exact byte length of the source, so strings with embedded zero
             // bytes survive.
-            _ = (char*)SysAllocStringByteLen(*(int*)a, SysStringByteLen(*(int*)a));
+            _ = SysAllocStringByteLen(*(int*)a, SysStringByteLen(*(int*)a));
         }
         else
         {
             // A zero source handle still yields a fresh zero-length allocation, so the result
             // differs from the null returned above.
-            _ = (char*)SysAllocStringByteLen(0, 0u);
+            _ = SysAllocStringByteLen(0, 0u);
         }
         return _;
     }
@@ -125,8 +119,7 @@ internal partial class Module1
 
     internal static int _AfxInitManaged()
     {
-        int _ = 0;
-        return _;
+        return 0;
     }
 
     internal static unsafe CArchive* CopyArchiveState(CArchive* a, CArchive* arSrc)
@@ -152,9 +145,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 8L) != 0;
-        return _;
+        return *(byte*)((nint)a + 8L) != 0;
     }
 
     internal static unsafe void ValidateAsyncFlagChange(CAbstractAsyncActivity* a, bool OldValue)
@@ -211,9 +202,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CSynchronizedAlgorithm* _;
-        _ = (CSynchronizedAlgorithm*)(*(int*)((nint)a + 12L));
-        return _;
+        return (CSynchronizedAlgorithm*)(*(int*)((nint)a + 12L));
     }
 
     internal static unsafe void CheckAsyncStateAllowsStart(CAbstractAsyncActivity* a)
@@ -616,9 +605,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        tagCLIENTSTATE _;
-        _ = (tagCLIENTSTATE)(*(int*)((nint)a + 32L));
-        return _;
+        return (tagCLIENTSTATE)(*(int*)((nint)a + 32L));
     }
 
     internal static unsafe tagCONSUMERSTATE GetConsumerState(CAbstractClient* a)
@@ -627,9 +614,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        tagCONSUMERSTATE _;
-        _ = (tagCONSUMERSTATE)(*(int*)((nint)a + 28L));
-        return _;
+        return (tagCONSUMERSTATE)(*(int*)((nint)a + 28L));
     }
 
     internal static unsafe bool IsFlagAt39Set(CAbstractClient* a)
@@ -638,9 +623,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 39L) != 0;
-        return _;
+        return *(byte*)((nint)a + 39L) != 0;
     }
 
     internal static unsafe bool IsFlagAt40Set(CAbstractClient* a)
@@ -649,9 +632,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 40L) != 0;
-        return _;
+        return *(byte*)((nint)a + 40L) != 0;
     }
 
     internal static unsafe bool IsFlagAt41Set(CAbstractClient* a)
@@ -660,9 +641,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 41L) != 0;
-        return _;
+        return *(byte*)((nint)a + 41L) != 0;
     }
 
     internal static unsafe bool IsFlagAt42Set(CAbstractClient* a)
@@ -671,9 +650,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 42L) != 0;
-        return _;
+        return *(byte*)((nint)a + 42L) != 0;
     }
 
     internal static unsafe bool IsFlagAt36Set(CAbstractClient* a)
@@ -682,9 +659,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 36L) != 0;
-        return _;
+        return *(byte*)((nint)a + 36L) != 0;
     }
 
     internal static unsafe bool IsFlagAt38Set(CAbstractClient* a)
@@ -693,9 +668,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 38L) != 0;
-        return _;
+        return *(byte*)((nint)a + 38L) != 0;
     }
 
     internal static unsafe bool IsFlagAt37Set(CAbstractClient* a)
@@ -704,9 +677,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 37L) != 0;
-        return _;
+        return *(byte*)((nint)a + 37L) != 0;
     }
 
     internal static unsafe tagINDICATORCOLOR GetIndicatorColor(CAbstractClient* a)
@@ -737,9 +708,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* _;
-        _ = GetSynEvent((ATL.EventSlot*)((nint)a + 128L));
-        return _;
+        return GetSynEvent((ATL.EventSlot*)((nint)a + 128L));
     }
 
     internal static unsafe CAbstractSynEvent* GetWriteEvent(CAbstractClient* a)
@@ -748,9 +717,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* _;
-        _ = GetSynEvent((ATL.EventSlot*)((nint)a + 144L));
-        return _;
+        return GetSynEvent((ATL.EventSlot*)((nint)a + 144L));
     }
 
     internal static unsafe long GetStartTicks(CAbstractClient* a)
@@ -759,9 +726,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        long _;
-        _ = *(long*)((nint)a + 136L);
-        return _;
+        return *(long*)((nint)a + 136L);
     }
 
     internal static unsafe uint GetStartTicksLow(CAbstractClient* a)
@@ -770,11 +735,9 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint _;
         // Only the low 32 bits of the 64-bit value at offset 136 are kept, so the result wraps for
         // large values.
-        _ = (uint)GetStartTicks(a);
-        return _;
+        return (uint)GetStartTicks(a);
     }
 
     internal static unsafe void ResetTimeout(CAbstractClient* a)
@@ -818,16 +781,12 @@ internal partial class Module1
 
     internal static unsafe CAbstractSynEvent* GetSynEvent(ATL.EventSlot* a)
     {
-        CAbstractSynEvent* _;
-        _ = (CAbstractSynEvent*)(*(int*)a);
-        return _;
+        return (CAbstractSynEvent*)(*(int*)a);
     }
 
     internal static unsafe CAbstractSynEvent* GetSynEventValue(ATL.EventSlot* a)
     {
-        CAbstractSynEvent* _;
-        _ = (CAbstractSynEvent*)(*(int*)a);
-        return _;
+        return (CAbstractSynEvent*)(*(int*)a);
     }
 
     /// <summary>
@@ -887,9 +846,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint _;
-        _ = (uint)(*(int*)((nint)a + 4L));
-        return _;
+        return (uint)(*(int*)((nint)a + 4L));
     }
 
     internal static unsafe uint GetReceiveTimeout(CAbstractClientParameters* a)
@@ -898,9 +855,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint _;
-        _ = (uint)(*(int*)((nint)a + 8L));
-        return _;
+        return (uint)(*(int*)((nint)a + 8L));
     }
 
     internal static unsafe void SetConnectTimeout(CAbstractClientParameters* a, uint ClientReconnectDelay)
@@ -956,9 +911,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* _;
-        _ = GetSynEvent((ATL.EventSlot*)((nint)a + 20L));
-        return _;
+        return GetSynEvent((ATL.EventSlot*)((nint)a + 20L));
     }
 
     internal static unsafe void ValidateSlotState(lv* a)
@@ -1010,9 +963,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool _;
-        _ = *(byte*)((nint)a + 16L) != 0;
-        return _;
+        return *(byte*)((nint)a + 16L) != 0;
     }
 
     internal static tagINDICATORCOLOR CombineIndicatorColors(tagINDICATORCOLOR a, tagINDICATORCOLOR b)
@@ -1060,9 +1011,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynProvider* _;
-        _ = (CAbstractSynProvider*)(*(int*)((nint)a + 12L));
-        return _;
+        return (CAbstractSynProvider*)(*(int*)((nint)a + 12L));
     }
 
     internal static unsafe void AddClientMapping(AbstractClientSet* a, CAbstractClient** rValue)
@@ -1080,10 +1029,8 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int _;
         // Returns 1 when the map holds no entries and 0 otherwise, as an int rather than a bool.
-        _ = GetMapCount((AbstractClientMap*)a) == 0 ? 1 : 0;
-        return _;
+        return GetMapCount((AbstractClientMap*)a) == 0 ? 1 : 0;
     }
 
     internal static unsafe void EnsureClientLookup(AbstractClientSet* a, CAbstractClient** rValue)
@@ -1106,9 +1053,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CAbstractConsumer* _;
-        _ = (CAbstractConsumer*)(*(int*)((nint)a + 8L));
-        return _;
+        return (CAbstractConsumer*)(*(int*)((nint)a + 8L));
     }
 
     internal static unsafe void SetClientMapping(AbstractClientSet* a, CAbstractClient** rValue)
@@ -1128,24 +1073,18 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int _;
-        _ = ContainsAbstractClient((AbstractClientMap*)a, rValue);
-        return _;
+        return ContainsAbstractClient((AbstractClientMap*)a, rValue);
     }
 
     internal static unsafe int GetMapCount(AbstractClientMap* a)
     {
-        int _;
         // This reads the same field as GetMapSize.
-        _ = *(int*)((nint)a + 12L);
-        return _;
+        return *(int*)((nint)a + 12L);
     }
 
     internal static unsafe int GetMapSize(AbstractClientMap* a)
     {
-        int _;
-        _ = *(int*)((nint)a + 12L);
-        return _;
+        return *(int*)((nint)a + 12L);
     }
 
     internal static unsafe void StoreClientMapping(AbstractClientMap* a, CAbstractClient** key, CAbstractClient** newValue)

@@ -54,13 +54,13 @@ internal unsafe static void SerializeCallbackHolders(CArchive* ar, CallbackHolde
 internal unsafe static void ClearNodeChain(NodeChain* list)
 {
 	NodeChain.CNode* pNode;
-	pNode = ((NodeChain.CNode*) list->m_pNodeHead);
+	pNode = list->m_pNodeHead;
 	while (pNode != null)
 	{
 		// The element sits 8 bytes into each node, and only the element is destroyed here. The
 		// node memory goes away with the block chain.
 		DeleteObjectSlot((ObjectSlot*) ((nuint) pNode + 8 /* 0x8 */), 0);
-		pNode = ((NodeChain.CNode*) pNode->pNext);
+		pNode = pNode->pNext;
 	}
 	list->m_nCount = 0;
 	// Free-list nodes live in the blocks that are about to be freed, so the free pointer must be
@@ -173,11 +173,11 @@ internal unsafe static void InitElementRefHashTable(ElementRef* map, uint hashSi
 internal unsafe static void ClearTreeNodes(TreeNodes* list)
 {
 	TreeNodes.CNode* pNode;
-	pNode = ((TreeNodes.CNode*) list->m_pNodeHead);
+	pNode = list->m_pNodeHead;
 	while (pNode != null)
 	{
 		DeleteRequestNode((RequestNode*) ((nuint) pNode + 8 /* 0x8 */), 0);
-		pNode = ((TreeNodes.CNode*) pNode->pNext);
+		pNode = pNode->pNext;
 	}
 	list->m_nCount = 0;
 	list->m_pNodeFree = null;
@@ -349,8 +349,7 @@ internal unsafe static void* DeleteRequestNode(RequestNode* element, uint flags)
 	DestroyRequestNode(element);
 	if ((flags & 1) != 0)
 		OperatorDelete(element);
-	void* value = element;
-	return value;
+	return element;
 }
 
 internal unsafe static void DestroyStringHashMapAssoc(StringHashMap.CAssoc* pAssoc)
@@ -364,8 +363,7 @@ internal unsafe static void* DeleteCallbackHolder(CallbackHolder* element, uint 
 	DestroyCallbackHolder(element);
 	if ((flags & 1) != 0)
 		OperatorDelete(element);
-	void* value = element;
-	return value;
+	return element;
 }
 
 internal unsafe static void* DeleteObjectSlot(ObjectSlot* element, uint flags)
@@ -373,8 +371,7 @@ internal unsafe static void* DeleteObjectSlot(ObjectSlot* element, uint flags)
 	DestroyObjectSlot(element);
 	if ((flags & 1) != 0)
 		OperatorDelete(element);
-	void* value = element;
-	return value;
+	return element;
 }
 
 internal unsafe static void DestroyElementRefAssoc(ElementRef.CAssoc* pAssoc)
@@ -424,20 +421,17 @@ internal unsafe static void DestroyPairListPair(PairList.CPair* pKeyVal)
 
 internal unsafe static COCKTopicRequest** GetRequestPointer(RequestNode* element)
 {
-	COCKTopicRequest** value = (COCKTopicRequest**) element;
-	return value;
+	return (COCKTopicRequest**) element;
 }
 
 internal unsafe static COCKTopicResponse** GetResponsePointer(ObjectSlot* element)
 {
-	COCKTopicResponse** value = (COCKTopicResponse**) element;
-	return value;
+	return (COCKTopicResponse**) element;
 }
 
 internal unsafe static COCKLinkCallback** GetCallbackPointer(CallbackHolder* element)
 {
-	COCKLinkCallback** value = (COCKLinkCallback**) element;
-	return value;
+	return (COCKLinkCallback**) element;
 }
 
 internal unsafe static HashTable.CAssoc* ConstructHashTableAssoc(HashTable.CAssoc* pAssoc, char* key)
@@ -832,8 +826,7 @@ internal unsafe static BucketMap.CPair* ConstructBucketMapPair(BucketMap.CPair* 
 /// </summary>
 internal unsafe static uint HashPointerKey(uint* key)
 {
-	uint value = *key >> 4;
-	return value;
+	return *key >> 4;
 }
 
 /// <summary>
@@ -870,24 +863,18 @@ internal unsafe static CComVariant* AssignVariant(CComVariant* varDest2, CComVar
 internal unsafe static int UnlockSection(CComCriticalSection* section)
 {
 	LeaveCriticalSection((_RTL_CRITICAL_SECTION*) section);
-	int value = 0;
-	return value;
+	return 0;
 }
 
 internal unsafe static int LockSection(CComCriticalSection* section)
 {
 	EnterCriticalSection((_RTL_CRITICAL_SECTION*) section);
-	int value = 0;
-	return value;
+	return 0;
 }
 
 internal unsafe static int LockSafeSection(CComSafeDeleteCriticalSection* section)
 {
-	int value;
-	int m_sec;
-	m_sec = LockSection((CComCriticalSection*) section);
-	value = m_sec;
-	return value;
+	return LockSection((CComCriticalSection*) section);
 }
 
 /// <summary>
@@ -896,38 +883,27 @@ internal unsafe static int LockSafeSection(CComSafeDeleteCriticalSection* sectio
 /// </summary>
 internal unsafe static int InitSafeSection(CComSafeDeleteCriticalSection* section)
 {
-	int value;
 	int m_sec;
 	m_sec = InitSection((CComCriticalSection*) section);
 	if (m_sec >= 0)
 		*(sbyte*) ((nuint) section + 24 /* 0x18 */) = 1;
-	value = m_sec;
-	return value;
+	return m_sec;
 }
 
 internal unsafe static int GetStringListCount(CStringList* list)
 {
-	int value = list->m_nCount;
-	return value;
+	return list->m_nCount;
 }
 
 internal unsafe static IUnknown* GetMachineField(MachineFieldHolder* holder)
 {
-	IUnknown* value = holder->m_pT;
-	return value;
+	return holder->m_pT;
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
 internal unsafe static bool NotEqualsMachineField(MachineFieldHolder* holder, IUnknown* pT)
 {
-	bool value;
-	int value2;
-	if (!EqualsMachineField(holder, pT))
-		value2 = 1;
-	else
-		value2 = 0;
-	value = (value2 != 0);
-	return value;
+	return !EqualsMachineField(holder, pT);
 }
 
 internal unsafe static char* T2W(char* lp)
@@ -1002,7 +978,6 @@ internal unsafe static void ResetClientParameters(COCKClientParameters* paramete
 
 internal unsafe static COCKClientParameters* CopyClientParameters(COCKClientParameters* parameters, COCKClientParameters* rhs)
 {
-	COCKClientParameters* value;
 	// Only the destination is checked. The getters read rhs as given.
 	if (parameters == null)
 		AfxThrowInvalidArgException();
@@ -1018,8 +993,7 @@ internal unsafe static COCKClientParameters* CopyClientParameters(COCKClientPara
 	*(int*) ((nuint) parameters + 40 /* 0x28 */) = COCKClientParameters_GetTopicResponseQueueSize(rhs);
 	*(int*) ((nuint) parameters + 44 /* 0x2c */) = COCKClientParameters_GetBrowseNodesChunk(rhs);
 	*(int*) ((nuint) parameters + 48 /* 0x30 */) = (int) GetClientTimeout(rhs);
-	value = parameters;
-	return value;
+	return parameters;
 }
 
 internal unsafe static uint GetLastPathSegmentOffset(char* lpszPathName)
@@ -1050,8 +1024,7 @@ internal unsafe static uint GetLastPathSegmentOffset(char* lpszPathName)
 
 internal unsafe static int QueryClientInterface(COCKClient* client, _GUID* iid, void** ppvObject)
 {
-	int value = QueryInterfaceEntries(client, GetInterfaceEntries(), iid, ppvObject);
-	return value;
+	return QueryInterfaceEntries(client, GetInterfaceEntries(), iid, ppvObject);
 }
 
 internal unsafe static void DisposeConsumer(COCKConsumer* consumer)
@@ -1077,16 +1050,13 @@ internal unsafe static uint ReleaseClientInterface(ClientInterface* clientInterf
 {
 	// The interface sits 184 bytes into the client, and the reference counter 4 bytes in, so this
 	// lands at offset +4 from the interface.
-	uint value = ReleaseReference((ReferenceCounter*) ((nuint) clientInterface - 184 + 188));
-	return value;
+	return ReleaseReference((ReferenceCounter*) ((nuint) clientInterface - 184 + 188));
 }
 
 internal unsafe static int QueryClientInterfaceThunk(ClientInterface* clientInterface, _GUID* iid, void** ppvObject)
 {
-	int value;
 	// Step back 184 bytes to the owning client so its interface table answers the query.
-	value = QueryClientInterface((COCKClient*) ((nuint) clientInterface - 184), iid, ppvObject);
-	return value;
+	return QueryClientInterface((COCKClient*) ((nuint) clientInterface - 184), iid, ppvObject);
 }
 
 internal unsafe static void DisposeClientInterface(ClientInterface* clientInterface)
@@ -1110,14 +1080,12 @@ internal unsafe static void DisposeClientInterface(ClientInterface* clientInterf
 
 internal unsafe static COCKClient* ToOckClient(CAbstractClient* p)
 {
-	COCKClient* value = (COCKClient*) p;
-	return value;
+	return (COCKClient*) p;
 }
 
 internal unsafe static COCKMachine* ToOckMachine(CMachine* p)
 {
-	COCKMachine* value = (COCKMachine*) p;
-	return value;
+	return (COCKMachine*) p;
 }
 
 }

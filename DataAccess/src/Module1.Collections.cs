@@ -9,16 +9,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool NotMatchesPersistFile(PersistFileRef* a, IPersistFile* pT)
     {
-        bool result;
-        if (!Module1.MatchesPersistFile(a, pT))
-        {
-            result = true;
-        }
-        else
-        {
-            result = false;
-        }
-        return result;
+        return !Module1.MatchesPersistFile(a, pT);
     }
 
     /// <summary>
@@ -33,23 +24,13 @@ internal partial class Module1
 
     internal unsafe static IConnectionPoint* GetHandle(ConnectionPointRef* a)
     {
-        IConnectionPoint* result = *(IConnectionPoint**)a;
-        return result;
+        return *(IConnectionPoint**)a;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool MatchesConnectionPoint(ConnectionPointRef* a, IConnectionPoint* pT)
     {
-        bool result;
-        if (*(IConnectionPoint**)a != pT)
-        {
-            result = false;
-        }
-        else
-        {
-            result = true;
-        }
-        return result;
+        return *(IConnectionPoint**)a == pT;
     }
 
     /// <summary>
@@ -72,8 +53,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        int result = Module1.RemoveLinkEntry((LinkMap*)a, key);
-        return result;
+        return Module1.RemoveLinkEntry((LinkMap*)a, key);
     }
 
     /// <summary>
@@ -94,17 +74,7 @@ internal partial class Module1
         }
         else
         {
-            int num2;
-            if (num == 1)
-            {
-                num2 = 1;
-            }
-            else
-            {
-                num2 = 0;
-            }
-            int num3 = num2;
-            if (num3 == 0)
+            if (num != 1)
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -122,8 +92,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        int result = Module1.GetStackCount((NodeStack*)((byte*)a + 12));
-        return result;
+        return Module1.GetStackCount((NodeStack*)((byte*)a + 12));
     }
 
     /// <summary>
@@ -177,17 +146,7 @@ internal partial class Module1
         }
         else
         {
-            int num2;
-            if (num == 1)
-            {
-                num2 = 1;
-            }
-            else
-            {
-                num2 = 0;
-            }
-            int num3 = num2;
-            if (num3 == 0)
+            if (num != 1)
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -203,8 +162,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        int result = Module1.GetChainCount((NodeChain*)((byte*)a + 12));
-        return result;
+        return Module1.GetChainCount((NodeChain*)((byte*)a + 12));
     }
 
     internal unsafe static void LockItemsAlt(ItemQueueAlt* a)
@@ -255,16 +213,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool MatchesEnumString(EnumHandle* a, IEnumString* pT)
     {
-        bool result;
-        if (*(IEnumString**)a != pT)
-        {
-            result = false;
-        }
-        else
-        {
-            result = true;
-        }
-        return result;
+        return *(IEnumString**)a == pT;
     }
 
     /// <summary>
@@ -285,16 +234,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        bool flag;
-        if (NormalLength >= 0)
-        {
-            flag = true;
-        }
-        else
-        {
-            flag = false;
-        }
-        if (!flag)
+        if (NormalLength < 0)
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -325,17 +265,7 @@ internal partial class Module1
         }
         else
         {
-            int num2;
-            if (num == 1)
-            {
-                num2 = 1;
-            }
-            else
-            {
-                num2 = 0;
-            }
-            int num3 = num2;
-            if (num3 == 0)
+            if (num != 1)
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -359,18 +289,9 @@ internal partial class Module1
             {
                 *(__POSITION**)((byte*)a + 112) = null;
             }
-            bool flag;
-            if (!Module1.IsElementQueueEmpty(a))
-            {
-                flag = true;
-            }
-            else
-            {
-                flag = false;
-            }
             // Removing from an empty queue is rejected with an exception instead of corrupting the
             // list.
-            if (!flag)
+            if (Module1.IsElementQueueEmpty(a))
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -382,31 +303,13 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool MatchesPublicGroups(PublicGroupsRef* a, IOPCServerPublicGroups* pT)
     {
-        bool result;
-        if (*(IOPCServerPublicGroups**)a != pT)
-        {
-            result = false;
-        }
-        else
-        {
-            result = true;
-        }
-        return result;
+        return *(IOPCServerPublicGroups**)a == pT;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool MatchesPersistFile(PersistFileRef* a, IPersistFile* pT)
     {
-        bool result;
-        if (*(IPersistFile**)a != pT)
-        {
-            result = false;
-        }
-        else
-        {
-            result = true;
-        }
-        return result;
+        return *(IPersistFile**)a == pT;
     }
 
     internal unsafe static void SetNormalLength(ItemQueue* a, int NormalLength)
@@ -415,16 +318,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        bool flag;
-        if (NormalLength >= 0)
-        {
-            flag = true;
-        }
-        else
-        {
-            flag = false;
-        }
-        if (!flag)
+        if (NormalLength < 0)
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -441,16 +335,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        bool flag;
-        if (NormalLength >= 0)
-        {
-            flag = true;
-        }
-        else
-        {
-            flag = false;
-        }
-        if (!flag)
+        if (NormalLength < 0)
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -471,8 +356,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        bool flag = Module1.IsStackEmpty((NodeStack*)((byte*)a + 12)) != 0;
-        return flag;
+        return Module1.IsStackEmpty((NodeStack*)((byte*)a + 12)) != 0;
     }
 
     /// <summary>
@@ -488,18 +372,9 @@ internal partial class Module1
             {
                 *(__POSITION**)((byte*)a + 112) = null;
             }
-            bool flag;
             // IsItemStackEmpty returns true when the stack is empty, so the throw fires only when
             // nothing is left to remove.
-            if (!Module1.IsItemStackEmpty(a))
-            {
-                flag = true;
-            }
-            else
-            {
-                flag = false;
-            }
-            if (!flag)
+            if (Module1.IsItemStackEmpty(a))
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -515,8 +390,7 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        bool flag = Module1.IsChainEmpty((NodeChain*)((byte*)a + 12)) != 0;
-        return flag;
+        return Module1.IsChainEmpty((NodeChain*)((byte*)a + 12)) != 0;
     }
 
     internal unsafe static void DrainQueueAlt(ItemQueueAlt* a)
@@ -528,16 +402,7 @@ internal partial class Module1
             {
                 *(__POSITION**)((byte*)a + 112) = null;
             }
-            bool flag;
-            if (!Module1.HasRemainingItemsAlt(a))
-            {
-                flag = true;
-            }
-            else
-            {
-                flag = false;
-            }
-            if (!flag)
+            if (Module1.HasRemainingItemsAlt(a))
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -566,8 +431,7 @@ internal partial class Module1
         {
             Module1.AddRefObject(*(COCKTopicResponse**)a);
         }
-        COCKTopicResponse* result = *(COCKTopicResponse**)a;
-        return result;
+        return *(COCKTopicResponse**)a;
     }
 
     /// <summary>
@@ -584,8 +448,7 @@ internal partial class Module1
         {
             Module1.AddRefObject(*(COCKLinkCallback**)a);
         }
-        COCKLinkCallback* result = *(COCKLinkCallback**)a;
-        return result;
+        return *(COCKLinkCallback**)a;
     }
 
     internal unsafe static void SetLinkEntry(LinkTable* a, uint key, COCKLink** newValue)
@@ -601,8 +464,7 @@ internal partial class Module1
 
     internal unsafe static int GetKeyedCount(KeyedTable* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static void SetTopicByTopicKey(KeyedTable* a, COCKTopic* key, COCKTopic* newValue)
@@ -626,8 +488,7 @@ internal partial class Module1
             start = -1;
         }
         // -1 is not a real position. It tells the iterator to begin at the first bucket.
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     internal unsafe static void InitHashTable(HashTable* a, uint hashSize, int bAllocNow)
@@ -655,18 +516,9 @@ internal partial class Module1
             }
             HashTable.CAssoc** ptr = (HashTable.CAssoc**)Module1.AllocateHashBuckets(size);
             *(HashTable.CAssoc***)((byte*)a + 4) = ptr;
-            int allocated;
-            if (*(void**)((byte*)a + 4) != null)
-            {
-                allocated = 1;
-            }
-            else
-            {
-                allocated = 0;
-            }
             // A failed bucket allocation throws here, so the table is never left with a non-null
             // size but no bucket array.
-            if (allocated == 0)
+            if (*(void**)((byte*)a + 4) == null)
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -678,8 +530,7 @@ internal partial class Module1
 
     internal unsafe static int GetListCount(NodeList3* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static int IsListEmpty(NodeList3* a)
@@ -698,8 +549,7 @@ internal partial class Module1
 
     internal unsafe static __POSITION* GetListHead(NodeList3* a)
     {
-        __POSITION* result = *(__POSITION**)((byte*)a + 4);
-        return result;
+        return *(__POSITION**)((byte*)a + 4);
     }
 
     internal unsafe static void SetIntByKey(IntMap* a, uint* key, uint* newValue)
@@ -718,14 +568,12 @@ internal partial class Module1
         {
             start = -1;
         }
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     internal unsafe static int GetMapCount(LinkMap* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static void SetLinkEntryAlt(LinkMap* a, COCKLink** key, COCKLink** newValue)
@@ -777,14 +625,12 @@ internal partial class Module1
         {
             start = -1;
         }
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     internal unsafe static int GetStackCount(NodeStack* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static int IsStackEmpty(NodeStack* a)
@@ -803,14 +649,12 @@ internal partial class Module1
 
     internal unsafe static __POSITION* GetStackHead(NodeStack* a)
     {
-        __POSITION* result = *(__POSITION**)((byte*)a + 4);
-        return result;
+        return *(__POSITION**)((byte*)a + 4);
     }
 
     internal unsafe static int GetChainCount(NodeChain* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static int IsChainEmpty(NodeChain* a)
@@ -829,14 +673,12 @@ internal partial class Module1
 
     internal unsafe static __POSITION* GetChainHead(NodeChain* a)
     {
-        __POSITION* result = *(__POSITION**)((byte*)a + 4);
-        return result;
+        return *(__POSITION**)((byte*)a + 4);
     }
 
     internal unsafe static int GetRequestCount(RequestMap* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static void SetRequestByKey(RequestMap* a, COCKTopicRequest* key, COCKTopicRequest* newValue)
@@ -855,8 +697,7 @@ internal partial class Module1
         {
             start = -1;
         }
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     internal unsafe static __POSITION* GetPairStartPosition(ElementRef* a)
@@ -870,8 +711,7 @@ internal partial class Module1
         {
             start = -1;
         }
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     /// <summary>
@@ -893,8 +733,7 @@ internal partial class Module1
 
     internal unsafe static int GetTreeCount(TreeNodes* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static int IsTreeEmpty(TreeNodes* a)
@@ -913,8 +752,7 @@ internal partial class Module1
 
     internal unsafe static __POSITION* GetTreeHead(TreeNodes* a)
     {
-        __POSITION* result = *(__POSITION**)((byte*)a + 4);
-        return result;
+        return *(__POSITION**)((byte*)a + 4);
     }
 
     /// <summary>
@@ -925,20 +763,17 @@ internal partial class Module1
     {
         TreeNodes.CNode* ptr = (TreeNodes.CNode*)*rPosition;
         *rPosition = *(__POSITION**)ptr;
-        RequestNode* result = (RequestNode*)((byte*)ptr + 8);
-        return result;
+        return (RequestNode*)((byte*)ptr + 8);
     }
 
     internal unsafe static int GetSetCount(SetNodes* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static COCKReadCompletionObject* AsReadCompletion(CCompletionObject* p)
     {
-        COCKReadCompletionObject* result = (COCKReadCompletionObject*)p;
-        return result;
+        return (COCKReadCompletionObject*)p;
     }
 
     /// <summary>
@@ -988,14 +823,12 @@ internal partial class Module1
         {
             start = -1;
         }
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     internal unsafe static int GetArrayCount(ArrayMap* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static void SetArrayItem(ArrayMap* a, uint key, uint newValue)
@@ -1014,20 +847,17 @@ internal partial class Module1
         {
             start = -1;
         }
-        __POSITION* result = (__POSITION*)start;
-        return result;
+        return (__POSITION*)start;
     }
 
     internal unsafe static int GetBucketCount(BucketMap* a)
     {
-        int result = *(int*)((byte*)a + 12);
-        return result;
+        return *(int*)((byte*)a + 12);
     }
 
     internal unsafe static COCKConsumer* AsConsumer(CConsumer* p)
     {
-        COCKConsumer* result = (COCKConsumer*)p;
-        return result;
+        return (COCKConsumer*)p;
     }
 
     internal unsafe static void ClearJh(TopicHolder* a)
@@ -1087,8 +917,7 @@ internal partial class Module1
         {
             Module1.AddRefTopic((byte*)*(COCKTopic**)a + 212);
         }
-        COCKTopic* result = *(COCKTopic**)a;
-        return result;
+        return *(COCKTopic**)a;
     }
 
     /// <summary>
@@ -1110,8 +939,7 @@ internal partial class Module1
         {
             Module1.AddRefObject(*(COCKTopicRequest**)a);
         }
-        COCKTopicRequest* result = *(COCKTopicRequest**)a;
-        return result;
+        return *(COCKTopicRequest**)a;
     }
 
     /// <summary>
@@ -1165,16 +993,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void SerializeLinks(CArchive* ar, COCKLink** pElements, int nCount)
     {
-        int valid;
         if (nCount != 0 && pElements == null)
-        {
-            valid = 0;
-        }
-        else
-        {
-            valid = 1;
-        }
-        if (valid == 0)
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -1245,16 +1064,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void SerializeJh(CArchive* ar, TopicHolder* pElements, int nCount)
     {
-        int valid;
         if (nCount != 0 && pElements == null)
-        {
-            valid = 0;
-        }
-        else
-        {
-            valid = 1;
-        }
-        if (valid == 0)
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -1318,16 +1128,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static int EqualsTopic(TopicHolder* pElement1, COCKTopic** pElement2)
     {
-        int valid;
-        if (pElement1 != null && pElement2 != null)
-        {
-            valid = 1;
-        }
-        else
-        {
-            valid = 0;
-        }
-        if (valid == 0)
+        if (!(pElement1 != null && pElement2 != null))
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -1404,16 +1205,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void SerializeUu(CArchive* ar, RequestNode* pElements, int nCount)
     {
-        int valid;
         if (nCount != 0 && pElements == null)
-        {
-            valid = 0;
-        }
-        else
-        {
-            valid = 1;
-        }
-        if (valid == 0)
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -1476,8 +1268,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static uint HashLinkKey(COCKLink** key)
     {
-        uint result = (uint)*key >> 4;
-        return result;
+        return (uint)*key >> 4;
     }
 
     /// <summary>
@@ -1485,16 +1276,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static int LinkKeysEqual(COCKLink** pElement1, COCKLink** pElement2)
     {
-        int valid;
-        if (pElement1 != null && pElement2 != null)
-        {
-            valid = 1;
-        }
-        else
-        {
-            valid = 0;
-        }
-        if (valid == 0)
+        if (!(pElement1 != null && pElement2 != null))
         {
             Module1.AfxThrowInvalidArgException();
         }
@@ -1538,16 +1320,7 @@ internal partial class Module1
             }
             StringHashMap.CAssoc** ptr = (StringHashMap.CAssoc**)Module1.AllocateHashBuckets(size);
             *(StringHashMap.CAssoc***)((byte*)a + 4) = ptr;
-            int allocated;
-            if (*(void**)((byte*)a + 4) != null)
-            {
-                allocated = 1;
-            }
-            else
-            {
-                allocated = 0;
-            }
-            if (allocated == 0)
+            if (*(void**)((byte*)a + 4) == null)
             {
                 Module1.AfxThrowInvalidArgException();
             }
@@ -1562,16 +1335,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void SerializeStringList(CArchive* ar, CStringListPlus* pElements, int nCount)
     {
-        int valid;
         if (nCount != 0 && pElements == null)
-        {
-            valid = 0;
-        }
-        else
-        {
-            valid = 1;
-        }
-        if (valid == 0)
         {
             Module1.AfxThrowInvalidArgException();
         }

@@ -29,21 +29,18 @@ internal partial class Module1
 
 	internal unsafe static IOPCServer* GetServer(ATL.OPCServerComPtrBase* serverPtr)
 	{
-		IOPCServer* result = *(IOPCServer**)serverPtr;
-		return result;
+		return *(IOPCServer**)serverPtr;
 	}
 
 	internal unsafe static ATL.ux* GetServerAccess(ATL.OPCServerComPtrBase* serverPtr)
 	{
-		ATL.ux* result = *(ATL.ux**)serverPtr;
-		return result;
+		return *(ATL.ux**)serverPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsServerDifferent(ATL.OPCServerComPtrBase* serverPtr, IOPCServer* pT)
 	{
-		bool result = !IsServerEqual(serverPtr, pT);
-		return result;
+		return !IsServerEqual(serverPtr, pT);
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -51,8 +48,7 @@ internal partial class Module1
 	{
 		// Identity is decided by comparing raw addresses, not by QueryInterface for IUnknown, so
 		// two different interface pointers to one object count as different.
-		bool result = (nint)(*(IOPCServer**)serverPtr) == (nint)pT;
-		return result;
+		return (nint)(*(IOPCServer**)serverPtr) == (nint)pT;
 	}
 
 	internal unsafe static ATL.CommonComPtr* InitCommonPtr(ATL.CommonComPtr* commonPtr)
@@ -75,15 +71,13 @@ internal partial class Module1
 
 	internal unsafe static ATL.uz* GetCommonAccess(ATL.CommonComPtrBase* commonPtr)
 	{
-		ATL.uz* result = *(ATL.uz**)commonPtr;
-		return result;
+		return *(ATL.uz**)commonPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsCommonDifferent(ATL.CommonComPtrBase* commonPtr, IOPCCommon* pT)
 	{
-		bool result = !IsCommonEqual(commonPtr, pT);
-		return result;
+		return !IsCommonEqual(commonPtr, pT);
 	}
 
 	internal unsafe static ATL.ContainerComPtr* InitContainerPtr(ATL.ContainerComPtr* containerPtr)
@@ -104,15 +98,13 @@ internal partial class Module1
 
 	internal unsafe static ATL.vc* GetContainerAccess(ATL.ContainerComPtrBase* containerPtr)
 	{
-		ATL.vc* result = *(ATL.vc**)containerPtr;
-		return result;
+		return *(ATL.vc**)containerPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsContainerDifferent(ATL.ContainerComPtrBase* containerPtr, IConnectionPointContainer* pT)
 	{
-		bool result = !IsContainerEqual(containerPtr, pT);
-		return result;
+		return !IsContainerEqual(containerPtr, pT);
 	}
 
 	internal unsafe static ATL.ItemPropertiesComPtr* InitPropertiesPtr(ATL.ItemPropertiesComPtr* propertiesPtr)
@@ -133,27 +125,23 @@ internal partial class Module1
 
 	internal unsafe static IOPCItemProperties* GetProperties(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
-		IOPCItemProperties* result = *(IOPCItemProperties**)propertiesPtr;
-		return result;
+		return *(IOPCItemProperties**)propertiesPtr;
 	}
 
 	internal unsafe static IOPCItemProperties** GetPropertiesAddress(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
-		IOPCItemProperties** result = (IOPCItemProperties**)(void*)propertiesPtr;
-		return result;
+		return (IOPCItemProperties**)(void*)propertiesPtr;
 	}
 
 	internal unsafe static ATL.ve* GetPropertiesAccess(ATL.ItemPropertiesComPtrBase* propertiesPtr)
 	{
-		ATL.ve* result = *(ATL.ve**)propertiesPtr;
-		return result;
+		return *(ATL.ve**)propertiesPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsPropertiesDifferent(ATL.ItemPropertiesComPtrBase* propertiesPtr, IOPCItemProperties* pT)
 	{
-		bool result = !IsPropertiesEqual(propertiesPtr, pT);
-		return result;
+		return !IsPropertiesEqual(propertiesPtr, pT);
 	}
 
 	internal unsafe static ATL.BrowseComPtr* InitBrowsePtr(ATL.BrowseComPtr* browsePtr)
@@ -174,27 +162,23 @@ internal partial class Module1
 
 	internal unsafe static IOPCBrowse* GetBrowse(ATL.BrowseComPtrBase* browsePtr)
 	{
-		IOPCBrowse* result = *(IOPCBrowse**)browsePtr;
-		return result;
+		return *(IOPCBrowse**)browsePtr;
 	}
 
 	internal unsafe static IOPCBrowse** GetBrowseAddress(ATL.BrowseComPtrBase* browsePtr)
 	{
-		IOPCBrowse** result = (IOPCBrowse**)(void*)browsePtr;
-		return result;
+		return (IOPCBrowse**)(void*)browsePtr;
 	}
 
 	internal unsafe static ATL.vg* GetBrowseAccess(ATL.BrowseComPtrBase* browsePtr)
 	{
-		ATL.vg* result = *(ATL.vg**)browsePtr;
-		return result;
+		return *(ATL.vg**)browsePtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsBrowseDifferent(ATL.BrowseComPtrBase* browsePtr, IOPCBrowse* pT)
 	{
-		bool result = !IsBrowseEqual(browsePtr, pT);
-		return result;
+		return !IsBrowseEqual(browsePtr, pT);
 	}
 
 	internal unsafe static ATL.ue* InitPublicGroupsPtr(ATL.ue* publicGroupsPtr)
@@ -231,27 +215,23 @@ internal partial class Module1
 
 	internal unsafe static IOPCBrowseServerAddressSpace* GetAddressSpace(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
-		IOPCBrowseServerAddressSpace* result = *(IOPCBrowseServerAddressSpace**)addressSpacePtr;
-		return result;
+		return *(IOPCBrowseServerAddressSpace**)addressSpacePtr;
 	}
 
 	internal unsafe static IOPCBrowseServerAddressSpace** GetAddressSpaceAddress(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
-		IOPCBrowseServerAddressSpace** result = (IOPCBrowseServerAddressSpace**)(void*)addressSpacePtr;
-		return result;
+		return (IOPCBrowseServerAddressSpace**)(void*)addressSpacePtr;
 	}
 
 	internal unsafe static ATL.vj* GetAddressSpaceAccess(ATL.AddressSpaceComPtrBase* addressSpacePtr)
 	{
-		ATL.vj* result = *(ATL.vj**)addressSpacePtr;
-		return result;
+		return *(ATL.vj**)addressSpacePtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsAddressSpaceDifferent(ATL.AddressSpaceComPtrBase* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
 	{
-		bool result = !IsAddressSpaceEqual(addressSpacePtr, pT);
-		return result;
+		return !IsAddressSpaceEqual(addressSpacePtr, pT);
 	}
 
 	internal unsafe static ATL.ItemIOComPtr* InitItemIOPtr(ATL.ItemIOComPtr* itemIOPtr)
@@ -273,8 +253,7 @@ internal partial class Module1
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsItemIODifferent(ATL.ItemIOComPtrBase* itemIOPtr, IOPCItemIO* pT)
 	{
-		bool result = !IsItemIOEqual(itemIOPtr, pT);
-		return result;
+		return !IsItemIOEqual(itemIOPtr, pT);
 	}
 
 	internal unsafe static ATL.uh* InitPersistFilePtr(ATL.uh* persistFilePtr)
@@ -323,21 +302,18 @@ internal partial class Module1
 
 	internal unsafe static IConnectionPoint** GetConnectionPointAddress(ConnectionPointRef* connectionPointPtr)
 	{
-		IConnectionPoint** result = (IConnectionPoint**)(void*)connectionPointPtr;
-		return result;
+		return (IConnectionPoint**)(void*)connectionPointPtr;
 	}
 
 	internal unsafe static ATL.vn* GetConnectionPointAccess(ConnectionPointRef* connectionPointPtr)
 	{
-		ATL.vn* result = *(ATL.vn**)connectionPointPtr;
-		return result;
+		return *(ATL.vn**)connectionPointPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsConnectionPointDifferent(ConnectionPointRef* connectionPointPtr, IConnectionPoint* pT)
 	{
-		bool result = !MatchesConnectionPoint(connectionPointPtr, pT);
-		return result;
+		return !MatchesConnectionPoint(connectionPointPtr, pT);
 	}
 
 	internal unsafe static void SetIntValue(uj* map, uint* rValue)
@@ -429,8 +405,7 @@ internal partial class Module1
 			AfxThrowInvalidArgException();
 		// The return value of the timed take is passed back unchanged, so callers can tell a
 		// timeout from a taken element.
-		int result = TryTakeTimed(queue, Timeout, Element);
-		return result;
+		return TryTakeTimed(queue, Timeout, Element);
 	}
 
 	internal unsafe static void SignalQueue(ItemQueue* queue)
@@ -504,8 +479,7 @@ internal partial class Module1
 	{
 		if (queue == null)
 			AfxThrowInvalidArgException();
-		int result = TryTakeTimedAlt(queue, Timeout, Element);
-		return result;
+		return TryTakeTimedAlt(queue, Timeout, Element);
 	}
 
 	internal unsafe static void SignalQueue(ItemQueueAlt* queue)
@@ -552,7 +526,7 @@ internal partial class Module1
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)p;
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
 			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
-		return (RequestNode*)(void*)node;
+		return node;
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
@@ -563,7 +537,7 @@ internal partial class Module1
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = (int)PeekRequest(p);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
 			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
-		return (RequestNode*)(void*)node;
+		return node;
 	}
 
 	internal unsafe static COCKTopicRequest* AssignRequest(RequestNode* node, RequestNode* p)
@@ -576,8 +550,7 @@ internal partial class Module1
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0)
 			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node));
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) = newRequest;
-		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
-		return result;
+		return (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
 	}
 
 	internal unsafe static void ReleaseRequest(RequestNode* node)
@@ -594,25 +567,21 @@ internal partial class Module1
 	internal unsafe static COCKTopicRequest* GetRequestChecked(RequestNode* node)
 	{
 		bool isSet = global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node) != 0;
-		COCKTopicRequest* result;
 		// Throws when the holder is empty instead of handing back a null request; GetRequest and
 		// PeekRequest return the raw value without this check.
 		if (!isSet)
 			AfxThrowInvalidArgException();
-		result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
-		return result;
+		return (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
 	}
 
 	internal unsafe static COCKTopicRequest* GetRequest(RequestNode* node)
 	{
-		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
-		return result;
+		return (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
 	}
 
 	internal unsafe static COCKTopicRequest* PeekRequest(RequestNode* node)
 	{
-		COCKTopicRequest* result = (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
-		return result;
+		return (COCKTopicRequest*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(node);
 	}
 
 	internal unsafe static ObjectSlot* AssignResponse(ObjectSlot* slot, COCKTopicResponse* p)
@@ -620,7 +589,7 @@ internal partial class Module1
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
 			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
-		return (ObjectSlot*)(void*)slot;
+		return slot;
 	}
 
 	internal unsafe static COCKTopicResponse* ReplaceTopicResponse(ObjectSlot* slot, COCKTopicResponse* p)
@@ -632,8 +601,7 @@ internal partial class Module1
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0)
 			ReleaseHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot));
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) = (int)p;
-		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
-		return result;
+		return (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
 	}
 
 	internal unsafe static void ReleaseResponse(ObjectSlot* slot)
@@ -648,39 +616,33 @@ internal partial class Module1
 	internal unsafe static COCKTopicResponse* GetResponseChecked(ObjectSlot* slot)
 	{
 		bool isSet = global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot) != 0;
-		COCKTopicResponse* result;
 		// Same rule as for requests: an empty slot throws here, while GetResponse and PeekResponse
 		// may return null.
 		if (!isSet)
 			AfxThrowInvalidArgException();
-		result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
-		return result;
+		return (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
 	}
 
 	internal unsafe static COCKTopicResponse* GetResponse(ObjectSlot* slot)
 	{
-		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
-		return result;
+		return (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
 	}
 
 	internal unsafe static COCKTopicResponse* PeekResponse(ObjectSlot* slot)
 	{
-		COCKTopicResponse* result = (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
-		return result;
+		return (COCKTopicResponse*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(slot);
 	}
 
 	internal unsafe static uint AddRefLink(ATL.LinkComObject* link)
 	{
 		// The link's reference count lives at offset 12; the increment is interlocked, so
 		// concurrent add-refs are not lost.
-		uint result = IncrementRefCount((ATL.rk*)(void*)((byte*)link + 12));
-		return result;
+		return IncrementRefCount((ATL.rk*)(void*)((byte*)link + 12));
 	}
 
 	internal unsafe static int QueryInterface(ATL.LinkComObject* link, _GUID* iid, void** ppvObject)
 	{
-		int result = QueryLinkInterface((COCKLink*)link, iid, ppvObject);
-		return result;
+		return QueryLinkInterface((COCKLink*)link, iid, ppvObject);
 	}
 
 	internal unsafe static ATL.up* InitEnumStringPtr(ATL.up* enumPtr)
@@ -691,21 +653,18 @@ internal partial class Module1
 
 	internal unsafe static IEnumString** GetEnumStringAddress(EnumHandle* enumPtr)
 	{
-		IEnumString** result = (IEnumString**)(void*)enumPtr;
-		return result;
+		return (IEnumString**)(void*)enumPtr;
 	}
 
 	internal unsafe static ATL.vw* GetEnumStringAccess(EnumHandle* enumPtr)
 	{
-		ATL.vw* result = *(ATL.vw**)enumPtr;
-		return result;
+		return *(ATL.vw**)enumPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsEnumStringDifferent(EnumHandle* enumPtr, IEnumString* pT)
 	{
-		bool result = !MatchesEnumString(enumPtr, pT);
-		return result;
+		return !MatchesEnumString(enumPtr, pT);
 	}
 
 	internal unsafe static HandleHolder* InitHandle(HandleHolder* holder, char** p)
@@ -723,8 +682,7 @@ internal partial class Module1
 
 	internal unsafe static char** GetStringArray(HandleHolder* holder)
 	{
-		char** result = (char**)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder);
-		return result;
+		return (char**)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder);
 	}
 
 	internal unsafe static CallbackHolder* AssignCallback(CallbackHolder* callback, COCKLinkCallback* p)
@@ -733,7 +691,7 @@ internal partial class Module1
 		// The holder takes a reference to the callback, and ReleaseCallback gives it back.
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback) != 0)
 			AddHeldReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback));
-		return (CallbackHolder*)(void*)callback;
+		return callback;
 	}
 
 	internal unsafe static void ReleaseCallback(CallbackHolder* callback)
@@ -747,14 +705,12 @@ internal partial class Module1
 
 	internal unsafe static COCKLinkCallback* GetCallback(CallbackHolder* callback)
 	{
-		COCKLinkCallback* result = (COCKLinkCallback*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback);
-		return result;
+		return (COCKLinkCallback*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback);
 	}
 
 	internal unsafe static COCKLinkCallback* PeekCallback(CallbackHolder* callback)
 	{
-		COCKLinkCallback* result = (COCKLinkCallback*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback);
-		return result;
+		return (COCKLinkCallback*)global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(callback);
 	}
 
 	internal unsafe static ATL.vy* InitSectionGuard(ATL.vy* guard, ATL.rk* p)
@@ -826,14 +782,12 @@ internal partial class Module1
 	internal unsafe static uint IncrementRefCount(ATL.rk* counter)
 	{
 		// Returns the count after the increment.
-		uint result = InterlockedIncrementUint((int*)(void*)counter);
-		return result;
+		return InterlockedIncrementUint((int*)(void*)counter);
 	}
 
 	internal unsafe static uint DecrementRefCount(ATL.rk* counter)
 	{
-		uint result = InterlockedDecrementUint((int*)(void*)counter);
-		return result;
+		return InterlockedDecrementUint((int*)(void*)counter);
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -896,15 +850,14 @@ internal partial class Module1
 		global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) = (int)PeekTopicRef(p);
 		if (global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) != 0)
 			AddTopicReference(global::System.Runtime.CompilerServices.Unsafe.AsRef<int>(holder) + 212);
-		return (TopicHolder*)(void*)holder;
+		return holder;
 	}
 
 	internal unsafe static int HasTopicKey(tx* topics, COCKTopic* rValue)
 	{
 		if (topics == null)
 			AfxThrowInvalidArgException();
-		int result = ContainsTopicKey((KeyedTable*)topics, rValue);
-		return result;
+		return ContainsTopicKey((KeyedTable*)topics, rValue);
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -912,16 +865,14 @@ internal partial class Module1
 	{
 		if (list == null)
 			AfxThrowInvalidArgException();
-		bool result = IsListEmpty((NodeList3*)((byte*)list + 12)) != 0;
-		return result;
+		return IsListEmpty((NodeList3*)((byte*)list + 12)) != 0;
 	}
 
 	internal unsafe static int GetElementCount(ElementList* list)
 	{
 		if (list == null)
 			AfxThrowInvalidArgException();
-		int result = GetListCount((NodeList3*)((byte*)list + 12));
-		return result;
+		return GetListCount((NodeList3*)((byte*)list + 12));
 	}
 
 	internal unsafe static void LockElementList(ElementList* list)
@@ -958,15 +909,13 @@ internal partial class Module1
 
 	internal unsafe static IOPCCommon* GetCommon(ATL.CommonComPtrBase* commonPtr)
 	{
-		IOPCCommon* result = *(IOPCCommon**)commonPtr;
-		return result;
+		return *(IOPCCommon**)commonPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsCommonEqual(ATL.CommonComPtrBase* commonPtr, IOPCCommon* pT)
 	{
-		bool result = (nint)(*(IOPCCommon**)commonPtr) == (nint)pT;
-		return result;
+		return (nint)(*(IOPCCommon**)commonPtr) == (nint)pT;
 	}
 
 	internal unsafe static ATL.ContainerComPtrBase* ClearContainerPtr(ATL.ContainerComPtrBase* containerPtr)
@@ -977,15 +926,13 @@ internal partial class Module1
 
 	internal unsafe static IConnectionPointContainer* GetContainer(ATL.ContainerComPtrBase* containerPtr)
 	{
-		IConnectionPointContainer* result = *(IConnectionPointContainer**)containerPtr;
-		return result;
+		return *(IConnectionPointContainer**)containerPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsContainerEqual(ATL.ContainerComPtrBase* containerPtr, IConnectionPointContainer* pT)
 	{
-		bool result = (nint)(*(IConnectionPointContainer**)containerPtr) == (nint)pT;
-		return result;
+		return (nint)(*(IConnectionPointContainer**)containerPtr) == (nint)pT;
 	}
 
 	internal unsafe static ATL.ItemPropertiesComPtrBase* ClearPropertiesPtr(ATL.ItemPropertiesComPtrBase* propertiesPtr)
@@ -997,8 +944,7 @@ internal partial class Module1
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsPropertiesEqual(ATL.ItemPropertiesComPtrBase* propertiesPtr, IOPCItemProperties* pT)
 	{
-		bool result = (nint)(*(IOPCItemProperties**)propertiesPtr) == (nint)pT;
-		return result;
+		return (nint)(*(IOPCItemProperties**)propertiesPtr) == (nint)pT;
 	}
 
 	internal unsafe static ATL.BrowseComPtrBase* ClearBrowsePtr(ATL.BrowseComPtrBase* browsePtr)
@@ -1010,8 +956,7 @@ internal partial class Module1
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsBrowseEqual(ATL.BrowseComPtrBase* browsePtr, IOPCBrowse* pT)
 	{
-		bool result = (nint)(*(IOPCBrowse**)browsePtr) == (nint)pT;
-		return result;
+		return (nint)(*(IOPCBrowse**)browsePtr) == (nint)pT;
 	}
 
 	internal unsafe static PublicGroupsRef* ClearPublicGroupsPtr(PublicGroupsRef* publicGroupsPtr)
@@ -1022,15 +967,13 @@ internal partial class Module1
 
 	internal unsafe static IOPCServerPublicGroups* GetPublicGroups(PublicGroupsRef* publicGroupsPtr)
 	{
-		IOPCServerPublicGroups* result = *(IOPCServerPublicGroups**)publicGroupsPtr;
-		return result;
+		return *(IOPCServerPublicGroups**)publicGroupsPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsPublicGroupsDifferent(PublicGroupsRef* publicGroupsPtr, IOPCServerPublicGroups* pT)
 	{
-		bool result = !MatchesPublicGroups(publicGroupsPtr, pT);
-		return result;
+		return !MatchesPublicGroups(publicGroupsPtr, pT);
 	}
 
 	internal unsafe static ATL.AddressSpaceComPtrBase* ClearAddressSpacePtr(ATL.AddressSpaceComPtrBase* addressSpacePtr)
@@ -1042,8 +985,7 @@ internal partial class Module1
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsAddressSpaceEqual(ATL.AddressSpaceComPtrBase* addressSpacePtr, IOPCBrowseServerAddressSpace* pT)
 	{
-		bool result = (nint)(*(IOPCBrowseServerAddressSpace**)addressSpacePtr) == (nint)pT;
-		return result;
+		return (nint)(*(IOPCBrowseServerAddressSpace**)addressSpacePtr) == (nint)pT;
 	}
 
 	internal unsafe static ATL.ItemIOComPtrBase* ClearItemIOPtr(ATL.ItemIOComPtrBase* itemIOPtr)
@@ -1054,15 +996,13 @@ internal partial class Module1
 
 	internal unsafe static IOPCItemIO* GetItemIO(ATL.ItemIOComPtrBase* itemIOPtr)
 	{
-		IOPCItemIO* result = *(IOPCItemIO**)itemIOPtr;
-		return result;
+		return *(IOPCItemIO**)itemIOPtr;
 	}
 
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsItemIOEqual(ATL.ItemIOComPtrBase* itemIOPtr, IOPCItemIO* pT)
 	{
-		bool result = (nint)(*(IOPCItemIO**)itemIOPtr) == (nint)pT;
-		return result;
+		return (nint)(*(IOPCItemIO**)itemIOPtr) == (nint)pT;
 	}
 
 	internal unsafe static PersistFileRef* ClearPersistFilePtr(PersistFileRef* persistFilePtr)
@@ -1073,7 +1013,6 @@ internal partial class Module1
 
 	internal unsafe static IPersistFile* GetPersistFile(PersistFileRef* persistFilePtr)
 	{
-		IPersistFile* result = *(IPersistFile**)persistFilePtr;
-		return result;
+		return *(IPersistFile**)persistFilePtr;
 	}
 }

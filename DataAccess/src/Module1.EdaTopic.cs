@@ -57,8 +57,6 @@ unsafe internal partial class Module1
 
     internal static void SetAutomaticUpdateRate(CEDATopic* a, uint AutomaticUpdateRate)
     {
-        byte b;
-        byte b2;
         if (a == null)
         {
             AfxThrowInvalidArgException();
@@ -82,27 +80,9 @@ unsafe internal partial class Module1
         // bound at 524, so an inverted range rejects every value.
         if (*(uint*)((byte*)a + 520) > AutomaticUpdateRate)
         {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
-        {
             AfxThrowInvalidArgException();
         }
         if (AutomaticUpdateRate > *(uint*)((byte*)a + 524))
-        {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -126,8 +106,6 @@ unsafe internal partial class Module1
 
     internal static void SetDeadbandPercent(CEDATopic* a, float OldValue)
     {
-        byte b;
-        byte b2;
         if (a == null)
         {
             AfxThrowInvalidArgException();
@@ -136,15 +114,6 @@ unsafe internal partial class Module1
         // rereads its state from the topic.
         if (0.0 > (double)OldValue || (double)OldValue > 100.0)
         {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
-        {
             AfxThrowInvalidArgException();
         }
         qft(a);
@@ -152,8 +121,6 @@ unsafe internal partial class Module1
 
     internal static void SetManualUpdateRate(CEDATopic* a, uint ManualUpdateRate)
     {
-        byte b;
-        byte b2;
         if (a == null)
         {
             AfxThrowInvalidArgException();
@@ -181,27 +148,9 @@ unsafe internal partial class Module1
         // These checks fail only when the lower bound at 528 exceeds the upper bound at 532.
         if (*(uint*)((byte*)a + 528) > ManualUpdateRate)
         {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
-        {
             AfxThrowInvalidArgException();
         }
         if (ManualUpdateRate > *(uint*)((byte*)a + 532))
-        {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -210,8 +159,6 @@ unsafe internal partial class Module1
 
     internal static void SetManualPercentDeadband(CEDATopic* a, float ManualPercentDeadband)
     {
-        byte b;
-        byte b2;
         if (a == null)
         {
             AfxThrowInvalidArgException();
@@ -234,27 +181,9 @@ unsafe internal partial class Module1
         }
         if (*(float*)((byte*)a + 544) > (double)ManualPercentDeadband)
         {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
-        {
             AfxThrowInvalidArgException();
         }
         if ((double)ManualPercentDeadband > *(float*)((byte*)a + 548))
-        {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -276,23 +205,12 @@ unsafe internal partial class Module1
 
     internal static void SetDeadbandPercentRange(CEDATopic* a, float OldValue)
     {
-        byte b;
-        byte b2;
         if (a == null)
         {
             AfxThrowInvalidArgException();
         }
         // The same 0 to 100 range rule is applied here, and qft again receives only the topic.
         if (0.0 > (double)OldValue || (double)OldValue > 100.0)
-        {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -341,8 +259,6 @@ unsafe internal partial class Module1
 
     internal static void ReapplyManualDeadband(CEDATopic* a, float OldValue)
     {
-        byte b;
-        byte b2;
         if (a == null)
         {
             AfxThrowInvalidArgException();
@@ -350,15 +266,6 @@ unsafe internal partial class Module1
         // The old value is checked against 0 to 100, but the deadband that is applied is the one
         // stored at offset 576.
         if (0.0 > (double)OldValue || (double)OldValue > 100.0)
-        {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -434,7 +341,6 @@ unsafe internal partial class Module1
 
     internal static int IsItemMapEmpty(ItemMap* a)
     {
-        byte b;
         byte b2;
         if (a == null)
         {
@@ -448,9 +354,8 @@ unsafe internal partial class Module1
         {
             b2 = 0;
         }
-        b = b2;
         // Returns 1 when the map has no entries and 0 otherwise.
-        return b;
+        return b2;
     }
 
     internal static void EnsureItemPresent(ItemMap* a, CEDAAbstractItem* rValue)
@@ -486,20 +391,17 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int b = ContainsAbstractItem((HashMapBase*)a, rValue);
-        return b;
+        return ContainsAbstractItem((HashMapBase*)a, rValue);
     }
 
     internal static int GetCount(HashMapBase* a)
     {
-        int i = *(int*)((byte*)a + 12);
-        return i;
+        return *(int*)((byte*)a + 12);
     }
 
     internal static int GetCountValue(HashMapBase* a)
     {
-        int i = *(int*)((byte*)a + 12);
-        return i;
+        return *(int*)((byte*)a + 12);
     }
 
     /// <summary>
@@ -545,18 +447,8 @@ unsafe internal partial class Module1
 
     internal static int CompareElements(CEDAAbstractItem** pElement1, CEDAAbstractItem** pElement2)
     {
-        byte b;
         byte b2;
         if (pElement1 == null || pElement2 == null)
-        {
-            b2 = 0;
-        }
-        else
-        {
-            b2 = 1;
-        }
-        b = b2;
-        if (b == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -570,8 +462,7 @@ unsafe internal partial class Module1
         {
             b2 = 0;
         }
-        b = b2;
-        return b;
+        return b2;
     }
 
     internal static void SerializeElements(CArchive* ar, CEDAAbstractItem** pElements, int nCount)
@@ -756,8 +647,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint i = *(uint*)((byte*)a + 48);
-        return i;
+        return *(uint*)((byte*)a + 48);
     }
 
     internal static uint GetSlowestManualUpdateRate(CEDATopicParameters* a)
@@ -766,8 +656,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint i = *(uint*)((byte*)a + 52);
-        return i;
+        return *(uint*)((byte*)a + 52);
     }
 
     internal static float GetPercentMin(CEDATopicParameters* a)
@@ -776,8 +665,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        float num = *(float*)((byte*)a + 56);
-        return num;
+        return *(float*)((byte*)a + 56);
     }
 
     internal static float GetPercentMax(CEDATopicParameters* a)
@@ -786,8 +674,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        float num = *(float*)((byte*)a + 60);
-        return num;
+        return *(float*)((byte*)a + 60);
     }
 
     internal static float GetAltPercentMin(CEDATopicParameters* a)
@@ -796,8 +683,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        float num = *(float*)((byte*)a + 64);
-        return num;
+        return *(float*)((byte*)a + 64);
     }
 
     internal static float GetAltPercentMax(CEDATopicParameters* a)
@@ -806,8 +692,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        float num = *(float*)((byte*)a + 68);
-        return num;
+        return *(float*)((byte*)a + 68);
     }
 
     internal static void DestructTopicParameters(CEDATopicParameters* a)
@@ -843,20 +728,19 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        *(uint*)((byte*)a + 8) = (uint)CEDATopicParameters_GetAbandonIntervalMinimum(rhs);
+        *(uint*)((byte*)a + 8) = CEDATopicParameters_GetAbandonIntervalMinimum(rhs);
         *(double*)((byte*)a + 16) = CEDATopicParameters_GetAbandonRateMultiplier(rhs);
         *(double*)((byte*)a + 24) = CEDATopicParameters_GetSpeedupWeight(rhs);
         *(double*)((byte*)a + 32) = GetSlowDownWeight(rhs);
-        *(uint*)((byte*)a + 40) = (uint)GetFastestAutomaticUpdateRate(rhs);
-        *(uint*)((byte*)a + 44) = (uint)GetSlowestAutomaticUpdateRate(rhs);
+        *(uint*)((byte*)a + 40) = GetFastestAutomaticUpdateRate(rhs);
+        *(uint*)((byte*)a + 44) = GetSlowestAutomaticUpdateRate(rhs);
         *(uint*)((byte*)a + 48) = GetFastestManualUpdateRate(rhs);
         *(uint*)((byte*)a + 52) = GetSlowestManualUpdateRate(rhs);
         *(float*)((byte*)a + 56) = GetPercentMin(rhs);
         *(float*)((byte*)a + 60) = GetPercentMax(rhs);
         *(float*)((byte*)a + 64) = GetAltPercentMin(rhs);
         *(float*)((byte*)a + 68) = GetAltPercentMax(rhs);
-        CEDATopicParameters* i = a;
-        return i;
+        return a;
     }
 
     internal static uint GetFileNameOffset4(char* lpszPathName)
@@ -932,8 +816,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint i = CEDAModeSettings_GetAutomaticWriteRate(*(int*)((byte*)a + 44) + 32);
-        return i;
+        return CEDAModeSettings_GetAutomaticWriteRate(*(int*)((byte*)a + 44) + 32);
     }
 
     internal static float GetWriteProgress(CEDAWriteItemAlgorithm* a)
@@ -946,8 +829,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        float num = pyt(*(int*)((byte*)a + 44) + 32);
-        return num;
+        return pyt(*(int*)((byte*)a + 44) + 32);
     }
 
     internal static uint GetWriteTimeout(CEDAWriteItemAlgorithm* a)
@@ -960,8 +842,7 @@ unsafe internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint i = CEDAModeSettings_GetTopicWriteHold(*(int*)((byte*)a + 44) + 32);
-        return i;
+        return CEDAModeSettings_GetTopicWriteHold(*(int*)((byte*)a + 44) + 32);
     }
 }
 

@@ -331,51 +331,51 @@ internal partial class Module1
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe EngineParamsHandle* AllocateEngineParamsHandle(EngineParamsHandle* this0)
-        { ((EngineParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (EngineParamsHandle*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeEngineParamsHandle(EngineParamsHandle* this0)
-        { ((GCHandle)new IntPtr(((EngineParamsHandle*)this0)->m_Handle)).Free(); ((EngineParamsHandle*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe EngineParamsHandle* SetEngineParamsHandleTarget(EngineParamsHandle* this0, BriviNex.EasyOpc.DataAccess.EasyDAEngineParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((EngineParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
+        { GCHandle handle = (GCHandle)new IntPtr(this0->m_Handle); handle.Target = t; return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe MachineParamsHandle* AllocateMachineParamsHandle(MachineParamsHandle* this0)
-        { ((MachineParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (MachineParamsHandle*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeMachineParamsHandle(MachineParamsHandle* this0)
-        { ((GCHandle)new IntPtr(((MachineParamsHandle*)this0)->m_Handle)).Free(); ((MachineParamsHandle*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe MachineParamsHandle* SetMachineParamsHandleTarget(MachineParamsHandle* this0, BriviNex.EasyOpc.DataAccess.DAMachineParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((MachineParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
+        { GCHandle handle = (GCHandle)new IntPtr(this0->m_Handle); handle.Target = t; return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe ClientParamsHandle* AllocateClientParamsHandle(ClientParamsHandle* this0)
-        { ((ClientParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (ClientParamsHandle*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeClientParamsHandle(ClientParamsHandle* this0)
-        { ((GCHandle)new IntPtr(((ClientParamsHandle*)this0)->m_Handle)).Free(); ((ClientParamsHandle*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe ClientParamsHandle* SetClientParamsHandleTarget(ClientParamsHandle* this0, BriviNex.EasyOpc.DataAccess.EasyDAClientParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((ClientParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
+        { GCHandle handle = (GCHandle)new IntPtr(this0->m_Handle); handle.Target = t; return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe TopicParamsHandle* AllocateTopicParamsHandle(TopicParamsHandle* this0)
-        { ((TopicParamsHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (TopicParamsHandle*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeTopicParamsHandle(TopicParamsHandle* this0)
-        { ((GCHandle)new IntPtr(((TopicParamsHandle*)this0)->m_Handle)).Free(); ((TopicParamsHandle*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe TopicParamsHandle* SetTopicParamsHandleTarget(TopicParamsHandle* this0, BriviNex.EasyOpc.DataAccess.EasyDATopicParameters t)
-        { GCHandle handle = (GCHandle)new IntPtr(((TopicParamsHandle*)this0)->m_Handle); handle.Target = t; return this0; }
+        { GCHandle handle = (GCHandle)new IntPtr(this0->m_Handle); handle.Target = t; return this0; }
 
     /// <summary>
     /// Only checks membership under the pool lock and throws when the handle is absent.
@@ -426,18 +426,18 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe EventHandlerHandle* AllocateEventHandleSlot(EventHandlerHandle* this0)
-        { ((EventHandlerHandle*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (EventHandlerHandle*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeEventHandleSlot(EventHandlerHandle* this0)
-        { ((GCHandle)new IntPtr(((EventHandlerHandle*)this0)->m_Handle)).Free(); ((EventHandlerHandle*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe EventHandlerHandle* SetEventHandleTarget(EventHandlerHandle* this0, EventHandler t)
-        { GCHandle handle = (GCHandle)new IntPtr(((EventHandlerHandle*)this0)->m_Handle); handle.Target = t; return this0; }
+        { GCHandle handle = (GCHandle)new IntPtr(this0->m_Handle); handle.Target = t; return this0; }
 
     internal static unsafe EventHandler GetEventHandleTarget(EventHandlerHandle* this0)
-        { return (EventHandler)((GCHandle)new IntPtr(((EventHandlerHandle*)this0)->m_Handle)).Target; }
+        { return (EventHandler)((GCHandle)new IntPtr(this0->m_Handle)).Target; }
 
     /// <summary>
     /// The copy allocates its own handle to the same target, so source and copy keep the object
@@ -445,21 +445,21 @@ internal partial class Module1
     /// </summary>
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe NativeValueSlot* CopyClientHandle(NativeValueSlot* this0, NativeValueSlot* r)
-        { ((NativeValueSlot*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(((GCHandle)new IntPtr(((NativeValueSlot*)r)->m_Handle)).Target)).ToPointer(); return (NativeValueSlot*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(((GCHandle)new IntPtr(r->m_Handle)).Target)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeClientHandle(NativeValueSlot* this0)
-        { ((GCHandle)new IntPtr(((NativeValueSlot*)this0)->m_Handle)).Free(); ((NativeValueSlot*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     internal static unsafe BriviNex.EasyOpc.DataAccess.EasyDAClient GetClientFromHandle(NativeValueSlot* this0)
-        { return (BriviNex.EasyOpc.DataAccess.EasyDAClient)((GCHandle)new IntPtr(((NativeValueSlot*)this0)->m_Handle)).Target; }
+        { return (BriviNex.EasyOpc.DataAccess.EasyDAClient)((GCHandle)new IntPtr(this0->m_Handle)).Target; }
 
     /// <summary>
     /// As with CopyClientHandle, each copy owns a separate handle that needs its own FreeRefHandle.
     /// </summary>
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe NativeRefSlot* CopyRefHandle(NativeRefSlot* this0, NativeRefSlot* r)
-        { ((NativeRefSlot*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(((GCHandle)new IntPtr(((NativeRefSlot*)r)->m_Handle)).Target)).ToPointer(); return (NativeRefSlot*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(((GCHandle)new IntPtr(r->m_Handle)).Target)).ToPointer(); return this0; }
 
     /// <summary>
     /// The lookup runs under the pool's critical section, which is released before returning, so
@@ -520,7 +520,7 @@ internal partial class Module1
 
     internal static unsafe void SetAssocValue(InnerItemMap* this0, uint key, CDAInnerItem** newValue)
     {
-        *(CDAInnerItem**)GetInnerItemSlot(this0, key) = *(CDAInnerItem**)newValue;
+        *(CDAInnerItem**)GetInnerItemSlot(this0, key) = *newValue;
     }
 
     /// <summary>
@@ -617,7 +617,7 @@ internal partial class Module1
     {
         *(int*)((nint)b + 8) = *(int*)((nint)this0 + 16);
         *(int*)((nint)this0 + 16) = (int)b;
-        *(int*)((nint)this0 + 12) = unchecked((int)(*(int*)((nint)this0 + 12) - 1));
+        *(int*)((nint)this0 + 12) = unchecked(*(int*)((nint)this0 + 12) - 1);
         if (*(int*)((nint)this0 + 12) == 0)
             RemoveAllInnerItems(this0);
     }
@@ -635,16 +635,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int AreDwordElementsEqual(uint* pElement1, uint* pElement2)
     {
-        int result;
-        if ((pElement1 != null) && (pElement2 != null))
-            result = 1;
-        else
-            result = 0;
-        int ret;
-        if (result == 0)
+        if (!((pElement1 != null) && (pElement2 != null)))
             AfxThrowInvalidArgException();
-        ret = (*(int*)pElement1 == *(int*)pElement2) ? 1 : 0;
-        return ret;
+        return (*(int*)pElement1 == *(int*)pElement2) ? 1 : 0;
     }
 
     internal static unsafe void SerializeItemPointers(
@@ -821,10 +814,10 @@ internal partial class Module1
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        SetEventConnected((CDAInnerEvent*)this0, (bool)IsEventConnected((CDAInnerEvent*)e));
-        SetEventHandle((CDAInnerEvent*)this0, (uint)GetEventHandle((CDAInnerEvent*)e));
-        SetComErrorField((InnerEventErrorPart*)(CDAInnerEvent*)this0, GetComErrorField((InnerEventErrorPart*)(CDAInnerEvent*)e));
-        SetEventVtq((CDAInnerEvent*)this0, (ItemValue*)GetEventVtq((CDAInnerEvent*)e));
+        SetEventConnected(this0, IsEventConnected(e));
+        SetEventHandle(this0, GetEventHandle(e));
+        SetComErrorField((InnerEventErrorPart*)this0, GetComErrorField((InnerEventErrorPart*)e));
+        SetEventVtq(this0, GetEventVtq(e));
     }
 
     /// <summary>
@@ -849,7 +842,7 @@ internal partial class Module1
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        pgz((ItemValue*)((nint)this0 + 64), (ItemValue*)VTQ);
+        pgz((ItemValue*)((nint)this0 + 64), VTQ);
     }
 
     internal static unsafe CComError* GetComErrorField(InnerEventErrorPart* this0)
@@ -863,7 +856,7 @@ internal partial class Module1
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        jwz((CComError*)((nint)this0 + 4), (CComError*)Error);
+        jwz((CComError*)((nint)this0 + 4), Error);
     }
 
     /// <summary>
@@ -970,15 +963,15 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeValueSlot* AllocateClientHandleSlot(NativeValueSlot* this0)
-        { ((NativeValueSlot*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (NativeValueSlot*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRefSlot* AllocateRefHandleSlot(NativeRefSlot* this0)
-        { ((NativeRefSlot*)this0)->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return (NativeRefSlot*)this0; }
+        { this0->m_Handle = ((IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null)).ToPointer(); return this0; }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeRefHandle(NativeRefSlot* this0)
-        { ((GCHandle)new IntPtr(((NativeRefSlot*)this0)->m_Handle)).Free(); ((NativeRefSlot*)this0)->m_Handle = null; }
+        { ((GCHandle)new IntPtr(this0->m_Handle)).Free(); this0->m_Handle = null; }
 
     /// <summary>
     /// Reads the count at offset 12 of the lock object, which is offset 24 of this0.

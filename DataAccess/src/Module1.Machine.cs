@@ -12,17 +12,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int flag;
-        if (IsEmpty((ClientMap*)((byte*)machine + 20)) != 0)
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        bool result = flag != 0;
-        return result;
+        return IsEmpty((ClientMap*)((byte*)machine + 20)) != 0;
     }
 
     internal static int GetClassIdFromProgId(CMachine* machine, char* ProgID, _GUID* clsid)
@@ -31,8 +21,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int result = -2147467263;
-        return result;
+        return -2147467263;
     }
 
     /// <summary>
@@ -61,16 +50,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        byte flag;
-        if (*(int*)((byte*)machine + 52) == 1)
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        SetMachineIdleFlag(machine, flag != 0);
+        SetMachineIdleFlag(machine, *(int*)((byte*)machine + 52) == 1);
     }
 
     /// <summary>
@@ -83,16 +63,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        byte flag;
-        if (*(int*)((byte*)machine + 52) != 2 && *(int*)((byte*)machine + 52) != 3 && *(int*)((byte*)machine + 52) != 4)
-        {
-            flag = 0;
-        }
-        else
-        {
-            flag = 1;
-        }
-        SetMachineBusyFlag(machine, flag != 0);
+        SetMachineBusyFlag(machine, !(*(int*)((byte*)machine + 52) != 2 && *(int*)((byte*)machine + 52) != 3 && *(int*)((byte*)machine + 52) != 4));
     }
 
     internal static void UpdateStoppedFlag(CMachine* machine)
@@ -101,16 +72,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        byte flag;
-        if (*(int*)((byte*)machine + 52) == 3)
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        SetMachineStoppedFlag(machine, flag != 0);
+        SetMachineStoppedFlag(machine, *(int*)((byte*)machine + 52) == 3);
     }
 
     internal static void UpdatePausedFlag(CMachine* machine)
@@ -119,16 +81,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        byte flag;
-        if (*(int*)((byte*)machine + 52) == 4)
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        SetMachinePausedFlag(machine, flag != 0);
+        SetMachinePausedFlag(machine, *(int*)((byte*)machine + 52) == 4);
     }
 
     internal static void NotifyDirtyFlag(CMachine* machine, bool OldValue)
@@ -169,8 +122,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int result = 0;
-        return result;
+        return 0;
     }
 
     internal static void ResetPending(CMachine* machine)
@@ -187,8 +139,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        tagCONSUMERSTATE result = (tagCONSUMERSTATE)(*(int*)((byte*)machine + 48));
-        return result;
+        return (tagCONSUMERSTATE)(*(int*)((byte*)machine + 48));
     }
 
     internal static tagMACHINESTATE GetMachineState(CMachine* machine)
@@ -197,8 +148,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        tagMACHINESTATE result = (tagMACHINESTATE)(*(int*)((byte*)machine + 52));
-        return result;
+        return (tagMACHINESTATE)(*(int*)((byte*)machine + 52));
     }
 
     internal static bool IsShutdownRequested(CMachine* machine)
@@ -207,8 +157,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool result = *((byte*)machine + 59) != 0;
-        return result;
+        return *((byte*)machine + 59) != 0;
     }
 
     internal static bool IsInitialized(CMachine* machine)
@@ -217,8 +166,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool result = *((byte*)machine + 56) != 0;
-        return result;
+        return *((byte*)machine + 56) != 0;
     }
 
     internal static bool IsPaused(CMachine* machine)
@@ -227,8 +175,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool result = *((byte*)machine + 58) != 0;
-        return result;
+        return *((byte*)machine + 58) != 0;
     }
 
     internal static bool IsReady(CMachine* machine)
@@ -237,8 +184,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool result = *((byte*)machine + 57) != 0;
-        return result;
+        return *((byte*)machine + 57) != 0;
     }
 
     internal static int GetResultCode(CMachine* machine)
@@ -247,8 +193,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int result = GetHResultValue((CHResult*)((byte*)machine + 108));
-        return result;
+        return GetHResultValue((CHResult*)((byte*)machine + 108));
     }
 
     /// <summary>
@@ -269,16 +214,7 @@ internal unsafe partial class Module1
         }
         else
         {
-            int flag;
-            if (InterlockedExchange((int*)((byte*)machine + 116), 1) == 0)
-            {
-                flag = 1;
-            }
-            else
-            {
-                flag = 0;
-            }
-            result = flag != 0;
+            result = InterlockedExchange((int*)((byte*)machine + 116), 1) == 0;
         }
         return result;
     }
@@ -309,8 +245,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        CMachine* result = *(CMachine**)((byte*)client + 12);
-        return result;
+        return *(CMachine**)((byte*)client + 12);
     }
 
     internal static tagMACHINESTATE GetClientState(CMachineClient* client)
@@ -319,8 +254,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        tagMACHINESTATE result = (tagMACHINESTATE)(*(int*)((byte*)client + 20));
-        return result;
+        return (tagMACHINESTATE)(*(int*)((byte*)client + 20));
     }
 
     internal static void SetMachine(CMachineClient* client, CMachine* pMachine)
@@ -377,8 +311,7 @@ internal unsafe partial class Module1
         {
             flag = 0;
         }
-        int result = flag;
-        return result;
+        return flag;
     }
 
     /// <summary>
@@ -418,14 +351,12 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int result = RemoveAssoc((ClientHashTable*)map, rValue);
-        return result;
+        return RemoveAssoc((ClientHashTable*)map, rValue);
     }
 
     internal static int GetCount(ClientHashTable* table)
     {
-        int result = *(int*)((byte*)table + 12);
-        return result;
+        return *(int*)((byte*)table + 12);
     }
 
     /// <summary>
@@ -489,8 +420,7 @@ internal unsafe partial class Module1
         {
             v = -1;
         }
-        __POSITION* position = (__POSITION*)v;
-        return position;
+        return (__POSITION*)v;
     }
 
     /// <summary>
@@ -514,8 +444,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static uint HashKey(CMachineClient** key)
     {
-        uint value = (uint)*key >> 4;
-        return value;
+        return (uint)*key >> 4;
     }
 
     /// <summary>
@@ -524,18 +453,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int CompareKeys(CMachineClient** pElement1, CMachineClient** pElement2)
     {
-        int v;
-        if (pElement1 != null && pElement2 != null)
-        {
-            v = 1;
-        }
-        else
-        {
-            v = 0;
-        }
-        int r;
-        int valid = v;
-        if (valid == 0)
+        if (!(pElement1 != null && pElement2 != null))
         {
             AfxThrowInvalidArgException();
         }
@@ -548,8 +466,7 @@ internal unsafe partial class Module1
         {
             v1 = 0;
         }
-        r = v1;
-        return r;
+        return v1;
     }
 
     /// <summary>
@@ -558,17 +475,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void SerializeElements(CArchive* ar, CMachineClient** pElements, int nCount)
     {
-        int v;
         if (nCount != 0 && pElements == null)
-        {
-            v = 0;
-        }
-        else
-        {
-            v = 1;
-        }
-        int valid = v;
-        if (valid == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -637,11 +544,9 @@ internal unsafe partial class Module1
         }
         if (bAllocNow != 0)
         {
-            int allocated;
             uint o;
             uint k;
             ClientHashTable.CAssoc** p;
-            int v;
             o = hashSize;
             // hashSize above 1073741823 would overflow hashSize * 4, so the request is clamped to
             // 4294967295, which AllocateHashBuckets is then asked for.
@@ -655,18 +560,9 @@ internal unsafe partial class Module1
             }
             p = (ClientHashTable.CAssoc**)AllocateHashBuckets(k);
             *(ClientHashTable.CAssoc***)((byte*)table + 4) = p;
-            if (*(void**)((byte*)table + 4) != null)
-            {
-                v = 1;
-            }
-            else
-            {
-                v = 0;
-            }
-            allocated = v;
             // A null bucket array throws instead of leaving the table unusable; buckets start
             // zeroed so every chain is empty.
-            if (allocated == 0)
+            if (*(void**)((byte*)table + 4) == null)
             {
                 AfxThrowInvalidArgException();
             }
@@ -750,9 +646,7 @@ internal unsafe partial class Module1
             AfxThrowInvalidArgException();
         }
         *(int*)((byte*)parameters + 4) = (int)CMachineParameters_GetMachineReconnectDelay(rhs);
-        CMachineParameters* r;
-        r = parameters;
-        return r;
+        return parameters;
     }
 
     /// <summary>
@@ -779,9 +673,7 @@ internal unsafe partial class Module1
             }
             r = v;
         }
-        char converted;
-        converted = r;
-        return converted;
+        return r;
     }
 
     /// <summary>
@@ -989,8 +881,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        bool result = *((byte*)finishable + 8) != 0;
-        return result;
+        return *((byte*)finishable + 8) != 0;
     }
 
     /// <summary>
@@ -1003,17 +894,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int flag;
-        if (!IsSynchronized((CSynchronizedAlgorithm*)sequencer))
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        int v = flag;
-        if (v == 0)
+        if (IsSynchronized((CSynchronizedAlgorithm*)sequencer))
         {
             AfxThrowInvalidArgException();
         }
@@ -1031,8 +912,7 @@ internal unsafe partial class Module1
             AfxThrowInvalidArgException();
         }
         *Position = GetHeadPosition((ClientList*)((byte*)sequencer + 40));
-        bool result = GetNextAlgorithm(sequencer, Position, pAlgorithm);
-        return result;
+        return GetNextAlgorithm(sequencer, Position, pAlgorithm);
     }
 
     /// <summary>
@@ -1071,17 +951,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int flag;
-        if (IsSynchronized(*pAlgorithm))
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        int v = flag;
-        if (v == 0)
+        if (!IsSynchronized(*pAlgorithm))
         {
             AfxThrowInvalidArgException();
         }
@@ -1096,23 +966,12 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int flag;
-        if (HasNoNodes((ClientList*)((byte*)sequencer + 40)) == 0)
-        {
-            flag = 1;
-        }
-        else
-        {
-            flag = 0;
-        }
-        bool result = flag != 0;
-        return result;
+        return HasNoNodes((ClientList*)((byte*)sequencer + 40)) == 0;
     }
 
     internal static int GetNodeCount(ClientList* list)
     {
-        int result = *(int*)((byte*)list + 12);
-        return result;
+        return *(int*)((byte*)list + 12);
     }
 
     internal static int HasNoNodes(ClientList* list)
@@ -1126,14 +985,12 @@ internal unsafe partial class Module1
         {
             v = 0;
         }
-        int result = v;
-        return result;
+        return v;
     }
 
     internal static __POSITION* GetHeadPosition(ClientList* list)
     {
-        __POSITION* position = *(__POSITION**)((byte*)list + 4);
-        return position;
+        return *(__POSITION**)((byte*)list + 4);
     }
 
     /// <summary>
@@ -1145,8 +1002,7 @@ internal unsafe partial class Module1
         ClientList.CNode* pNode;
         pNode = (ClientList.CNode*)*rPosition;
         *rPosition = *(__POSITION**)pNode;
-        CSynchronizedAlgorithm** value = (CSynchronizedAlgorithm**)((byte*)pNode + 8);
-        return value;
+        return (CSynchronizedAlgorithm**)((byte*)pNode + 8);
     }
 
     internal static void RemoveAllNodes(ClientList* list)
@@ -1213,8 +1069,7 @@ internal unsafe partial class Module1
         {
             flag = 0;
         }
-        int result = flag;
-        return result;
+        return flag;
     }
 
     /// <summary>
@@ -1222,16 +1077,12 @@ internal unsafe partial class Module1
     /// </summary>
     internal static float log10f(float _X)
     {
-        float r;
-        r = (float)(log10((double)_X));
-        return r;
+        return (float)(log10((double)_X));
     }
 
     internal static float log10(float _X)
     {
-        float r;
-        r = log10f(_X);
-        return r;
+        return log10f(_X);
     }
 
     internal static uint GetFileTitleBase(char* lpszPathName)
@@ -1268,19 +1119,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int MarshalInterfaceToStream(CComMarshalStreamPtr* streamPtr, _GUID* riid, IUnknown* pUnk)
     {
-        int h;
-        if (*(IStream**)streamPtr == null)
-        {
-            h = 1;
-        }
-        else
-        {
-            h = 0;
-        }
         int hr;
-        int r;
-        int v = h;
-        if (v == 0)
+        if (*(IStream**)streamPtr != null)
         {
             AfxThrowInvalidArgException();
         }
@@ -1289,8 +1129,7 @@ internal unsafe partial class Module1
         {
             *(IStream**)streamPtr = null;
         }
-        r = hr;
-        return r;
+        return hr;
     }
 
     /// <summary>
@@ -1299,9 +1138,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int UnmarshalInterfaceFromStream(CComMarshalStreamPtr* streamPtr, _GUID* riid, IUnknown** ppUnk)
     {
-        int r;
-        r = CoGetInterfaceAndReleaseStream(*(IStream**)streamPtr, riid, (void**)ppUnk);
-        return r;
+        return CoGetInterfaceAndReleaseStream(*(IStream**)streamPtr, riid, (void**)ppUnk);
     }
 
     internal static void ReleaseComObjectRoot(ho* objectRoot)
@@ -1314,17 +1151,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static bool IsResultTrue(CHResult* HResult)
     {
-        int g;
-        if (GetHResultValue(HResult) == 1)
-        {
-            g = 1;
-        }
-        else
-        {
-            g = 0;
-        }
-        bool result = g != 0;
-        return result;
+        return GetHResultValue(HResult) == 1;
     }
 
     /// <summary>
@@ -1350,11 +1177,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int QueryInterfaceEntries(void* pThis, _ATL_INTMAP_ENTRY* pEntries, _GUID* iid, void* *ppvObject)
     {
-        int r;
-        int hr;
-        hr = AtlInternalQueryInterface(pThis, pEntries, iid, ppvObject);
-        r = hr;
-        return r;
+        return AtlInternalQueryInterface(pThis, pEntries, iid, ppvObject);
     }
 
     internal static uint GetClientTimeout(COCKClientParameters* parameters)
@@ -1363,8 +1186,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)(*(int*)((byte*)parameters + 48));
-        return result;
+        return (uint)(*(int*)((byte*)parameters + 48));
     }
 
     internal static uint GetPropertyId(COCKTopicRequest* request)
@@ -1373,8 +1195,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)(*(int*)((byte*)request + 40));
-        return result;
+        return (uint)(*(int*)((byte*)request + 40));
     }
 
     internal static void SetPropertyId(COCKTopicRequest* request, uint PropertyID)
@@ -1392,8 +1213,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)(*(int*)((byte*)request + 44));
-        return result;
+        return (uint)(*(int*)((byte*)request + 44));
     }
 
     internal static void NotifyTopicFlagsChanged(COCKTopicRequest* request, uint OldValue)
@@ -1426,8 +1246,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)(*(int*)((byte*)response + 24));
-        return result;
+        return (uint)(*(int*)((byte*)response + 24));
     }
 
     internal static void NotifyResponseValueChanged(COCKTopicResponse* response, uint OldValue)
@@ -1447,8 +1266,7 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        ushort result = *(ushort*)((byte*)findData + 12);
-        return result;
+        return *(ushort*)((byte*)findData + 12);
     }
 
     internal static void NotifyClientFlagsChanged(COCKClient* client, uint OldValue)
@@ -1497,7 +1315,6 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int result = *(int*)((byte*)link + 48);
-        return result;
+        return *(int*)((byte*)link + 48);
     }
 }

@@ -13,8 +13,7 @@ internal unsafe partial class Module1
     }
     internal static int QueryLinkInterface(COCKLink* link, _GUID* iid, void** ppvObject)
     {
-        int result = QueryInterfaceEntries(link, GetLinkInterfaceMap(), iid, ppvObject);
-        return result;
+        return QueryInterfaceEntries(link, GetLinkInterfaceMap(), iid, ppvObject);
     }
     internal static void ReleaseTopicWrapper(TopicWrapper* wrapper)
     {
@@ -37,38 +36,32 @@ internal unsafe partial class Module1
     internal static CCompletionObject* GetRequestCompletion(COCKTopicRequest* request)
     {
         if (request == null) AfxThrowInvalidArgException();
-        CCompletionObject* completion = GetCompletionRef((CompletionHolder*)((byte*)request + 156));
-        return completion;
+        return GetCompletionRef((CompletionHolder*)((byte*)request + 156));
     }
     internal static ushort GetRequestDataType(COCKTopicRequest* request)
     {
         if (request == null) AfxThrowInvalidArgException();
-        ushort dataType = *(ushort*)((byte*)request + 160);
-        return dataType;
+        return *(ushort*)((byte*)request + 160);
     }
     internal static tagOCKREQUESTTYPE GetRequestType(COCKTopicRequest* request)
     {
         if (request == null) AfxThrowInvalidArgException();
-        tagOCKREQUESTTYPE requestType = (tagOCKREQUESTTYPE)(*(int*)((byte*)request + 56));
-        return requestType;
+        return (tagOCKREQUESTTYPE)(*(int*)((byte*)request + 56));
     }
     internal static COCKMode* GetRequestMode(COCKTopicRequest* request)
     {
         if (request == null) AfxThrowInvalidArgException();
-        COCKMode* mode = (COCKMode*)((byte*)request + 60);
-        return mode;
+        return (COCKMode*)((byte*)request + 60);
     }
     internal static COCKTopic* GetRequestTopic(COCKTopicRequest* request)
     {
         if (request == null) AfxThrowInvalidArgException();
-        COCKTopic* topic = PeekTopicRef((TopicHolder*)((byte*)request + 52));
-        return topic;
+        return PeekTopicRef((TopicHolder*)((byte*)request + 52));
     }
     internal static ItemValue* GetRequestVtq(COCKTopicRequest* request)
     {
         if (request == null) AfxThrowInvalidArgException();
-        ItemValue* vtq = (ItemValue*)((byte*)request + 104);
-        return vtq;
+        return (ItemValue*)((byte*)request + 104);
     }
     /// <summary>
     /// The completion is swapped in with reference counting, so the request owns a reference and
@@ -102,32 +95,27 @@ internal unsafe partial class Module1
     internal static CCompletionObject* GetResponseCompletion(COCKTopicResponse* response)
     {
         if (response == null) AfxThrowInvalidArgException();
-        CCompletionObject* completion = GetCompletionRef((CompletionHolder*)((byte*)response + 36));
-        return completion;
+        return GetCompletionRef((CompletionHolder*)((byte*)response + 36));
     }
     internal static IErrorInfo* GetResponseErrorInfo(COCKTopicResponse* response)
     {
         if (response == null) AfxThrowInvalidArgException();
-        IErrorInfo* errorInfo = GetErrorInfo((ErrorInfoPtr*)((byte*)response + 92));
-        return errorInfo;
+        return GetErrorInfo((ErrorInfoPtr*)((byte*)response + 92));
     }
     internal static tagOCKRESPONSETYPE GetResponseType(COCKTopicResponse* response)
     {
         if (response == null) AfxThrowInvalidArgException();
-        tagOCKRESPONSETYPE responseType = (tagOCKRESPONSETYPE)(*(int*)((byte*)response + 32));
-        return responseType;
+        return (tagOCKRESPONSETYPE)(*(int*)((byte*)response + 32));
     }
     internal static uint GetResponseHandle(COCKTopicResponse* response)
     {
         if (response == null) AfxThrowInvalidArgException();
-        uint handle = *(uint*)((byte*)response + 28);
-        return handle;
+        return *(uint*)((byte*)response + 28);
     }
     internal static ItemValue* GetResponseVtq(COCKTopicResponse* response)
     {
         if (response == null) AfxThrowInvalidArgException();
-        ItemValue* vtq = (ItemValue*)((byte*)response + 40);
-        return vtq;
+        return (ItemValue*)((byte*)response + 40);
     }
     internal static void SetResponseCompletion(COCKTopicResponse* response, CCompletionObject* pCompletionObject)
     {
@@ -318,18 +306,9 @@ internal unsafe partial class Module1
     internal static void QueueTopicRequest(COCKClient* client, COCKTopicRequest* pTopicRequest)
     {
         if (client == null) AfxThrowInvalidArgException();
-        int updating;
-        if (*(byte*)((byte*)client + 912) != 0) updating = 1;
-        else updating = 0;
-        int requestTypeValid;
-        int updatingValid = updating;
-        if (updatingValid == 0) AfxThrowInvalidArgException();
+        if (*((byte*)client + 912) == 0) AfxThrowInvalidArgException();
         if (pTopicRequest == null) AfxThrowInvalidArgException();
-        int typeMatches;
-        if (GetRequestType(pTopicRequest) == tagOCKREQUESTTYPE.OCKREQUESTTYPE_WRITE) typeMatches = 1;
-        else typeMatches = 0;
-        requestTypeValid = typeMatches;
-        if (requestTypeValid == 0) AfxThrowInvalidArgException();
+        if (GetRequestType(pTopicRequest) != tagOCKREQUESTTYPE.OCKREQUESTTYPE_WRITE) AfxThrowInvalidArgException();
         // Requests collect in the client's pending map and are not sent here. EndClientUpdate
         // processes them as one batch.
         AddRequest((RequestHolder*)((byte*)client + 916), pTopicRequest);
@@ -338,8 +317,7 @@ internal unsafe partial class Module1
     {
         if (client == null) AfxThrowInvalidArgException();
         if (*(ClientSink**)((byte*)client + 224) == null) AfxThrowInvalidArgException();
-        bool found = TryAddLink(*(ClientSink**)((byte*)client + 224), Handle, pLink);
-        return found;
+        return TryAddLink(*(ClientSink**)((byte*)client + 224), Handle, pLink);
     }
     /// <summary>
     /// This succeeds only when the looked-up link belongs to this client. A link owned by another
@@ -371,8 +349,7 @@ internal unsafe partial class Module1
         // This keeps the low 10 bits of the locale ID, which hold the primary language. For
         // example, 0x0409 gives 9. Sublanguage and sort bits are dropped, so all variants of one
         // language share an index.
-        int index = (int)LCID & 1023;
-        return index;
+        return (int)LCID & 1023;
     }
     /// <summary>
     /// This computes 10 to the power x as exp(x·ln 10). For x = 2 the result is about 100, though
@@ -380,8 +357,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static double Exp10(double x)
     {
-        double result = exp(x * log(10));
-        return result;
+        return exp(x * log(10));
     }
     internal static int BrowseItems(COCKClient* client, CStringListPlus* pParentPath, char* ParentItemID, tagOPCBROWSETYPE BrowseFilterType, char* ElementNameFilter, char* VendorFilter, ushort DataTypeFilter, uint AccessRightsFilter, CMapStringToString* ItemIDs)
     {
@@ -389,8 +365,7 @@ internal unsafe partial class Module1
         CStringEnumCallback* enumCallback;
         if ((byte*)client + 976 != null) enumCallback = (CStringEnumCallback*)((byte*)client + 980);
         else enumCallback = null;
-        int result = BrowseItemsWithCallback(client, pParentPath, ParentItemID, BrowseFilterType, ElementNameFilter, VendorFilter, DataTypeFilter, AccessRightsFilter, true, enumCallback, (uint)ItemIDs);
-        return result;
+        return BrowseItemsWithCallback(client, pParentPath, ParentItemID, BrowseFilterType, ElementNameFilter, VendorFilter, DataTypeFilter, AccessRightsFilter, true, enumCallback, (uint)ItemIDs);
     }
     internal static int BrowseItemsWithCallback(COCKClient* client, CStringListPlus* pParentPath, char* ParentItemID, tagOPCBROWSETYPE BrowseFilterType, char* ElementNameFilter, char* VendorFilter, ushort DataTypeFilter, uint AccessRightsFilter, bool NeedItemID, CStringEnumCallback* pEnumCallback, uint UserInfo)
     {
@@ -419,20 +394,17 @@ internal unsafe partial class Module1
     {
         if (client == null) AfxThrowInvalidArgException();
         *Position = GetFirstPosition((KeyedTable*)((byte*)client + 236));
-        bool found = GetNextTopicFrom(client, Position, pTopic);
-        return found;
+        return GetNextTopicFrom(client, Position, pTopic);
     }
     internal static tagOPCSERVERSTATUS* GetServerStatus(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        tagOPCSERVERSTATUS* status = (tagOPCSERVERSTATUS*)((byte*)client + 552);
-        return status;
+        return (tagOPCSERVERSTATUS*)((byte*)client + 552);
     }
     internal static bool IsClientConnected(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        bool connected = IsConnected((CClient*)client);
-        return connected;
+        return IsConnected((CClient*)client);
     }
     internal static void DisconnectClient(COCKClient* client)
     {
@@ -458,8 +430,7 @@ internal unsafe partial class Module1
     internal static CAbstractSynEvent* GetSynEvent(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        CAbstractSynEvent* synEvent = GetSynEvent((EventSlot*)((byte*)client + 600));
-        return synEvent;
+        return GetSynEvent((EventSlot*)((byte*)client + 600));
     }
     internal static void ShutdownClient(COCKClient* client, char* Reason)
     {
@@ -472,8 +443,7 @@ internal unsafe partial class Module1
     internal static int GetTopicCount(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        int count = GetKeyedCount((KeyedTable*)((byte*)client + 236));
-        return count;
+        return GetKeyedCount((KeyedTable*)((byte*)client + 236));
     }
     /// <summary>
     /// Updates do not nest, so a second Begin without an End throws. Leftovers in the pending map
@@ -482,11 +452,7 @@ internal unsafe partial class Module1
     internal static void BeginClientUpdate(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        int notUpdating;
-        if (*(byte*)((byte*)client + 912) == 0) notUpdating = 1;
-        else notUpdating = 0;
-        int notUpdatingValid = notUpdating;
-        if (notUpdatingValid == 0) AfxThrowInvalidArgException();
+        if (*((byte*)client + 912) != 0) AfxThrowInvalidArgException();
         ClearRequestMap((RequestMap*)((byte*)client + 916));
         *(sbyte*)((byte*)client + 912) = 1;
     }
@@ -497,11 +463,7 @@ internal unsafe partial class Module1
     internal static void CheckClientUpdating(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        int notUpdating;
-        if (*(byte*)((byte*)client + 912) == 0) notUpdating = 1;
-        else notUpdating = 0;
-        int notUpdatingValid = notUpdating;
-        if (notUpdatingValid == 0) AfxThrowInvalidArgException();
+        if (*((byte*)client + 912) != 0) AfxThrowInvalidArgException();
     }
     /// <summary>
     /// This throws unless an update is open. Queued writes are processed and then cleared, and the
@@ -510,11 +472,7 @@ internal unsafe partial class Module1
     internal static void EndClientUpdate(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        int updating;
-        if (*(byte*)((byte*)client + 912) != 0) updating = 1;
-        else updating = 0;
-        int updatingValid = updating;
-        if (updatingValid == 0) AfxThrowInvalidArgException();
+        if (*((byte*)client + 912) == 0) AfxThrowInvalidArgException();
         // An empty queue skips processing, so an update with no writes sends nothing to the
         // server.
         if (IsRequestListEmpty((RequestHolder*)((byte*)client + 916)) == 0)
@@ -541,8 +499,7 @@ internal unsafe partial class Module1
     internal static COCKConsumer* GetConsumer(COCKClient* client)
     {
         if (client == null) AfxThrowInvalidArgException();
-        COCKConsumer* consumer = AsConsumer(GetClientConsumer((CClient*)client));
-        return consumer;
+        return AsConsumer(GetClientConsumer((CClient*)client));
     }
     internal static int GetItemProperties(COCKClient* client, char* ItemID, COCKPropertyElementMap* PropertyElementMap)
     {
@@ -577,8 +534,7 @@ internal unsafe partial class Module1
         if (client == null) AfxThrowInvalidArgException();
         if (pTopic == null) AfxThrowInvalidArgException();
         if (*(ClientCallback**)((byte*)client + 228) == null) AfxThrowInvalidArgException();
-        uint handle = FindTopicHandle(*(ClientCallback**)((byte*)client + 228), pTopic);
-        return handle;
+        return FindTopicHandle(*(ClientCallback**)((byte*)client + 228), pTopic);
     }
     internal static void RemoveTopicHandle(COCKClient* client, uint TopicHandle)
     {
@@ -615,8 +571,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static bool IsSameStream(StreamRef* stream, IStream* pT)
     {
-        bool same = *(IStream**)stream == pT;
-        return same;
+        return *(IStream**)stream == pT;
     }
     /// <summary>
     /// This returns the lock result so the caller can tell whether the section was actually entered
@@ -624,8 +579,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int EnterRkSection(LockedSection* section)
     {
-        int result = LockSafeDeleteSection((CComSafeDeleteCriticalSection*)((byte*)section + 4));
-        return result;
+        return LockSafeDeleteSection((CComSafeDeleteCriticalSection*)((byte*)section + 4));
     }
     internal static void LeaveRkSection(LockedSection* section)
     {
@@ -709,14 +663,12 @@ internal unsafe partial class Module1
     }
     internal static uint* GetUsHandle(CallbackKeyStore* store)
     {
-        uint* handle = *(uint**)store;
-        return handle;
+        return *(uint**)store;
     }
     internal static uint GetTopicId(TopicWrapper* wrapper)
     {
         if (wrapper == null) AfxThrowInvalidArgException();
-        uint id = *(uint*)((byte*)wrapper + 4);
-        return id;
+        return *(uint*)((byte*)wrapper + 4);
     }
     internal static void SetTopicId(TopicWrapper* wrapper, uint ID)
     {
@@ -743,8 +695,7 @@ internal unsafe partial class Module1
         if (*(COCKTopic**)holder != null) ReleaseObjectReference((CObject*)((byte*)*(COCKTopic**)holder + 212));
         *(COCKTopic**)holder = p;
         if (*(COCKTopic**)holder != null) AddObjectReference((CObject*)((byte*)*(COCKTopic**)holder + 212));
-        COCKTopic* topic = *(COCKTopic**)holder;
-        return topic;
+        return *(COCKTopic**)holder;
     }
     /// <summary>
     /// The holder is cleared after the release, so calling this again is a no-op.
@@ -759,8 +710,7 @@ internal unsafe partial class Module1
     }
     internal static COCKTopic* GetTopicRef(TopicHolder* holder)
     {
-        COCKTopic* topic = *(COCKTopic**)holder;
-        return topic;
+        return *(COCKTopic**)holder;
     }
     /// <summary>
     /// This returns the pointer without adding a reference. The holder keeps ownership, so the
@@ -768,8 +718,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static COCKTopic* PeekTopicRef(TopicHolder* holder)
     {
-        COCKTopic* topic = *(COCKTopic**)holder;
-        return topic;
+        return *(COCKTopic**)holder;
     }
     /// <summary>
     /// This overwrites without releasing, so it is only for an empty holder.
@@ -790,8 +739,7 @@ internal unsafe partial class Module1
         if (*(CCompletionObject**)holder != null) ReleaseCompletionReference((CObject*)((byte*)*(CCompletionObject**)holder + 8));
         *(CCompletionObject**)holder = p;
         if (*(CCompletionObject**)holder != null) AddCompletionReference((CObject*)((byte*)*(CCompletionObject**)holder + 8));
-        CCompletionObject* completion = *(CCompletionObject**)holder;
-        return completion;
+        return *(CCompletionObject**)holder;
     }
     internal static void ReleaseCompletionRef(CompletionHolder* holder)
     {
@@ -803,8 +751,7 @@ internal unsafe partial class Module1
     }
     internal static CCompletionObject* GetCompletionRef(CompletionHolder* holder)
     {
-        CCompletionObject* completion = *(CCompletionObject**)holder;
-        return completion;
+        return *(CCompletionObject**)holder;
     }
     internal static void SetTxTopic(TopicSet* set, COCKTopic* rValue)
     {
@@ -867,10 +814,7 @@ internal unsafe partial class Module1
     internal static void SetUvMaxLength(ElementList* list, int MaxLength)
     {
         if (list == null) AfxThrowInvalidArgException();
-        int lengthValid;
-        if (MaxLength >= 1) lengthValid = 1;
-        else lengthValid = 0;
-        if (lengthValid == 0) AfxThrowInvalidArgException();
+        if (MaxLength < 1) AfxThrowInvalidArgException();
         *(int*)((byte*)list + 116) = MaxLength;
         ApplyMaxLength(list);
     }
@@ -882,8 +826,7 @@ internal unsafe partial class Module1
     internal static int WaitUvTimeout(ElementList* list, uint Timeout)
     {
         if (list == null) AfxThrowInvalidArgException();
-        int result = WaitForElements(list, Timeout);
-        return result;
+        return WaitForElements(list, Timeout);
     }
     internal static void OnUvElementAdded(ElementList* list, RequestNode* Element)
     {

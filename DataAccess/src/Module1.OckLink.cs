@@ -45,32 +45,28 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        ushort b = *(ushort*)((nint)a + 256);
-        return b;
+        return *(ushort*)((nint)a + 256);
     }
 
     internal static unsafe ushort GetTopicTimestamp(COCKTopic* a) {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        ushort b = *(ushort*)((nint)a + 258);
-        return b;
+        return *(ushort*)((nint)a + 258);
     }
 
     internal static unsafe tagOCKTRANSACTIONTYPE GetTransactionType(COCKTransaction* a) {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        tagOCKTRANSACTIONTYPE b = *(tagOCKTRANSACTIONTYPE*)((nint)a + 8);
-        return b;
+        return *(tagOCKTRANSACTIONTYPE*)((nint)a + 8);
     }
 
     internal static unsafe uint GetTransactionId(COCKTransaction* a) {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        uint b = *(uint*)((nint)a + 12);
-        return b;
+        return *(uint*)((nint)a + 12);
     }
 
     /// <summary>
@@ -154,68 +150,32 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int s;
-        if (*(byte*)((nint)a + 84) == 0)
-            s = 1;
-        else
-            s = 0;
-        int b, c, e, h, i, l, p;
-        int r = s;
-        if (r == 0) {
+        int c;
+        if (*(byte*)((nint)a + 84) != 0) {
             AfxThrowInvalidArgException();
         }
         // The table at 120 pairs with flag 84. ConnectServer and AddTopicToQueueA use this same
         // pair.
         ClearTable((KeyedTable*)((nint)a + 120));
         *(byte*)((nint)a + 84) = 1;
-        int t;
-        if (*(byte*)((nint)a + 85) == 0)
-            t = 1;
-        else
-            t = 0;
-        p = t;
-        if (p == 0) {
+        if (*(byte*)((nint)a + 85) != 0) {
             AfxThrowInvalidArgException();
         }
         // The table at 92 pairs with flag 85. ConnectGroupServer and AddTopicToQueueB use this
         // same pair.
         ClearTable((KeyedTable*)((nint)a + 92));
         *(byte*)((nint)a + 85) = 1;
-        int v;
-        if (*(byte*)((nint)a + 86) == 0)
-            v = 1;
-        else
-            v = 0;
-        l = v;
-        if (l == 0) {
+        if (*(byte*)((nint)a + 86) != 0) {
             AfxThrowInvalidArgException();
         }
-        int x;
-        if (IsElementRefEmpty((ElementRef*)((nint)a + 148)) != 0)
-            x = 1;
-        else
-            x = 0;
-        i = x;
-        if (i == 0) {
+        if (IsElementRefEmpty((ElementRef*)((nint)a + 148)) == 0) {
             AfxThrowInvalidArgException();
         }
         *(byte*)((nint)a + 86) = 1;
-        int ai;
-        if (*(byte*)((nint)a + 87) == 0)
-            ai = 1;
-        else
-            ai = 0;
-        h = ai;
-        if (h == 0) {
+        if (*(byte*)((nint)a + 87) != 0) {
             AfxThrowInvalidArgException();
         }
-        int ar;
-        if (IsElementRefEmpty((ElementRef*)((nint)a + 176)) != 0)
-            ar = 1;
-        else
-            ar = 0;
-        e = ar;
-        if (e == 0) {
+        if (IsElementRefEmpty((ElementRef*)((nint)a + 176)) == 0) {
             AfxThrowInvalidArgException();
         }
         *(byte*)((nint)a + 87) = 1;
@@ -228,13 +188,7 @@ internal partial class Module1 {
         if (c == 0) {
             AfxThrowInvalidArgException();
         }
-        int by;
-        if (IsElementRefEmpty((ElementRef*)((nint)a + 204)) != 0)
-            by = 1;
-        else
-            by = 0;
-        b = by;
-        if (b == 0) {
+        if (IsElementRefEmpty((ElementRef*)((nint)a + 204)) == 0) {
             AfxThrowInvalidArgException();
         }
         *(byte*)((nint)a + 88) = 1;
@@ -247,50 +201,19 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int l;
-        if (*(byte*)((nint)a + 84) == 0)
-            l = 1;
-        else
-            l = 0;
-        int b, c, e, h;
-        int i = l;
-        if (i == 0) {
+        if (*(byte*)((nint)a + 84) != 0) {
             AfxThrowInvalidArgException();
         }
-        int p;
-        if (*(byte*)((nint)a + 85) == 0)
-            p = 1;
-        else
-            p = 0;
-        h = p;
-        if (h == 0) {
+        if (*(byte*)((nint)a + 85) != 0) {
             AfxThrowInvalidArgException();
         }
-        int r;
-        if (*(byte*)((nint)a + 86) == 0)
-            r = 1;
-        else
-            r = 0;
-        e = r;
-        if (e == 0) {
+        if (*(byte*)((nint)a + 86) != 0) {
             AfxThrowInvalidArgException();
         }
-        int s;
-        if (*(byte*)((nint)a + 87) == 0)
-            s = 1;
-        else
-            s = 0;
-        c = s;
-        if (c == 0) {
+        if (*(byte*)((nint)a + 87) != 0) {
             AfxThrowInvalidArgException();
         }
-        int t;
-        if (*(byte*)((nint)a + 88) == 0)
-            t = 1;
-        else
-            t = 0;
-        b = t;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 88) != 0) {
             AfxThrowInvalidArgException();
         }
     }
@@ -303,23 +226,10 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int e;
-        if (pServer != null)
-            e = 1;
-        else
-            e = 0;
-        int b;
-        int c = e;
-        if (c == 0) {
+        if (pServer == null) {
             AfxThrowInvalidArgException();
         }
-        int h;
-        if (*(byte*)((nint)a + 84) != 0)
-            h = 1;
-        else
-            h = 0;
-        b = h;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 84) == 0) {
             AfxThrowInvalidArgException();
         }
         if (IsTxEmpty((TopicSet*)((nint)a + 120)) == 0) {
@@ -337,23 +247,10 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int e;
-        if (pServer != null)
-            e = 1;
-        else
-            e = 0;
-        int b;
-        int c = e;
-        if (c == 0) {
+        if (pServer == null) {
             AfxThrowInvalidArgException();
         }
-        int h;
-        if (*(byte*)((nint)a + 85) != 0)
-            h = 1;
-        else
-            h = 0;
-        b = h;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 85) == 0) {
             AfxThrowInvalidArgException();
         }
         if (IsTxEmpty((TopicSet*)((nint)a + 92)) == 0) {
@@ -372,13 +269,7 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int c;
-        if (*(byte*)((nint)a + 86) != 0)
-            c = 1;
-        else
-            c = 0;
-        int b = c;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 86) == 0) {
             AfxThrowInvalidArgException();
         }
         if (IsElementRefEmpty((ElementRef*)((nint)a + 148)) == 0) {
@@ -392,13 +283,7 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int c;
-        if (*(byte*)((nint)a + 87) != 0)
-            c = 1;
-        else
-            c = 0;
-        int b = c;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 87) == 0) {
             AfxThrowInvalidArgException();
         }
         if (IsElementRefEmpty((ElementRef*)((nint)a + 176)) == 0) {
@@ -412,13 +297,7 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int c;
-        if (*(byte*)((nint)a + 88) != 0)
-            c = 1;
-        else
-            c = 0;
-        int b = c;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 88) == 0) {
             AfxThrowInvalidArgException();
         }
         if (IsElementRefEmpty((ElementRef*)((nint)a + 204)) == 0) {
@@ -544,7 +423,7 @@ internal partial class Module1 {
         case 4:
         case 6:
         case 10:
-            int h, i;
+            int i;
             uint l;
             tagOPCDATASOURCE p = GetDataSource((COCKModeParameters*)Mode);
             // A data source of 0 means no explicit source, so the age is decided from the mode's
@@ -577,13 +456,7 @@ internal partial class Module1 {
             // explicitly. The call then returns false instead of proceeding.
             if (Function == 5 || Function == 11) {
                 if (*MaxAge == unchecked((uint)-1)) {
-                    int t;
-                    if (GetDataSource((COCKModeParameters*)Mode) != 0)
-                        t = 1;
-                    else
-                        t = 0;
-                    h = t;
-                    if (h == 0) {
+                    if (GetDataSource((COCKModeParameters*)Mode) == 0) {
                         AfxThrowInvalidArgException();
                     }
                     b = false;
@@ -625,15 +498,8 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int h;
-        if (!HasAnyFlagSet(a))
-            h = 1;
-        else
-            h = 0;
         int b;
-        bool c;
-        int e = h;
-        if (e == 0) {
+        if (HasAnyFlagSet(a)) {
             AfxThrowInvalidArgException();
         }
         int i;
@@ -646,8 +512,7 @@ internal partial class Module1 {
         else
             i = 0;
         b = i;
-        c = b != 0;
-        return c;
+        return b != 0;
     }
 
     /// <summary>
@@ -661,13 +526,7 @@ internal partial class Module1 {
         if (pTopic == null) {
             AfxThrowInvalidArgException();
         }
-        int c;
-        if (*(byte*)((nint)a + 84) != 0)
-            c = 1;
-        else
-            c = 0;
-        int b = c;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 84) == 0) {
             AfxThrowInvalidArgException();
         }
         if (ContainsTopic((TopicSet*)((nint)a + 92), pTopic) == 0)
@@ -685,13 +544,7 @@ internal partial class Module1 {
         if (pTopic == null) {
             AfxThrowInvalidArgException();
         }
-        int c;
-        if (*(byte*)((nint)a + 85) != 0)
-            c = 1;
-        else
-            c = 0;
-        int b = c;
-        if (b == 0) {
+        if (*(byte*)((nint)a + 85) == 0) {
             AfxThrowInvalidArgException();
         }
         if (ContainsTopic((TopicSet*)((nint)a + 120), pTopic) == 0) {
@@ -739,12 +592,7 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        byte b;
-        if (*(tagOCKLINKSTATE*)((nint)a + 68) != tagOCKLINKSTATE.Idle)
-            b = 1;
-        else
-            b = 0;
-        SetConnectedFlag(a, b != 0);
+        SetConnectedFlag(a, *(tagOCKLINKSTATE*)((nint)a + 68) != tagOCKLINKSTATE.Idle);
     }
 
     internal static unsafe void UpdateActiveFlag(COCKLink* a) {
@@ -752,36 +600,21 @@ internal partial class Module1 {
             AfxThrowInvalidArgException();
         }
         tagOCKLINKSTATE state = *(tagOCKLINKSTATE*)((nint)a + 68);
-        byte b;
-        if (state != tagOCKLINKSTATE.Starting && state != tagOCKLINKSTATE.Failed && state != tagOCKLINKSTATE.Active)
-            b = 0;
-        else
-            b = 1;
-        SetActiveFlag(a, b != 0);
+        SetActiveFlag(a, !(state != tagOCKLINKSTATE.Starting && state != tagOCKLINKSTATE.Failed && state != tagOCKLINKSTATE.Active));
     }
 
     internal static unsafe void UpdateSuspendedFlag(COCKLink* a) {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        byte b;
-        if (*(tagOCKLINKSTATE*)((nint)a + 68) == tagOCKLINKSTATE.Active)
-            b = 1;
-        else
-            b = 0;
-        SetSuspendedFlag(a, b != 0);
+        SetSuspendedFlag(a, *(tagOCKLINKSTATE*)((nint)a + 68) == tagOCKLINKSTATE.Active);
     }
 
     internal static unsafe void UpdateDisconnectedFlag(COCKLink* a) {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        byte b;
-        if (*(tagOCKLINKSTATE*)((nint)a + 68) == tagOCKLINKSTATE.Failed)
-            b = 1;
-        else
-            b = 0;
-        SetDisconnectedFlag(a, b != 0);
+        SetDisconnectedFlag(a, *(tagOCKLINKSTATE*)((nint)a + 68) == tagOCKLINKSTATE.Failed);
     }
 
     internal static unsafe void OnConnectedFlagChanged(COCKLink* a, [MarshalAs(UnmanagedType.U1)] bool OldValue) {
@@ -817,23 +650,10 @@ internal partial class Module1 {
         if (a == null) {
             AfxThrowInvalidArgException();
         }
-        int e;
-        if (pServer != null)
-            e = 1;
-        else
-            e = 0;
-        int b;
-        int c = e;
-        if (c == 0) {
+        if (pServer == null) {
             AfxThrowInvalidArgException();
         }
-        int h;
-        if (CompareServerPtrBase((ATL.ServerPtrBase*)((nint)a + 60), 0))
-            h = 1;
-        else
-            h = 0;
-        b = h;
-        if (b == 0) {
+        if (!CompareServerPtrBase((ATL.ServerPtrBase*)((nint)a + 60), 0)) {
             AfxThrowInvalidArgException();
         }
         AttachServer((ATL.ServerPtr*)((nint)a + 60), pServer);

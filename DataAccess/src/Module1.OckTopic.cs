@@ -37,22 +37,19 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)osz(topic);
-        return (uint)result;
+        return osz(topic);
     }
     internal unsafe static uint GetBaseHandle(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)otb(topic);
-        return (uint)result;
+        return otb(topic);
     }
     internal unsafe static uint GetRevision(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)otd(topic);
-        return (uint)result;
+        return otd(topic);
     }
     internal unsafe static void OnTimestampChanging(COCKTopic* topic, long OldValue) {
         if (topic == (void*)null) {
@@ -69,7 +66,7 @@ internal partial class Module1 {
             AfxThrowInvalidArgException();
         }
         // Throws when the event at 328 and the active flag at 296 fail the kyb check.
-        if (kyb(GetSynEventValue((EventSlot*)&((byte*)topic)[328]), *(byte*)&((byte*)topic)[296]) == 0) {
+        if (kyb(GetSynEventValue((EventSlot*)&((byte*)topic)[328]), ((byte*)topic)[296]) == 0) {
             if (0 == 0) {
                 AfxThrowInvalidArgException();
             }
@@ -79,117 +76,86 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        COCKClient* result = *(COCKClient**)&((byte*)topic)[268];
-        return result;
+        return *(COCKClient**)&((byte*)topic)[268];
     }
     internal unsafe static uint GetClientHandle(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        uint result = (uint)(*(int*)&((byte*)topic)[276]);
-        return (uint)result;
+        return (uint)(*(int*)&((byte*)topic)[276]);
     }
     internal unsafe static tagCLIENTSTATE GetClientState(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        tagCLIENTSTATE result = (tagCLIENTSTATE)(*(int*)&((byte*)topic)[284]);
-        return (tagCLIENTSTATE)result;
+        return (tagCLIENTSTATE)(*(int*)&((byte*)topic)[284]);
     }
     internal unsafe static int GetResultCode(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int result = GetHResultValue((CHResult*)&((byte*)topic)[352]);
-        return result;
+        return GetHResultValue((CHResult*)&((byte*)topic)[352]);
     }
     internal unsafe static COCKLink* GetLink(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        COCKLink* result = *(COCKLink**)&((byte*)topic)[272];
-        return result;
+        return *(COCKLink**)&((byte*)topic)[272];
     }
     internal unsafe static tagOCKLINKSTATE GetLinkState(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        tagOCKLINKSTATE result = (tagOCKLINKSTATE)(*(int*)&((byte*)topic)[288]);
-        return (tagOCKLINKSTATE)result;
+        return (tagOCKLINKSTATE)(*(int*)&((byte*)topic)[288]);
     }
     internal unsafe static tagOCKTOPICSTATE GetTopicState(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        tagOCKTOPICSTATE result = (tagOCKTOPICSTATE)(*(int*)&((byte*)topic)[292]);
-        return (tagOCKTOPICSTATE)result;
+        return (tagOCKTOPICSTATE)(*(int*)&((byte*)topic)[292]);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsActive(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        bool result = *(byte*)&((byte*)topic)[296] != 0;
-        return result;
+        return ((byte*)topic)[296] != 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsPersistent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        bool result = *(byte*)&((byte*)topic)[298] != 0;
-        return result;
+        return ((byte*)topic)[298] != 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool HasFirstEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int hasValue;
         // The event counts as present when its 8-byte slot is non-zero.
-        if ((*(long*)&((byte*)topic)[136]) != 0L) {
-            hasValue = 1;
-        } else {
-            hasValue = 0;
-        }
-        bool result = hasValue != 0;
-        return result;
+        return (*(long*)&((byte*)topic)[136]) != 0L;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool HasSecondEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int hasValue;
-        if ((*(long*)&((byte*)topic)[152]) != 0L) {
-            hasValue = 1;
-        } else {
-            hasValue = 0;
-        }
-        bool result = hasValue != 0;
-        return result;
+        return (*(long*)&((byte*)topic)[152]) != 0L;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool HasThirdEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int hasValue;
-        if ((*(long*)&((byte*)topic)[144]) != 0L) {
-            hasValue = 1;
-        } else {
-            hasValue = 0;
-        }
-        bool result = hasValue != 0;
-        return result;
+        return (*(long*)&((byte*)topic)[144]) != 0L;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsSuspended(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        bool result = *(byte*)&((byte*)topic)[297] != 0;
-        return result;
+        return ((byte*)topic)[297] != 0;
     }
     /// <summary>
     /// Quality is recomputed both before and after a change, so the stored default follows
@@ -239,16 +205,9 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int condition;
         // The count must be at least 1 before a release; releasing at zero throws instead of
         // letting the count go negative.
-        if ((*(int*)&((byte*)topic)[408]) >= 1) {
-            condition = 1;
-        } else {
-            condition = 0;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
+        if ((*(int*)&((byte*)topic)[408]) < 1) {
             AfxThrowInvalidArgException();
         }
         *(int*)&((byte*)topic)[408] = *(int*)&((byte*)topic)[408] - 1;
@@ -265,16 +224,9 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int condition;
         // A negative count is rejected. Zero is allowed, because the first reference is the one
         // that registers the topic with its dynamic client.
-        if ((*(int*)&((byte*)topic)[408]) >= 0) {
-            condition = 1;
-        } else {
-            condition = 0;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
+        if ((*(int*)&((byte*)topic)[408]) < 0) {
             AfxThrowInvalidArgException();
         }
         // The client is notified before the increment, so it sees the topic on the zero-to-one
@@ -288,8 +240,7 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        COCKClient* result = *(COCKClient**)&((byte*)topic)[404];
-        return result;
+        return *(COCKClient**)&((byte*)topic)[404];
     }
     internal unsafe static void SetDynamicClient(COCKTopic* topic, COCKClient* pDynamicClient) {
         if (topic == (void*)null) {
@@ -315,57 +266,51 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* result = GetSynEvent((EventSlot*)&((byte*)topic)[332]);
-        return (CAbstractSynEvent*)result;
+        return GetSynEvent((EventSlot*)&((byte*)topic)[332]);
     }
     internal unsafe static CAbstractSynEvent* GetShutdownEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* result = GetSynEvent((EventSlot*)&((byte*)topic)[312]);
-        return (CAbstractSynEvent*)result;
+        return GetSynEvent((EventSlot*)&((byte*)topic)[312]);
     }
     internal unsafe static CAbstractSynEvent* GetReadCompleteEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* result = GetSynEvent((EventSlot*)&((byte*)topic)[336]);
-        return (CAbstractSynEvent*)result;
+        return GetSynEvent((EventSlot*)&((byte*)topic)[336]);
     }
     internal unsafe static CAbstractSynEvent* GetWriteCompleteEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* result = GetSynEvent((EventSlot*)&((byte*)topic)[392]);
-        return (CAbstractSynEvent*)result;
+        return GetSynEvent((EventSlot*)&((byte*)topic)[392]);
     }
     internal unsafe static CAbstractSynEvent* GetCancelEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* result = GetSynEvent((EventSlot*)&((byte*)topic)[400]);
-        return (CAbstractSynEvent*)result;
+        return GetSynEvent((EventSlot*)&((byte*)topic)[400]);
     }
     internal unsafe static CAbstractSynEvent* GetTimeoutEvent(COCKTopic* topic) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        CAbstractSynEvent* result = GetSynEvent((EventSlot*)&((byte*)topic)[396]);
-        return (CAbstractSynEvent*)result;
+        return GetSynEvent((EventSlot*)&((byte*)topic)[396]);
     }
     internal unsafe static void CommitValueUpdate(COCKTopic* topic, ItemValue* VTQ, int ErrorCode, IErrorInfo* pErrorInfo) {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        *(byte*)&((byte*)topic)[120] = *(byte*)&((byte*)topic)[104];
-        if (*(byte*)&((byte*)topic)[104] != 0) {
+        ((byte*)topic)[120] = ((byte*)topic)[104];
+        if (((byte*)topic)[104] != 0) {
             *(long*)&((byte*)topic)[128] = *(long*)&((byte*)topic)[112];
         }
         // The new value is applied between the two copies. Moving it before the first copy would
         // make the previous pair hold the new timestamp.
         ApplyTopicValue(topic, VTQ, ErrorCode, pErrorInfo);
-        *(byte*)&((byte*)topic)[104] = *(byte*)&((byte*)topic)[80];
-        if (*(byte*)&((byte*)topic)[80] != 0) {
+        ((byte*)topic)[104] = ((byte*)topic)[80];
+        if (((byte*)topic)[80] != 0) {
             *(long*)&((byte*)topic)[112] = *(long*)&((byte*)topic)[88];
         }
     }
@@ -378,8 +323,8 @@ internal partial class Module1 {
             AfxThrowInvalidArgException();
         }
         ApplyTopicValue(topic, VTQ, ErrorCode, pErrorInfo);
-        *(byte*)&((byte*)topic)[104] = *(byte*)&((byte*)topic)[80];
-        if (*(byte*)&((byte*)topic)[80] != 0) {
+        ((byte*)topic)[104] = ((byte*)topic)[80];
+        if (((byte*)topic)[80] != 0) {
             *(long*)&((byte*)topic)[112] = *(long*)&((byte*)topic)[88];
         }
         // MaxAge at its largest value skips the back-dating, so the previous pair keeps whatever
@@ -387,20 +332,13 @@ internal partial class Module1 {
         if (MaxAge == uint.MaxValue) {
             return;
         }
-        int condition;
-        if (*(byte*)&((byte*)topic)[104] != 0) {
-            condition = 1;
-        } else {
-            condition = 0;
-        }
-        int isValid = condition;
         // Back-dating needs a current timestamp. Without one this throws after the value has
         // already been applied.
-        if (isValid == 0) {
+        if (((byte*)topic)[104] == 0) {
             AfxThrowInvalidArgException();
         }
-        *(byte*)&((byte*)topic)[120] = *(byte*)&((byte*)topic)[104];
-        if (*(byte*)&((byte*)topic)[104] != 0) {
+        ((byte*)topic)[120] = ((byte*)topic)[104];
+        if (((byte*)topic)[104] != 0) {
             *(long*)&((byte*)topic)[128] = *(long*)&((byte*)topic)[112] - (long)MaxAge;
         }
     }
@@ -418,7 +356,7 @@ internal partial class Module1 {
         if (topic == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        AssignNativeString((NativeMovable*)&((byte*)topic)[280], (char*)LinkIsolator);
+        AssignNativeString((NativeMovable*)&((byte*)topic)[280], LinkIsolator);
     }
     internal unsafe static void DisconnectFromClient(COCKTopic* topic) {
         // The topic is unfixed before the client is checked, so a missing client throws only after
@@ -448,8 +386,7 @@ internal partial class Module1 {
         DestructObjectBase((CObject*)&((byte*)binding)[12]);
     }
     internal unsafe static COCKConsumer* Identity(COCKConsumer* p) {
-        COCKConsumer* result = unchecked(p);
-        return result;
+        return unchecked(p);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool AreVariantsEqual(CComVariant* variant, tagVARIANT* varSrc) {
@@ -461,15 +398,9 @@ internal partial class Module1 {
         } else if ((*(ushort*)&((byte*)variant)[0]) != (*(ushort*)&((byte*)varSrc)[0])) {
             result = 0 != 0;
         } else {
-            int isEqual;
             // VarCmp reports equality with the value 1; greater, less and null results all count
             // as unequal here.
-            if (VarCmp((tagVARIANT*)variant, varSrc, 1024, 0) == 1) {
-                isEqual = 1;
-            } else {
-                isEqual = 0;
-            }
-            result = isEqual != 0;
+            result = VarCmp((tagVARIANT*)variant, varSrc, 1024, 0) == 1;
         }
         return result;
     }
@@ -498,9 +429,9 @@ internal partial class Module1 {
             }
             // The byte distance between the two pointers is halved to turn it into a count of
             // UTF-16 characters.
-            result = (uint)(unchecked((int)unchecked((long)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName)))) >> 1)));
+            result = (uint)(unchecked((int)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName))) >> 1)));
         }
-        return unchecked((uint)result);
+        return result;
     }
     /// <summary>
     /// Same pattern for standalone topic parameters: the members are cleared first and the base at
@@ -531,9 +462,9 @@ internal partial class Module1 {
                 }
                 current = unchecked(next);
             }
-            result = (uint)(unchecked((int)unchecked((long)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName)))) >> 1)));
+            result = (uint)(unchecked((int)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName))) >> 1)));
         }
-        return unchecked((uint)result);
+        return result;
     }
     internal unsafe static void OnTransactionTypeChanging(COCKTransaction* transaction, tagOCKTRANSACTIONTYPE OldValue) {
         if (transaction == (void*)null) {
@@ -562,16 +493,9 @@ internal partial class Module1 {
         if (transaction == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int found;
         // True when the response table has an entry for ItemHandle. The result is written through
         // pTopicResponse by LookupItemResponse.
-        if (LookupItemResponse((ItemResponseTable*)&((byte*)transaction)[20], ItemHandle, pTopicResponse) != 0) {
-            found = 1;
-        } else {
-            found = 0;
-        }
-        bool result = found != 0;
-        return result;
+        return LookupItemResponse((ItemResponseTable*)&((byte*)transaction)[20], ItemHandle, pTopicResponse) != 0;
     }
     /// <summary>
     /// Same scan as GetPathFileNameStart, and it returns the same offset.
@@ -592,9 +516,9 @@ internal partial class Module1 {
                 }
                 current = unchecked(next);
             }
-            result = (uint)(unchecked((int)unchecked((long)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName)))) >> 1)));
+            result = (uint)(unchecked((int)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName))) >> 1)));
         }
-        return unchecked((uint)result);
+        return result;
     }
     /// <summary>
     /// Copies the three group settings from rhs and returns the target so calls can be chained. rhs
@@ -607,38 +531,23 @@ internal partial class Module1 {
         *(float*)&((byte*)parameters)[16] = GroupParameters_GetPercentDeadband(rhs);
         *(uint*)&((byte*)parameters)[8] = GroupParameters_GetLocale(rhs);
         *(uint*)&((byte*)parameters)[12] = GroupParameters_GetRequestedUpdateRate(rhs);
-        COPCGroupParameters* result = parameters;
-        return result;
+        return parameters;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool GroupParametersEqual(COPCGroupParameters* parameters, COPCGroupParameters* rhs) {
         if (parameters == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int isEqual;
         // The stored float is widened to double before it is compared with the deadband getter's result. All three
         // fields must match for the parameters to be equal.
-        if (unchecked((double)(*(float*)&((byte*)parameters)[16])) == GroupParameters_GetPercentDeadband(rhs) && (*(uint*)&((byte*)parameters)[8]) == GroupParameters_GetLocale(rhs) && (*(uint*)&((byte*)parameters)[12]) == GroupParameters_GetRequestedUpdateRate(rhs)) {
-            isEqual = 1;
-        } else {
-            isEqual = 0;
-        }
-        bool result = isEqual != 0;
-        return result;
+        return unchecked((double)(*(float*)&((byte*)parameters)[16])) == GroupParameters_GetPercentDeadband(rhs) && (*(uint*)&((byte*)parameters)[8]) == GroupParameters_GetLocale(rhs) && (*(uint*)&((byte*)parameters)[12]) == GroupParameters_GetRequestedUpdateRate(rhs);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool GroupParametersDiffer(COPCGroupParameters* parameters, COPCGroupParameters* rhs) {
         if (parameters == (void*)null) {
             AfxThrowInvalidArgException();
         }
-        int differs;
-        if (!(GroupParametersEqual(parameters, rhs))) {
-            differs = 1;
-        } else {
-            differs = 0;
-        }
-        bool result = differs != 0;
-        return result;
+        return !(GroupParametersEqual(parameters, rhs));
     }
     internal unsafe static void ClearGroupParameters(COPCGroupParameters* parameters) {
         *(float*)&((byte*)parameters)[-28 + 16] = 0.0f;
@@ -678,9 +587,9 @@ internal partial class Module1 {
                 }
                 current = unchecked(next);
             }
-            result = (uint)(unchecked((int)unchecked((long)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName)))) >> 1)));
+            result = (uint)(unchecked((int)unchecked((long)unchecked((int)unchecked(unchecked((long)nameStart - (long)lpszPathName))) >> 1)));
         }
-        return unchecked((uint)result);
+        return result;
     }
     internal unsafe static void DoneOPCItemAttributes(tagOPCITEMATTRIBUTES* Attributes) {
         // Each string field is freed only when it is set. The variant is always cleared, so it
@@ -698,16 +607,9 @@ internal partial class Module1 {
     }
     internal unsafe static void FreeOPCItemDefVector(uint Count, tagOPCITEMDEF* pItemDefVector) {
         uint index;
-        int condition;
         // A null vector is accepted only with a zero count. A non-zero count with a null pointer
         // throws. A null vector with a zero count returns without freeing anything.
         if (Count != 0 && pItemDefVector == (void*)null) {
-            condition = 0;
-        } else {
-            condition = 1;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (pItemDefVector == (void*)null) {
@@ -722,14 +624,7 @@ internal partial class Module1 {
     }
     internal unsafe static void FreeOPCItemResultVector(uint Count, tagOPCITEMRESULT* pItemResultVector) {
         uint index;
-        int condition;
         if (Count != 0 && pItemResultVector == (void*)null) {
-            condition = 0;
-        } else {
-            condition = 1;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (pItemResultVector == (void*)null) {
@@ -744,14 +639,7 @@ internal partial class Module1 {
     }
     internal unsafe static void FreeOPCItemStateVector(uint Count, tagOPCITEMSTATE* pItemStateVector) {
         uint index;
-        int condition;
         if (Count != 0 && pItemStateVector == (void*)null) {
-            condition = 0;
-        } else {
-            condition = 1;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (pItemStateVector == (void*)null) {
@@ -788,24 +676,10 @@ internal partial class Module1 {
     }
     internal unsafe static void CleanUpOPCResults(uint Count, tagOPCITEMSTATE* pItemValues, int* pErrors) {
         uint index;
-        int errorsCondition, valuesCondition;
         if (Count != 0 && pItemValues == (void*)null) {
-            valuesCondition = 0;
-        } else {
-            valuesCondition = 1;
-        }
-        int errorsValid;
-        int valuesValid = valuesCondition;
-        if (valuesValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (Count != 0 && pErrors == (void*)null) {
-            errorsCondition = 0;
-        } else {
-            errorsCondition = 1;
-        }
-        errorsValid = errorsCondition;
-        if (errorsValid == 0) {
             AfxThrowInvalidArgException();
         }
         // Each array is checked on its own and throws when the count is non-zero. With a zero
@@ -819,39 +693,19 @@ internal partial class Module1 {
             CleanUpOPCQuality((ushort*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 12]);
             // Value and error are cleaned according to the item's quality at offset 12 of each
             // 32-byte state.
-            CleanUpOPCValue((ushort)(*(ushort*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 12]), (tagVARIANT*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 16]);
-            CleanUpOPCItemError((ushort)(*(ushort*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 12]), unchecked((int*)&((byte*)pErrors)[(int)unchecked(unchecked(index * 4))]));
+            CleanUpOPCValue(*(ushort*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 12], (tagVARIANT*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 16]);
+            CleanUpOPCItemError(*(ushort*)&((byte*)pItemValues)[(int)unchecked(unchecked(index * 32)) + 12], unchecked((int*)&((byte*)pErrors)[(int)unchecked(unchecked(index * 4))]));
         }
     }
     internal unsafe static void CleanUpOPCResults(uint Count, ushort* pQualities, tagVARIANT* pDataValues, int* pErrors) {
         uint index;
-        int errorsCondition, valuesCondition, qualitiesCondition;
         if (Count != 0 && pQualities == (void*)null) {
-            qualitiesCondition = 0;
-        } else {
-            qualitiesCondition = 1;
-        }
-        int errorsValid, valuesValid;
-        int qualitiesValid = qualitiesCondition;
-        if (qualitiesValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (Count != 0 && pDataValues == (void*)null) {
-            valuesCondition = 0;
-        } else {
-            valuesCondition = 1;
-        }
-        valuesValid = valuesCondition;
-        if (valuesValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (Count != 0 && pErrors == (void*)null) {
-            errorsCondition = 0;
-        } else {
-            errorsCondition = 1;
-        }
-        errorsValid = errorsCondition;
-        if (errorsValid == 0) {
             AfxThrowInvalidArgException();
         }
         // Cleanup runs only when all three arrays are present.
@@ -862,8 +716,8 @@ internal partial class Module1 {
             // The parallel-array form: qualities are 2 bytes apart, variants 16 and errors 4, and
             // all share one index.
             CleanUpOPCQuality((ushort*)&((byte*)pQualities)[(int)unchecked(unchecked(index * 2))]);
-            CleanUpOPCValue((ushort)(*(ushort*)&((byte*)pQualities)[(int)unchecked(unchecked(index * 2))]), (tagVARIANT*)&((byte*)pDataValues)[(int)unchecked(unchecked(index * 16))]);
-            CleanUpOPCItemError((ushort)(*(ushort*)&((byte*)pQualities)[(int)unchecked(unchecked(index * 2))]), unchecked((int*)&((byte*)pErrors)[(int)unchecked(unchecked(index * 4))]));
+            CleanUpOPCValue(*(ushort*)&((byte*)pQualities)[(int)unchecked(unchecked(index * 2))], (tagVARIANT*)&((byte*)pDataValues)[(int)unchecked(unchecked(index * 16))]);
+            CleanUpOPCItemError(*(ushort*)&((byte*)pQualities)[(int)unchecked(unchecked(index * 2))], unchecked((int*)&((byte*)pErrors)[(int)unchecked(unchecked(index * 4))]));
         }
     }
     internal unsafe static void InitOPCItemDef(tagOPCITEMDEF* ItemDef) {
@@ -900,14 +754,7 @@ internal partial class Module1 {
     /// freed and then the record.
     /// </summary>
     internal unsafe static void FreeOPCServerStatus(tagOPCSERVERSTATUS* pServerStatus) {
-        int condition;
-        if (pServerStatus != (void*)null) {
-            condition = 1;
-        } else {
-            condition = 0;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
+        if (pServerStatus == (void*)null) {
             AfxThrowInvalidArgException();
         }
         if (pServerStatus == (void*)null) {
@@ -918,16 +765,9 @@ internal partial class Module1 {
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsValidOPCClipboardFormat(ushort Format) {
-        int isValid;
         // Only the three OPC stream formats are accepted; any other clipboard format returns
         // false.
-        if (Format != OPCSTMFORMATDATA && Format != OPCSTMFORMATDATATIME && Format != OPCSTMFORMATWRITECOMPLETE) {
-            isValid = 0;
-        } else {
-            isValid = 1;
-        }
-        bool result = isValid != 0;
-        return result;
+        return !(Format != OPCSTMFORMATDATA && Format != OPCSTMFORMATDATATIME && Format != OPCSTMFORMATWRITECOMPLETE);
     }
     internal unsafe static void InitOPCItemProperties(tagOPCITEMPROPERTIES* ItemProperties) {
         *(uint*)&((byte*)ItemProperties)[0] = 0;
@@ -938,18 +778,11 @@ internal partial class Module1 {
     internal unsafe static void DoneOPCItemProperties(tagOPCITEMPROPERTIES* ItemProperties) {
         // The count and vector at 4 and 8 are passed through, so a null vector is allowed only
         // with a count of zero.
-        FreeOPCItemPropertyVector((uint)(*(uint*)&((byte*)ItemProperties)[4]), *(tagOPCITEMPROPERTY**)&((byte*)ItemProperties)[8]);
+        FreeOPCItemPropertyVector(*(uint*)&((byte*)ItemProperties)[4], *(tagOPCITEMPROPERTY**)&((byte*)ItemProperties)[8]);
     }
     internal unsafe static void FreeOPCItemPropertiesVector(uint Count, tagOPCITEMPROPERTIES* pItemPropertiesVector) {
         uint index;
-        int condition;
         if (Count != 0 && pItemPropertiesVector == (void*)null) {
-            condition = 0;
-        } else {
-            condition = 1;
-        }
-        int isValid = condition;
-        if (isValid == 0) {
             AfxThrowInvalidArgException();
         }
         if (pItemPropertiesVector == (void*)null) {

@@ -9,19 +9,10 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CarriesOPCValue(ushort Quality)
     {
-        int num;
         // The mask 0xc0 picks out the quality field and the mask 60 picks out the substatus. For
         // example, 0x14 is Bad with substatus 20 and counts as carrying a value, while 0x04 does
         // not.
-        if (((Quality & 0xc0) == 0) && ((Quality & 60) != 20))
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        return (num != 0);
+        return !(((Quality & 0xc0) == 0) && ((Quality & 60) != 20));
     }
 
     /// <summary>
@@ -100,16 +91,7 @@ internal partial class Module1
     internal static unsafe void FreeOPCBrowseElementVector(uint Count, tagOPCBROWSEELEMENT* pBrowseElementVector)
     {
         uint num2;
-        int num;
         if ((Count != 0) && (pBrowseElementVector == null))
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        if (num == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -129,16 +111,7 @@ internal partial class Module1
     internal static unsafe void FreeOPCItemPropertyVector(uint Count, tagOPCITEMPROPERTY* pItemPropertyVector)
     {
         uint num2;
-        int num;
         if ((Count != 0) && (pItemPropertyVector == null))
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        if (num == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -159,16 +132,7 @@ internal partial class Module1
     internal static unsafe void FreeVariantVector(uint Count, tagVARIANT* pVariants)
     {
         uint num2;
-        int num;
         if ((Count != 0) && (pVariants == null))
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        if (num == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -200,16 +164,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int num;
-        if ((KeyName != null) && (*KeyName != '\0'))
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (!((KeyName != null) && (*KeyName != '\0')))
         {
             AfxThrowInvalidArgException();
         }
@@ -268,46 +223,19 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsBadOPCQuality(ushort Quality)
     {
-        int num;
-        if ((Quality & 0xc0) == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (num != 0);
+        return (Quality & 0xc0) == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsUncertainOPCQuality(ushort Quality)
     {
-        int num;
-        if ((Quality & 0xc0) == 0x40)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (num != 0);
+        return (Quality & 0xc0) == 0x40;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsGoodOPCQuality(ushort Quality)
     {
-        int num;
-        if ((Quality & 0xc0) == 0xc0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (num != 0);
+        return (Quality & 0xc0) == 0xc0;
     }
 
     /// <summary>
@@ -367,16 +295,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SanitizeOPCItemState(tagOPCITEMSTATE* ItemState)
     {
-        bool flag;
-        if (!SanitizeVariant((tagVARIANT*) ((byte*) ItemState + 0x10)))
-        {
-            flag = false;
-        }
-        else
-        {
-            flag = true;
-        }
-        return flag;
+        return SanitizeVariant((tagVARIANT*) ((byte*) ItemState + 0x10));
     }
 
     /// <summary>
@@ -803,17 +722,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int SetRegKeyStringValue(ATL.CRegKey* a, char* pszValueName, char* pszValue, uint dwType)
     {
-        int num;
-        if (pszValue != null)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
         int num2;
-        if (num == 0)
+        if (pszValue == null)
         {
             num2 = 13;
         }
@@ -934,16 +844,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CSafeArray* ConstructSafeArray(CSafeArray* a, tagSAFEARRAY* psa, [MarshalAs(UnmanagedType.U1)] bool Own)
     {
-        int num;
-        if (psa != null)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (psa == null)
         {
             AfxThrowInvalidArgException();
         }
@@ -966,16 +867,7 @@ internal partial class Module1
 
     internal static unsafe int AccessSafeArrayData(CSafeArray* a, void** pvData)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -984,16 +876,7 @@ internal partial class Module1
 
     internal static unsafe int AllocSafeArrayData(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1006,16 +889,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int AllocSafeArrayDescriptor(CSafeArray* a, uint cDims)
     {
-        int num;
-        if (*(int*) a == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a != 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1028,28 +902,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void AttachSafeArray(CSafeArray* a, tagSAFEARRAY* psa, [MarshalAs(UnmanagedType.U1)] bool Own)
     {
-        int num;
-        if (*(int*) a == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a != 0)
         {
             AfxThrowInvalidArgException();
         }
-        if (psa != null)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (psa == null)
         {
             AfxThrowInvalidArgException();
         }
@@ -1059,16 +916,7 @@ internal partial class Module1
 
     internal static unsafe int CopySafeArray(CSafeArray* a, tagSAFEARRAY** psaOut)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1077,16 +925,7 @@ internal partial class Module1
 
     internal static unsafe int CopySafeArrayData(CSafeArray* a, tagSAFEARRAY* saTarget)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1100,15 +939,7 @@ internal partial class Module1
     internal static unsafe int CreateSafeArray(CSafeArray* a, ushort vt, uint cDims, tagSAFEARRAYBOUND* sabound)
     {
         int num;
-        if (*(int*) a == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a != 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1130,15 +961,7 @@ internal partial class Module1
     internal static unsafe int CreateSafeArrayVector(CSafeArray* a, ushort vt, int lLbound, uint cElements)
     {
         int num;
-        if (*(int*) a == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a != 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1156,16 +979,7 @@ internal partial class Module1
 
     internal static unsafe int DestroySafeArrayData(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1178,28 +992,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe tagSAFEARRAY* DetachSafeArray(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
-        if (*((byte*) a + 4) != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*((byte*) a + 4) == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1209,16 +1006,7 @@ internal partial class Module1
 
     internal static unsafe uint GetSafeArrayDim(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1227,16 +1015,7 @@ internal partial class Module1
 
     internal static unsafe int GetSafeArrayElement(CSafeArray* a, int* rgIndices, void* pv)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1245,16 +1024,7 @@ internal partial class Module1
 
     internal static unsafe uint GetSafeArrayElemsize(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1263,16 +1033,7 @@ internal partial class Module1
 
     internal static unsafe int GetSafeArrayLBound(CSafeArray* a, uint nDim, int* Lbound)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1290,16 +1051,7 @@ internal partial class Module1
 
     internal static unsafe int GetSafeArrayUBound(CSafeArray* a, uint nDim, int* Ubound)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1308,16 +1060,7 @@ internal partial class Module1
 
     internal static unsafe int GetSafeArrayVartype(CSafeArray* a, ushort* vt)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1330,16 +1073,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int GetSafeArrayLBound(CSafeArray* a, int* Lbound)
     {
-        int num;
-        if (IsSafeArrayOneDim(a) != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (IsSafeArrayOneDim(a) == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1348,16 +1082,7 @@ internal partial class Module1
 
     internal static unsafe int GetSafeArrayUBound(CSafeArray* a, int* Ubound)
     {
-        int num;
-        if (IsSafeArrayOneDim(a) != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (IsSafeArrayOneDim(a) == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1380,16 +1105,7 @@ internal partial class Module1
 
     internal static unsafe int LockSafeArray(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1398,16 +1114,7 @@ internal partial class Module1
 
     internal static unsafe int GetSafeArrayPtrOfIndex(CSafeArray* a, int* rgIndices, void** pvData)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1416,16 +1123,7 @@ internal partial class Module1
 
     internal static unsafe int PutSafeArrayElement(CSafeArray* a, int* rgIndices, void* pv)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1434,16 +1132,7 @@ internal partial class Module1
 
     internal static unsafe int RedimSafeArray(CSafeArray* a, tagSAFEARRAYBOUND* saboundNew)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1452,16 +1141,7 @@ internal partial class Module1
 
     internal static unsafe int UnaccessSafeArrayData(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -1470,16 +1150,7 @@ internal partial class Module1
 
     internal static unsafe int UnlockSafeArray(CSafeArray* a)
     {
-        int num;
-        if (*(int*) a != 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        if (num == 0)
+        if (*(int*) a == 0)
         {
             AfxThrowInvalidArgException();
         }

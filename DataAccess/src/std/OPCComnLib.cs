@@ -10,27 +10,15 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int hasHandle;
         // A zero handle word means the object was never created or is closed; the wait is refused
         // with an invalid-argument exception rather than passed to Win32.
-        if (*((int*)((long)syncObject + 8L)) != 0)
-        {
-            hasHandle = 1;
-        }
-        else
-        {
-            hasHandle = 0;
-        }
-        uint result;
-        int valid = hasHandle;
-        if (valid == 0)
+        if (*((int*)((long)syncObject + 8L)) == 0)
         {
             AfxThrowInvalidArgException();
         }
         // The address of the handle field is passed as a one-element handle array, so the field
         // itself must stay in place for the length of the call.
-        result = MsgWaitForMultipleObjects(1, (void**)((long)syncObject + 8L), 0, Milliseconds, WakeMask);
-        return result;
+        return MsgWaitForMultipleObjects(1, (void**)((long)syncObject + 8L), 0, Milliseconds, WakeMask);
     }
 
     /// <summary>
@@ -43,25 +31,13 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int hasHandle;
-        if (*((int*)((long)syncObject + 8L)) != 0)
-        {
-            hasHandle = 1;
-        }
-        else
-        {
-            hasHandle = 0;
-        }
-        uint result;
-        int valid = hasHandle;
-        if (valid == 0)
+        if (*((int*)((long)syncObject + 8L)) == 0)
         {
             AfxThrowInvalidArgException();
         }
         // The handle is read as a 32-bit value, so this layout assumes handles fit in the low 32
         // bits.
-        result = WaitForSingleObject((void*)*((int*)((long)syncObject + 8L)), Milliseconds);
-        return result;
+        return WaitForSingleObject((void*)*((int*)((long)syncObject + 8L)), Milliseconds);
     }
 
     /// <summary>
@@ -74,8 +50,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        void* handle = (void*)*((int*)((long)syncObject + 8L));
-        return handle;
+        return (void*)*((int*)((long)syncObject + 8L));
     }
 
     /// <summary>
@@ -110,8 +85,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int result = TryEnterCriticalSection((_RTL_CRITICAL_SECTION*)((long)section + 4L));
-        return result;
+        return TryEnterCriticalSection((_RTL_CRITICAL_SECTION*)((long)section + 4L));
     }
 
     /// <summary>
@@ -124,8 +98,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int counter = *((int*)((long)section + 12L));
-        return counter;
+        return *((int*)((long)section + 12L));
     }
 
     /// <summary>
@@ -170,19 +143,8 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int hasHandle;
-        if (*((int*)((long)wsaEvent + 4L)) != 0)
-        {
-            hasHandle = 1;
-        }
-        else
-        {
-            hasHandle = 0;
-        }
-        int result;
         int closed;
-        int valid = hasHandle;
-        if (valid == 0)
+        if (*((int*)((long)wsaEvent + 4L)) == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -190,8 +152,7 @@ internal partial class Module1
         // never keeps a handle that may already be invalid.
         closed = WSACloseEvent((void*)*((int*)((long)wsaEvent + 4L)));
         *((int*)((long)wsaEvent + 4L)) = 0;
-        result = closed;
-        return result;
+        return closed;
     }
 
     /// <summary>
@@ -226,18 +187,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int noHandle;
-        if (*((int*)((long)wsaEvent + 4L)) == 0)
-        {
-            noHandle = 1;
-        }
-        else
-        {
-            noHandle = 0;
-        }
-        int result;
-        int valid = noHandle;
-        if (valid == 0)
+        if (*((int*)((long)wsaEvent + 4L)) != 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -251,8 +201,7 @@ internal partial class Module1
         {
             created = 0;
         }
-        result = created;
-        return result;
+        return created;
     }
 
     internal static unsafe int ResetWsaEvent(CWSAEvent* wsaEvent)
@@ -261,23 +210,11 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int hasHandle;
-        if (*((int*)((long)wsaEvent + 4L)) != 0)
-        {
-            hasHandle = 1;
-        }
-        else
-        {
-            hasHandle = 0;
-        }
-        int result;
-        int valid = hasHandle;
-        if (valid == 0)
+        if (*((int*)((long)wsaEvent + 4L)) == 0)
         {
             AfxThrowInvalidArgException();
         }
-        result = WSAResetEvent((void*)*((int*)((long)wsaEvent + 4L)));
-        return result;
+        return WSAResetEvent((void*)*((int*)((long)wsaEvent + 4L)));
     }
 
     internal static unsafe int SetWsaEvent(CWSAEvent* wsaEvent)
@@ -286,23 +223,11 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int hasHandle;
-        if (*((int*)((long)wsaEvent + 4L)) != 0)
-        {
-            hasHandle = 1;
-        }
-        else
-        {
-            hasHandle = 0;
-        }
-        int result;
-        int valid = hasHandle;
-        if (valid == 0)
+        if (*((int*)((long)wsaEvent + 4L)) == 0)
         {
             AfxThrowInvalidArgException();
         }
-        result = WSASetEvent((void*)*((int*)((long)wsaEvent + 4L)));
-        return result;
+        return WSASetEvent((void*)*((int*)((long)wsaEvent + 4L)));
     }
 
     /// <summary>
@@ -324,8 +249,7 @@ internal partial class Module1
         {
             changed = ResetWsaEvent(wsaEvent);
         }
-        int result = changed;
-        return result;
+        return changed;
     }
 
     internal static unsafe uint WaitWsaEvent(CWSAEvent* wsaEvent, uint Milliseconds)
@@ -334,25 +258,13 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        int hasHandle;
-        if (*((int*)((long)wsaEvent + 4L)) != 0)
-        {
-            hasHandle = 1;
-        }
-        else
-        {
-            hasHandle = 0;
-        }
-        uint result;
-        int valid = hasHandle;
-        if (valid == 0)
+        if (*((int*)((long)wsaEvent + 4L)) == 0)
         {
             AfxThrowInvalidArgException();
         }
         // Waits on one event with fWaitAll set and alertable waits off; with one event, fWaitAll
         // makes no difference.
-        result = WSAWaitForMultipleEvents(1, (void**)((long)wsaEvent + 4L), 1, Milliseconds, 0);
-        return result;
+        return WSAWaitForMultipleEvents(1, (void**)((long)wsaEvent + 4L), 1, Milliseconds, 0);
     }
 
     /// <summary>
@@ -364,8 +276,7 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        void* handle = (void*)*((int*)((long)wsaEvent + 4L));
-        return handle;
+        return (void*)*((int*)((long)wsaEvent + 4L));
     }
 }
 
@@ -463,25 +374,14 @@ namespace BriviNex.EasyOpc
 
         public static bool operator !=(OperationArguments args1, OperationArguments args2) 
         {
-            int different;
-            if (!(args1 == args2))
-            {
-                different = 1;
-            }
-            else
-            {
-                different = 0;
-            }
-            bool result = different != 0;
-            return result;
+            return !(args1 == args2);
         }
 
         public object State
         {
             get
             {
-                object state = stateValue;
-                return state;
+                return stateValue;
             }
             set 
             {
@@ -567,17 +467,8 @@ namespace BriviNex.EasyOpc
                 }
                 else
                 {
-                    int equal;
                     // The base comparison only checks state; the handle must match as well.
-                    if (((OperationArguments)args1 == (OperationArguments)args2) && args1.handleValue == args2.handleValue)
-                    {
-                        equal = 1;
-                    }
-                    else
-                    {
-                        equal = 0;
-                    }
-                    result = equal != 0;
+                    result = ((OperationArguments)args1 == (OperationArguments)args2) && args1.handleValue == args2.handleValue;
                 }
             }
             return result;
@@ -585,25 +476,14 @@ namespace BriviNex.EasyOpc
 
         public static bool operator !=(HandleArguments args1, HandleArguments args2)
         {
-            int different;
-            if (!(args1 == args2))
-            {
-                different = 1;
-            }
-            else
-            {
-                different = 0;
-            }
-            bool result = different != 0;
-            return result;
+            return !(args1 == args2);
         }
 
         public int Handle
         {
             get
             {
-                int handle = handleValue;
-                return handle;
+                return handleValue;
             }
             set 
             {
@@ -614,7 +494,6 @@ namespace BriviNex.EasyOpc
         public override bool Equals(object obj)
         {
             HandleArguments other = null;
-            int equal;
             bool result;
             if (obj == null || GetType() != obj.GetType())
             {
@@ -623,15 +502,7 @@ namespace BriviNex.EasyOpc
             else
             {
                 other = obj as HandleArguments;
-                if (((OperationArguments)other == (OperationArguments)this) && other.handleValue == handleValue)
-                {
-                    equal = 1;
-                }
-                else
-                {
-                    equal = 0;
-                }
-                result = equal != 0;
+                result = ((OperationArguments)other == (OperationArguments)this) && other.handleValue == handleValue;
             }
             return result;
         }
@@ -640,8 +511,7 @@ namespace BriviNex.EasyOpc
         {
             // Example: state hash 6 and handle 3 give 6 ^ 3 = 5. With a null state the hash is the
             // handle itself.
-            int hash = base.GetHashCode() ^ handleValue;
-            return hash;
+            return base.GetHashCode() ^ handleValue;
         }
     }
 
@@ -685,8 +555,7 @@ namespace BriviNex.EasyOpc
         {
             get
             {
-                object state = stateValue;
-                return state;
+                return stateValue;
             }
             protected set
             {
@@ -698,8 +567,7 @@ namespace BriviNex.EasyOpc
         {
             get
             {
-                Exception exception = exceptionValue;
-                return exception;
+                return exceptionValue;
             }
             protected set 
             {
@@ -749,8 +617,7 @@ namespace BriviNex.EasyOpc
         {
             get
             {
-                int handle = handleValue;
-                return handle;
+                return handleValue;
             }
         }
     }
@@ -797,16 +664,7 @@ namespace BriviNex.EasyOpc
                 }
                 else
                 {
-                    int equal;
-                    if (((sc1.opcAlarmsAndEvents10Value == sc2.opcAlarmsAndEvents10Value) && (sc1.opcAlarmsAndEventsAuto10Value == sc2.opcAlarmsAndEventsAuto10Value)) && ((((sc1.opcBatch10Value == sc2.opcBatch10Value) && (sc1.opcBatchAuto10Value == sc2.opcBatchAuto10Value)) && ((sc1.opcBatch20Value == sc2.opcBatch20Value) && (sc1.opcCommands10Value == sc2.opcCommands10Value))) && ((((sc1.opcComplexData10Value == sc2.opcComplexData10Value) && (sc1.opcDataAccess10Value == sc2.opcDataAccess10Value)) && ((sc1.opcDataAccessAuto10Value == sc2.opcDataAccessAuto10Value) && (sc1.opcDataAccess20Value == sc2.opcDataAccess20Value))) && ((((sc1.opcDataAccessAuto20Value == sc2.opcDataAccessAuto20Value) && (sc1.opcDataAccess30Value == sc2.opcDataAccess30Value)) && ((sc1.opcDataExchange10Value == sc2.opcDataExchange10Value) && (sc1.opcHistoricalDataAccess10Value == sc2.opcHistoricalDataAccess10Value))) && ((((sc1.opcHistoricalDataAccessAuto10Value == sc2.opcHistoricalDataAccessAuto10Value) && (sc1.opcSecurity10Value == sc2.opcSecurity10Value)) && ((sc1.opcUnifiedArchitectureValue == sc2.opcUnifiedArchitectureValue) && (sc1.opcXmlDataAccess10Value == sc2.opcXmlDataAccess10Value))))))))
-                    {
-                        equal = 1;
-                    }
-                    else
-                    {
-                        equal = 0;
-                    }
-                    result = equal != 0;
+                    result = ((sc1.opcAlarmsAndEvents10Value == sc2.opcAlarmsAndEvents10Value) && (sc1.opcAlarmsAndEventsAuto10Value == sc2.opcAlarmsAndEventsAuto10Value)) && ((((sc1.opcBatch10Value == sc2.opcBatch10Value) && (sc1.opcBatchAuto10Value == sc2.opcBatchAuto10Value)) && ((sc1.opcBatch20Value == sc2.opcBatch20Value) && (sc1.opcCommands10Value == sc2.opcCommands10Value))) && ((((sc1.opcComplexData10Value == sc2.opcComplexData10Value) && (sc1.opcDataAccess10Value == sc2.opcDataAccess10Value)) && ((sc1.opcDataAccessAuto10Value == sc2.opcDataAccessAuto10Value) && (sc1.opcDataAccess20Value == sc2.opcDataAccess20Value))) && ((((sc1.opcDataAccessAuto20Value == sc2.opcDataAccessAuto20Value) && (sc1.opcDataAccess30Value == sc2.opcDataAccess30Value)) && ((sc1.opcDataExchange10Value == sc2.opcDataExchange10Value) && (sc1.opcHistoricalDataAccess10Value == sc2.opcHistoricalDataAccess10Value))) && ((((sc1.opcHistoricalDataAccessAuto10Value == sc2.opcHistoricalDataAccessAuto10Value) && (sc1.opcSecurity10Value == sc2.opcSecurity10Value)) && ((sc1.opcUnifiedArchitectureValue == sc2.opcUnifiedArchitectureValue) && (sc1.opcXmlDataAccess10Value == sc2.opcXmlDataAccess10Value)))))));
                 }
             }
             return result;
@@ -814,25 +672,14 @@ namespace BriviNex.EasyOpc
 
         public static bool operator !=(ServerCategories sc1, ServerCategories sc2)
         {
-            int different;
-            if (!(sc1 == sc2))
-            {
-                different = 1;
-            }
-            else
-            {
-                different = 0;
-            }
-            bool result = different != 0;
-            return result;
+            return !(sc1 == sc2);
         }
 
         public bool OpcDataAccess10
         {
             get
             {
-                bool value = opcDataAccess10Value;
-                return value;
+                return opcDataAccess10Value;
             }
         }
 
@@ -840,8 +687,7 @@ namespace BriviNex.EasyOpc
         {
             get
             {
-                bool value = opcDataAccess20Value;
-                return value;
+                return opcDataAccess20Value;
             }
         }
 
@@ -849,8 +695,7 @@ namespace BriviNex.EasyOpc
         {
             get
             {
-                bool value = opcDataAccess30Value;
-                return value;
+                return opcDataAccess30Value;
             }
         }
 
@@ -859,8 +704,7 @@ namespace BriviNex.EasyOpc
             // Each flag takes its own bit, 0 to 17, so two values differ in hash exactly when some
             // flag differs. Example: only DataAccess10 and DataAccess30 set gives (1 << 7) | (1 <<
             // 11) = 2176.
-            int hash = (((((((((((((((((opcAlarmsAndEvents10Value ? 1 : 0) | ((opcAlarmsAndEventsAuto10Value ? 1 : 0) << 1)) | ((opcBatch10Value ? 1 : 0) << 2)) | ((opcBatchAuto10Value ? 1 : 0) << 3)) | ((opcBatch20Value ? 1 : 0) << 4)) | ((opcCommands10Value ? 1 : 0) << 5)) | ((opcComplexData10Value ? 1 : 0) << 6)) | ((opcDataAccess10Value ? 1 : 0) << 7)) | ((opcDataAccessAuto10Value ? 1 : 0) << 8)) | ((opcDataAccess20Value ? 1 : 0) << 9)) | ((opcDataAccessAuto20Value ? 1 : 0) << 10)) | ((opcDataAccess30Value ? 1 : 0) << 11)) | ((opcDataExchange10Value ? 1 : 0) << 12)) | ((opcHistoricalDataAccess10Value ? 1 : 0) << 13)) | ((opcHistoricalDataAccessAuto10Value ? 1 : 0) << 14)) | ((opcSecurity10Value ? 1 : 0) << 15)) | ((opcUnifiedArchitectureValue ? 1 : 0) << 16)) | ((opcXmlDataAccess10Value ? 1 : 0) << 17);
-            return hash;
+            return (((((((((((((((((opcAlarmsAndEvents10Value ? 1 : 0) | ((opcAlarmsAndEventsAuto10Value ? 1 : 0) << 1)) | ((opcBatch10Value ? 1 : 0) << 2)) | ((opcBatchAuto10Value ? 1 : 0) << 3)) | ((opcBatch20Value ? 1 : 0) << 4)) | ((opcCommands10Value ? 1 : 0) << 5)) | ((opcComplexData10Value ? 1 : 0) << 6)) | ((opcDataAccess10Value ? 1 : 0) << 7)) | ((opcDataAccessAuto10Value ? 1 : 0) << 8)) | ((opcDataAccess20Value ? 1 : 0) << 9)) | ((opcDataAccessAuto20Value ? 1 : 0) << 10)) | ((opcDataAccess30Value ? 1 : 0) << 11)) | ((opcDataExchange10Value ? 1 : 0) << 12)) | ((opcHistoricalDataAccess10Value ? 1 : 0) << 13)) | ((opcHistoricalDataAccessAuto10Value ? 1 : 0) << 14)) | ((opcSecurity10Value ? 1 : 0) << 15)) | ((opcUnifiedArchitectureValue ? 1 : 0) << 16)) | ((opcXmlDataAccess10Value ? 1 : 0) << 17);
         }
 
         /// <summary>
@@ -875,7 +719,6 @@ namespace BriviNex.EasyOpc
             object[] formatArgs;
             IDisposable disposable;
             string name = null;
-            string text;
             names = new StringCollection();
             if (this.opcDataAccess10Value)
             {
@@ -917,8 +760,7 @@ namespace BriviNex.EasyOpc
             }
             formatArgs = new object[1];
             formatArgs[0] = builder;
-            text = string.Format(CultureInfo.InvariantCulture, "({0})", formatArgs);
-            return text;
+            return string.Format(CultureInfo.InvariantCulture, "({0})", formatArgs);
         }
 
         /// <summary>
@@ -927,10 +769,8 @@ namespace BriviNex.EasyOpc
         /// </summary>
         private unsafe static bool ContainsCategory(Collection<Guid> categoryCollection, _GUID* guid)
         {
-            bool result;
             Guid managedGuid = Module1.ToGuid(guid);
-            result = categoryCollection.Contains(managedGuid);
-            return result;
+            return categoryCollection.Contains(managedGuid);
         }
     }
 
@@ -995,35 +835,16 @@ namespace BriviNex.EasyOpc
             }
             else
             {
-                int equal;
                 // Strings are compared by ordinal value and case matters, so "Server" and "server"
                 // are different descriptors.
-                if (sd1.machineNameValue == sd2.machineNameValue && sd1.serverClassValue == sd2.serverClassValue)
-                {
-                    equal = 1;
-                }
-                else
-                {
-                    equal = 0;
-                }
-                result = equal != 0;
+                result = sd1.machineNameValue == sd2.machineNameValue && sd1.serverClassValue == sd2.serverClassValue;
             }
             return result;
         }
 
         public static bool operator !=(ServerDescriptor sd1, ServerDescriptor sd2)
         {
-            int different;
-            if (!(sd1 == sd2))
-            {
-                different = 1;
-            }
-            else
-            {
-                different = 0;
-            }
-            bool result = different != 0;
-            return result;
+            return !(sd1 == sd2);
         }
 
         /// <summary>
@@ -1032,9 +853,7 @@ namespace BriviNex.EasyOpc
         /// </summary>
         public static implicit operator ServerDescriptor(string serverClass)
         {
-            ServerDescriptor descriptor;
-            descriptor = FromString(serverClass);
-            return descriptor;
+            return FromString(serverClass);
         }
 
         public static ServerDescriptor FromString(string serverClass)
@@ -1043,9 +862,7 @@ namespace BriviNex.EasyOpc
             {
                 throw new ArgumentNullException("serverClass");
             }
-            ServerDescriptor descriptor;
-            descriptor = new ServerDescriptor(serverClass);
-            return descriptor;
+            return new ServerDescriptor(serverClass);
         }
 
         public string MachineName
@@ -1065,8 +882,7 @@ namespace BriviNex.EasyOpc
         public string ServerClass
         {
             get {
-                string serverClass = serverClassValue;
-                return serverClass;
+                return serverClassValue;
             }
             set {
                 if (object.Equals(value, null))
@@ -1095,8 +911,7 @@ namespace BriviNex.EasyOpc
         {
             // Both fields are kept non-null by Construct and the setters, so neither GetHashCode
             // call can fail on null.
-            int hash = machineNameValue.GetHashCode() ^ serverClassValue.GetHashCode();
-            return hash;
+            return machineNameValue.GetHashCode() ^ serverClassValue.GetHashCode();
         }
 
         /// <summary>
@@ -1176,48 +991,42 @@ namespace BriviNex.EasyOpc
         public Guid Clsid
         {
             get {
-                Guid clsid = clsidValue;
-                return clsid;
+                return clsidValue;
             }
         }
 
         public string ProgId
         {
             get {
-                string progId = progIdValue;
-                return progId;
+                return progIdValue;
             }
         }
 
         public string Description
         {
             get {
-                string description = descriptionValue;
-                return description;
+                return descriptionValue;
             }
         }
 
         public string Vendor
         {
             get {
-                string vendor = vendorValue;
-                return vendor;
+                return vendorValue;
             }
         }
 
         public ServerCategories Categories
         {
             get {
-                ServerCategories categories = categoriesValue;
-                return categories;
+                return categoriesValue;
             }
         }
 
         public string VersionIndependentProgId
         {
             get {
-                string versionIndependentProgId = versionIndependentProgIdValue;
-                return versionIndependentProgId;
+                return versionIndependentProgIdValue;
             }
         }
 
@@ -1250,7 +1059,6 @@ namespace BriviNex.EasyOpc
         public sealed override bool Equals(object obj)
         {
             ServerElement other = null;
-            int equal;
             bool result;
             if (obj == null || GetType() != obj.GetType())
             {
@@ -1259,15 +1067,7 @@ namespace BriviNex.EasyOpc
             else
             {
                 other = obj as ServerElement;
-                if ((((((other.clsidValue == clsidValue) && (other.progIdValue == progIdValue)) && (other.versionIndependentProgIdValue == versionIndependentProgIdValue)) && (other.descriptionValue == descriptionValue)) && (other.vendorValue == vendorValue)) && (other.categoriesValue == categoriesValue))
-                {
-                    equal = 1;
-                }
-                else
-                {
-                    equal = 0;
-                }
-                result = equal != 0;
+                result = (((((other.clsidValue == clsidValue) && (other.progIdValue == progIdValue)) && (other.versionIndependentProgIdValue == versionIndependentProgIdValue)) && (other.descriptionValue == descriptionValue)) && (other.vendorValue == vendorValue)) && (other.categoriesValue == categoriesValue);
             }
             return result;
         }
@@ -1276,14 +1076,12 @@ namespace BriviNex.EasyOpc
         {
             // Only the CLSID is hashed; elements that Equals treats as equal share a CLSID and so
             // share a hash.
-            int hash = clsidValue.GetHashCode();
-            return hash;
+            return clsidValue.GetHashCode();
         }
 
         public sealed override string ToString()
         {
-            string serverClass = ServerClass;
-            return serverClass;
+            return ServerClass;
         }
     }
 
@@ -1326,8 +1124,7 @@ namespace BriviNex.EasyOpc
         public object Value
         {
             get {
-                object value = valueValue;
-                return value;
+                return valueValue;
             }
         }
     }

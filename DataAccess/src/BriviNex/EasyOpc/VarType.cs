@@ -132,13 +132,12 @@ namespace BriviNex.EasyOpc
 
         public static VarType FromInt16(short value)
         {
-            var vt = new VarType(value);
-            return vt;
+            return new VarType(value);
         }
 
         public static short ToInt16(VarType vt)
         {
-            return (short) vt.vartypeValue;
+            return vt.vartypeValue;
         }
 
         // Object methods

@@ -48,9 +48,7 @@ namespace BriviNex.EasyOpc.DataAccess
 		{
 			get
 			{
-				DAReadWriteMethod result = (DAReadWriteMethod) global::Module1.GetDesiredMethod((global::COCKModeParameters*) m_pInnerMode);
-
-				return result;
+				return (DAReadWriteMethod) global::Module1.GetDesiredMethod((global::COCKModeParameters*) m_pInnerMode);
 			}
 			set
 			{
@@ -69,8 +67,7 @@ namespace BriviNex.EasyOpc.DataAccess
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = global::Module1.GetAllowSynchronousMethod((global::COCKModeParameters*) m_pInnerMode);
-				return result;
+				return global::Module1.GetAllowSynchronousMethod((global::COCKModeParameters*) m_pInnerMode);
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -87,8 +84,7 @@ namespace BriviNex.EasyOpc.DataAccess
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool result = global::Module1.GetAllowAsynchronousMethod((global::COCKModeParameters*) m_pInnerMode);
-				return result;
+				return global::Module1.GetAllowAsynchronousMethod((global::COCKModeParameters*) m_pInnerMode);
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
@@ -104,8 +100,7 @@ namespace BriviNex.EasyOpc.DataAccess
 		{
 			get
 			{
-				DADataSource result = (DADataSource) global::Module1.GetDataSource((global::COCKModeParameters*) m_pInnerMode);
-				return result;
+				return (DADataSource) global::Module1.GetDataSource((global::COCKModeParameters*) m_pInnerMode);
 			}
 			set
 			{

@@ -243,8 +243,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             // A null string reaches FromString and throws ArgumentNullException; no descriptor is
             // made from null.
-            DAItemDescriptor descriptor = DAItemDescriptor.FromString(itemId);
-            return descriptor;
+            return DAItemDescriptor.FromString(itemId);
         }
 
         /// <summary>

@@ -182,8 +182,7 @@ namespace BriviNex.EasyOpc.DataAccess
 		{
 			// XOR combines the two hashes, e.g. 12 ^ 10 = 6. Both parts must come from the values
 			// the == operator compares so that equal instances hash alike.
-			int result = base.GetHashCode() ^ this.groupParametersValue.GetHashCode();
-			return result;
+			return base.GetHashCode() ^ this.groupParametersValue.GetHashCode();
 		}
 
 		/// <summary>

@@ -187,8 +187,7 @@ namespace BriviNex.EasyOpc.DataAccess
 		{
 			// XOR of the two hashes, e.g. 12 ^ 10 = 6. vtqValue is never null here because every
 			// constructor and the setter ensure it.
-			int result = base.GetHashCode() ^ this.vtqValue.GetHashCode();
-			return result;
+			return base.GetHashCode() ^ this.vtqValue.GetHashCode();
 		}
 
 		/// <summary>

@@ -55,8 +55,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // The unsigned delay is reinterpreted as int, so the stored 4294967295 reads back
                 // as -1 ("never") in the default unchecked context, matching what the setter
                 // accepts.
-                var value = (int)Module1.CMachineParameters_GetMachineReconnectDelay(m_pMachineParameters);
-                return value;
+                return (int)Module1.CMachineParameters_GetMachineReconnectDelay(m_pMachineParameters);
             }
             set
             {
@@ -82,8 +81,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The raw pointer cast applies no offset, so this relies on the COM instantiation
                 // parameters starting at the same address as the machine parameters structure.
-                var value = Module1.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pOCKMachineParameters);
-                return value;
+                return Module1.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pOCKMachineParameters);
             }
             set
             {
@@ -106,8 +104,7 @@ namespace BriviNex.EasyOpc.DataAccess
             get
             {
                 // Reports true for any installed callback, not only the one the setter installs.
-                var value = (Module1.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pOCKMachineParameters) != null);
-                return value;
+                return (Module1.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pOCKMachineParameters) != null);
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -133,8 +130,7 @@ namespace BriviNex.EasyOpc.DataAccess
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                var value = Module1.GetBrowseViaCategories(m_pOCKMachineParameters);
-                return value;
+                return Module1.GetBrowseViaCategories(m_pOCKMachineParameters);
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -154,8 +150,7 @@ namespace BriviNex.EasyOpc.DataAccess
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                var value = Module1.GetBrowseFromRegistry(m_pOCKMachineParameters);
-                return value;
+                return Module1.GetBrowseFromRegistry(m_pOCKMachineParameters);
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set

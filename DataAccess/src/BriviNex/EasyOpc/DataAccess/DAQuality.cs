@@ -239,8 +239,7 @@ namespace BriviNex.EasyOpc.DataAccess
         public static DAQuality FromInt16(short value)
         {
             // Makes no change and no check; any short is a valid DAQuality.
-            DAQuality returnValue = new DAQuality(value);
-            return returnValue;
+            return new DAQuality(value);
         }
 
         /// <summary>
@@ -252,8 +251,7 @@ namespace BriviNex.EasyOpc.DataAccess
         [SuppressMessage("Microsoft.Design", "CA1502:AvoidExcessiveComplexity", Justification = "No problem.")]
         public static short ToInt16(DAQuality quality)
         {
-            short returnValue = quality.qualityValue;
-            return returnValue;
+            return quality.qualityValue;
         }
 
         #endregion

@@ -130,8 +130,7 @@ public partial class EasyDAClient : Component
             var engine = FindEngine();
             // The wrapper is built from the address of the engine's own parameter block. It is
             // requested again on every get.
-            EasyDAEngineParameters returnValue = global::Module1.CreateEngineParameters(&engine->EngineParameters);
-            return returnValue;
+            return global::Module1.CreateEngineParameters(&engine->EngineParameters);
         }
     }
 
@@ -146,8 +145,7 @@ public partial class EasyDAClient : Component
         {
             // Same engine lookup and failure behaviour as EngineParameters.
             var engine = FindEngine();
-            DAMachineParameters returnValue = global::Module1.CreateMachineParameters(&engine->MachineParameters);
-            return returnValue;
+            return global::Module1.CreateMachineParameters(&engine->MachineParameters);
         }
     }
 
@@ -162,8 +160,7 @@ public partial class EasyDAClient : Component
         {
             // Same engine lookup and failure behaviour as EngineParameters.
             var engine = FindEngine();
-            EasyDAClientParameters returnValue = global::Module1.CreateClientParameters(&engine->ClientParameters);
-            return returnValue;
+            return global::Module1.CreateClientParameters(&engine->ClientParameters);
         }
     }
 
@@ -179,8 +176,7 @@ public partial class EasyDAClient : Component
         {
             // Same engine lookup and failure behaviour as EngineParameters.
             var engine = FindEngine();
-            EasyDATopicParameters returnValue = global::Module1.CreateTopicParameters(&engine->TopicParameters);
-            return returnValue;
+            return global::Module1.CreateTopicParameters(&engine->TopicParameters);
         }
     }
 
@@ -219,8 +215,7 @@ public partial class EasyDAClient : Component
         {
             // The worker thread takes this value once, when it begins. Changing the property
             // afterwards does not affect a thread that is already running.
-            SynchronizationContext returnValue = synchronizationContextValue;
-            return returnValue;
+            return synchronizationContextValue;
         }
         set
         {
@@ -347,20 +342,9 @@ public partial class EasyDAClient : Component
     /// </summary>
     private static unsafe CDAInnerEngine* FindEngine()
     {
-        int moduleExists;
-        // A missing global module is treated as invalid state and reported by the throw below.
-        if (global::Module1.gpEDAAbstractModule != null)
-        {
-            moduleExists = 1;
-        }
-        else
-        {
-            moduleExists = 0;
-        }
         global::CEDAAbstractEngine* abstractEngine;
-        CDAInnerEngine* returnValue;
-        int stateVariable = moduleExists;
-        if (stateVariable == 0)
+        // A missing global module is treated as invalid state and reported by the throw below.
+        if (global::Module1.gpEDAAbstractModule == null)
         {
             global::Module1.AfxThrowInvalidArgException();
         }
@@ -371,8 +355,7 @@ public partial class EasyDAClient : Component
         {
             global::Module1.AfxThrowInvalidArgException();
         }
-        returnValue = global::Module1.GetInnerEngine(abstractEngine);
-        return returnValue;
+        return global::Module1.GetInnerEngine(abstractEngine);
     }
 
 
@@ -382,18 +365,8 @@ public partial class EasyDAClient : Component
     /// </summary>
     private void Passivate()
     {
-        int isActive;
-        if (activeValue)
-        {
-            isActive = 1;
-        }
-        else
-        {
-            isActive = 0;
-        }
-        int stateVariable = isActive;
         // Passivating an inactive client is reported as an error, not ignored.
-        if (stateVariable == 0)
+        if (!activeValue)
         {
             global::Module1.AfxThrowInvalidArgException();
         }
@@ -462,26 +435,14 @@ public partial class EasyDAClient : Component
     [return: MarshalAs(UnmanagedType.U1)]
     private bool StartEvents()
     {
-        int notStarted;
         // Starting twice through this method is reported as invalid. The atomic exchange in start
         // remains the real guard against two threads.
-        if (startedValue == 0)
-        {
-            notStarted = 1;
-        }
-        else
-        {
-            notStarted = 0;
-        }
-        bool returnValue;
-        int stateVariable = notStarted;
-        if (stateVariable == 0)
+        if (startedValue != 0)
         {
             // Thrown when events are already started.
             global::Module1.AfxThrowInvalidArgException();
         }
-        returnValue = start();
-        return returnValue;
+        return start();
     }
 
 
@@ -508,8 +469,7 @@ public partial class EasyDAClient : Component
     {
         get
         {
-            EasyDAClientMode returnValue = clientModeValue;
-            return returnValue;
+            return clientModeValue;
         }
     }
 
@@ -524,8 +484,7 @@ public partial class EasyDAClient : Component
     {
         get
         {
-            EasyDAClientHoldPeriods returnValue = holdPeriodsValue;
-            return returnValue;
+            return holdPeriodsValue;
         }
     }
 
@@ -540,8 +499,7 @@ public partial class EasyDAClient : Component
     {
         get
         {
-            EasyDAClientUpdateRates returnValue = updateRatesValue;
-            return returnValue;
+            return updateRatesValue;
         }
     }
 
@@ -556,8 +514,7 @@ public partial class EasyDAClient : Component
     {
         get
         {
-            EasyDAClientTimeouts returnValue = timeoutsValue;
-            return returnValue;
+            return timeoutsValue;
         }
     }
     #endregion
@@ -601,11 +558,9 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public DAVtq ReadItem(string machineName, string serverClass, string itemId)
     {
-        DAVtq returnValue;
         // VarType.Empty requests no particular type, so no conversion is asked for.
         VarType dataType = VarType.Empty;
-        returnValue = ReadItem(machineName, serverClass, itemId, dataType);
-        return returnValue;
+        return ReadItem(machineName, serverClass, itemId, dataType);
     }
 
     /// <overloads>
@@ -659,8 +614,7 @@ public partial class EasyDAClient : Component
     {
         // Wraps the loose arguments into descriptors and delegates to the descriptor-based
         // overload, which does the actual read.
-        DAVtq returnValue = ReadItem(new ServerDescriptor(machineName, serverClass), new DAItemDescriptor(itemId, dataType));
-        return returnValue;
+        return ReadItem(new ServerDescriptor(machineName, serverClass), new DAItemDescriptor(itemId, dataType));
     }
 
     /// <overloads>
@@ -701,11 +655,9 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public object ReadItemValue(string machineName, string serverClass, string itemId)
     {
-        object returnValue;
         // VarType.Empty requests no particular type for the returned value.
         VarType dataType = VarType.Empty;
-        returnValue = ReadItemValue(machineName, serverClass, itemId, dataType);
-        return returnValue;
+        return ReadItemValue(machineName, serverClass, itemId, dataType);
     }
 
     /// <overloads>
@@ -758,8 +710,7 @@ public partial class EasyDAClient : Component
     public object ReadItemValue(string machineName, string serverClass, string itemId, VarType dataType)
     {
         // Delegates to the descriptor-based overload, which performs the read.
-        object returnValue = ReadItemValue(new ServerDescriptor(machineName, serverClass), new DAItemDescriptor(itemId, dataType));
-        return returnValue;
+        return ReadItemValue(new ServerDescriptor(machineName, serverClass), new DAItemDescriptor(itemId, dataType));
     }
 
     /// <overloads>
@@ -802,8 +753,7 @@ public partial class EasyDAClient : Component
             batchArguments[i] = new DAItemArguments(serverDescriptor, itemDescriptorArray[i]);
         }
         // Results keep the input order, one per entry.
-        DAVtqResult[] returnValue = ReadMultipleItems(batchArguments);
-        return returnValue;
+        return ReadMultipleItems(batchArguments);
     }
 
     /// <overloads>
@@ -844,8 +794,7 @@ public partial class EasyDAClient : Component
             // Same pairing as in ReadMultipleItems: one server, with result i matching item i.
             batchArguments[i] = new DAItemArguments(serverDescriptor, itemDescriptorArray[i]);
         }
-        ValueResult[] returnValue = ReadMultipleItemValues(batchArguments);
-        return returnValue;
+        return ReadMultipleItemValues(batchArguments);
     }
     #endregion
     #region Methods for retrieving individual item properties
@@ -877,8 +826,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public object GetPropertyValue(string machineName, string serverClass, string itemId, DAPropertyId propertyId)
     {
-        object returnValue = GetPropertyValue(new ServerDescriptor(machineName, serverClass), itemId, propertyId);
-        return returnValue;
+        return GetPropertyValue(new ServerDescriptor(machineName, serverClass), itemId, propertyId);
     }
 
     /// <summary>
@@ -905,8 +853,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public ValueResult[] GetMultiplePropertyValues(string machineName, string serverClass, string itemId, DAPropertyId[] propertyIdArray)
     {
-        ValueResult[] returnValue = GetMultiplePropertyValues(new ServerDescriptor(machineName, serverClass), itemId, propertyIdArray);
-        return returnValue;
+        return GetMultiplePropertyValues(new ServerDescriptor(machineName, serverClass), itemId, propertyIdArray);
     }
     #endregion
     #region Methods for synchronous write
@@ -1119,8 +1066,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseBranches(string machineName, string serverClass)
     {
         // An empty parent id browses from the root of the item tree.
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(machineName, serverClass, "");
-        return returnValue;
+        return BrowseBranches(machineName, serverClass, "");
     }
 
     /// <summary>
@@ -1146,8 +1092,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseBranches(string machineName, string serverClass, string parentItemId)
     {
         // An empty name filter means all branch names are included.
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(machineName, serverClass, parentItemId, "");
-        return returnValue;
+        return BrowseBranches(machineName, serverClass, parentItemId, "");
     }
 
     /// <summary>
@@ -1177,8 +1122,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseBranches(string machineName, string serverClass, string parentItemId, string elementNameFilter)
     {
         // An empty vendor filter means all vendor properties are included.
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(machineName, serverClass, parentItemId, elementNameFilter, "");
-        return returnValue;
+        return BrowseBranches(machineName, serverClass, parentItemId, elementNameFilter, "");
     }
 
     /// <summary>
@@ -1214,8 +1158,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public Dictionary<string, DANodeElement> BrowseBranches(string machineName, string serverClass, string parentItemId, string elementNameFilter, string vendorFilter)
     {
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(new ServerDescriptor(machineName, serverClass), parentItemId, elementNameFilter, vendorFilter);
-        return returnValue;
+        return BrowseBranches(new ServerDescriptor(machineName, serverClass), parentItemId, elementNameFilter, vendorFilter);
     }
 
     /// <summary>
@@ -1232,8 +1175,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseBranches(ServerDescriptor serverDescriptor)
     {
         // An empty parent id browses from the root of the item tree.
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(serverDescriptor, "");
-        return returnValue;
+        return BrowseBranches(serverDescriptor, "");
     }
 
     /// <summary>
@@ -1252,8 +1194,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseBranches(ServerDescriptor serverDescriptor, string parentItemId)
     {
         // An empty name filter includes every element.
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(serverDescriptor, parentItemId, "");
-        return returnValue;
+        return BrowseBranches(serverDescriptor, parentItemId, "");
     }
 
     /// <summary>
@@ -1276,8 +1217,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseBranches(ServerDescriptor serverDescriptor, string parentItemId, string elementNameFilter)
     {
         // An empty vendor filter includes every property.
-        Dictionary<string, DANodeElement> returnValue = BrowseBranches(serverDescriptor, parentItemId, elementNameFilter, "");
-        return returnValue;
+        return BrowseBranches(serverDescriptor, parentItemId, elementNameFilter, "");
     }
 
     /// <summary>
@@ -1308,8 +1248,7 @@ public partial class EasyDAClient : Component
     {
         // Only the browse kind differs between BrowseBranches and BrowseLeaves. The rest of the
         // path is shared.
-        Dictionary<string, DANodeElement> returnValue = BrowseNodes(serverDescriptor, parentItemId, elementNameFilter, vendorFilter, DABrowseFilter.Branches);
-        return returnValue;
+        return BrowseNodes(serverDescriptor, parentItemId, elementNameFilter, vendorFilter, DABrowseFilter.Branches);
     }
 
     /// <summary>
@@ -1333,8 +1272,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(string machineName, string serverClass)
     {
         // An empty parent id browses from the root of the item tree.
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(machineName, serverClass, "");
-        return returnValue;
+        return BrowseLeaves(machineName, serverClass, "");
     }
 
     /// <summary>
@@ -1360,8 +1298,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(string machineName, string serverClass, string parentItemId)
     {
         // An empty name filter includes every leaf.
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(machineName, serverClass, parentItemId, "");
-        return returnValue;
+        return BrowseLeaves(machineName, serverClass, parentItemId, "");
     }
 
     /// <summary>
@@ -1391,8 +1328,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(string machineName, string serverClass, string parentItemId, string elementNameFilter)
     {
         // An empty vendor filter includes every property.
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(machineName, serverClass, parentItemId, elementNameFilter, "");
-        return returnValue;
+        return BrowseLeaves(machineName, serverClass, parentItemId, elementNameFilter, "");
     }
 
     /// <summary>
@@ -1428,8 +1364,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public Dictionary<string, DANodeElement> BrowseLeaves(string machineName, string serverClass, string parentItemId, string elementNameFilter, string vendorFilter)
     {
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(new ServerDescriptor(machineName, serverClass), parentItemId, elementNameFilter, vendorFilter);
-        return returnValue;
+        return BrowseLeaves(new ServerDescriptor(machineName, serverClass), parentItemId, elementNameFilter, vendorFilter);
     }
 
     /// <summary>
@@ -1446,8 +1381,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(ServerDescriptor serverDescriptor)
     {
         // An empty parent id browses from the root.
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(serverDescriptor, "");
-        return returnValue;
+        return BrowseLeaves(serverDescriptor, "");
     }
 
     /// <summary>
@@ -1466,8 +1400,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(ServerDescriptor serverDescriptor, string parentItemId)
     {
         // An empty name filter includes every leaf.
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(serverDescriptor, parentItemId, "");
-        return returnValue;
+        return BrowseLeaves(serverDescriptor, parentItemId, "");
     }
 
     /// <summary>
@@ -1490,8 +1423,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(ServerDescriptor serverDescriptor, string parentItemId, string elementNameFilter)
     {
         // An empty vendor filter includes every property.
-        Dictionary<string, DANodeElement> returnValue = BrowseLeaves(serverDescriptor, parentItemId, elementNameFilter, "");
-        return returnValue;
+        return BrowseLeaves(serverDescriptor, parentItemId, elementNameFilter, "");
     }
 
     /// <summary>
@@ -1522,8 +1454,7 @@ public partial class EasyDAClient : Component
     public Dictionary<string, DANodeElement> BrowseLeaves(ServerDescriptor serverDescriptor, string parentItemId, string elementNameFilter, string vendorFilter)
     {
         // Same shared path as branch browsing, with the Leaves filter selected.
-        Dictionary<string, DANodeElement> returnValue = BrowseNodes(serverDescriptor, parentItemId, elementNameFilter, vendorFilter, DABrowseFilter.Leaves);
-        return returnValue;
+        return BrowseNodes(serverDescriptor, parentItemId, elementNameFilter, vendorFilter, DABrowseFilter.Leaves);
     }
 
 
@@ -1544,8 +1475,7 @@ public partial class EasyDAClient : Component
 
         // The kind and both filters are bundled into one DANodeFilter for the filter-based
         // overload.
-        Dictionary<string, DANodeElement> returnValue = BrowseNodes(serverDescriptor, itemId, new DANodeFilter(browseFilter, elementNameFilter, vendorFilter));
-        return returnValue;
+        return BrowseNodes(serverDescriptor, itemId, new DANodeFilter(browseFilter, elementNameFilter, vendorFilter));
     }
 
     /// <summary>
@@ -1573,8 +1503,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public Dictionary<string, DANodeElement> BrowseNodes(string machineName, string serverClass, string parentItemId, DANodeFilter nodeFilter)
     {
-        Dictionary<string, DANodeElement> returnValue = BrowseNodes(new ServerDescriptor(machineName, serverClass), parentItemId, nodeFilter);
-        return returnValue;
+        return BrowseNodes(new ServerDescriptor(machineName, serverClass), parentItemId, nodeFilter);
     }
 
     /// <summary>
@@ -1598,8 +1527,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public string[] BrowseAccessPaths(string machineName, string serverClass, string itemId)
     {
-        string[] returnValue = BrowseAccessPaths(new ServerDescriptor(machineName, serverClass), itemId);
-        return returnValue;
+        return BrowseAccessPaths(new ServerDescriptor(machineName, serverClass), itemId);
     }
 
     /// <summary>
@@ -1625,8 +1553,7 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public Dictionary<DAPropertyId, DAPropertyElement> BrowseProperties(string machineName, string serverClass, string itemId)
     {
-        Dictionary<DAPropertyId, DAPropertyElement> returnValue = BrowseProperties(new ServerDescriptor(machineName, serverClass), itemId);
-        return returnValue;
+        return BrowseProperties(new ServerDescriptor(machineName, serverClass), itemId);
     }
 
 
@@ -1665,12 +1592,10 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public int SubscribeItem(string machineName, string serverClass, string itemId, int requestedUpdateRate)
     {
-        int returnValue;
         VarType dataType = VarType.Empty;
         // VarType.Empty asks for no conversion. A deadband of 0.0F is the default, and there is no
         // user state.
-        returnValue = SubscribeItem(machineName, serverClass, itemId, dataType, requestedUpdateRate, 0.0F, null);
-        return returnValue;
+        return SubscribeItem(machineName, serverClass, itemId, dataType, requestedUpdateRate, 0.0F, null);
     }
 
     /// <overloads>
@@ -1708,11 +1633,9 @@ public partial class EasyDAClient : Component
     [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
     public int SubscribeItem(string machineName, string serverClass, string itemId, int requestedUpdateRate, object state)
     {
-        int returnValue;
         VarType dataType = VarType.Empty;
         // Same defaults as the overload without state, except that the caller's state is kept.
-        returnValue = SubscribeItem(machineName, serverClass, itemId, dataType, requestedUpdateRate, 0.0F, state);
-        return returnValue;
+        return SubscribeItem(machineName, serverClass, itemId, dataType, requestedUpdateRate, 0.0F, state);
     }
 
     /// <summary>
@@ -1754,8 +1677,7 @@ public partial class EasyDAClient : Component
         int requestedUpdateRate, object state)
     {
         // Defaults the deadband to 0.0F.
-        int returnValue = SubscribeItem(machineName, serverClass, itemId, dataType, requestedUpdateRate, 0.0F, state);
-        return returnValue;
+        return SubscribeItem(machineName, serverClass, itemId, dataType, requestedUpdateRate, 0.0F, state);
     }
 
     /// <summary>
@@ -1804,9 +1726,8 @@ public partial class EasyDAClient : Component
         int requestedUpdateRate, float percentDeadband, object state)
     {
         // The update rate and deadband become the group parameters for this one subscription.
-        int returnValue = SubscribeItem(new ServerDescriptor(machineName, serverClass), new DAItemDescriptor(itemId, dataType),
+        return SubscribeItem(new ServerDescriptor(machineName, serverClass), new DAItemDescriptor(itemId, dataType),
             new DAGroupParameters(requestedUpdateRate, percentDeadband), state);
-        return returnValue;
     }
 
     /// <summary>
@@ -1842,8 +1763,7 @@ public partial class EasyDAClient : Component
         arguments = new DAItemGroupArguments(serverDescriptor, itemDescriptor, groupParameters, state);
         // Only the handle is returned, and the rest of the HandleResult is dropped.
         subscribeResult = SubscribeItem(arguments);
-        int returnValue = subscribeResult.Handle;
-        return returnValue;
+        return subscribeResult.Handle;
     }
 
     /// <summary>
@@ -1887,8 +1807,7 @@ public partial class EasyDAClient : Component
             // subscribed in place.
             returnValue[i] = SubscribeItem(argumentsArray[i]);
         }
-        HandleResult[] results = returnValue;
-        return results;
+        return returnValue;
 
     }
 
@@ -1903,8 +1822,7 @@ public partial class EasyDAClient : Component
         batchArguments = new DAHandleGroupArguments[1];
         batchArguments[0] = arguments;
         batchResults = ChangeMultipleItemSubscriptions(batchArguments);
-        OperationResult returnValue = batchResults[0];
-        return returnValue;
+        return batchResults[0];
     }
 
     /// <summary>
@@ -1938,8 +1856,7 @@ public partial class EasyDAClient : Component
         batchArguments = new HandleArguments[1];
         batchArguments[0] = arguments;
         batchResults = UnsubscribeMultipleItems(batchArguments);
-        OperationResult returnValue = batchResults[0];
-        return returnValue;
+        return batchResults[0];
     }
 
     /// <summary>
@@ -1991,8 +1908,7 @@ public partial class EasyDAClient : Component
             batchArguments[i] = new HandleArguments(handleArray[i]);
         }
         // Failures are reported per handle in the returned array, not thrown.
-        OperationResult[] returnValue = UnsubscribeMultipleItems(batchArguments);
-        return returnValue;
+        return UnsubscribeMultipleItems(batchArguments);
     }
 
     #endregion

@@ -61,8 +61,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 var value = Module1.GetSendTimeout(m_pAbstractClientParameters);
                 // Other values are cast to int; the setter below writes only 0..int.MaxValue or
                 // that sentinel.
-                var result = (value == defaultClientReconnectDelay) ? -1 : (int)value;
-                return result;
+                return (value == defaultClientReconnectDelay) ? -1 : (int)value;
             }
             set
             {
@@ -89,8 +88,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 const uint defaultServerStatusCheckPeriod = unchecked((uint)-1);
                 // 4294967295 maps back to -1 ("never").
                 var value = Module1.GetReceiveTimeout(m_pAbstractClientParameters);
-                var result = (value == defaultServerStatusCheckPeriod) ? -1 : (int)value;
-                return result;
+                return (value == defaultServerStatusCheckPeriod) ? -1 : (int)value;
             }
             set
             {
@@ -115,8 +113,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The raw pointer cast applies no offset, so this relies on the COM instantiation
                 // parameters starting at the same address as the client parameters.
-                var value = Module1.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pClientParameters);
-                return value;
+                return Module1.CComInstantiationParameters_GetExecutionContext((CComInstantiationParameters*)m_pClientParameters);
             }
             set
             {
@@ -139,8 +136,7 @@ namespace BriviNex.EasyOpc.DataAccess
             get
             {
                 // Any non-null callback reads as true, whichever callback it is.
-                var value = (Module1.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pClientParameters) != null);
-                return value;
+                return (Module1.CComInstantiationParameters_GetCoSetProxyBlanketCallback((CComInstantiationParameters*)m_pClientParameters) != null);
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -169,8 +165,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 4294967295 maps back to -1 ("infinite").
                 const uint defaultTopicProcessingIntervalTimeout = unchecked((uint)-1);
                 var value = Module1.COCKClientParameters_GetTopicProcessingIntervalTimeout(m_pOCKClientParameters);
-                var result = (value == defaultTopicProcessingIntervalTimeout) ? -1 : (int)value;
-                return result;
+                return (value == defaultTopicProcessingIntervalTimeout) ? -1 : (int)value;
             }
             set
             {
@@ -197,8 +192,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 const uint defaultTopicProcessingTotalTimeout = unchecked((uint)-1);
                 // 4294967295 maps back to -1 ("infinite").
                 var value = Module1.COCKClientParameters_GetTopicProcessingTotalTimeout(m_pOCKClientParameters);
-                var result = (value == defaultTopicProcessingTotalTimeout) ? -1 : (int)value;
-                return result;
+                return (value == defaultTopicProcessingTotalTimeout) ? -1 : (int)value;
             }
             set
             {
@@ -221,8 +215,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKClientParameters_GetPercentDeadbandBucketsPerDecade(m_pOCKClientParameters);
-                return value;
+                return Module1.COCKClientParameters_GetPercentDeadbandBucketsPerDecade(m_pOCKClientParameters);
             }
             set
             {
@@ -245,8 +238,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKClientParameters_GetUpdateRateBucketsPerDecade(m_pOCKClientParameters);
-                return value;
+                return Module1.COCKClientParameters_GetUpdateRateBucketsPerDecade(m_pOCKClientParameters);
             }
             set
             {
@@ -272,8 +264,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 const uint defaultServerFailedReconnectDelay = unchecked((uint)-1);
                 // 4294967295 maps back to -1 ("never").
                 var value = Module1.COCKClientParameters_GetServerFailedReconnectDelay(m_pOCKClientParameters);
-                var result = (value == defaultServerFailedReconnectDelay) ? -1 : (int)value;
-                return result;
+                return (value == defaultServerFailedReconnectDelay) ? -1 : (int)value;
             }
             set
             {
@@ -300,8 +291,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // There is no explicit sentinel check. The stored 4294967295 still reads as -1
                 // because the cast reinterprets the bits in the default unchecked context, so
                 // values round-trip with the setter.
-                var value = (int)Module1.COCKClientParameters_GetServerShutdownReconnectDelay(m_pOCKClientParameters);
-                return value;
+                return (int)Module1.COCKClientParameters_GetServerShutdownReconnectDelay(m_pOCKClientParameters);
             }
             set
             {
@@ -325,8 +315,7 @@ namespace BriviNex.EasyOpc.DataAccess
             get
             {
                 // Any non-zero native value reads as true.
-                var value = Module1.COCKClientParameters_GetElementNameCaseSensitive(m_pOCKClientParameters) != 0;
-                return value;
+                return Module1.COCKClientParameters_GetElementNameCaseSensitive(m_pOCKClientParameters) != 0;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -345,8 +334,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKClientParameters_GetTopicRequestQueueSize(m_pOCKClientParameters);
-                return value;
+                return Module1.COCKClientParameters_GetTopicRequestQueueSize(m_pOCKClientParameters);
             }
             set
             {
@@ -368,8 +356,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKClientParameters_GetLinkCallbackQueueSize(m_pOCKClientParameters);
-                return value;
+                return Module1.COCKClientParameters_GetLinkCallbackQueueSize(m_pOCKClientParameters);
             }
             set
             {
@@ -390,8 +377,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKClientParameters_GetTopicResponseQueueSize(m_pOCKClientParameters);
-                return value;
+                return Module1.COCKClientParameters_GetTopicResponseQueueSize(m_pOCKClientParameters);
             }
             set
             {
@@ -413,8 +399,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKClientParameters_GetBrowseNodesChunk(m_pOCKClientParameters);
-                return value;
+                return Module1.COCKClientParameters_GetBrowseNodesChunk(m_pOCKClientParameters);
             }
             set
             {

@@ -72,8 +72,7 @@ namespace BriviNex.EasyOpc.DataAccess
                nRate = Module1.CEDAModeSettings_GetAutomaticReadRate2((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
             // uint.MaxValue marks an infinite period and maps back to -1. Being the largest uint,
             // it wins the comparison above, so if either setting is infinite the result is -1.
-            int result = (nRate == uint.MaxValue) ? -1 : (int)nRate;
-            return result;
+            return (nRate == uint.MaxValue) ? -1 : (int)nRate;
          }
 
          set
@@ -103,8 +102,7 @@ namespace BriviNex.EasyOpc.DataAccess
             if (m_pInnerMode == null) Module1.AfxThrowInvalidArgException();
             uint nRate = Module1.CEDAModeSettings_GetAutomaticWriteRate((CEDAModeSettings*)((byte*)m_pInnerMode + 32));
             // This uses the same mapping as ReadAutomatic: uint.MaxValue reads back as -1.
-            int result = (nRate == uint.MaxValue) ? -1 : (int)nRate;
-            return result;
+            return (nRate == uint.MaxValue) ? -1 : (int)nRate;
          }
 
          set

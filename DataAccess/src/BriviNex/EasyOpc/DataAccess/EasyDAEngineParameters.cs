@@ -57,8 +57,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 var maxClientAge = Module1.CEDAEngineParameters_GetMaxClientAge(m_pEDAEngineParameters);
                 // Other values are cast to int. The setter only ever writes 0..int.MaxValue or the
                 // sentinel, so values written here never read back negative.
-                var result = (maxClientAge == defaultLruAge) ? -1 : (int)maxClientAge;
-                return result;
+                return (maxClientAge == defaultLruAge) ? -1 : (int)maxClientAge;
             }
             set
             {
@@ -86,8 +85,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // Same sentinel mapping as MaxClientAge: 4294967295 reads as -1.
                 const uint defaultLruAge = unchecked((uint)-1);
                 var maxTopicAge = Module1.CEDAEngineParameters_GetMaxTopicAge(m_pEDAEngineParameters);
-                var result = (maxTopicAge == defaultLruAge) ? -1 : (int)maxTopicAge;
-                return result;
+                return (maxTopicAge == defaultLruAge) ? -1 : (int)maxTopicAge;
             }
             set
             {
@@ -110,8 +108,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.CEDAEngineParameters_GetClientLruSize(m_pEDAEngineParameters);
-                return value;
+                return Module1.CEDAEngineParameters_GetClientLruSize(m_pEDAEngineParameters);
             }
             set
             {
@@ -133,8 +130,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.CEDAEngineParameters_GetTopicLruSize(m_pEDAEngineParameters);
-                return value;
+                return Module1.CEDAEngineParameters_GetTopicLruSize(m_pEDAEngineParameters);
             }
             set
             {
@@ -158,8 +154,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 var value = Module1.CEDAEngineParameters_GetGarbageCollectionPeriod(m_pEDAEngineParameters);
                 // uint.MaxValue is the same 4294967295 that the setter writes for -1.
-                var result = (value == uint.MaxValue) ? -1 : (int)value;
-                return result;
+                return (value == uint.MaxValue) ? -1 : (int)value;
             }
             set
             {
@@ -184,8 +179,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 var value = Module1.CEDAEngineParameters_GetAutoAdjustmentPeriod(m_pEDAEngineParameters);
                 // 4294967295 reads as -1; any other value is cast to int.
-                var result = (value == uint.MaxValue) ? -1 : (int)value;
-                return result;
+                return (value == uint.MaxValue) ? -1 : (int)value;
             }
             set
             {
@@ -210,8 +204,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 var value = Module1.CEDAEngineParameters_GetWorkerSleepDelay(m_pEDAEngineParameters);
                 // 4294967295 reads as -1 (infinite wait); any other value is cast to int.
-                var result = (value == uint.MaxValue) ? -1 : (int)value;
-                return result;
+                return (value == uint.MaxValue) ? -1 : (int)value;
             }
             set
             {
@@ -234,8 +227,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.CEDAEngineParameters_GetDefaultEventQueueSize(m_pEDAEngineParameters);
-                return value;
+                return Module1.CEDAEngineParameters_GetDefaultEventQueueSize(m_pEDAEngineParameters);
             }
             set
             {

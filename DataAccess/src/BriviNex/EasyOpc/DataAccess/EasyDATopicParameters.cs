@@ -58,8 +58,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // int.
                 const uint defaultTopicRetrialDelay = unchecked((uint)-1);
                 var value = Module1.COCKTopicParameters_GetTopicRetrialDelay(m_pOCKTopicParameters);
-                var result = (value == defaultTopicRetrialDelay) ? -1 : (int)value;
-                return result;
+                return (value == defaultTopicRetrialDelay) ? -1 : (int)value;
             }
             set
             {
@@ -82,8 +81,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKTopicParameters_GetUpdateRateNegativeHysteresis(m_pOCKTopicParameters);
-                return value;
+                return Module1.COCKTopicParameters_GetUpdateRateNegativeHysteresis(m_pOCKTopicParameters);
             }
             set
             {
@@ -104,8 +102,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = Module1.COCKTopicParameters_GetUpdateRatePositiveHysteresis(m_pOCKTopicParameters);
-                return value;
+                return Module1.COCKTopicParameters_GetUpdateRatePositiveHysteresis(m_pOCKTopicParameters);
             }
             set
             {
@@ -130,8 +127,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 4294967295 maps back to -1 ("infinite").
                 const uint defaultAbandonIntervalMinimum = unchecked((uint)-1);
                 var value = Module1.CEDATopicParameters_GetAbandonIntervalMinimum(m_pEDATopicParameters);
-                var result = (value == defaultAbandonIntervalMinimum) ? -1 : (int)value;
-                return result;
+                return (value == defaultAbandonIntervalMinimum) ? -1 : (int)value;
             }
             set
             {
@@ -156,8 +152,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 // The native value is converted to float on read; the setter passes the float as
                 // given.
-                var value = (float)Module1.CEDATopicParameters_GetAbandonRateMultiplier(m_pEDATopicParameters);
-                return value;
+                return (float)Module1.CEDATopicParameters_GetAbandonRateMultiplier(m_pEDATopicParameters);
             }
             set
             {
@@ -178,8 +173,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = (float)Module1.CEDATopicParameters_GetSpeedupWeight(m_pEDATopicParameters);
-                return value;
+                return (float)Module1.CEDATopicParameters_GetSpeedupWeight(m_pEDATopicParameters);
             }
             set
             {
@@ -200,8 +194,7 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             get
             {
-                var value = (float)Module1.GetSlowDownWeight(m_pEDATopicParameters);
-                return value;
+                return (float)Module1.GetSlowDownWeight(m_pEDATopicParameters);
             }
             set
             {
@@ -226,8 +219,7 @@ namespace BriviNex.EasyOpc.DataAccess
                 // 4294967295 maps back to -1.
                 const uint defaultFastestAutomaticUpdateRate = unchecked((uint)-1);
                 var value = Module1.GetFastestAutomaticUpdateRate(m_pEDATopicParameters);
-                var result = (value == defaultFastestAutomaticUpdateRate) ? -1 : (int)value;
-                return result;
+                return (value == defaultFastestAutomaticUpdateRate) ? -1 : (int)value;
             }
             set
             {
@@ -253,8 +245,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 var value = Module1.GetSlowestAutomaticUpdateRate(m_pEDATopicParameters);
                 // uint.MaxValue is the same 4294967295 that the setter writes for -1.
-                var result = (value == uint.MaxValue) ? -1 : (int)value;
-                return result;
+                return (value == uint.MaxValue) ? -1 : (int)value;
             }
             set
             {
