@@ -535,11 +535,11 @@ internal partial class Module1 {
     internal static bool VariantBoolToBool(short vb) {
         return vb != 0;
     }
-    internal static unsafe void ResetRgHolder(ATL.CatRegisterPtrHolder* holder) {
-        ReleaseRnPointer((ATL.CatRegisterComPtr*)holder);
+    internal static unsafe void ResetCatRegisterPtrHolder(ATL.CatRegisterPtrHolder* holder) {
+        ReleaseCatRegisterComPtr((ATL.CatRegisterComPtr*)holder);
     }
-    internal static unsafe void ResetRhHolder(ATL.MultiQIPtrHolder* holder) {
-        ReleaseRpPointer((ATL.MultiQIComPtr*)holder);
+    internal static unsafe void ResetMultiQIPtrHolder(ATL.MultiQIPtrHolder* holder) {
+        ReleaseMultiQIComPtr((ATL.MultiQIComPtr*)holder);
     }
     internal static short BoolToVariantBool([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool b) {
         return b ? (short)-1 : (short)0;
@@ -645,8 +645,8 @@ internal partial class Module1 {
     internal static unsafe char* GetBufferPointer(ATL.AnsiToWideBuffer* holder) {
         return *(char**)holder;
     }
-    internal static unsafe ATL.CatRegisterPtrHolder* InitRgHolder(ATL.CatRegisterPtrHolder* holder) {
-        ResetRnPointer((ATL.CatRegisterComPtr*)holder);
+    internal static unsafe ATL.CatRegisterPtrHolder* InitCatRegisterPtrHolder(ATL.CatRegisterPtrHolder* holder) {
+        ResetCatRegisterComPtr((ATL.CatRegisterComPtr*)holder);
         return holder;
     }
     internal static unsafe ICatRegister** AsCatRegisterPointer(ATL.CatRegisterComPtr* holder) {
@@ -655,8 +655,8 @@ internal partial class Module1 {
     internal static unsafe ATL.ro* GetRoField(ATL.CatRegisterComPtr* holder) {
         return *(ATL.ro**)holder;
     }
-    internal static unsafe ATL.MultiQIPtrHolder* InitRhHolder(ATL.MultiQIPtrHolder* holder) {
-        ResetRpPointer((ATL.MultiQIComPtr*)holder);
+    internal static unsafe ATL.MultiQIPtrHolder* InitMultiQIPtrHolder(ATL.MultiQIPtrHolder* holder) {
+        ResetMultiQIComPtr((ATL.MultiQIComPtr*)holder);
         return holder;
     }
     internal static unsafe IMultiQI** AsMultiQIPointer(ATL.MultiQIComPtr* holder) {
@@ -685,11 +685,11 @@ internal partial class Module1 {
             ThrowLastError();
         }
     }
-    internal static unsafe ATL.CatRegisterComPtr* ResetRnPointer(ATL.CatRegisterComPtr* holder) {
+    internal static unsafe ATL.CatRegisterComPtr* ResetCatRegisterComPtr(ATL.CatRegisterComPtr* holder) {
         *(int*)holder = 0;
         return holder;
     }
-    internal static unsafe ATL.MultiQIComPtr* ResetRpPointer(ATL.MultiQIComPtr* holder) {
+    internal static unsafe ATL.MultiQIComPtr* ResetMultiQIComPtr(ATL.MultiQIComPtr* holder) {
         *(int*)holder = 0;
         return holder;
     }

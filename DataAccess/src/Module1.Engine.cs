@@ -948,8 +948,8 @@ internal partial class Module1
     internal static unsafe void ReleaseNativeResource(ATL.NativeResource* a) { }
     internal static unsafe void ReleaseObject(void* a) { }
     internal static unsafe void ReleaseRegistryPtr(ATL.RegistryPtr* a) { }
-    internal static unsafe void ReleaseRnPointer(ATL.CatRegisterComPtr* a) { }
-    internal static unsafe void ReleaseRpPointer(ATL.MultiQIComPtr* a) { }
+    internal static unsafe void ReleaseCatRegisterComPtr(ATL.CatRegisterComPtr* a) { }
+    internal static unsafe void ReleaseMultiQIComPtr(ATL.MultiQIComPtr* a) { }
     internal static unsafe void ReleaseServerListSlot(ATL.ServerListSlot* a) { }
     internal static unsafe void RemoveHeadElement(ElementList* a) { }
     internal static unsafe void RemoveHeadItem(ItemQueue* a) { }

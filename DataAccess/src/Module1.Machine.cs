@@ -317,7 +317,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Throws when the client is not in the map; when it is, the entry has been removed.
     /// </summary>
-    internal static void GetClientOrThrow(ClientMap* map, CMachineClient** rValue)
+    internal static void RemoveClientOrThrow(ClientMap* map, CMachineClient** rValue)
     {
         if (map == null)
         {

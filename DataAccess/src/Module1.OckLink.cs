@@ -666,7 +666,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void ReleaseBuffer(ATL.BufferHolder* a) {
-        ResetRhHolder((ATL.MultiQIPtrHolder*)a);
+        ResetMultiQIPtrHolder((ATL.MultiQIPtrHolder*)a);
     }
 
     /// <summary>
