@@ -192,7 +192,7 @@ internal partial class Module1
 
     internal static unsafe void DisposeAsyncActivity(CAbstractAsyncActivity* a)
     {
-        kov((CAbstractAsyncActivity*)((nint)a + 16L));
+        DestructAbstractAsyncActivityPart((CAbstractAsyncActivity*)((nint)a + 16L));
         DestructObjectBase((CObject*)((nint)a + 16L));
     }
 
@@ -312,7 +312,7 @@ internal partial class Module1
     {
         // Members are torn down before the base at offset 168 is finalised by DestructObjectBase, which always
         // comes last.
-        kpj((CAbstractClient*)((nint)a + 168L));
+        DestructAbstractClientPart((CAbstractClient*)((nint)a + 168L));
         ClearConsumer((ClientTopicSet*)((nint)a + 224L));
         ReleaseNamedReference((CNamed*)((nint)a + 212L));
         ClearAbstractClientParameters((CAbstractClientParameters*)((nint)a + 196L));
@@ -765,7 +765,7 @@ internal partial class Module1
     {
         // The net adjustment is -4 bytes (-56 + 52), so a must point 56 bytes into the worker
         // object for this to reach the right sub-object.
-        phx((CBasicWorkerThread*)((nint)a - 56L + 52L));
+        DestructBasicWorkerThreadPart((CBasicWorkerThread*)((nint)a - 56L + 52L));
     }
 
     internal static unsafe ATL.EventSlot* ClearSynHandle(ATL.EventSlot* a)
@@ -901,7 +901,7 @@ internal partial class Module1
 
     internal static unsafe void DisposeCompletionObject(CAbstractCompletionObject* a)
     {
-        ktl((CAbstractCompletionObject*)((nint)a + 24L));
+        DestructAbstractCompletionObjectPart((CAbstractCompletionObject*)((nint)a + 24L));
         DestructObjectBase((CObject*)((nint)a + 24L));
     }
 
@@ -998,7 +998,7 @@ internal partial class Module1
     {
         // Members are torn down first and DestructObjectBase on the base at offset 200 runs last. The same order
         // is kept in the other Dispose helpers.
-        kuf((CAbstractConsumer*)((nint)a + 200L));
+        DestructAbstractConsumerPart((CAbstractConsumer*)((nint)a + 200L));
         ClearAbstractClientParameters((CAbstractClientParameters*)((nint)a + 244L));
         DestructResetableBase((CResetable*)((nint)a + 232L));
         DestructInitializableBase((CInitializable*)((nint)a + 220L));

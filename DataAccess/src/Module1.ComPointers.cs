@@ -746,19 +746,19 @@ internal partial class Module1
 
 	internal unsafe static void DestroyElementList(ElementList* list)
 	{
-		mzf((ElementList*)((byte*)list + 128));
+		DestructElementListPart((ElementList*)((byte*)list + 128));
 		DestructObjectBase((CObject*)((byte*)list + 128));
 	}
 
 	internal unsafe static void DestroyItemQueue(ItemQueue* queue)
 	{
-		ncm((ItemQueue*)((byte*)queue + 128));
+		DestructItemQueuePart((ItemQueue*)((byte*)queue + 128));
 		DestructObjectBase((CObject*)((byte*)queue + 128));
 	}
 
 	internal unsafe static void DestroyItemQueue(ItemQueueAlt* queue)
 	{
-		nda((ItemQueueAlt*)((byte*)queue + 128));
+		DestructItemQueueAltPart((ItemQueueAlt*)((byte*)queue + 128));
 		DestructObjectBase((CObject*)((byte*)queue + 128));
 	}
 
@@ -766,7 +766,7 @@ internal partial class Module1
 	{
 		// Members are destroyed at their offsets within the link: 408, 460, 444, 424, and finally
 		// the base at 408.
-		ndz((ATL.LinkComObject*)((byte*)link + 408));
+		DestructLinkComObjectPart((ATL.LinkComObject*)((byte*)link + 408));
 		ClearOckLinkParameters((COCKLinkParameters*)((byte*)link + 460));
 		DestructGroupParameters((COPCGroupParameters*)((byte*)link + 444));
 		DestructResetableBase((CResetable*)((byte*)link + 424));

@@ -697,7 +697,7 @@ unsafe internal partial class Module1
 
     internal static void DestructTopicParameters(CEDATopicParameters* a)
     {
-        psy((CEDATopicParameters*)((byte*)a + 72));
+        DestructEdaTopicParametersPart((CEDATopicParameters*)((byte*)a + 72));
         DestructResetableBase((CResetable*)((byte*)a + 88));
         DestructObjectBase((CObject*)((byte*)a + 72));
     }
@@ -773,7 +773,7 @@ unsafe internal partial class Module1
 
     internal static void DestructWriteAlgorithm(CEDAWriteItemAlgorithm* a)
     {
-        qim((CEDAWriteItemAlgorithm*)((byte*)a + 144));
+        DestructEdaWriteItemAlgorithmPart((CEDAWriteItemAlgorithm*)((byte*)a + 144));
         DestructObjectBase((CObject*)((byte*)a + 144));
     }
 

@@ -967,33 +967,33 @@ internal partial class Module1
     internal static unsafe void ShutdownLink(COCKLink* a) { }
     internal static unsafe void DestructObjectBase(CObject* a) { }
     internal static unsafe void jre(CComError* a) { }
-    internal static unsafe void jts(CDAInnerEngine* a) { }
-    internal static unsafe void jxk(CDAInnerEvent* a) { }
-    internal static unsafe void jyh(CDAInnerItem* a) { }
+    internal static unsafe void DestructInnerEnginePart(CDAInnerEngine* a) { }
+    internal static unsafe void DestructInnerEventPart(CDAInnerEvent* a) { }
+    internal static unsafe void DestructInnerItemPart(CDAInnerItem* a) { }
     internal static unsafe void kkc(int a) { }
     internal static unsafe void kok(MachineFieldHolder* a) { }
-    internal static unsafe void kov(CAbstractAsyncActivity* a) { }
-    internal static unsafe void kpj(CAbstractClient* a) { }
+    internal static unsafe void DestructAbstractAsyncActivityPart(CAbstractAsyncActivity* a) { }
+    internal static unsafe void DestructAbstractClientPart(CAbstractClient* a) { }
     internal static unsafe void kpr(CAbstractClient* a, uint b) { }
     internal static unsafe void ksr(ATL.EventSlot* a) { }
-    internal static unsafe void ktl(CAbstractCompletionObject* a) { }
+    internal static unsafe void DestructAbstractCompletionObjectPart(CAbstractCompletionObject* a) { }
     internal static unsafe void ktp(lv* a) { }
-    internal static unsafe void kuf(CAbstractConsumer* a) { }
-    internal static unsafe void kxy(CAbstractSynObject* a) { }
-    internal static unsafe void lno(CDirtyFlag* a) { }
+    internal static unsafe void DestructAbstractConsumerPart(CAbstractConsumer* a) { }
+    internal static unsafe void DestructAbstractSynObjectPart(CAbstractSynObject* a) { }
+    internal static unsafe void DestructDirtyFlagPart(CDirtyFlag* a) { }
     internal static unsafe void lon(CLockable* a) { }
     internal static unsafe void UnlockLockable(int a) { }
     internal static unsafe void DestructResetableBase(CResetable* a) { }
-    internal static unsafe void lpn(CCompletable* a) { }
-    internal static unsafe void lps(CSuspendable* a) { }
-    internal static unsafe void lpx(CResumable* a) { }
-    internal static unsafe void lqq(CCounted* a) { }
+    internal static unsafe void DestructCompletablePart(CCompletable* a) { }
+    internal static unsafe void DestructSuspendablePart(CSuspendable* a) { }
+    internal static unsafe void DestructResumablePart(CResumable* a) { }
+    internal static unsafe void DestructCountedPart(CCounted* a) { }
     internal static unsafe void DestructInitializableBase(CInitializable* a) { }
-    internal static unsafe void lri(CExecutable* a) { }
-    internal static unsafe void lrn(CRunnable* a) { }
-    internal static unsafe void lrs(CPerformable* a) { }
-    internal static unsafe void lrx(CInhibitCountable* a) { }
-    internal static unsafe void lsg(CReadyCountable* a) { }
+    internal static unsafe void DestructExecutablePart(CExecutable* a) { }
+    internal static unsafe void DestructRunnablePart(CRunnable* a) { }
+    internal static unsafe void DestructPerformablePart(CPerformable* a) { }
+    internal static unsafe void DestructInhibitCountablePart(CInhibitCountable* a) { }
+    internal static unsafe void DestructReadyCountablePart(CReadyCountable* a) { }
     internal static unsafe void lsx(HashMapOfCounters.CPair* a) { }
     internal static unsafe void ltb(HashMapOfCounters.CPair* a, char* b) { }
     internal static unsafe void lzi(CLicenseHandler* a) { }
@@ -1008,32 +1008,32 @@ internal partial class Module1
     internal static unsafe void mfh(CLRUManaged* a) { }
     internal static unsafe void mft(LruCache* a) { }
     internal static unsafe void mib(CMachine* a) { }
-    internal static unsafe void mjp(CMachineClient* a) { }
+    internal static unsafe void DestructMachineClientPart(CMachineClient* a) { }
     internal static unsafe void mxq(ATL.ht* a) { }
-    internal static unsafe void mzf(ElementList* a) { }
-    internal static unsafe void ncm(ItemQueue* a) { }
-    internal static unsafe void nda(ItemQueueAlt* a) { }
-    internal static unsafe void ndz(ATL.LinkComObject* a) { }
-    internal static unsafe void osg(COCKTopic* a) { }
-    internal static unsafe void ovt(ItemBinding* a) { }
-    internal static unsafe void owu(COCKTransaction* a) { }
+    internal static unsafe void DestructElementListPart(ElementList* a) { }
+    internal static unsafe void DestructItemQueuePart(ItemQueue* a) { }
+    internal static unsafe void DestructItemQueueAltPart(ItemQueueAlt* a) { }
+    internal static unsafe void DestructLinkComObjectPart(ATL.LinkComObject* a) { }
+    internal static unsafe void DestructOckTopicPart(COCKTopic* a) { }
+    internal static unsafe void DestructItemBindingPart(ItemBinding* a) { }
+    internal static unsafe void DestructOckTransactionPart(COCKTransaction* a) { }
     internal static unsafe void ReportQueueElementRemoved(int a) { }
-    internal static unsafe void oyo(CReducingSynProvider* a) { }
-    internal static unsafe void oyy(CReducingSynEvent* a) { }
-    internal static unsafe void pbl(CApplicationRegistry* a) { }
-    internal static unsafe void pbs(CRegistryLogger* a) { }
+    internal static unsafe void DestructReducingSynProviderPart(CReducingSynProvider* a) { }
+    internal static unsafe void DestructReducingSynEventPart(CReducingSynEvent* a) { }
+    internal static unsafe void DestructApplicationRegistryPart(CApplicationRegistry* a) { }
+    internal static unsafe void DestructRegistryLoggerPart(CRegistryLogger* a) { }
     internal static unsafe void DestroyOwnedSafeArray(CSafeArray* a) { }
     internal static unsafe void pee(CSynchronizedAlgorithm* a) { }
     internal static unsafe void pgs(CTrackUsage* a) { }
-    internal static unsafe void pgy(ItemValue* a) { }
-    internal static unsafe void phx(CBasicWorkerThread* a) { }
+    internal static unsafe void DestructItemValuePart(ItemValue* a) { }
+    internal static unsafe void DestructBasicWorkerThreadPart(CBasicWorkerThread* a) { }
     internal static unsafe void pil(int a) { }
     internal static unsafe void pim(int a) { }
     internal static unsafe void pmv(CEDAAbstractEngine* a) { }
     internal static unsafe void pmw(CEDAAbstractEngine* a) { }
-    internal static unsafe void psy(CEDATopicParameters* a) { }
+    internal static unsafe void DestructEdaTopicParametersPart(CEDATopicParameters* a) { }
     internal static unsafe void pya(CEDAMachine* a) { }
-    internal static unsafe void qim(CEDAWriteItemAlgorithm* a) { }
+    internal static unsafe void DestructEdaWriteItemAlgorithmPart(CEDAWriteItemAlgorithm* a) { }
 
     // ---- Work that the code does not show ------------------------------------------------------
     // These act on fields, layouts or a server that no code defines: which word holds the flag, the

@@ -219,7 +219,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DisposeInnerEngineMembers(CDAInnerEngine* this0)
     {
-        jts((CDAInnerEngine*)((nint)this0 + 1424));
+        DestructInnerEnginePart((CDAInnerEngine*)((nint)this0 + 1424));
         ClearOckTopicParameters((COCKTopicParameters*)((nint)this0 + 1616));
         DestructGroupParameters((COPCGroupParameters*)((nint)this0 + 1600));
         ClearOckLinkParameters((COCKLinkParameters*)((nint)this0 + 1580));
@@ -796,13 +796,13 @@ internal partial class Module1
 
     internal static unsafe void DisposeVtqField(ItemValue* this0)
     {
-        pgy((ItemValue*)((nint)this0 + 48));
+        DestructItemValuePart((ItemValue*)((nint)this0 + 48));
         DestructObjectBase((CObject*)((nint)this0 + 48));
     }
 
     internal static unsafe void DisposeEventTail(CDAInnerEvent* this0)
     {
-        jxk((CDAInnerEvent*)((nint)this0 + 120));
+        DestructInnerEventPart((CDAInnerEvent*)((nint)this0 + 120));
         DestructObjectBase((CObject*)((nint)this0 + 120));
     }
 
@@ -956,7 +956,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DisposeInnerItem(CDAInnerItem* this0)
     {
-        jyh((CDAInnerItem*)((nint)this0 + 140));
+        DestructInnerItemPart((CDAInnerItem*)((nint)this0 + 140));
         DestructResetableBase((CResetable*)((nint)this0 + 156));
         DestructObjectBase((CObject*)((nint)this0 + 140));
     }

@@ -9,7 +9,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ReleaseCompletable(CCompletable* self)
 	{
-		lpn((CCompletable*)((nint)self + 8));
+		DestructCompletablePart((CCompletable*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -33,7 +33,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseSuspendable(CSuspendable* self)
 	{
-		lps((CSuspendable*)((nint)self + 8));
+		DestructSuspendablePart((CSuspendable*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -57,7 +57,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseResumable(CResumable* self)
 	{
-		lpx((CResumable*)((nint)self + 8));
+		DestructResumablePart((CResumable*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -216,7 +216,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseCounted(CCounted* self)
 	{
-		lqq((CCounted*)((nint)self + 8));
+		DestructCountedPart((CCounted*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -350,7 +350,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseExecutable(CExecutable* self)
 	{
-		lri((CExecutable*)((nint)self + 8));
+		DestructExecutablePart((CExecutable*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -374,7 +374,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseRunnable(CRunnable* self)
 	{
-		lrn((CRunnable*)((nint)self + 8));
+		DestructRunnablePart((CRunnable*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -398,7 +398,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleasePerformable(CPerformable* self)
 	{
-		lrs((CPerformable*)((nint)self + 8));
+		DestructPerformablePart((CPerformable*)((nint)self + 8));
 		DestructObjectBase((CObject*)((nint)self + 8));
 	}
 
@@ -422,7 +422,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseInhibitCountable(CInhibitCountable* self)
 	{
-		lrx((CInhibitCountable*)((nint)self + 44));
+		DestructInhibitCountablePart((CInhibitCountable*)((nint)self + 44));
 		DestructObjectBase((CObject*)((nint)self + 44));
 	}
 
@@ -497,7 +497,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseReadyCountable(CReadyCountable* self)
 	{
-		lsg((CReadyCountable*)((nint)self + 44));
+		DestructReadyCountablePart((CReadyCountable*)((nint)self + 44));
 		DestructObjectBase((CObject*)((nint)self + 44));
 	}
 

@@ -220,12 +220,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Calls the helpers in a fixed order: mjp and ClearConsumer run before the named reference is
+    /// Calls the helpers in a fixed order: DestructMachineClientPart and ClearConsumer run before the named reference is
     /// released, and DestructObjectBase on the base part at offset 24 runs last.
     /// </summary>
     internal static void DisposeClient(CMachineClient* client)
     {
-        mjp((CMachineClient*)((byte*)client + 24));
+        DestructMachineClientPart((CMachineClient*)((byte*)client + 24));
         ClearConsumer((ClientTopicSet*)((byte*)client + 52));
         ReleaseNamedReference((CNamed*)((byte*)client + 40));
         DestructObjectBase((CObject*)((byte*)client + 24));

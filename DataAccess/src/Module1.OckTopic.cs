@@ -7,8 +7,8 @@ internal partial class Module1 {
     /// resettable parts are reset before the base object at 448 is finalised.
     /// </summary>
     internal unsafe static void ResetTopicMembers(COCKTopic* topic) {
-        osg((COCKTopic*)&((byte*)topic)[448]);
-        lno((CDirtyFlag*)&((byte*)topic)[500]);
+        DestructOckTopicPart((COCKTopic*)&((byte*)topic)[448]);
+        DestructDirtyFlagPart((CDirtyFlag*)&((byte*)topic)[500]);
         DestructGroupParameters((COPCGroupParameters*)&((byte*)topic)[488]);
         DestructResetableBase((CResetable*)&((byte*)topic)[464]);
         DestructObjectBase((CObject*)&((byte*)topic)[448]);
@@ -382,7 +382,7 @@ internal partial class Module1 {
     /// Releases the embedded item at 12, then finalises it as an object.
     /// </summary>
     internal unsafe static void ReleaseItemBase(ItemBinding* binding) {
-        ovt((ItemBinding*)&((byte*)binding)[12]);
+        DestructItemBindingPart((ItemBinding*)&((byte*)binding)[12]);
         DestructObjectBase((CObject*)&((byte*)binding)[12]);
     }
     internal unsafe static COCKConsumer* Identity(COCKConsumer* p) {
@@ -485,7 +485,7 @@ internal partial class Module1 {
     /// Finalises the embedded transaction part and then its object base.
     /// </summary>
     internal unsafe static void ResetTransaction(COCKTransaction* transaction) {
-        owu((COCKTransaction*)&((byte*)transaction)[48]);
+        DestructOckTransactionPart((COCKTransaction*)&((byte*)transaction)[48]);
         DestructObjectBase((CObject*)&((byte*)transaction)[48]);
     }
     [return: MarshalAs(UnmanagedType.U1)]

@@ -637,7 +637,7 @@ internal partial class Module1
 
     internal static unsafe void DestructReducingSynProviderMember(CReducingSynProvider* a)
     {
-        oyo((CReducingSynProvider*) ((byte*) a + 12));
+        DestructReducingSynProviderPart((CReducingSynProvider*) ((byte*) a + 12));
         DestructObjectBase((CObject*) ((byte*) a + 12));
     }
 
@@ -653,8 +653,8 @@ internal partial class Module1
 
     internal static unsafe void DestructReducingSynEvent(CReducingSynEvent* a)
     {
-        oyy((CReducingSynEvent*) ((byte*) a + 28));
-        kxy((CAbstractSynObject*) ((byte*) a + 44));
+        DestructReducingSynEventPart((CReducingSynEvent*) ((byte*) a + 28));
+        DestructAbstractSynObjectPart((CAbstractSynObject*) ((byte*) a + 44));
         DestructObjectBase((CObject*) ((byte*) a + 28));
     }
 
@@ -778,7 +778,7 @@ internal partial class Module1
 
     internal static unsafe void DestructApplicationRegistryMember(CApplicationRegistry* a)
     {
-        pbl((CApplicationRegistry*) ((byte*) a + 0x30));
+        DestructApplicationRegistryPart((CApplicationRegistry*) ((byte*) a + 0x30));
         DestructObjectBase((CObject*) ((byte*) a + 0x30));
     }
 
@@ -808,7 +808,7 @@ internal partial class Module1
 
     internal static unsafe void DestructRegistryLoggerMember(CRegistryLogger* a)
     {
-        pbs((CRegistryLogger*) ((byte*) a + 0x10));
+        DestructRegistryLoggerPart((CRegistryLogger*) ((byte*) a + 0x10));
         DestructObjectBase((CObject*) ((byte*) a + 0x10));
     }
 
