@@ -717,6 +717,24 @@ internal partial class Module1
     }
     internal static unsafe int ContainsInnerItem(InnerItemMap* a, uint b)
         { return MapValue(a, b, false) != null ? 1 : 0; }
+    /// <summary>Unlinks the key's association and frees it through RemoveAssoc; 1 when the key was there.</summary>
+    internal static unsafe int RemoveInnerItem(InnerItemMap* a, uint b)
+    {
+        int* m = (int*)a;
+        if (m[1] == 0 || m[2] == 0)
+            return 0;
+        int* link = (int*)m[1] + HashKey(b, false) % (uint)m[2];
+        for (int* assoc = (int*)*link; assoc != null; link = assoc + 2, assoc = (int*)*link)
+        {
+            if (KeyEquals(assoc, b, false))
+            {
+                *link = assoc[2];
+                RemoveAssoc(a, (InnerItemMap.CAssoc*)assoc);
+                return 1;
+            }
+        }
+        return 0;
+    }
     internal static unsafe void RemoveAllInnerItems(InnerItemMap* a)
         { MapRemoveAll(a, false); }
     internal static unsafe void* GetInnerItemSlot(InnerItemMap* a, uint b)

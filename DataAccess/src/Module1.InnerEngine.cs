@@ -262,11 +262,11 @@ internal partial class Module1
         pmw((CEDAAbstractEngine*)this0);
     }
 
-    internal static unsafe void EnsureItemHandlePresent(CDAInnerEngine* this0, uint ItemHandle)
+    internal static unsafe void RemoveItemHandle(CDAInnerEngine* this0, uint ItemHandle)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        EnsureHandlePresent((InnerItemPool*)((nint)this0 + 1360), ItemHandle);
+        RemoveHandleChecked((InnerItemPool*)((nint)this0 + 1360), ItemHandle);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -378,13 +378,16 @@ internal partial class Module1
         { GCHandle handle = (GCHandle)new IntPtr(this0->m_Handle); handle.Target = t; return this0; }
 
     /// <summary>
-    /// Only checks membership under the pool lock and throws when the handle is absent.
+    /// Removes the handle under the pool lock and throws when the handle is absent.
     /// </summary>
-    internal static unsafe void EnsureHandlePresent(InnerItemPool* this0, uint Handle)
+    internal static unsafe void RemoveHandleChecked(InnerItemPool* this0, uint Handle)
     {
         if (this0 == null)
             AfxThrowInvalidArgException();
-        if (!ContainsHandle(this0, Handle))
+        LockItemPool(this0);
+        bool removed = (RemoveInnerItem((InnerItemMap*)this0, Handle) != 0);
+        UnlockItemPool(this0);
+        if (!removed)
             AfxThrowInvalidArgException();
     }
 

@@ -1133,12 +1133,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// CoGetInterfaceAndReleaseStream releases the stream whether or not it succeeds, so the stream
-    /// pointer must not be used again afterwards.
+    /// CoGetInterfaceAndReleaseStream releases the stream whether or not it succeeds, so the stored
+    /// stream pointer is cleared afterwards.
     /// </summary>
     internal static int UnmarshalInterfaceFromStream(CComMarshalStreamPtr* streamPtr, _GUID* riid, IUnknown** ppUnk)
     {
-        return CoGetInterfaceAndReleaseStream(*(IStream**)streamPtr, riid, (void**)ppUnk);
+        int hr = CoGetInterfaceAndReleaseStream(*(IStream**)streamPtr, riid, (void**)ppUnk);
+        *(IStream**)streamPtr = null;
+        return hr;
     }
 
     internal static void ReleaseComObjectRoot(ho* objectRoot)

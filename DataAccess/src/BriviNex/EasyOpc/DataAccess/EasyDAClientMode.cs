@@ -58,10 +58,9 @@ namespace BriviNex.EasyOpc.DataAccess
                     if (m_pInnerMode == null)
                         global::Module1.AfxThrowInvalidArgException();
 
-                    // Reads as true if either scope is isolated, so after only one scope was set
-                    // separately the getter returns true while the other scope is not isolated.
+                    // Reads as true only when both scopes are isolated.
                     return global::Module1.IsServerScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32))
-                           || global::Module1.IsPropertyScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32));
+                           && global::Module1.IsPropertyScopeIsolated((global::CEDAModeSettings*) ((byte*) m_pInnerMode + 32));
                 }
             }
             set
