@@ -335,12 +335,12 @@ namespace MbusOpcServerInterface
         /// </summary>
         private void Apply_Click(object sender, RoutedEventArgs e)
         {
+            applySuceeded = false;
             if (validateInputFields() == false)
             {
                 return;
             }
             ApplicationModel.IsModified = true;
-            applySuceeded = false;
 
             // A rename is checked against the existing names before anything is removed. This way
             // a rejected rename leaves the container untouched.

@@ -425,11 +425,11 @@ namespace MbusOpcServerInterface
 		void Apply_Click(object sender, RoutedEventArgs e)
 		{
 			ApplicationModel.IsModified = true;
+			applySuceeded = false;
 			if (!validateInputFields())
 			{
 				return;
 			}
-			applySuceeded = false;
 			if (SecondaryAddressB.IsChecked == true)
 			{
 				//Check that each field got the correct nr of Fs

@@ -271,12 +271,12 @@ namespace MbusOpcServerInterface
         {
             ApplicationModel.IsModified = true;
 
+            // Ok_Click reads this flag. It stays false if the fields are invalid or the rename
+            // below is rejected, so the window is not closed.
+            applySuceeded = false;
+
             //Invoervelden controle
             if (!validateInputFields()) return;     
-
-            // Ok_Click reads this flag. It stays false if the rename below is rejected, so the
-            // window is not closed.
-            applySuceeded = false;
             
             //Wijzigt de naam als dat is gebeurd
             if (_group.GroupName != TextBoxGroupName.Text)

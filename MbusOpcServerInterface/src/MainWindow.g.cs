@@ -384,7 +384,7 @@ namespace MbusOpcServerInterface {
                 ShowPropWin(rootPropWin, rootWinheight, rootWinwidth);
                 break;
             case ApplicationModel.Actions.CLOSE_WINDOW:
-                if (o.GetType() == typeof(DockableContent)) {
+                if (o is DockableContent) {
                     HideWindow((DockableContent)o);
                 } else {
                     HideWindow((Window)o);

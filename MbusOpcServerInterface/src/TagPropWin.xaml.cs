@@ -750,6 +750,9 @@ namespace MbusOpcServerInterface
         private void Apply_Click(object sender, RoutedEventArgs e)
         {
             ApplicationModel.IsModified = true;
+            // The flag is cleared before the work starts and set only at the very end, so Ok_Click
+            // closes the window only when every step of this apply ran through.
+            applySuceeded = false;
 
             // Do nothing when the inputs are not valid
             if (!validateInputFields())
@@ -758,9 +761,6 @@ namespace MbusOpcServerInterface
             }
 
             SaveWriteProperties();
-            // The flag is cleared before the work starts and set only at the very end, so Ok_Click
-            // closes the window only when every step of this apply ran through.
-            applySuceeded = false;
 
             tag.ChannelName = TextBoxChannelName.Text;
             tag.GroupName = TextBoxGroupName.Text;

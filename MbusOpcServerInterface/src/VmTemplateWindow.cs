@@ -562,8 +562,8 @@ namespace MbusOpcServerInterface
         /// <summary>
         /// Returns one more than the highest "(n)" among devices whose name starts with baseName in
         /// the group, or in the channel if there is no group. Example: "Meter (2)" and "Meter (5)"
-        /// give 6. A name that cannot be parsed sets the running maximum back to 1, and any other
-        /// failure returns 0.
+        /// give 6. A name that cannot be parsed, such as the bare base name, counts as 1, and any
+        /// other failure returns 0.
         /// </summary>
         public int genNextNewNr(String baseName)
         {
@@ -595,7 +595,8 @@ namespace MbusOpcServerInterface
                     }
                     catch
                     {
-                        lastNumber = 1;
+                        if (lastNumber < 1)
+                            lastNumber = 1;
                     }
                 }
                 return lastNumber + 1;
@@ -639,7 +640,7 @@ namespace MbusOpcServerInterface
             }
             catch (Exception e)
             {
-                
+                ErrorHandling.HandleException(e);
             }
         }
         #endregion methods
